@@ -1,0 +1,20 @@
+using Android.Content;
+using Android.Util;
+
+
+namespace com.QuadaBex.Utils
+{
+    public static class Converter
+    {
+	   public static float convertDpToPixel(float dp,Context context){
+		  var metrics = context.Resources.DisplayMetrics;
+		  float px = dp * ((float) metrics.Density);
+		  return (int)(px + 0.5f);
+		}
+
+        public static float convertPixelsToDp(float px, Context context)
+        {
+            return TypedValue.ApplyDimension(ComplexUnitType.Dip, px, context.Resources.DisplayMetrics);
+        }
+    }
+}

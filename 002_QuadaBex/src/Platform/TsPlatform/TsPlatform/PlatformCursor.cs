@@ -1,0 +1,9 @@
+namespace TsPlatform
+{
+	public class PlatformCursor
+	{
+		public void SetCurrentCursor(bool WaitCursor)
+		{
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+using static TsDrawingUtilities;
+using static TsPlatform;
+using static TsPlatform.TsEvent;
+
+namespace TelveTix {
+	public class frmOldMessagesForDay: TsPanelForm {
+		
+		private TsButtonList mbrButtonList;
+		
+		public frmOldMessagesForDay(TsForm ParentForm, PlatformDateTime forDay) : base(ParentForm, forDay.ToLongDateString(), TsPanel.enmBackoutOptions.EnableBackout, true) {
+			mbrButtonList = new TsButtonList(Panel, 5);
+
+			TsMessaging.GetOldMessagesForDay(forDay, ref mbrButtonList);
+			
+			mbrButtonList.ButtonClicked.AddEventHandler(new mbrButtonList_ButtonClicked(), this);
+		}
+		
+		private class mbrButtonList_ButtonClicked: EventHandler {
+			public override void EventFired(ref Object ByValtheTag, ref Object Param2) {
+				TsButton TheButton = (TsButton)Param2;
+
+				new frmMessage(ParentForm:(frmOldMessagesForDay)ParentObject, theNewMessage:false, Param2:TheButton).Show(Modal:false);
+			}
+		}
+	}
+}

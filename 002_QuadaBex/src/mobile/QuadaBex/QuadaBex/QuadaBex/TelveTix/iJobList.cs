@@ -1,0 +1,8 @@
+namespace TelveTix
+{
+    public interface iJobList
+    {
+        void RefreshJobList();
+        void Update(TsJobData.JobDataStructure jobStruct);
+    }
+}

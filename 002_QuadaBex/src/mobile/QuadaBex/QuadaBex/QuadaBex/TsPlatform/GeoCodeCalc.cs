@@ -1,0 +1,8 @@
+namespace TsPlatform
+{
+    public enum GeoCodeCalcMeasurement
+    {
+        Miles,
+        Kilometers
+    }
+}
