@@ -7,9 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TsPlatform;
 using System.Timers;
-using static TelveTix.TsPlatformSpecific;
-using static TelveTix.TsPlatform.Service.Callback;
-using TelveTix.TsCommon;
 
 namespace TelveTix
 {

@@ -1,5 +1,5 @@
 using TelveTix;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using TsPlatform;
 
 namespace TelveTix
@@ -11,7 +11,7 @@ namespace TelveTix
 	    private static TsLabel mbrCenterLabel =new TsLabel("mbrCenterLabel", "", 10, 270, 220, 40, true, 10, 12, TsLabel.enmGravity.Default, false, true);
         private static TsLabel mbrBottomLabel =new TsLabel("mbrBottomLabel", "Please Wait", 10, 270, 220, 40, true, 10, 12, TsLabel.enmGravity.Default, false, true);
 		
-		public static void Show(TsForm ParentForm, string text = "")
+		public static void Show(TsForm ParentForm = null, string text = "")
 		{
             mbrForm = new TsForm(ParentForm, "Please Wait");
             mbrCenterLabel.setLegend(text);

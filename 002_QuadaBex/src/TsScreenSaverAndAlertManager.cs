@@ -3,7 +3,7 @@ namespace TelveTix
 	using System;
 	using System.Threading;
 	using TsPlatform;
-	using TsDrawingEnums;
+	using static TelveTix.TsDrawingEnums;
 	
 	public static class TsScreenSaverAndAlertManager
 	{

@@ -2,7 +2,7 @@ namespace TelveTix
 {
 	using System.Collections.Generic;
 	using System;
-	using TsDrawingEnums;
+	using static TelveTix.TsDrawingEnums;
 	using TsPlatform;
 	
 	public static class TsSelectDialog

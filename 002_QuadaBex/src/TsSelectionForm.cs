@@ -1,7 +1,7 @@
 namespace TelveTix
 {
 	using System;
-	using TsDrawingEnums;
+	using static TelveTix.TsDrawingEnums;
 	
 	public class TsSelectionForm : TsPanelForm
 	{

@@ -10,7 +10,7 @@ namespace Com.Zenmefen.Navapp
 {
     // Metadata.xml XPath interface reference: path="/api/package[@name='com.zenmefen.navapp']/interface[@name='Debug']"
     [Register ("com/zenmefen/navapp/Debug", "", "Com.Zenmefen.Navapp.IDebugInvoker, Com.Zenmefen.Navapp.Navigation.Xamarin.Binding")]
-	public partial interface IDebug
+	public partial interface IDebug : IJavaObject
 	{
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.zenmefen.navapp']/interface[@name='Debug']/method[@name='clearCurrentLocation' and count(parameter)=1 and parameter[1][@type='com.zenmefen.navapp.Debug.CurrentLocationListener']]"
 		[Register ("clearCurrentLocation", "(Lcom/zenmefen/navapp/Debug$CurrentLocationListener;)V", "GetClearCurrentLocation_Lcom_zenmefen_navapp_Debug_CurrentLocationListener_Handler:Com.Zenmefen.Navapp.IDebugInvoker, Com.Zenmefen.Navapp.Navigation.Xamarin.Binding")]

@@ -13,7 +13,6 @@ using System.Reflection;
 using Android.Runtime;
 using Android.Content.PM;
 
-using Zalvotor;
 using TsPlatform;
 using TelveTix;
 

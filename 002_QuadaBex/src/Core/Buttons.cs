@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using TsPlatform;
 
 namespace TelveTix

@@ -206,7 +206,7 @@ public class frmTop : TsForm
                         PlatformGps.Instance.completeCheckLocationSettings();
                         type = spc.doSetupChecks();
 
-                        while (type != TsSetupChecks.SettingType.NotAvailable)
+                        while (type != TsSetupChecks.SettingType.NA)
                         {
                             new frmInstruction(null, "Setting Required", type).ShowDialog();
                             type = spc.doSetupChecks(true);
@@ -306,7 +306,7 @@ public class frmTop : TsForm
                 }
                 type = spc.doSetupChecks();
 
-                while (type != TsSetupChecks.SettingType.NotAvailable)
+                while (type != TsSetupChecks.SettingType.NA)
                 {
                     new frmInstruction(Form, "Setting Required", type).ShowDialog();
                     type = spc.doSetupChecks();

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Plugin.Permissions.Abstractions;
 using System;
-using TelveTix.TsPlatform;
-using TelveTix.TsPlatform.TsEvent;
-using TelveTix.TsPlatform.TsPersistentSetting;
-using TelveTix.TsPlatform.TsSystemTimers;
+using TsPlatform;
+using static TsPlatform.TsEvent;
+using static TsPlatform.TsPersistentSetting;
+using static TsPlatform.TsSystemTimers;
 
 namespace TelveTix
 {
@@ -444,7 +444,7 @@ namespace TelveTix
                 TsSelectionForm thePODOptions = new TsSelectionForm(null, "POD");
                 foreach (enmPODMethod PODMethod in mbrPodMethods)
                 {
-                    thePODOptions.AddButton(PODMethod.ToString());
+                    thePODOptions.AddButton(PODMethod.ToString(), TsDrawingEnums.enmButtonColor.Blue);
                 }
                 
                 Hide();

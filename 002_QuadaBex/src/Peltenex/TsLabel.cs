@@ -90,7 +90,7 @@ namespace TelveTix
         /// <summary>
         /// Initializes a new instance of the <see cref="TsLabel"/> class.
         /// </summary>
-        public TsLabel(string Name, string Legend, int Left, int Top, int Width, int Height, bool DrawBackground, int TopIndent = 10, int FontSize = 12, TsLabel.enmGravity gravity = TsLabel.enmGravity.Default, bool changeFont = false, bool recordFailedTranslate = true)
+        public TsLabel(string Name, string Legend, int Left, int Top, int Width, int Height, bool DrawBackground = false, int TopIndent = 10, int FontSize = 12, TsLabel.enmGravity gravity = TsLabel.enmGravity.Default, bool changeFont = false, bool recordFailedTranslate = true)
             : base(Name)
         {
             this.mbrLegend = Legend;
@@ -110,7 +110,7 @@ namespace TelveTix
         /// </summary>
         /// <param name="Legend"></param>
         /// <param name="DrawBackground"></param>
-        public TsLabel(string Name, string Legend, bool DrawBackground, int TopIndent = 10, int FontSize = 12, TsLabel.enmGravity gravity = TsLabel.enmGravity.Default, bool changeFont = false, bool recordFailedTranslate = true)
+        public TsLabel(string Name, string Legend, bool DrawBackground = false, int TopIndent = 10, int FontSize = 12, TsLabel.enmGravity gravity = TsLabel.enmGravity.Default, bool changeFont = false, bool recordFailedTranslate = true)
             : base(Name)
         {
             this.mbrLegend = Legend;

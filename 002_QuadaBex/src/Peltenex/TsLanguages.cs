@@ -4,7 +4,6 @@ namespace TelveTix
     using System.Collections.Generic;
     using System.Linq;
     using TsPlatform;
-    using TsPlatform.TsUIAbstractionBaseClasses;
 
     public class TsLanguages
     {

@@ -14,7 +14,7 @@ namespace TelveTix
 		public static TsStruct.LegStruct[] GetAssignedLegs()
 		{
 			string url = TsQuery.GenerateUrl("GetAssignedLegs", TsQuery.enmCoreModule.JobsRefresh, mbrDatabaseKey,
-						   mbrUserID, true, TsPersistentSettings.PinLoginValue, 4, "", "");
+						   mbrUserID, new { IncludeLatestDynamicLegFlag = true, TsPersistentSettings.PinLoginValue }, 4, "", "");
 
 			string response = TsCommunications.SendHttpRequest(url, true);
 
@@ -92,7 +92,7 @@ namespace TelveTix
 		public static void SendHolidayInterfaceReq(string requestType, TsPlatform.PlatformDateTime holDate, string reqReason, int holUserID, ref string responseText)
 		{
 			string url = TsQuery.GenerateUrl("HolidayInterfaceReq", TsQuery.enmCoreModule.Holiday, mbrDatabaseKey,
-						   holUserID, requestType, holDate.ToLongDateString(), reqReason, 0, "", "");
+						   holUserID, new { requestType, holDate = holDate.ToLongDateString(), reqReason }, 0, "", "");
 			TsCommunications.SendHttpRequest(url, ref responseText, false);
 		}
 
@@ -183,13 +183,13 @@ namespace TelveTix
 				TempSignatureFile.Delete();
 			}
 			string url = TsQuery.GenerateUrl("UpdateLegReport", TsQuery.enmCoreModule.JobsUpdate, DatabaseKey,
-						   UserKey, LegKey, StartOnSiteTimestamp, StartCompleteTimestamp.Ticks(),
-						   FinishOnSiteTimestamp.Ticks(), FinishCompleteTimestamp.Ticks(),
+						   UserKey, new { LegKey, StartOnSiteTimestamp, StartCompleteTimestamp,
+						   FinishOnSiteTimestamp, FinishCompleteTimestamp,
 						   SignatureField, ImageCount, SealNumber, ContainerNumber, Cab, Trailer,
 						   SignatureSubmitStatus, AcceptedFlag, PostScanFolder, Photos,
 						   DistanceTravelled, DistanceQuality, customerEmail,
 						   startBarcodes, finishBarcodes, lat, lon, postSignatureFeedback,
-						   pin, postScan, AndroidPlatform, consolidatedLegs, marriedDBKey, 3, "", marriedServer);
+						   pin, postScan, AndroidPlatform, consolidatedLegs, marriedDBKey }, 3, "", marriedServer);
 
 
 			string UpdateLegReportResult = TsCommunications.SendHttpRequest(url, false).Replace("|", "-");
@@ -229,33 +229,33 @@ namespace TelveTix
 
 
 			string url = TsQuery.GenerateUrl("UpdateStatusReport", TsQuery.enmCoreModule.TrackingAndMessaging, DatabaseKey,
-						   UserKey, StatusReport1.fldReportTimestamp.Ticks(),
-						   StatusReport1.fldLegInProgress1,
-						   StatusReport1.fldEstimatedLegInProgress,
-						   StatusReport1.fldLegInProgress2, StatusReport1.fldTachoState.Value,
+						   UserKey, new { Timestamp1 = StatusReport1.fldReportTimestamp.Ticks(),
+						   LegInProgress1_1 = StatusReport1.fldLegInProgress1,
+						   EstimatedLegInProgress1 = StatusReport1.fldEstimatedLegInProgress,
+						   LegInProgress2_1 = StatusReport1.fldLegInProgress2, TachoState1 = StatusReport1.fldTachoState.Value,
 						   GPRSStatus1, GPRSDiag1,
-						   StatusReport1.fldLatitude, StatusReport1.fldLongitude, StatusReport1.fldAccuracy,
-						   StatusReport1.fldSatelliteStatus, StatusReport1.fldDirection,
-						   StatusReport1.fldSpeed, StatusReport2.fldReportTimestamp.Ticks(),
-						   StatusReport2.fldLegInProgress1,
-						   StatusReport2.fldEstimatedLegInProgress,
-						   StatusReport2.fldLegInProgress2, StatusReport2.fldTachoState.Value,
+						   Latitude1 = StatusReport1.fldLatitude, Longitude1 = StatusReport1.fldLongitude, Accuracy1 = StatusReport1.fldAccuracy,
+						   SatelliteStatus1 = StatusReport1.fldSatelliteStatus, Direction1 = StatusReport1.fldDirection,
+						   Speed1 = StatusReport1.fldSpeed, Timestamp2 = StatusReport2.fldReportTimestamp.Ticks(),
+						   LegInProgress1_2 = StatusReport2.fldLegInProgress1,
+						   EstimatedLegInProgress2 = StatusReport2.fldEstimatedLegInProgress,
+						   LegInProgress2_2 = StatusReport2.fldLegInProgress2, TachoState2 = StatusReport2.fldTachoState.Value,
 						   GPRSStatus2, GPRSDiag2,
-						   StatusReport2.fldLatitude, StatusReport2.fldLongitude, StatusReport2.fldDirection,
-						   StatusReport2.fldSpeed, mbrTextMessageReceived,
-						   statusreport1Count, totalDataUsed, zenvitecDataUsage, DeviceLocked.ToString(),
+						   Latitude2 = StatusReport2.fldLatitude, Longitude2 = StatusReport2.fldLongitude, Direction2 = StatusReport2.fldDirection,
+						   Speed2 = StatusReport2.fldSpeed, TextMessageReceived = mbrTextMessageReceived,
+						   statusreport1Count, totalDataUsed, zenvitecDataUsage, DeviceLocked = DeviceLocked.ToString(),
 						   IMSI, IMEI,
 						   // include distances
-						   StatusReport1.DistanceToday, StatusReport1.DistanceQualityToday, StatusReport1.DistanceLeg, StatusReport1.DistanceQualityLeg,
-						   StatusReport2.DistanceToday, StatusReport2.DistanceQualityToday, StatusReport2.DistanceLeg, StatusReport2.DistanceQualityLeg,TsUtils.toString(GMTOffset)
+						   DistanceToday1 = StatusReport1.DistanceToday, DistanceQualityToday1 = StatusReport1.DistanceQualityToday, DistanceLeg1 = StatusReport1.DistanceLeg, DistanceQualityLeg1 = StatusReport1.DistanceQualityLeg,
+						   DistanceToday2 = StatusReport2.DistanceToday, DistanceQualityToday2 = StatusReport2.DistanceQualityToday, DistanceLeg2 = StatusReport2.DistanceLeg, DistanceQualityLeg2 = StatusReport2.DistanceQualityLeg,GMTOffset = TsUtils.toString(GMTOffset)
 						   , TsPlatform.PlatformPowerStatus.ChargePercentage
 						   , pin, jobNumber
-						   , new TsPlatform.PlatformPermissions().hasPermission(Plugin.Permissions.Abstractions.Permission.Location)
-						   , TsPlatform.PlatformGps.getLocationSettingsStatus().ToString()
-						   , TsPlatform.PlatformGps.getGpsStatus().ToString()
-						   , TsPlatform.PlatformGps.getNetworkStatus().ToString()
-						   , TsPlatform.PlatformPowerStatus.GetPowerSavingMode().ToString()
-                            , TsPersistentSettings.VehicleEmpty.Value, 2, "", "");
+						   , LocationPermission = new TsPlatform.PlatformPermissions().hasPermission(Plugin.Permissions.Abstractions.Permission.Location)
+						   , LocationSettingsStatus = TsPlatform.PlatformGps.getLocationSettingsStatus().ToString()
+						   , GpsStatus = TsPlatform.PlatformGps.getGpsStatus().ToString()
+						   , NetworkStatus = TsPlatform.PlatformGps.getNetworkStatus().ToString()
+						   , PowerSavingMode = TsPlatform.PlatformPowerStatus.GetPowerSavingMode().ToString()
+                            , VehicleEmpty = TsPersistentSettings.VehicleEmpty.Value }, 2, "", "");
 
 			string UpdateStatusReportResult = TsCommunications.SendHttpRequest(url, false);
 			TsMessaging.HandleResponseMessage(UpdateStatusReportResult, ref mbrTextMessageReceived);
@@ -769,7 +769,7 @@ namespace TelveTix
 
 		#endregion
 
-		private static bool GeneralSuccessIdentifierCheck(string response, string method, bool throwException = true)
+		private static bool GeneralSuccessIdentifierCheck(string response, string method = "", bool throwException = true)
 		{
 			if (!response.Trim().Contains(GENERAL_SUCCESS_IDENTIFIER))
 			{

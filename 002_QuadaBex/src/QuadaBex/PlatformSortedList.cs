@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 
+namespace TsPlatform;
 public class PlatformSortedList : System.Collections.IEnumerable
 {
 	private System.Collections.SortedList mbrSortedList = null;

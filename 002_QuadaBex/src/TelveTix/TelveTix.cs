@@ -9,7 +9,7 @@ namespace TelveTix{
     using PlatformGps = TsPlatform.PlatformGps;
     using PlatformString = TsPlatform.PlatformString;
     using PlatformDeviceTime = TsPlatform.PlatformDeviceTime;
-    using TsBackgroundTimer = TsPlatform.TsSystemTimers.BackgroundTimer;
+    using static TsPlatform.TsSystemTimers;
     using TsTsEventHandler = TsPlatform.TsEvent.EventHandler;
     using enmSymbol = TsDrawingEnums.enmSymbol;
 
@@ -140,7 +140,7 @@ namespace TelveTix{
             mbrLastStoreTimestamp = PlatformDateTime.Now();
 
             if (mbrTimersHookedUp == false){
-                TsBackgroundTimer.OneSecondTick.AddEventHandler(new TimerTick(),null);
+                BackgroundTimer.OneSecondTick.AddEventHandler(new TimerTick(),null);
                 mbrTimersHookedUp = true;
             }
         }
@@ -261,8 +261,8 @@ namespace TelveTix{
         /// <summary>
         /// Return the time in the shift for the requested Tacho mode
         /// </summary>
-        public static PlatformTimeSpan TimeThisShift(enmTachoStates ForMode){
-            return mbrTimeThisShift[ForMode.Value];
+        public static PlatformTimeSpan TimeThisShift(int ForMode){
+            return mbrTimeThisShift[ForMode];
         }
 
         /// <summary>

@@ -655,7 +655,7 @@ namespace TelveTix
                         TsPlatform.PlatformGps.resetDistanceDataToday();
                     }
                     mbrDistanceTrackingLogging = TsResponseFormat.GetItem(ref responsetext) == "1";
-                    TsPlatform.TsPersistentSettings.LastDriverFolder.Value
+                    TsPersistentSettings.LastDriverFolder.Value
                         = DriverFolder = TsResponseFormat.GetItem(ref responsetext);
 
                     #region EquipmentChecks
@@ -779,7 +779,7 @@ namespace TelveTix
                                 TsPersistentSettings.CustomJobIconLastModified.Value = customIconLastModified;
                         }).Start();
                     }
-                    if (TsPlatform.TsDebugSettings.DebugEnabled(TsPlatform.TsDebugSettings.DebugModule.JobsRefresh))
+                    if (TsDebugSettings.DebugEnabled(TsDebugSettings.DebugModule.JobsRefresh))
                     {
                         new System.Threading.Thread(() => { LogLegResults(Result); }).Start();
                     }

@@ -23,7 +23,7 @@ namespace TelveTix
             Blue,
             Green,
             Amber,
-            Black
+            Black, Orange, Yellow, White, LightGray
         }
 
         public enum enmSymbol
@@ -118,7 +118,7 @@ namespace TelveTix
 			Flag_spain,
 			Flag_spanish,
 			Flag_sweeden,
-            CustomJobIcon
+            CustomJobIcon, Addjob, Minusjob
         }
 
         public static enmSymbol getFlagFromResource(string resource)

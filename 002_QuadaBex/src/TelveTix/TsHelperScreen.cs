@@ -1,7 +1,6 @@
 using System;
 
 using TsPlatform;
-using TsPlatform.TsEvent;
 using TelveTix;
 using EventHandler = TsPlatform.TsEvent.EventHandler;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System;
 using System.Linq;
-using TsPlatform.TsEvent;
 using EventHandler = TsPlatform.TsEvent.EventHandler;
 
 namespace TelveTix

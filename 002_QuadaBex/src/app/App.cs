@@ -285,7 +285,7 @@ namespace TelveTix
             }
 
             //Check to see if this is a duplicate of Report1. If it is, increment Report1's count and exit
-            if (new TsPlatform.PlatformGps().CurrentGpsOption() == "NO GPS" || TempReport.fldTachoState.Value != TsTimeManagement.enmTachoStates.MODE_DRIVE)
+            if (new TsPlatform.PlatformGps().CurrentGpsOption() == "NO GPS" || TempReport.fldTachoState.Value != TsTimeManagement.enmTachoStates.Driving)
             {
                 if (TempReport.fldTachoState.Value == CurrentStatusReportPair.mbrStatusReport1.fldTachoState.Value)
                 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
 using TsPlatform;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 
 namespace TelveTix
 {

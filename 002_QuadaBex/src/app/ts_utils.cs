@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 
 using TsPlatform;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 
 namespace TelveTix
 {

@@ -1,7 +1,7 @@
 using System;
 
 using TsPlatform;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 
 namespace TelveTix
 {

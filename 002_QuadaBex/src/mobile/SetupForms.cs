@@ -1,9 +1,7 @@
 using System;
-using TsCommunications;
-using TsObjects;
-using TsDrawingEnums;
+using static TelveTix.TsCommunications;
+using static TelveTix.TsDrawingEnums;
 using TsPlatform;
-using TsForms;
 using TelveTix;
 
 namespace TelveTix {
@@ -85,7 +83,7 @@ namespace TelveTix {
 		
 		#region constructors
 		public frmSetupMenu (TsForm ParentForm) : base(ParentForm, "Settings", TsPanel.enmBackoutOptions.EnableBackout, true) {
-			mbrButtonList = new TsButtonList(Panel, TsDrawingEnums.enmButtonColorTheme.Blue);
+			mbrButtonList = new TsButtonList(Panel);
 			/* add the buttons */
 			TsPlatform.PlatformDeviceLockdown
 				lockDownCheck = new TsPlatform.PlatformDeviceLockdown();
@@ -201,7 +199,7 @@ namespace TelveTix {
 					}
 					if (TelveTix.TsMessageDialog.DisplayYesNo(null, theMessage, true)) {
 						TelveTix.TsPleaseWaitForm.Show(null, "");
-						TsCommunications.TsLogger.CommitLogs();
+						TsLogger.CommitLogs();
 						TsPlatform.PlatformPowerStatus
 							lPowerStatus = new TsPlatform.PlatformPowerStatus();
 						lPowerStatus.SoftReset();

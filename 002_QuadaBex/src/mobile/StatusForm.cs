@@ -1,6 +1,4 @@
 using System;
-using TsObjects;
-using TsForms;
 using TelveTix;
 
 namespace TelveTix {
@@ -170,7 +168,7 @@ namespace TelveTix {
 			} else if (TsPlatform.PlatformString.Length(mbrCurrentSignature) == 0) {
 				TsMessageDialog.DisplayOk(this, "You must sign in the signature box", "Message", true);
 			} else {
-				mbrDialogResult = TsAppForm.enmDialogResult.OK;
+				mbrDialogResult = TsForm.enmDialogResults.OK;
 				object theValue = GetSignatureString();
 				SignatureComplete.Fire(ref theValue);
 			}

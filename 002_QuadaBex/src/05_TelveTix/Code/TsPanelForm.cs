@@ -1,5 +1,5 @@
 using System;
-using static TsLib.TsPlatform;
+using TsPlatform;
 using static TelveTix.TsPanel;
 using static TelveTix.TsDrawingEnums;
 
@@ -14,7 +14,7 @@ namespace TelveTix
             get { return mbrPanel; }
         }
         public TsEvent BackOut = new TsEvent(1);
-        public TsPanelForm(TsForm ParentTsForm, string Name, enmBackoutOptions BackoutOption, bool recordFailedTranslate = true) : base(ParentTsForm, Name)
+        public TsPanelForm(TsForm ParentTsForm, string Name, enmBackoutOptions BackoutOption = enmBackoutOptions.EnableBackout, bool recordFailedTranslate = true) : base(ParentTsForm, Name)
         {
             bool recordFailedTranslation = recordFailedTranslate;
 

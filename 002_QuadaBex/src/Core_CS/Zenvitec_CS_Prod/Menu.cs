@@ -134,7 +134,7 @@ namespace TelveTix
             Display(null, Message, "", TsDrawingEnums.enmButtonColor.Gray, "", TsDrawingEnums.enmButtonColor.Gray, TsDrawingEnums.enmSymbol.None, TsDrawingEnums.enmSymbol.None, TsDrawingEnums.enmSymbol.None, recordFailedTranslate: recordFailedTranslate);
         }
 
-        public static bool DisplayConfirm(TsForm ParentForm, string ConfirmMessage, string ConfirmLegend, TsDrawingEnums.enmButtonColor ConfirmColor, TsDrawingEnums.enmSymbol BigIcon = TsDrawingEnums.enmSymbol.None, bool recordFailedTranslate = true)
+        public static bool DisplayConfirm(TsForm ParentForm, string ConfirmMessage, string ConfirmLegend = "OK", TsDrawingEnums.enmButtonColor ConfirmColor = TsDrawingEnums.enmButtonColor.Green, TsDrawingEnums.enmSymbol BigIcon = TsDrawingEnums.enmSymbol.None, bool recordFailedTranslate = true)
         {
             if (Display(ParentForm, ConfirmMessage, "Back", TsDrawingEnums.enmButtonColor.Gray, ConfirmLegend, ConfirmColor, TsDrawingEnums.enmSymbol.Up, TsDrawingEnums.enmSymbol.None, BigIcon, recordFailedTranslate: recordFailedTranslate) == ConfirmLegend)
             {

@@ -1,7 +1,7 @@
 using System;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using TsPlatform;
-using TsSetupChecks;
+using static TelveTix.TsSetupChecks;
 
 namespace TelveTix {
 	public class frmInstruction : TsPanelForm {

@@ -1,9 +1,8 @@
 using System;
 using System.Text.RegularExpressions;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using TsPlatform;
 using static TsPlatform.TsEvent.EventHandler;
-using static TsSetupChecks.TsPermissions;
 
 namespace TelveTix {
 	public class frmJobAddress : TsForm {

@@ -13,6 +13,7 @@ using System.Net;
 using Plugin.Battery.Abstractions;
 using Plugin.Battery;
 using Android.Telephony;
+using com.QuadaBex;
 
 namespace TsPlatform
 {
@@ -341,7 +342,7 @@ namespace TsPlatform
 
 				if (!String.IsNullOrEmpty(WebResponse))
 				{
-					throw new Exception(myRequest.RequestUri.PathAndQuery + Environment.NewLine + WebResponse);
+					throw new Exception(myRequest.RequestUri.PathAndQuery + System.Environment.NewLine + WebResponse);
 				}
 				throw ex;
 			}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using TsPlatform;
-using TsMessage;
 
 namespace TelveTix
 {

@@ -1,6 +1,6 @@
 using System;
 using TsPlatform;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using EventHandler = TsPlatform.TsEvent.EventHandler;
 
 namespace TelveTix

@@ -1,4 +1,4 @@
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using TsPlatform;
 using EventHandler = TsPlatform.TsEvent.EventHandler;
 

@@ -3,6 +3,7 @@ using Android.Media;
 using Android.App;
 using System.Threading;
 using Android.Net;
+using com.QuadaBex;
 
 namespace TsPlatform
 {

@@ -7,8 +7,6 @@ using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using com.QuadaBex.Resources;
-using com.QuadaBex.BridgeInterface;
 using com.QuadaBex.Activities;
 using com.QuadaBex.Utils;
 using TelveTix;
@@ -105,7 +103,7 @@ namespace com.QuadaBex.BridgeControls
         }
         private static void SetNativeButtonIcon(Activity parent, Android.Widget.Button nativeButton, TsButton coreButton)
         {
-            if (coreButton.Symbol != TsIcon.enmIcon.none ||
+            if (coreButton.Symbol != TsDrawingEnums.enmSymbol.None ||
                 ((coreButton.getLegend(false).Contains("Navigat") || coreButton.getLegend(false).Contains("Maps")) && (parent.GetType() == typeof(Act_ButtonList))))
             {
                 String drawableName = coreButton.Symbol.ToString().ToLower();

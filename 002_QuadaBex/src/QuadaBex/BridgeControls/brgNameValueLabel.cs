@@ -7,9 +7,7 @@ using Android.OS;
 
 using TelveTix;
 using TsPlatform;
-using com.QuadaBex.BridgeInterface;
 using com.QuadaBex.Activities;
-using com.QuadaBex.Resources;
 using com.QuadaBex.Utils;
 
 

@@ -7,8 +7,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using com.QuadaBex.BridgeInterface;
-using com.QuadaBex.Resources;
 using com.QuadaBex.Activities;
 using Android.Util;
 

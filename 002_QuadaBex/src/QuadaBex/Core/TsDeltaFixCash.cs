@@ -17,24 +17,14 @@ using Java.Lang;
 using Java.Util;
 
 using TelveTix;
-using static TelveTix.TsClassEnums;
-using static TelveTix.TsDataTypes;
 using static TelveTix.TsDrawingEnums;
 using static TelveTix.TsPersistentSettings;
-using static TelveTix.TsServerRecords;
-using static TelveTix.TsSettings;
-using static TelveTix.TsSystemSettings;
-using static TelveTix.TsUtility;
-using static TelveTix.TsUtilityNoDroid;
-using static TsPlatform.CurrentActivity;
-using static TsPlatform.TsLocationManager;
 
 using Color = Android.Graphics.Color;
 using JavaList = Java.Util.IList;
 using JavaMap = Java.Util.IMap;
 using MediaPlayer = Android.Media.MediaPlayer;
 using View = Android.Views.View;
-using static TelveTix.TsEnums;
 
 namespace TelveTix
 {

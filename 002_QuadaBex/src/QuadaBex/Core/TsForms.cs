@@ -21,33 +21,18 @@ using Android.Widget;
 
 using Java.Lang;
 
-using TruckMobile;
 
 using ZXing;
 using ZXing.Mobile;
 
-using static TelveTix.TsClassEnums;
-using static TelveTix.TsDataTypes;
-using static TelveTix.TsDataUtility;
-using static TelveTix.TsDataUtilityJava;
 using static TelveTix.TsDrawingEnums;
 using static TelveTix.TsPersistentSettings;
-using static TelveTix.TsServerRecords;
-using static TelveTix.TsSettings;
-using static TelveTix.TsSystemSettings;
-using static TelveTix.TsSystemSettingsEnums;
-using static TelveTix.TsUtility;
-using static TelveTix.TsUtilityNoDroid;
-using static TelveTix.TsXtra;
-using static TsPlatform.CurrentActivity;
 using static TsPlatform.TsEvent;
-using static TsPlatform.TsLocationManager;
 
 using Debug = Android.Util.Log;
 using Math = System.Math;
 using View = Android.Views.View;
 using static TelveTix.TsQuery;
-using static TelveTix.TsEnums;
 
 namespace TelveTix
 {
@@ -97,7 +82,7 @@ namespace TelveTix
 
 		private TsButton mbr1Pence = new TsButton("mbr1Pence", "1p x 0", false, TsDrawingEnums.enmButtonColor.Blue, TsDrawingEnums.enmSymbol.None);
 
-		public frmPayment(TsForm parentForm) : base(parentForm, "Payment", TsPanel.enmBackoutOptions.DisableBackout, true, null) 
+		public frmPayment(TsForm parentForm) : base(parentForm, "Payment", TsPanel.enmBackoutOptions.DisableBackout, true) 
 		{
 			TsObject[] array = new TsObject[]
 			{
@@ -310,7 +295,7 @@ namespace TelveTix
 
 	public class frmPinLogn : TsPanelForm
 	{
-		public frmPinLogn(TsForm parentForm) : base(parentForm, "Pin Logon", TsPanel.enmBackoutOptions.EnableBackout, true, null)
+		public frmPinLogn(TsForm parentForm) : base(parentForm, "Pin Logon", TsPanel.enmBackoutOptions.EnableBackout, true)
 		{
 
 		}

@@ -24,26 +24,15 @@ using Java.Util;
 
 using Android.Util;
 
-using static TelveTix.TsClassEnums;
 
-using static TelveTix.TsDataTypes;
-using static TelveTix.TsDataUtility;
-using static TelveTix.TsDataUtilityJava;
 using static TelveTix.TsDrawingEnums;
 using static TelveTix.TsPersistentSettings;
-using static TelveTix.TsServerRecords;
-using static TelveTix.TsSettings;
-using static TelveTix.TsSystemSettings;
-using static TelveTix.TsUtility;
-using static TelveTix.TsUtilityNoDroid;
-using static TsPlatform.CurrentActivity;
 using static TsPlatform.TsEvent;
 
 using Math = System.Math;
 using Object = Java.Lang.Object;
 using String = System.String;
 using System.Reflection;
-using static TelveTix.TsEnums;
 
 namespace TelveTix 
 {

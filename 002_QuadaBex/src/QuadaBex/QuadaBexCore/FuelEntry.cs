@@ -1,9 +1,10 @@
 using System;
 using System.Globalization;
 using TsPlatform;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using TelveTix;
-using TsPlatform.TsEvent;
+using static TelveTix.TsPanel;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
 using PersistentSetting = TsPlatform.TsPersistentSetting;
 
 namespace TelveTix

@@ -1,8 +1,9 @@
 using System;
 using TsPlatform;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using TelveTix;
-using TsPlatform.TsEvent;
+using static TelveTix.TsPanel;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
 
 namespace TelveTix
 {

@@ -1,9 +1,8 @@
 using System;
-using static TsDrawingUtilities;
-using static TsDrawingEnums;
-using static TsPlatform;
-using static TsPlatform.TsEvent;
-using static TsCommunications;
+using static TelveTix.TsDrawingEnums;
+using TsPlatform;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
+using static TelveTix.TsCommunications;
 
 namespace TelveTix {
 	public class frmNewOrExistingDefect: TsPanelForm {
@@ -56,7 +55,7 @@ namespace TelveTix {
 		private class mbrDefectList_ButtonClicked: EventHandler {
 			public override void EventFired(ref Object Param1, ref Object Param2) {
 				var WorkingDefectDetails = (DefectStruct)Param1;
-				new frmShowDefectDetails(WorkingDetails:WorkingDefectDetails, ParentForm:(frmNewOrExistingDefect)ParentObject).Show(Modal:false);
+				new frmShowDefectDetails(DefectDetails:WorkingDefectDetails, ParentForm:(frmNewOrExistingDefect)ParentObject).Show(false);
 			}
 		}
 	}

@@ -1,7 +1,6 @@
 using System;
-using static TsDrawingUtilities;
-using static TsPlatform;
-using static TsPlatform.TsEvent;
+using TsPlatform;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
 
 namespace TelveTix {
 	public class frmOldMessages: TsPanelForm {
@@ -22,7 +21,7 @@ namespace TelveTix {
 		
 		private class mbrButtonList_ButtonClicked: EventHandler {
 			public override void EventFired(ref Object theTag, ref Object Param2) {
-				new frmOldMessagesForDay(ParentForm:(frmOldMessages)ParentObject, forDay:(PlatformDateTime)theTag).Show(Modal:false);
+				new frmOldMessagesForDay(ParentForm:(frmOldMessages)ParentObject, forDay:(PlatformDateTime)theTag).Show(false);
 			}
 
 		}

@@ -1,7 +1,6 @@
 using System;
-using static TsDrawingUtilities;
-using static TsPlatform;
-using static TsPlatform.TsEvent;
+using TsPlatform;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
 
 namespace TelveTix {
 	public class frmOldMessagesForDay: TsPanelForm {
@@ -20,7 +19,7 @@ namespace TelveTix {
 			public override void EventFired(ref Object ByValtheTag, ref Object Param2) {
 				TsButton TheButton = (TsButton)Param2;
 
-				new frmMessage(ParentForm:(frmOldMessagesForDay)ParentObject, theNewMessage:false, Param2:TheButton).Show(Modal:false);
+				new frmMessage(ParentForm:(frmOldMessagesForDay)ParentObject, NewMessage:false, ParentButton:TheButton).Show(false);
 			}
 		}
 	}

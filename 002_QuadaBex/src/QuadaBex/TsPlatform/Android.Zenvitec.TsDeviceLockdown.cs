@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TsSystemTimers;
+using static TsPlatform.TsSystemTimers;
 
 namespace TsPlatform
 {

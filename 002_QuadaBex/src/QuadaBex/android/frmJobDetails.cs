@@ -5,8 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using TsPlatform;
-using TsPlatform.TsEvent;
-using TsStruct;
+using static TelveTix.TsStruct;
 using EventHandler = TsPlatform.TsEvent.EventHandler;
 
 namespace TelveTix
@@ -162,7 +161,7 @@ namespace TelveTix
 				Panel.AddObject(mbrPreJobChecksButton.Click.AddEventHandler(mbrPreJobChecks_Clicked));
 			}
 
-			if (!mbrJobStruct.Accepted && mbrJobStruct.LegStartFinish == TsJobData.LegType.Start)
+			if (!mbrJobStruct.Accepted && mbrJobStruct.LegStartFinish == TsJobData.enmStartFinish.StartOfLeg)
 			{
 				Panel.AddObject(mbrAcceptJobButton);
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuadaBexTS;
 using TsPlatform;
 using static TelveTix.TsCommunications;
 using static TelveTix.TsDrawingEnums;
@@ -361,7 +360,7 @@ namespace TelveTix
 
 
                     // Handle logff checklist popup, but go straight through if the checklist file is missing because we will want to close the connection and hide this panel
-                    string checkListFolder = TsDefectCategories.getFolder("Logoff", TsPersistentSettings.VehicleType.Value);
+                    string checkListFolder = TsDefectCategories.getFolder("Logoff", TsPersistentSettings.VehicleType.Value, null);
                     TsCommunications.DefectStruct[] currentDefects = new TsCommunications.DefectStruct[] { };
                     string defectNumbers = "";
                     TsCommunications.VehicleDefectCheck(TsPersistentSettings.Cab.Value, TsPersistentSettings.Trailer.Value, ref currentDefects, ref defectNumbers, true);
@@ -415,8 +414,8 @@ namespace TelveTix
                              new PlatformTimeSpan(0L),
                                TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Driving),
                                TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Rest),
-                               TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Work).Add(TimeTravelling),
-                               TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Available),
+                               TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.OtherTime).Add(TimeTravelling),
+                               TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.POA),
                                LogoffOdo, LogonOdo,
                                TsPersistentSettings.PumpFuel.Value,
                                TsPersistentSettings.BulkFuel.Value,
@@ -626,9 +625,9 @@ namespace TelveTix
         private void SetTimes()
         {
             mbrTotalDrivingClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Driving));
-            mbrTotalWorkClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Work));
+            mbrTotalWorkClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.OtherTime));
             mbrTotalRestClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Rest));
-            mbrTotalPOAClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Available));
+            mbrTotalPOAClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.POA));
             mbrTotalShiftclock.setTimeValue(TsTimeManagement.TotalTimeThisShift());
             mbrDtrclock.setTimeValue(TsTimeManagement.DrivingTimeRemaining());
         }

@@ -1,6 +1,6 @@
 using System;
 using TsPlatform;
-using TsStruct;
+using static TelveTix.TsStruct;
 
 namespace TelveTix
 {

@@ -157,7 +157,7 @@ namespace TelveTix
                 return;
             }
 
-            if (TsTimeManagement.DrivingTimeRemaining().TotalMinutes() <= 0 && TsTimeManagement.CurrentTachoMode().Value != enmTachoMode.Off && TsJobData.TachoAndWorkingTimeEnabled() && !TsCommunications.HideTachoButton())
+            if (TsTimeManagement.DrivingTimeRemaining().TotalMinutes() <= 0 && TsTimeManagement.CurrentTachoMode().Value != TsTimeManagement.enmTachoStates.Rest && TsJobData.TachoAndWorkingTimeEnabled() && !TsCommunications.HideTachoButton())
             {
                 WarningText = "Overdue to take a rest";
                 WarningIcon = TsDrawingEnums.enmSymbol.Bed;
@@ -165,7 +165,7 @@ namespace TelveTix
                 return;
             }
 
-            if (TsTimeManagement.DrivingTimeRemaining().TotalMinutes() <= 15 && TsTimeManagement.CurrentTachoMode().Value != enmTachoMode.Off && TsJobData.TachoAndWorkingTimeEnabled() && !TsCommunications.HideTachoButton())
+            if (TsTimeManagement.DrivingTimeRemaining().TotalMinutes() <= 15 && TsTimeManagement.CurrentTachoMode().Value != TsTimeManagement.enmTachoStates.Rest && TsJobData.TachoAndWorkingTimeEnabled() && !TsCommunications.HideTachoButton())
             {
                 WarningText = "Rest required in " + Convert.ToInt32(TsTimeManagement.DrivingTimeRemaining().TotalMinutes()) + " minutes";
                 WarningIcon = TsDrawingEnums.enmSymbol.Bed;
@@ -173,7 +173,7 @@ namespace TelveTix
                 return;
             }
 
-            if (TsTimeManagement.CurrentTachoMode().Value == enmTachoMode.Off && TsTimeManagement.hasMovedDuringRest())
+            if (TsTimeManagement.CurrentTachoMode().Value == TsTimeManagement.enmTachoStates.Rest && TsTimeManagement.hasMovedDuringRest())
             {
                 WarningText = "The vehicle is moving during a rest";
                 WarningIcon = TsDrawingEnums.enmSymbol.Bed;

@@ -847,7 +847,7 @@ namespace TelveTix
         private static void PxSendPicture(string databasekey, string userKey, string PictureName, string Subfolder, int FileCount, bool SendEmail, bool newPlatform = false, string marriedDBKey = "", string marriedServer = "")
         {
             string isEmail = SendEmail ? "True" : "False";
-            GeneralSuccessIdentifierCheck(SendHttpRequest(TsQuery.GenerateUrl("SendPicture", (! newPlatform ? TsQuery.enmCoreModule.PublicForSignaturesOnly : TsQuery.enmCoreModule.LegacyUnsafeForAnyReason), databasekey, userKey, new { PictureName = newPlatform ? PictureName : Uri.EscapeDataString(PictureName), FileCount, isEmail, Subfolder, marriedDBKey }, 0, "", marriedServer)));
+            GeneralSuccessIdentifierCheck(SendHttpRequest(TsQuery.GenerateUrl("SendPicture", (! newPlatform ? TsQuery.enmCoreModule.ForceOldPlatform : TsQuery.enmCoreModule.ForceNewPlatform), databasekey, userKey, new { PictureName = newPlatform ? PictureName : Uri.EscapeDataString(PictureName), FileCount, isEmail, Subfolder, marriedDBKey }, 0, "", marriedServer)));
         }
     }
 }

@@ -4,14 +4,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Linq;
-using TelveTix.Communications;
-using TsServices.Services;
-using TsServices;
 
 using TsPlatform;
-using TsStruct;
-using TsStruct.StatsLog;
-using TsStruct.Jobs;
+using static TelveTix.TsStruct;
 
 namespace TelveTix
 {

@@ -82,7 +82,7 @@ namespace TelveTix
 
         public TsEvent ValueChanged = new TsEvent(true);
 
-        public TsEntryButton(string ObjectName, int Left, int Top, int Width, int Height, string Name, string theValue, TsPersistentSetting.enmKeyBoardOption KeyboardOption, string OptionsFilename, string[] OptionsArray, bool checkValid = false, bool defaultValue = false, bool translateValue = true, bool showComplete = false) : base(ObjectName, Left, Top, Width, Height, Height, enmScrollOptions.NotScrollable, enmBackoutOptions.DisableBackout)
+        public TsEntryButton(string ObjectName, int Left, int Top, int Width, int Height, string Name, string theValue, TsPersistentSetting.enmKeyBoardOption KeyboardOption = TsPersistentSetting.enmKeyBoardOption.AlphaNumeric, string OptionsFilename = "", string[] OptionsArray = null, bool checkValid = false, bool defaultValue = false, bool translateValue = true, bool showComplete = false) : base(ObjectName, Left, Top, Width, Height, Height, enmScrollOptions.NotScrollable, enmBackoutOptions.DisableBackout)
         {
             mbrShowCompleted = showComplete;
             mbrReportFailedTranslationValue = translateValue;
@@ -205,7 +205,7 @@ namespace TelveTix
                     }
                     else if (entryButton.mbrKeyboardOption == TsPersistentSetting.enmKeyBoardOption.AlphaNumeric)
                     {
-                        newValue = TsKeyboardDialog.Display(null, entryButton.mbrButton.getLegend(false), entryButton.mbrName);
+                        newValue = TsKeyboardDialog.Display(null, entryButton.mbrButton.getLegend(false), entryButton.mbrName, TsPersistentSetting.enmKeyBoardOption.AlphaNumeric);
                     }
                     else if (entryButton.mbrKeyboardOption == TsPersistentSetting.enmKeyBoardOption.Email)
                     {                        

@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using TelveTix;
 using TsPlatform;
+using com.QuadaBex;
 
 namespace NorreLio
 {

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
 using Android.Support.V4.App;
+using com.QuadaBex;
 
 namespace TsPlatform
 {

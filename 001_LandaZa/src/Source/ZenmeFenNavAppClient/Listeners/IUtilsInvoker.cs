@@ -1,5 +1,6 @@
 using System;
 using Android.Runtime;
+using Java.Interop;
 
 namespace Com.Zenmefen.Navapp {
 	[global::Android.Runtime.Register ("com/zenmefen/navapp/Utils", DoNotGenerateAcw=true)]

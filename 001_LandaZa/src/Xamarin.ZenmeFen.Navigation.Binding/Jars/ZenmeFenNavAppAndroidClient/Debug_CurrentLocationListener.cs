@@ -7,58 +7,7 @@ using Java.Interop;
 namespace Com.Zenmefen.Navapp {
 
 	// Metadata.xml XPath interface reference: path="/api/package[@name='com.zenmefen.navapp']/interface[@name='Debug.CurrentLocationListener']"
-	[global::Android.Runtime.Register ("com/zenmefen/navapp/Debug$CurrentLocationListener", DoNotGenerateAcw=true)]
-	internal class IDebugCurrentLocationListenerInvoker : global::Java.Lang.Object, global::Com.Zenmefen.Navapp.IDebugCurrentLocationListener {
-		nint class_ref;
-
-		static IntPtr java_class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
-		public override global::Java.Interop.JniPeerMembers JniPeerMembers {
-			get { return _members; }
-		}
-
-		protected override IntPtr ThresholdClass {
-			get { return class_ref; }
-		}
-
-		protected override global::System.Type ThresholdType {
-			get { return _members.ManagedPeerType; }
-		}
-
-		public static  IDebugCurrentLocationListener GetObject (IntPtr handle, global::Android.Runtime.JniHandleOwnership transfer)
-		{
-			return global::Java.Lang.Object.GetObject<IDebugCurrentLocationListener> (handle, transfer);
-		}
-
-		static IntPtr Validate (IntPtr handle)
-		{
-			if (!global::Android.Runtime.JNIEnv.IsInstanceOf (handle, java_class_ref))
-				throw new global::System.InvalidCastException (string.Format ("Unable to convert instance of type '{0}' to type '{1}'.",
-						global::Android.Runtime.JNIEnv.GetClassNameFromInstance (handle), "com.zenmefen.navapp.Debug.CurrentLocationListener"));
-			return handle;
-		}
-
-		protected override void Dispose (bool disposing)
-		{
-			if (class_ref != IntPtr.Zero)
-				global::Android.Runtime.JNIEnv.DeleteGlobalRef (class_ref);
-			class_ref = IntPtr.Zero;
-			base.Dispose (disposing);
-		}
-
-	
-
-		public IDebugCurrentLocationListenerInvoker (IntPtr handle, global::Android.Runtime.JniHandleOwnership transfer) : base (Validate (handle), transfer)
-		{
-			IntPtr local_ref = JNIEnv.GetObjectClass (((global::Java.Lang.Object) this).Handle);
-			class_ref = JNIEnv.NewGlobalRef (local_ref);
-			JNIEnv.DeleteLocalRef (local_ref);
-		}
-
+	internal partial class IDebugCurrentLocationListenerInvoker {
 		static Delegate cb_onCurrentLocationResult_Lcom_zenmefen_navapp_Debug_CurrentLocationResult_;
 #pragma warning disable 0169
 		static Delegate GetOnCurrentLocationResult_Lcom_zenmefen_navapp_Debug_CurrentLocationResult_Handler ()
@@ -85,7 +34,5 @@ namespace Com.Zenmefen.Navapp {
 			__args [0] = new JValue ((p0 == null) ? IntPtr.Zero : ((global::Java.Lang.Object) p0).Handle);
 			JNIEnv.CallVoidMethod  (((global::Java.Lang.Object) this).Handle, id_onCurrentLocationResult_Lcom_zenmefen_navapp_Debug_CurrentLocationResult_, __args);
 		}
-
-		internal static readonly JniPeerMembers _members =  new XAPeerMembers ("com/zenmefen/navapp/Debug$CurrentLocationListener", typeof (IDebugCurrentLocationListenerInvoker));
 	}
 }

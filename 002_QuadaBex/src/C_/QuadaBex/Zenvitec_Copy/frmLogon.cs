@@ -1,19 +1,17 @@
 using System;
-using ZenvitecModuleData;
-using TelveTix.Server;
 using TsPlatform;
 
 namespace TelveTix {
     public class frmLogon : TsPanelForm {
         public bool mbrHelperLogonMode;
-        TsLabel mbrTopLabel = new TsLabel("mbrTopLabel", "Logon", 10, 10, 220, 40, true, 10, 12, TsLabel.enmGravity.Default, frmBackground: false, frmBorder: true);
+        TsLabel mbrTopLabel = new TsLabel("mbrTopLabel", "Logon", 10, 10, 220, 40, true, 10, 12, TsLabel.enmGravity.Default, false, true);
         public TsEntryButton mbrUsernameEntryButton = new TsEntryButton("mbrUsernameEntryButton", 10, 60, 220, 60, TsPersistentSettings.Username);
         public TsEntryButton mbrPasswordEntryButton = new TsEntryButton("mbrPasswordEntryButton", 10, 125, 220, 60, "Password", "", TsPersistentSetting.enmKeyBoardOption.Numeric);
         TsEntryButton mbrCompanyButton = new TsEntryButton("mbrCompanyButton", 10, 190, 220, 60, TsPersistentSettings.Company);
         TsButton mbrQRLogonButton = new TsButton("mbrQRLogonButton", "QR Logon", true, TsDrawingEnums.enmButtonColor.Amber, TsDrawingEnums.enmSymbol.None);
         TsButton mbrPinLogonButton = new TsButton("mbrPinLogonButton", "PIN Logon", true, TsDrawingEnums.enmButtonColor.Amber, TsDrawingEnums.enmSymbol.None);
-        TsButton mbrCancelButton = new TsButton("mbrCancelButton", 10, 270, 105, 40, TsDrawingEnums.enmButtonColor.Gray, "Back", TsDrawingEnums.enmSymbol.Up, frmForeground: true);
-        TsButton mbrLogonButton = new TsButton("mbrLogonButton", 125, 270, 105, 40, TsDrawingEnums.enmButtonColor.Green, "Logon", TsDrawingEnums.enmSymbol.None, frmForeground: true);
+        TsButton mbrCancelButton = new TsButton("mbrCancelButton", 10, 270, 105, 40, TsDrawingEnums.enmButtonColor.Gray, "Back", TsDrawingEnums.enmSymbol.Up, true);
+        TsButton mbrLogonButton = new TsButton("mbrLogonButton", 125, 270, 105, 40, TsDrawingEnums.enmButtonColor.Green, "Logon", TsDrawingEnums.enmSymbol.None, true);
         bool mbrAutoLogon;
         private Gdpr mbrGdpr;
 
@@ -96,7 +94,7 @@ namespace TelveTix {
         }
         void mbrCancelButton_Click() {
             if(mbrHelperLogonMode) {
-                mbrDialogResult = (int)enmDialogResult.Cancel;
+                mbrDialogResult = (int)enmDialogResults.Back;
                 return;
             }
             this.Close();
@@ -270,7 +268,7 @@ namespace TelveTix {
                 frmLogon tsForm = new frmLogon(null,true);
                 TsPleaseWaitForm.Close();
                 int helperModeResult = tsForm.ShowDialog(false);
-                if(helperModeResult == (int)TsForm.enmDialogResult.Cancel) {
+                if(helperModeResult == (int)TsForm.enmDialogResults.Back) {
                     PlatformFile sessionFile = new PlatformFile("CtrTsSession.txt",false);
                     sessionFile.Delete();
                     theParent.Show(false);
@@ -281,7 +279,7 @@ namespace TelveTix {
 
 
             if(mbrHelperLogin) {
-                dialogeRequest = (int)TsForm.enmDialogResult.LogonSuccessSkipHelper;
+                dialogeRequest = (int)TsForm.enmDialogResults.OK;
                 return;
             }
 
@@ -452,7 +450,7 @@ namespace TelveTix {
                     PlatformGps.Instance.completeCheckLocationSettings();
                 }
                 TsSetupChecks.SettingType setting = setupChecks.doSetupChecks(false);
-                while(setting != TsSetupChecks.SettingType.NoSettingRequired) {
+                while(setting != TsSetupChecks.SettingType.NA) {
                     TsForm settingsForm = new frmInstruction(theParent,"Setting Required",setting);
                     settingsForm.ShowDialog(false);
                     setting = setupChecks.doSetupChecks(true);
@@ -524,7 +522,7 @@ namespace TelveTix {
                     var cl = new frmCheckList(this,CheckTypes.Regulation,new TsCommunications.DefectStruct[0],"","",check,null);
                     if(string.IsNullOrWhiteSpace(TsStateSettings.RequiredRegulationChecks[0]))
                         skipNextCheck = true;
-                    if(cl.GetDialogResult() == (int)enmDialogResult.Cancel) {
+                    if(cl.GetDialogResult() == (int)enmDialogResults.Back) {
                         // If cancel was pressed, we must force log off (the user has to be presented with it
                         cl.Close();
                         return;
@@ -577,7 +575,7 @@ namespace TelveTix {
                         resource = TsPersistentSettings.ChecksDriverName.Value;
                     }
 
-                    TsCommunications.QueueLogonReport(PlatformDateTime.Now(),int.Parse(TsPersistentSettings.LogonOdometer.Value),deviceDetails.DeviceDetailsString(),reg,trailer,resource,receiveResponse: true,checksCompleted: frmCheckList.CurrentCheckIdentifier,regulationLogonTimestamp: regulationTimestamp);
+                    TsCommunications.QueueLogonReport(PlatformDateTime.Now(),int.Parse(TsPersistentSettings.LogonOdometer.Value),deviceDetails.DeviceDetailsString(),reg,trailer,resource,"","",true,new string[0],frmCheckList.CurrentCheckIdentifier,"",gdprTimestamp: regulationTimestamp);
                 }
                 if(TsCommunications.OutgoingDataEnabled() && string.IsNullOrWhiteSpace(pin)) {
                     new TsContacts().PerformUpdate();

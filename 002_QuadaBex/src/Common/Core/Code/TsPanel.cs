@@ -1,5 +1,5 @@
 using System;
-using static TsLib.TsPlatform;
+using TsPlatform;
 using System.Collections.Generic;
 
 namespace TelveTix
@@ -27,7 +27,7 @@ namespace TelveTix
         /// This should only be used when this panel will not be added to another panel and is solitary on a form.
         /// Otherwise use the AddObject method of the parent to TsPanel and it will set the parent form properly.
         /// </summary>
-        public TsPanel(string Name, int Left, int Top, int Width, int Height, int Increment, enmScrollOptions ScrollOption, enmBackoutOptions BackoutOption, TsForm ParentForm) : base(Name)
+        public TsPanel(string Name, int Left, int Top, int Width, int Height, int Increment, enmScrollOptions ScrollOption, enmBackoutOptions BackoutOption, TsForm ParentForm = null) : base(Name)
         {
             Setup(Left, Top, Width, Height, Increment, ScrollOption, BackoutOption, ParentForm);
             mbrTopLabel = null;

@@ -1,4 +1,4 @@
-using static TsLib.TsPlatform;
+using TsPlatform;
 using System;
 
 namespace TelveTix

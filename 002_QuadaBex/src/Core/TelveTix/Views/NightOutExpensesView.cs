@@ -198,7 +198,7 @@ namespace TelveTix
             SignatureFile.Delete();
 
       
-            GeneralSuccessIdentifierCheck(SendHttpRequest(TsQuery.GenerateUrl("ReportVehicleCheck", (tomcatCheck ? TsQuery.enmCoreModule.LoginCore : TsQuery.enmCoreModule.JobsUpdate),
+            GeneralSuccessIdentifierCheck(SendHttpRequest(TsQuery.GenerateUrl("ReportVehicleCheck", (tomcatCheck ? TsQuery.enmCoreModule.ForceNewPlatform : TsQuery.enmCoreModule.JobsUpdate),
                 databaseKey, userKey,
                 new
                 {

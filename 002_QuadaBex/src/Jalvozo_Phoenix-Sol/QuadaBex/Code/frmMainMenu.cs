@@ -23,18 +23,18 @@ namespace TelveTix
             mbrMenuType = MenuType;
             mbrReturnForm = ParentTsForm;
 
-            if (mbrMenuType == frmMainMenu.enmMenuTypes.Normal || mbrMenuType == frmMainMenu.enmMenuTypes.RestPOA)
+            if (mbrMenuType == frmMainMenu.enmMenuTypes.MainMenu || mbrMenuType == frmMainMenu.enmMenuTypes.RestPOA)
             {
                 mbrPanel = new TsPanel("mbrPanel", 10, 60, 220, 200, 200, TsPanel.enmScrollOptions.Scrollable, TsPanel.enmBackoutOptions.EnableBackout, this, ref mbrTopLabel);
             }
 
             if ((mbrMenuType == frmMainMenu.enmMenuTypes.RestPOA))
             {
-                if (TsTimeManagement.CurrentTachoMode().Value == TsMode.ModeEnum.Rest)
+                if (TsTimeManagement.CurrentTachoMode().Value == TsTimeManagement.enmTachoStates.Rest)
                 {
                     mbrTopLabel.setLegend("Rest Options");
                 }
-                else if (TsTimeManagement.CurrentTachoMode().Value == TsMode.ModeEnum.POA)
+                else if (TsTimeManagement.CurrentTachoMode().Value == TsTimeManagement.enmTachoStates.POA)
                 {
                     mbrTopLabel.setLegend(TsCommunications.POALegend() + " Options");
                 }
@@ -49,7 +49,7 @@ namespace TelveTix
                 mbrButtonList.Add("Fuel Entry", "Fuel Entry", TsDrawingEnums.enmButtonColor.Blue, TsDrawingEnums.enmSymbol.Fuel);
             }
 
-            if (TsJobData.DefectsAndMaintenanceEnabled() && !TsCommunications.isSubContractor && mbrMenuType == frmMainMenu.enmMenuTypes.Normal && !TsCommunications.isInJobPreviewMode() && TsMenuFile.IsInMenuFile("Vehicle Checks"))
+            if (TsJobData.DefectsAndMaintenanceEnabled() && !TsCommunications.isSubContractor && mbrMenuType == frmMainMenu.enmMenuTypes.MainMenu && !TsCommunications.isInJobPreviewMode() && TsMenuFile.IsInMenuFile("Vehicle Checks"))
             {
                 mbrButtonList.Add("Vehicle Checks", "Vehicle Checks", TsDrawingEnums.enmButtonColor.Blue, TsDrawingEnums.enmSymbol.Truck);
             }
@@ -78,7 +78,7 @@ namespace TelveTix
                 mbrButtonList.Add("Settings", "Settings", TsDrawingEnums.enmButtonColor.Blue, TsDrawingEnums.enmSymbol.Spanner);
             }
 
-            if (TsJobData.TachoAndWorkingTimeEnabled() && !TsCommunications.isInJobPreviewMode() && mbrMenuType == frmMainMenu.enmMenuTypes.Normal && !TsCommunications.HideTachoButton())
+            if (TsJobData.TachoAndWorkingTimeEnabled() && !TsCommunications.isInJobPreviewMode() && mbrMenuType == frmMainMenu.enmMenuTypes.MainMenu && !TsCommunications.HideTachoButton())
             {
                 if (TsMenuFile.IsInMenuFile("Start Rest"))
                 {
@@ -244,7 +244,7 @@ namespace TelveTix
                 }
                 else if (buttonLegend == "Vehicle Checks")
                 {
-                    if (formMore.mbrMenuType == frmMainMenu.enmMenuTypes.Normal)
+                    if (formMore.mbrMenuType == frmMainMenu.enmMenuTypes.MainMenu)
                     {
                         new frmCheckOptions(validForm).Show(false);
                         return;
@@ -400,7 +400,7 @@ namespace TelveTix
                                         TsPleaseWaitForm.Show(null, "");
                                         PlatformThread.Sleep(2000);
                                         TsStateSettings.TemporarilyUnlockLockdown = true;
-                                        if (new PlatformApplyNewVersion().DownloadAndInstallPPWMobile())
+                                        if (new PlatformApplyNewVersion().DownloadAndInstallPELNEZAMobile())
                                         {
                                             TsPleaseWaitForm.CloseQuietly();
                                             retry = false;

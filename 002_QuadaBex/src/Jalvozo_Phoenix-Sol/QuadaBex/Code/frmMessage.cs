@@ -89,7 +89,7 @@ namespace TelveTix
                     optionsForm.AddButton("Reply", TsDrawingEnums.enmButtonColor.Blue);
                     optionsForm.AddButton("Delete", TsDrawingEnums.enmButtonColor.Red);
 
-                    if (optionsForm.ShowDialog(false) == TsSelectionForm.enmExitState.OkButton)
+                    if (optionsForm.ShowDialog(false) == TsForm.enmDialogResults.OK)
                     {
                         option = optionsForm.GetSelectedButton().getLegend(false);
                     }

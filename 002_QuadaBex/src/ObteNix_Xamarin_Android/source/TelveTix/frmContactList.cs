@@ -1,4 +1,4 @@
-using TsPlatform.TsEvent;
+using static TsPlatform.TsEvent;
 
 namespace TelveTix
 {

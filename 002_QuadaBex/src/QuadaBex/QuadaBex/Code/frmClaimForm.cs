@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using TsPlatform;
-using TsCommunications;
-using TsDrawingEnums;
+using static TelveTix.TsCommunications;
+using static TelveTix.TsDrawingEnums;
 
 namespace TelveTix
 {

@@ -1,7 +1,7 @@
 using System;
 using TsPlatform;
-using TsCommunications;
-using TsDrawingEnums;
+using static TelveTix.TsCommunications;
+using static TelveTix.TsDrawingEnums;
 
 namespace TelveTix
 {

@@ -1,7 +1,7 @@
 using System;
 using TsPlatform;
-using TsCommunications;
-using TsDrawingEnums;
+using static TelveTix.TsCommunications;
+using static TelveTix.TsDrawingEnums;
 
 namespace TelveTix
 {
@@ -107,7 +107,7 @@ namespace TelveTix
                     TsPleaseWaitForm.CloseQuietly();
                 }
 
-                lclForm.mbrDialogResult = TsForm.enmDialogResult.OK;
+                lclForm.mbrDialogResult = TsForm.enmDialogResults.OK;
             }
         }
 

@@ -8,7 +8,6 @@ using System;
 using TelveTix;
 using TsPlatform;
 using static Android.Widget.TextView;
-using static TelveTix.TsSelectorPanel;
 
 namespace com.QuadaBex.BridgeControls
 {

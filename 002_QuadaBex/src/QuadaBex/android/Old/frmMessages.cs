@@ -8,9 +8,8 @@ using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 using Plugin.Permissions.Abstractions;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using TsPlatform;
-using static TelveTix.TsSoundControl;
 
 namespace TelveTix
 {

@@ -9,7 +9,7 @@ namespace com.QuadaBex.Account
     [Android.App.Service]
     [Android.App.IntentFilter(new String[] { "android.accounts.AccountAuthenticator" })]
     [Android.App.MetaData("android.accounts.AccountAuthenticator", Resource = "@xml/authenticator")]
-    class AuthenticatationService : Service
+    class AuthenticatationService : Android.App.Service
     {
         private static AccountAuthenticator accountAuthenticator = null;
 
@@ -89,7 +89,7 @@ namespace com.QuadaBex.Account
     [Service]
     [Android.App.IntentFilter(new String[] { "android.accounts.SyncAdapter" })]
     [Android.App.MetaData("android.content.SyncAdapter", Resource = "@xml/sync_contacts")]
-    class ContactsSyncAdapterService : Service
+    class ContactsSyncAdapterService : Android.App.Service
     {
         private static SyncAdapterImpl sSyncAdapter = null;
 

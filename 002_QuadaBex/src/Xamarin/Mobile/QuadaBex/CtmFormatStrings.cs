@@ -1,7 +1,6 @@
 using System;
 using TelveTix;
 using TsPlatform;
-using TsUtilityObjects;
 
 internal static class CtmFmt
 {

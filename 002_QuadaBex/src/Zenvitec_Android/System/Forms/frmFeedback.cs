@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 
 namespace TelveTix
 {
@@ -72,7 +72,7 @@ namespace TelveTix
                 parentFormObject.mbrJobStruct.PostSignatureFeedback = feedbackForm.Question + "~" + feedbackForm.Answer;
                 TsJobData.RecordFeedback(ref parentFormObject.mbrJobStruct);
 
-                feedbackForm.SetDialogResult(enmFormResult.OK);
+                feedbackForm.SetDialogResult(TsForm.enmDialogResults.OK);
             }
         }
     }

@@ -841,7 +841,7 @@ namespace com.QuadaBex.Activities
             if (coreForm.GetType() == typeof(frmMainMenu))
             {
                 frmMainMenu mainMenu = (frmMainMenu)coreForm;
-                if (mainMenu.getMainMenuType() == frmMainMenu.enmMenuTypes.SwitchMenu
+                if (mainMenu.getMainMenuType() == frmMainMenu.enmMenuTypes.MainMenu
                     || mainMenu.getMainMenuType() == TelveTix.frmMainMenu.enmMenuTypes.RestPOA)
                 {
                     typeOfActivity = typeof(Act_AutoBridge);

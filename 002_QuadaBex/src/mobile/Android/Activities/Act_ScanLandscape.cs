@@ -14,7 +14,6 @@ using Android.Hardware;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Content.PM;
-using com.QuadaBex.Classes;
 using Camera = Android.Hardware.Camera;
 
 namespace com.QuadaBex.Activities

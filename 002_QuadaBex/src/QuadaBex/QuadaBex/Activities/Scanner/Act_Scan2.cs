@@ -9,7 +9,6 @@ using Android.Widget;
 using com.refractored.monodroidtoolkit;
 using com.QuadaBex.BridgeControls;
 using com.QuadaBex.Utils;
-using com.QuadaBex.Utils.View;
 using Java.Lang.Reflect;
 using OpenCV.Android;
 using OpenCV.Core;

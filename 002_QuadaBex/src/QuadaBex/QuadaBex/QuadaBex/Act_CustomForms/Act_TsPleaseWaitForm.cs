@@ -8,7 +8,6 @@ using Android.Views.Animations;
 
 using TelveTix;
 using TsPlatform;
-using com.QuadaBex.MyOpenCV;
 
 using com.QuadaBex;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TsPermission;
+using TsDialog = TelveTix.TsForm;
 using TsPlatform;
 
 namespace TelveTix
@@ -29,7 +29,7 @@ namespace TelveTix
         private static string mbrChecksFolder = "";
 
         public frmCheckList(TsForm ParentForm, CheckTypes CheckType, TsCommunications.DefectStruct[] ExistingDefectList,
-            string Cab, string Trailer, string Type, string[] ScannedDocuments, int LegID, string smallPrint = "", long gdprTimestamp = -1)
+            string Cab, string Trailer, string Type, string[] ScannedDocuments, int LegID = -1, string smallPrint = "", long gdprTimestamp = -1)
             : base(ParentForm, "Vehicle Checks", TsPanel.enmBackoutOptions.DisableBackout, true)
         {
             int currentKey = TsCommunications.UserKey();

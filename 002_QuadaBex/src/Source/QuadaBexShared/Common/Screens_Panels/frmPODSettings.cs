@@ -1,7 +1,6 @@
 using TelveTix;
 using TsPlatform;
-using TsPlatform.TsControls;
-using TsPlatform.TsEvent;
+using static TsPlatform.TsEvent;
 
 namespace TelveTix
 {

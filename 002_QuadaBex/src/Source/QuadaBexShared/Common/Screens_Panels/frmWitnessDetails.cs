@@ -1,9 +1,6 @@
 using System;
 using TsPlatform;
-using TsPlatform.TsPersistentSettingClasses;
-using TsCommsController;
-using TsPlatform.TsControls;
-using TsPlatform.TsEvent;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
 using TelveTix;
 
 

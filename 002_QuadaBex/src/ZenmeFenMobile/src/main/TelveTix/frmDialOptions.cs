@@ -1,6 +1,6 @@
 using Plugin.Permissions.Abstractions;
 using TsPlatform;
-using TsPlatform.TsEvent;
+using static TsPlatform.TsEvent;
 
 namespace TelveTix
 {

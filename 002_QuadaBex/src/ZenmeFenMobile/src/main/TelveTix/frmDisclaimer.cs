@@ -1,4 +1,4 @@
-using TsPlatform.TsEvent;
+using static TsPlatform.TsEvent;
 
 namespace TelveTix
 {
@@ -34,7 +34,7 @@ namespace TelveTix
             public override void EventFired(ref object Param1, ref object Param2, ref object Param3)
             {
                 frmDisclaimer frmDisclaimer = (frmDisclaimer)this.ParentObject;
-                frmDisclaimer.mbrDialogResult = TsPanel.enmDialogResult.Cancel;
+                frmDisclaimer.mbrDialogResult = TsForm.enmDialogResults.Back;
                 frmDisclaimer.Close();
             }
         }
@@ -44,7 +44,7 @@ namespace TelveTix
             public override void EventFired(ref object Param1, ref object Param2, ref object Param3)
             {
                 frmDisclaimer frmDisclaimer = (frmDisclaimer)this.ParentObject;
-                frmDisclaimer.mbrDialogResult = TsPanel.enmDialogResult.Ok;
+                frmDisclaimer.mbrDialogResult = TsForm.enmDialogResults.OK;
                 frmDisclaimer.Close();
             }
         }

@@ -1,5 +1,5 @@
 using TsPlatform;
-using TsPlatform.TsEvent;
+using static TsPlatform.TsEvent;
 
 namespace TelveTix
 {

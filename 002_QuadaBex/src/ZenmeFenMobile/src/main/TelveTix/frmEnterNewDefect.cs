@@ -1,6 +1,4 @@
-using TelveTix.Interfaces;
-using TelveTix.Interfaces.New.HelperInterfaces;
-using TsPlatform.TsEvent;
+using static TsPlatform.TsEvent;
 using TsPlatform;
 
 namespace TelveTix
@@ -142,7 +140,7 @@ namespace TelveTix
                 TsCommunications.QueueVehicleDefect(Cab, Trailer, TsDefectCategories.getDefectCategoryList(mbrType)[ParentForm.mbrCategoryNumber], ParentForm.mbrSubcategoryEntryButton.Value, ParentForm.mbrOpSecCondEntryButton.Value, ParentForm.mbrNotesEntryButton.Value, ParentForm.mbrPictureUID, ParentForm.mbrPictureCount - 1, TsPersistentSettings.LogonOdometer.Value);
                 ParentForm.Hide();
                 TsMessageDialog.DisplayOk(null, "Defect Report has been sent", "Message", true);
-                ParentForm.mbrDialogResult = TsPanel.enmDialogResult.Close;
+                ParentForm.mbrDialogResult = TsForm.enmDialogResults.Defect;
             }
         }
 

@@ -1,4 +1,4 @@
-using TsPlatform.TsEvent;
+using static TsPlatform.TsEvent;
 using TsPlatform;
 
 namespace TelveTix

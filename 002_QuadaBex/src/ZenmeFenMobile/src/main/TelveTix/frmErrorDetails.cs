@@ -1,4 +1,4 @@
-using TsPlatform.TsEvent;
+using static TsPlatform.TsEvent;
 
 namespace TelveTix
 {
@@ -44,7 +44,7 @@ namespace TelveTix
                 this.mbrUrgency.Value = Urgency;
             }
             this.ShowDialog(false);
-            if (mbrDialogResult == TsPanel.enmDialogResult.Ok)
+            if (mbrDialogResult == TsForm.enmDialogResults.OK)
             {
                 Quantity = this.mbrQuantity.Value;
                 ErrorType = this.mbrErrorType.Value;
@@ -57,7 +57,7 @@ namespace TelveTix
         {
             public override void EventFired(ref object Param1, ref object Param2, ref object Param3)
             {
-                ((frmErrorDetails)this.ParentObject).mbrDialogResult = TsPanel.enmDialogResult.Cancel;
+                ((frmErrorDetails)this.ParentObject).mbrDialogResult = TsForm.enmDialogResults.Back;
             }
         }
 
@@ -65,7 +65,7 @@ namespace TelveTix
         {
             public override void EventFired(ref object Param1, ref object Param2, ref object Param3)
             {
-                ((frmErrorDetails)this.ParentObject).mbrDialogResult = TsPanel.enmDialogResult.Ok;
+                ((frmErrorDetails)this.ParentObject).mbrDialogResult = TsForm.enmDialogResults.OK;
             }
         }
 

@@ -2,9 +2,8 @@ using System;
 using Android.Views;
 using Android.Widget;
 using TsPlatform;
-using TsPlatform.TsSystemTimers;
-using TsPlatform.TsEvent;
-using TsPlatform.TsBarcodeScanner;
+using static TsPlatform.TsSystemTimers;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
 using ZXing.QrCode;
 
 namespace TelveTix

@@ -1,5 +1,5 @@
 using TsPlatform;
-using TsTimeManagement;
+using static TelveTix.TsTimeManagement;
 namespace TelveTix
 {
     /// <summary>

@@ -12,12 +12,8 @@ using Android.Util;
 using Android.Widget;
 using com.QuadaBex.Activities;
 using Java.Util;
-using QuadaBex;
-using QuadaBex.Activities;
 using TelveTix;
-using TsDatabase;
 using static Android.Provider.CallLog;
-using static com.QuadaBex.Activities.DriverLoginActivity;
 
 namespace TsPlatform
 {

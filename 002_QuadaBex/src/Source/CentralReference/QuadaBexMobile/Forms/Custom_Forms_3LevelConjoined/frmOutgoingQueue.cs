@@ -1,6 +1,6 @@
 using System.Threading;
-using TsPlatform.TsEvent;
-using TsPlatform.TsSystemTimers;
+using static TsPlatform.TsEvent;
+using static TsPlatform.TsSystemTimers;
 
 namespace TelveTix
 {

@@ -1,6 +1,6 @@
 using System;
 using TsPlatform;
-using TsPlatform.TsEvent;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
 
 namespace TelveTix
 {

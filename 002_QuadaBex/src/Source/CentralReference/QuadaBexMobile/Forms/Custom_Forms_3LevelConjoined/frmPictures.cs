@@ -1,5 +1,5 @@
 using TsPlatform;
-using TsPlatform.TsEvent;
+using static TsPlatform.TsEvent;
 
 namespace TelveTix
 {
@@ -45,7 +45,7 @@ namespace TelveTix
         {
             public override void EventFired()
             {
-                (ParentObject as frmPictures).mbrDialogResult = TsForm.ButtonsPressed.Back;
+                (ParentObject as frmPictures).mbrDialogResult = TsForm.enmDialogResults.Back;
             }
         }
 

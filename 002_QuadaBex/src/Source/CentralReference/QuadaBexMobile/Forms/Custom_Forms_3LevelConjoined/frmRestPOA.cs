@@ -1,6 +1,6 @@
 using System;
-using TsPlatform.TsEvent;
-using TsPlatform.TsSystemTimers;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
+using static TsPlatform.TsSystemTimers;
 
 namespace TelveTix
 {
@@ -100,7 +100,7 @@ namespace TelveTix
         {
             mbrClock.setTimeValue(TsTimeManagement.TimeSinceLastModeChange());
             mbrTotalDrivingClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Driving));
-            mbrTotalWorkClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Working));
+            mbrTotalWorkClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.OtherTime));
             mbrTotalRestClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.Rest));
             mbrTotalPOAClock.setTimeValue(TsTimeManagement.TimeThisShift(TsTimeManagement.enmTachoStates.POA));
             mbrTotalShiftclock.setTimeValue(TsTimeManagement.TotalTimeThisShift());

@@ -1,8 +1,8 @@
 using System;
 using System.Threading;
 using TsPlatform;
-using TsPlatform.TsEvent;
-using TsPlatform.TsSystemTimers;
+using EventHandler = TsPlatform.TsEvent.EventHandler;
+using static TsPlatform.TsSystemTimers;
 
 namespace TelveTix
 {

@@ -1,7 +1,5 @@
 using System;
 using static TelveTix.TsCommunications;
-using static TelveTix.TsSms;
-using static TelveTix.TsSoundControl;
 using static TsPlatform.TsEvent;
 using static TsPlatform.TsPersistentSetting;
 

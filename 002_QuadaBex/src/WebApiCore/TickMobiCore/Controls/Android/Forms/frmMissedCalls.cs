@@ -1,7 +1,6 @@
 using TelveTix;
 using Plugin.Permissions.Abstractions;
 using static TelveTix.TsCommunications;
-using static TelveTix.TsSoundControl;
 using static TsPlatform.PlatformPhone;
 using TsPlatform;
 using System;
@@ -108,7 +107,7 @@ namespace TelveTix
 
                         Boolean lDelete = false;
 
-                        if (lSelectionForm.ShowDialog(false) == TsSelectionForm.enmReturnCodes.ReturnedOK)
+                        if (lSelectionForm.ShowDialog(false) == TsForm.enmDialogResults.OK)
                         {
                             lOption = lSelectionForm.GetSelectedButton().getLegend(false);
                         }

@@ -1,5 +1,4 @@
 using System;
-using static TelveTix.TsSoundControl;
 
 namespace TelveTix
 {

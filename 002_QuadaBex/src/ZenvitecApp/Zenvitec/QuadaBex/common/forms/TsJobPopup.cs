@@ -16,7 +16,7 @@ namespace TelveTix
 
         public TsJobPopup(TsJobData.JobDataStructure theJobStruct)
         {
-            if (theJobStruct.LegStartFinish == TsJobData.JobDataStructure.Types.enmStartFinish.Start)
+            if (theJobStruct.LegStartFinish == TsJobData.enmStartFinish.StartOfLeg)
             {
                 jobStart = true;
             }

@@ -1,6 +1,6 @@
 using System;
 using TelveTix;
-using TelveTix.TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 
 namespace TelveTix
 {
@@ -27,7 +27,7 @@ namespace TelveTix
             
             MBForm = new RegulationForm(ParentForm, Text, Button1Legend, Button1Color, Button2Legend, Button2Colour, formName, recordFailedTranslate);
             
-            if (MBForm.ShowDialog(false) == TsButton.enmButtonFlags.ButtonLeft)
+            if (MBForm.ShowDialog(false) == (int)TsDialogResult.Button1Clicked)
             {
                 return Button1Legend;
             }

@@ -1,5 +1,5 @@
 using System;
-using TelveTix.TsDrawingEnums;
+using static TelveTix.TsDrawingEnums;
 using TsPlatform;
 
 namespace TelveTix

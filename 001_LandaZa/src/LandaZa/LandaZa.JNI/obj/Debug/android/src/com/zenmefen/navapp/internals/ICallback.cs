@@ -2,6 +2,11 @@ using System;
 using Android.Runtime;
 
 namespace Com.Zenmefen.Navapp.Internals {
+	// Metadata.xml XPath interface reference: path="/api/package[@name='com.zenmefen.navapp.internals']/interface[@name='Callback']"
+	[Register ("com/zenmefen/navapp/internals/Callback", "", "Com.Zenmefen.Navapp.Internals.ICallbackInvoker")]
+	public interface ICallback : IJavaObject {
+	}
+
 	[global::Android.Runtime.Register ("com/zenmefen/navapp/internals/Callback", DoNotGenerateAcw=true)]
 	internal class ICallbackInvoker : Java.Lang.Object, global::Com.Zenmefen.Navapp.Internals.ICallback {
 

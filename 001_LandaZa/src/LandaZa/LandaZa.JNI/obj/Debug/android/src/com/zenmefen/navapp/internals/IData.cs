@@ -2,6 +2,11 @@ using System;
 using Android.Runtime;
 
 namespace Com.Zenmefen.Navapp.Internals {
+	// Metadata.xml XPath interface reference: path="/api/package[@name='com.zenmefen.navapp.internals']/interface[@name='Data']"
+	[Register ("com/zenmefen/navapp/internals/Data", "", "Com.Zenmefen.Navapp.Internals.IDataInvoker")]
+	public interface IData : IJavaObject {
+	}
+
 	[global::Android.Runtime.Register ("com/zenmefen/navapp/internals/Data", DoNotGenerateAcw=true)]
 	internal class IDataInvoker : Java.Lang.Object, global::Com.Zenmefen.Navapp.Internals.IData {
 

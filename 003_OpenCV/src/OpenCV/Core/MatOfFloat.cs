@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using Android.Runtime;
+using Java.Interop;
+
+namespace OpenCV.Core {
+
+	[global::Android.Runtime.Register ("org/opencv/core/MatOfFloat", DoNotGenerateAcw=true)]
+	public partial class MatOfFloat : global::OpenCV.Core.Mat {
+		static readonly JniPeerMembers _members = new XAPeerMembers ("org/opencv/core/MatOfFloat", typeof (MatOfFloat));
+
+		internal static new IntPtr class_ref {
+			get { return _members.JniPeerType.PeerReference.Handle; }
+		}
+
+		public override global::Java.Interop.JniPeerMembers JniPeerMembers {
+			get { return _members; }
+		}
+
+		protected override IntPtr ThresholdClass {
+			get { return _members.JniPeerType.PeerReference.Handle; }
+		}
+
+		protected override global::System.Type ThresholdType {
+			get { return _members.ManagedPeerType; }
+		}
+
+		protected MatOfFloat (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
+		{
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using Android.Runtime;
+using Java.Interop;
+
+namespace OpenCV.Core {
+
+	[global::Android.Runtime.Register ("org/opencv/core/MatOfInt4", DoNotGenerateAcw=true)]
+	public partial class MatOfInt4 : global::OpenCV.Core.Mat {
+		static readonly JniPeerMembers _members = new XAPeerMembers ("org/opencv/core/MatOfInt4", typeof (MatOfInt4));
+
+		internal static new IntPtr class_ref {
+			get { return _members.JniPeerType.PeerReference.Handle; }
+		}
+
+		public override global::Java.Interop.JniPeerMembers JniPeerMembers {
+			get { return _members; }
+		}
+
+		protected override IntPtr ThresholdClass {
+			get { return _members.JniPeerType.PeerReference.Handle; }
+		}
+
+		protected override global::System.Type ThresholdType {
+			get { return _members.ManagedPeerType; }
+		}
+
+		protected MatOfInt4 (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
+		{
+		}
+	}
+}

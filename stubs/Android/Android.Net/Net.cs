@@ -1,0 +1,136 @@
+// Stands in for android.net: Uri, and the connectivity of the stand-in device (its network is the host's, shown as Wi-Fi; no mobile data).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.NetworkInformation;
+using Android.Runtime;
+
+namespace Android.Net
+{
+    public class Uri : Java.Lang.Object, Android.OS.IParcelable
+    {
+        readonly string text;
+        Uri(string text) { this.text = text; }
+
+        public static Uri Parse(string uriString) => new Uri(uriString ?? throw new ArgumentNullException(nameof(uriString)));
+        public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
+        public static Uri FromParts(string scheme, string ssp, string fragment) => new Uri(scheme + ":" + System.Uri.EscapeDataString(ssp ?? "") + (fragment == null ? "" : "#" + System.Uri.EscapeDataString(fragment)));
+        public static Uri WithAppendedPath(Uri baseUri, string pathSegment) => new Uri(baseUri.text.TrimEnd('/') + "/" + System.Uri.EscapeDataString(pathSegment));
+
+        int SchemeEnd => text.IndexOf(':') is int i && i > 0 && text.IndexOfAny(new[] { '/', '?', '#' }) is int j && (j < 0 || i < j) ? i : -1;
+        public string Scheme => SchemeEnd < 0 ? null : text.Substring(0, SchemeEnd);
+        public string EncodedSchemeSpecificPart { get { var s = text.Substring(SchemeEnd + 1); int h = s.IndexOf('#'); return h < 0 ? s : s.Substring(0, h); } }
+        public string SchemeSpecificPart => System.Uri.UnescapeDataString(EncodedSchemeSpecificPart);
+        public string Fragment { get { int h = text.IndexOf('#'); return h < 0 ? null : System.Uri.UnescapeDataString(text.Substring(h + 1)); } }
+        bool Hierarchical => EncodedSchemeSpecificPart.StartsWith("/");
+        string Authority { get { var s = EncodedSchemeSpecificPart; if (!s.StartsWith("//")) return null; s = s.Substring(2); int e = s.IndexOfAny(new[] { '/', '?' }); return e < 0 ? s : s.Substring(0, e); } }
+        public string Host { get { var a = Authority; if (a == null) return null; a = a.Substring(a.IndexOf('@') + 1); int c = a.LastIndexOf(':'); return c < 0 ? a : a.Substring(0, c); } }
+        public string EncodedPath
+        {
+            get
+            {
+                if (!Hierarchical) return null;
+                var s = EncodedSchemeSpecificPart;
+                if (s.StartsWith("//")) { s = s.Substring(2); int e = s.IndexOf('/'); s = e < 0 ? "" : s.Substring(e); }
+                int q = s.IndexOf('?');
+                return q < 0 ? s : s.Substring(0, q);
+            }
+        }
+        public string Path => EncodedPath == null ? null : System.Uri.UnescapeDataString(EncodedPath);
+        public string Query { get { var s = EncodedSchemeSpecificPart; int q = s.IndexOf('?'); return q < 0 ? null : System.Uri.UnescapeDataString(s.Substring(q + 1)); } }
+        public IList<string> PathSegments => (Path ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries).ToList();
+        public string LastPathSegment => PathSegments.LastOrDefault();
+        public string GetQueryParameter(string key)
+        {
+            var s = EncodedSchemeSpecificPart; int q = s.IndexOf('?');
+            if (q < 0) return null;
+            foreach (var kv in s.Substring(q + 1).Split('&'))
+            {
+                var p = kv.Split('=', 2);
+                if (System.Uri.UnescapeDataString(p[0]) == key) return p.Length > 1 ? System.Uri.UnescapeDataString(p[1].Replace('+', ' ')) : "";
+            }
+            return null;
+        }
+        public Builder BuildUpon() => new Builder(text);
+        public override string ToString() => text;
+        public override bool Equals(object obj) => obj is Uri u && u.text == text;
+        public override int GetHashCode() => text.GetHashCode();
+
+        public sealed class Builder : Java.Lang.Object
+        {
+            string text;
+            public Builder() { text = ""; }
+            internal Builder(string text) { this.text = text; }
+            public Builder AppendQueryParameter(string key, string value)
+            {
+                text += (text.Contains('?') ? "&" : "?") + System.Uri.EscapeDataString(key) + "=" + System.Uri.EscapeDataString(value ?? "");
+                return this;
+            }
+            public Builder AppendPath(string newSegment) { int q = text.IndexOf('?'); var s = "/" + System.Uri.EscapeDataString(newSegment); text = q < 0 ? text.TrimEnd('/') + s : text.Substring(0, q).TrimEnd('/') + s + text.Substring(q); return this; }
+            public Uri Build() => new Uri(text);
+        }
+    }
+
+    public enum ConnectivityType { Mobile = 0, Wifi = 1, Ethernet = 9, None = -1 }
+    public enum NetCapability { Mms = 0, Internet = 12, NotRestricted = 13, Validated = 16 }
+    public enum TransportType { Cellular = 0, Wifi = 1, Ethernet = 3 }
+
+    public class NetworkInfo : Java.Lang.Object
+    {
+        internal NetworkInfo(ConnectivityType type, bool connected) { Type = type; IsConnected = connected; }
+        public ConnectivityType Type { get; }
+        public string TypeName => Type == ConnectivityType.Wifi ? "WIFI" : Type == ConnectivityType.Mobile ? "MOBILE" : Type.ToString().ToUpperInvariant();
+        public bool IsConnected { get; }
+        public bool IsConnectedOrConnecting => IsConnected;
+        public bool IsAvailable => IsConnected;
+        public bool IsRoaming => false;
+    }
+
+    public class Network : Java.Lang.Object { }
+
+    public class NetworkCapabilities : Java.Lang.Object
+    {
+        public bool HasCapability(NetCapability capability) => capability == NetCapability.Internet || capability == NetCapability.Validated || capability == NetCapability.NotRestricted;
+        public bool HasTransport(TransportType transportType) => transportType == TransportType.Wifi;
+    }
+
+    [Register("android/net/ConnectivityManager", DoNotGenerateAcw = true)]
+    public class ConnectivityManager : Java.Lang.Object
+    {
+        public const string ConnectivityAction = "android.net.conn.CONNECTIVITY_CHANGE";
+        readonly Network wifi = new Network();
+        static bool HostOnline => NetworkInterface.GetIsNetworkAvailable();
+        public NetworkInfo ActiveNetworkInfo => HostOnline ? new NetworkInfo(ConnectivityType.Wifi, true) : null;
+        public Network ActiveNetwork => HostOnline ? wifi : null;
+        public NetworkInfo GetNetworkInfo(ConnectivityType networkType) => new NetworkInfo(networkType, networkType == ConnectivityType.Wifi && HostOnline);
+        public NetworkCapabilities GetNetworkCapabilities(Network network) => network == wifi && HostOnline ? new NetworkCapabilities() : null;
+        /// <summary>Hidden Android API (getMobileDataEnabled/setMobileDataEnabled) the app reaches by reflection.</summary>
+        internal bool MobileDataEnabled { get; set; }
+    }
+
+    /// <summary>Traffic counters: this device has no mobile data; the app's own counters are the host's network totals.</summary>
+    public static class TrafficStats
+    {
+        public const int Unsupported = -1;
+        static IPInterfaceStatistics[] Stats => NetworkInterface.GetAllNetworkInterfaces().Where(n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback).Select(n => n.GetIPStatistics()).ToArray();
+        public static long MobileRxBytes => 0;
+        public static long MobileTxBytes => 0;
+        public static long MobileRxPackets => 0;
+        public static long MobileTxPackets => 0;
+        public static long TotalRxBytes => Stats.Sum(s => s.BytesReceived);
+        public static long TotalTxBytes => Stats.Sum(s => s.BytesSent);
+        public static long GetUidRxBytes(int uid) => uid == Android.OS.Process.MyUid() ? TotalRxBytes : Unsupported;
+        public static long GetUidTxBytes(int uid) => uid == Android.OS.Process.MyUid() ? TotalTxBytes : Unsupported;
+    }
+}
+
+namespace Android.Net.Wifi
+{
+    [Register("android/net/wifi/WifiManager", DoNotGenerateAcw = true)]
+    public class WifiManager : Java.Lang.Object
+    {
+        public bool IsWifiEnabled { get; set; } = true;
+        /// <summary>Hidden Android API (isWifiApEnabled): this device runs no hotspot.</summary>
+        internal bool IsWifiApEnabled => false;
+    }
+}
