@@ -122,7 +122,7 @@ namespace TelveTix
       Boolean ArrivalsBroadcastModeEnabled = false;
 
       TsCommunications.LogonAndGet(currVersion, Username, Password, ref LegsArraySize, ref LogonFullName, ref Success, ref mbrLegs,
-        ref mbrPocText, ref mbrPodText, ref ArrivalsBroadcastModeEnabled, ref SourceDay, ref SourceMonth, ref SourceYear, ref SourceHour, ref SourceMinute,
+        ref mbrPocText, ref mbrPodText, ref ArrivalsBroadcastModeEnabled, ref SourceYear, ref SourceMonth, ref SourceDay, ref SourceHour, ref SourceMinute,
         ref mbrLateReason1, ref mbrLateReason2, ref mbrExpenses1Type, ref mbrExpenses2Type, ref mbrExpenses3Type, ref LogonErrorMessage, Mode == enmLogonAndGetModes.Resuming,
         ref mbrSignatureCheckTrigger, ref mbrDelayOptions, ref NewCabFile, ref mbrTachoAndWorkingTimeEnabled,
         ref mbrTrafficPlanningEnabled, ref mbrDefectsAndMaintenanceEnabled, ref mbrGpsModuleEnabled, ref mbrTrackingModuleEnabled, ref DualLogonEnabled, HelperMode, ref mbrDoubleSignatureEnabled,

@@ -10,7 +10,7 @@ namespace Android.App
 {
     /// <summary>
     /// The device. A host program calls Launch(type) on its UI thread, then drains Looper.MainLooper
-    /// (RunPending / RunFor / Loop) to run the UI thread; Back() presses back; CurrentActivity, Toasts,
+    /// (RunPending / RunFor / Loop) to run the UI thread; Tap(view) and Back() are the user's finger; CurrentActivity, Dialogs, Toasts,
     /// OtherIntents (intents no app component answers: browser, settings, dialer...) and Notifications are what it shows.
     /// Files live under DataDir (QUADABEX_DEVICE_DATA, default a temp folder); the app's Resources folder is
     /// QUADABEX_RESOURCES or "Resources" beside the program.
@@ -69,8 +69,31 @@ namespace Android.App
             StartActivity(Application, new Intent(Application, activityType).AddFlags(ActivityFlags.NewTask), -1);
         }
 
+        /// <summary>Taps a view as a finger does (call on the UI thread): Down and Up at its centre, given to the view and, while
+        /// unhandled, to its parents in turn (so a tap on a list item reaches the list). True when one handled it.</summary>
+        public static bool Tap(Android.Views.View view)
+        {
+            int[] at = new int[2];
+            view.GetLocationOnScreen(at);
+            float x = at[0] + view.Width / 2f, y = at[1] + view.Height / 2f;
+            long now = SystemClock.UptimeMillis();
+            for (var v = view; v != null; v = v.Parent as Android.Views.View)
+            {
+                v.GetLocationOnScreen(at);
+                if (!v.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now, Android.Views.MotionEventActions.Down, x - at[0], y - at[1], 0))) continue;
+                v.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now + 50, Android.Views.MotionEventActions.Up, x - at[0], y - at[1], 0));
+                return true;
+            }
+            return false;
+        }
+
         /// <summary>Presses the back key on the current activity.</summary>
-        public static void Back() => Post(() => CurrentActivity?.OnBackPressed());
+        public static void Back() => Post(() =>
+        {
+            Dialog d; lock (Dialogs) d = Dialogs.LastOrDefault();
+            if (d != null) d.OnBackPressed();
+            else CurrentActivity?.OnKeyDown(Android.Views.Keycode.Back, new Android.Views.KeyEvent(Android.Views.KeyEventActions.Down, Android.Views.Keycode.Back));
+        });
 
         static void Post(Action action) => Looper.MainLooper.Enqueue(null, action, null, 0);
 

@@ -55,7 +55,7 @@ namespace Android.Content.Res
                 foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
                 {
                     int id = (int)f.GetValue(null);
-                    byId.TryAdd(id, (type, f.Name, pkg));
+                    byId.TryAdd(id, (type, pkg == null ? f.Name : char.ToLowerInvariant(f.Name[0]) + f.Name.Substring(1), pkg));
                     if (pkg == null) byName[(type, f.Name)] = id;
                 }
             }

@@ -32,7 +32,7 @@ namespace Android.Runtime
         {
             if (!(JniRuntimeStandIn.GetValue(array_ptr) is Array source)) return null;
             var result = Array.CreateInstance(element_type, source.Length);
-            Array.Copy(source, result, source.Length);
+            for (int n = 0; n < source.Length; n++) result.SetValue(JniRuntimeStandIn.ToManaged(source.GetValue(n), element_type), n);
             return result;
         }
     }

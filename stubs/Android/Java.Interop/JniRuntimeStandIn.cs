@@ -15,22 +15,24 @@ namespace Java.Interop
     {
         internal static readonly object Gate = new object();
         static readonly Dictionary<IntPtr, object> objects = new Dictionary<IntPtr, object>();      // the Java object behind each handle
+        static readonly Dictionary<object, IntPtr> handles = new Dictionary<object, IntPtr>(ReferenceEqualityComparer.Instance);
         static readonly Dictionary<IntPtr, IJavaObject> peers = new Dictionary<IntPtr, IJavaObject>(); // its managed peer
         static readonly Dictionary<string, IntPtr> classes = new Dictionary<string, IntPtr>();
         static readonly List<(string cls, string name, string sig)> methods = new List<(string, string, string)>();
         static long lastHandle;
 
-        /// <summary>Calls into Java: a method, constructor (member "&lt;init&gt;") or field of class cls by name and JNI signature,
-        /// on the object with handle self (zero for static members). Returns the result boxed, an object as its handle.</summary>
-        public static object Dispatch(JniCallKind kind, string cls, string member, string signature, IntPtr self, JniArgumentValue* args)
-            => throw new NotSupportedException($"Java side of {cls}.{member}{signature} not available");
-
+        /// <summary>The handle of a Java object: the one it has, else a new one.</summary>
         public static IntPtr NewHandle(object value)
         {
             if (value == null) return IntPtr.Zero;
-            var handle = new IntPtr(Interlocked.Increment(ref lastHandle));
-            lock (Gate) objects[handle] = value;
-            return handle;
+            lock (Gate)
+            {
+                if (handles.TryGetValue(value, out var known)) return known;
+                var handle = new IntPtr(Interlocked.Increment(ref lastHandle));
+                objects[handle] = value;
+                handles[value] = handle;
+                return handle;
+            }
         }
 
         public static object GetValue(IntPtr handle) { lock (Gate) return objects.TryGetValue(handle, out var value) ? value : null; }
@@ -42,27 +44,29 @@ namespace Java.Interop
             lock (Gate)
             {
                 if (peers.TryGetValue(handle, out var p) && p == peer) peers.Remove(handle);
-                if (objects.TryGetValue(handle, out var o) && o == peer) objects.Remove(handle);
+                if (objects.TryGetValue(handle, out var o) && o == peer) { objects.Remove(handle); handles.Remove(o); }
             }
         }
 
         /// <summary>The peer of a handle: the registered one if it is a T, else a new T (or its Invoker) bound to the handle.</summary>
-        public static T GetObject<T>(IntPtr handle) where T : class, IJavaObject
+        public static T GetObject<T>(IntPtr handle) where T : class, IJavaObject => (T) GetObject(handle, typeof(T));
+
+        public static object GetObject(IntPtr handle, Type type)
         {
             if (handle == IntPtr.Zero) return null;
             lock (Gate)
             {
-                if (peers.TryGetValue(handle, out var p) && p is T peer) return peer;
-                if (objects.TryGetValue(handle, out var o) && o is T value) return value;
+                if (peers.TryGetValue(handle, out var p) && type.IsInstanceOfType(p)) return p;
+                if (objects.TryGetValue(handle, out var o) && type.IsInstanceOfType(o)) return o;
             }
-            Type type = typeof(T);
+            Type wanted = type;
             if (type.IsInterface || type.IsAbstract)
             {
                 string name = type.GetCustomAttribute<RegisterAttribute>(false)?.Connector;
                 name = string.IsNullOrEmpty(name) ? type.FullName + "Invoker" : name.Split(',')[0].Trim();
-                type = type.Assembly.GetType(name) ?? throw new InvalidCastException($"No invoker type {name} for {typeof(T).FullName}.");
+                type = type.Assembly.GetType(name) ?? throw new InvalidCastException($"No invoker type {name} for {wanted.FullName}.");
             }
-            try { return (T) Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { handle, JniHandleOwnership.DoNotTransfer }, null); }
+            try { return Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { handle, JniHandleOwnership.DoNotTransfer }, null); }
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
         }
 
@@ -76,14 +80,16 @@ namespace Java.Interop
             }
         }
 
-        /// <summary>The JNI names a managed type answers to: [Register] names of its classes, then of its interfaces.</summary>
+        /// <summary>The JNI names a managed type answers to: [Register] or [JavaSide] names of its classes, then of its interfaces.</summary>
         static IEnumerable<string> RegisteredNames(Type type)
         {
             for (var t = type; t != null; t = t.BaseType)
-                if (t.GetCustomAttribute<RegisterAttribute>(false) is RegisterAttribute r) yield return r.Name;
+                if (JniName(t) is string name) yield return name;
             foreach (var i in type.GetInterfaces())
-                if (i.GetCustomAttribute<RegisterAttribute>(false) is RegisterAttribute r) yield return r.Name;
+                if (JniName(i) is string name) yield return name;
         }
+
+        static string JniName(Type t) => t.GetCustomAttribute<RegisterAttribute>(false)?.Name ?? t.GetCustomAttribute<JavaSideAttribute>(false)?.Name;
 
         public static string ClassNameOf(object value) => value switch
         {
