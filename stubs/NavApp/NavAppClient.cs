@@ -82,7 +82,7 @@ namespace ZenmeFen.NavApp
     {
         /// <summary>The C# view of a Java object, as the bindings wrap it when Java calls back into C#.</summary>
         internal static T Peer<T>(object javaObject) where T : class, IJavaObject
-            => javaObject == null ? null : javaObject as T ?? Java.Lang.Object.GetObject<T>(JniRuntimeStandIn.NewHandle(javaObject), JniHandleOwnership.TransferLocalRef);
+            => (T) JniRuntimeStandIn.ToManaged(javaObject, typeof(T));
 
         /// <summary>A JSONObject holding the entries (Java side: a map of them).</summary>
         internal static Org.Json.JSONObject Json(params (string key, object value)[] entries)
@@ -92,13 +92,13 @@ namespace ZenmeFen.NavApp
             return Peer<Org.Json.JSONObject>(map);
         }
 
-        /// <summary>Great-circle distance in metres.</summary>
+        /// <summary>Great-circle distance in whole metres.</summary>
         internal static double Metres(Routeable a, Routeable b)
         {
             const double k = Math.PI / 180;
             double h = Math.Pow(Math.Sin((b.Latitude - a.Latitude) * k / 2), 2)
                 + Math.Cos(a.Latitude * k) * Math.Cos(b.Latitude * k) * Math.Pow(Math.Sin((b.Longitude - a.Longitude) * k / 2), 2);
-            return 2 * 6371000 * Math.Asin(Math.Sqrt(h));
+            return Math.Round(2 * 6371000 * Math.Asin(Math.Sqrt(h)));
         }
     }
 }

@@ -32,7 +32,6 @@ namespace ZenmeFen.NavApp
 
         public void planTrip(Routeable destination, ITripPlanListener listener) => planTrip(destination, null, null, listener);
 
-        [JavaSide("(Lcom/zenmefen/navapp/Routeable;Ljava/util/List;Lcom/zenmefen/navapp/Trip$PlanListener;)V")]
         public void planTrip(Routeable destination, IList waypoints, ITripPlanListener listener) => planTrip(destination, waypoints, null, listener);
 
         public void planTrip(Routeable destination, IList waypoints, object options, ITripPlanListener listener)
@@ -47,7 +46,6 @@ namespace ZenmeFen.NavApp
         }
 
         /// <summary>A Track carries no points (its interface has no members), so there is nothing to plan along.</summary>
-        [JavaSide("(Lcom/zenmefen/navapp/Track;Lorg/json/JSONObject;Lcom/zenmefen/navapp/Trip$PlanListener;)V")]
         public void planTrip(Track track, object options, ITripPlanListener listener)
         {
             if (track == null) client.Error("planTrip: no track to plan a trip along");

@@ -16,18 +16,26 @@ namespace ZenmeFen.NavApp
 
         public void setVehicleProfile(VehicleProfile vehicleProfile, IVehicleProfileListener listener)
         {
-            if (vehicleProfile == null) listener?.OnError(Peer<VehicleProfileError>(ProfileError.INVALID_VALUE));
-            else listener?.OnInfo(profile = vehicleProfile);
+            if (vehicleProfile == null) { listener?.OnError(Peer<VehicleProfileError>(ProfileError.INVALID_VALUE)); return; }
+            profile = vehicleProfile;
+            listener?.OnInfo(profile);
         }
 
         public void isVehicleProfileModificationRestricted(IVehicleProfileModificationRestrictedListener listener) => listener.OnVehicleProfileModificationRestricted(restricted);
-        public void setVehicleProfileModificationRestricted(bool value, IVehicleProfileModificationRestrictedListener listener) => listener?.OnVehicleProfileModificationRestricted(restricted = value);
+
+        public void setVehicleProfileModificationRestricted(bool value, IVehicleProfileModificationRestrictedListener listener)
+        {
+            restricted = value;
+            listener?.OnVehicleProfileModificationRestricted(restricted);
+        }
+
         public void getNDSMapUpdateNetworkTypes(INDSMapUpdateNetworkTypeListener listener) => listener.OnNetworkType(networkType);
 
         public void setNDSMapUpdateNetworkTypes(NetworkType type, INDSMapUpdateNetworkTypeListener listener)
         {
-            if (type == null) listener?.OnNetworkTypeError(Peer<NDSMapUpdateNetworkTypeNetworkTypeError>(NetworkTypeError.INVALID_NETWORK_TYPE));
-            else listener?.OnNetworkType(networkType = type);
+            if (type == null) { listener?.OnNetworkTypeError(Peer<NDSMapUpdateNetworkTypeNetworkTypeError>(NetworkTypeError.INVALID_NETWORK_TYPE)); return; }
+            networkType = type;
+            listener?.OnNetworkType(networkType);
         }
 
         /// <summary>There is no map data: the map info says no maps are installed.</summary>

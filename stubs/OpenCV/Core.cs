@@ -20,6 +20,16 @@ namespace OpenCV.JavaSide
         public Size size() => new Size(M.Cols, M.Rows);
         public Mat t() => new Mat(M.T().ToMat());
 
+        public double[] get(int row, int col)
+        {
+            using var pixel = new Cv.Mat(M, new Cv.Rect(col, row, 1, 1));
+            using var d = new Cv.Mat();
+            pixel.ConvertTo(d, 6 + (M.Channels() - 1) * 8); // CV_64FC(channels)
+            using var flat = d.Reshape(1);
+            flat.GetArray(out double[] v);
+            return v;
+        }
+
         /// <summary>A column of elements as the MatOf classes keep them (none: an empty Mat).</summary>
         internal static Cv.Mat Of<T>(T[] a) where T : unmanaged => a.Length == 0 ? new Cv.Mat() : Cv.Mat.FromArray(a);
         internal T[] Elements<T>() where T : unmanaged

@@ -15,7 +15,9 @@ namespace Android.Runtime
         public static void DeleteLocalRef(IntPtr jobject) { }
         public static IntPtr ToLocalJniHandle(IJavaObject value) => value == null ? IntPtr.Zero : value.Handle;
 
+        public static IntPtr FindClass(string classname) => JniRuntimeStandIn.ClassRef(classname);
         public static IntPtr GetMethodID(IntPtr kls, string name, string signature) => JniRuntimeStandIn.MethodId(kls, name, signature);
+        public static IntPtr NewObject(IntPtr jclass, IntPtr jmethod, JValue* parms) => (IntPtr) JniRuntimeStandIn.CallMethod(IntPtr.Zero, jmethod, parms, JniCallKind.New);
         public static void CallVoidMethod(IntPtr jobject, IntPtr jmethod) => CallVoidMethod(jobject, jmethod, null);
         public static void CallVoidMethod(IntPtr jobject, IntPtr jmethod, JValue* parms) => JniRuntimeStandIn.CallMethod(jobject, jmethod, parms);
         public static int CallIntMethod(IntPtr jobject, IntPtr jmethod) => CallIntMethod(jobject, jmethod, null);

@@ -1,15 +1,13 @@
 // Stands in for the Java VM's method dispatch. The Java side of a bound library is plain C#, reached by this convention:
-// - A Java-side class is a C# class (or interface) marked [JavaSide("pkg/Name")]; it is found by JNI name among the loaded
-//   assemblies, on a miss after loading the assemblies in AppContext.BaseDirectory.
-// - A call goes to the public member named exactly like the Java member: methods by name, "<init>" to a constructor, fields to a
-//   public field or property; static or instance as in Java; overloads chosen by the JNI signature's parameter types (I int, J long,
-//   D double, F float, Z bool, S short, B sbyte, C char, L...; a reference type, [X an array of X), or pinned by [JavaSide("(sig)R")];
-//   trailing optional parameters stand for Java's shorter overloads and take their defaults.
-// - Instance calls go to the object behind the handle (the Java-side instance; super-class members through C# inheritance).
-// - Arguments arrive as Java objects: a handle as the object behind it (a C# peer itself when C# made it), strings as string, arrays
-//   as C# arrays of the parameter's element type, a java.util.List as an IList of Java objects. Returns: primitives as they are,
-//   objects as a handle (GetObject wraps them). A binding constructor creates the Java-side instance and binds its handle to the peer.
-// - A Java-side call back into a C# peer (a listener) calls its C# interface method directly; ToManaged turns Java objects into peers.
+// - A Java-side class is a C# class (or interface) marked [JavaSide("pkg/Name")], found by JNI name among the loaded assemblies,
+//   on a miss after loading the assemblies in AppContext.BaseDirectory.
+// - A call goes to the public member named like the Java member ("<init>": a constructor; fields: a field or property), static or
+//   instance as in Java; overloads by the signature's parameter types (I int, J long, D double, F float, Z bool, S short, B sbyte,
+//   C char, L..; a reference type, [X an array) or pinned by [JavaSide("(sig)R")]; trailing optional parameters take their defaults.
+// - Instance calls go to the object behind the handle; super-class members through C# inheritance.
+// - Arguments arrive as Java objects (a handle as its object, a C# peer itself when C# made it; arrays as C# arrays of the parameter's
+//   element type; a java.util.List as an IList of Java objects); objects return as handles, which GetObject wraps. A Java-side call
+//   back into a C# peer (a listener) calls its C# interface method directly; ToManaged turns Java objects into peers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -100,7 +98,7 @@ namespace Java.Interop
                 {
                     var descriptors = Descriptors(signature, out _);
                     var candidates = (kind == JniCallKind.New ? type.GetConstructors().Cast<MethodBase>() : type.GetMethods(flags).Where(x => x.Name == name))
-                       .OrderBy(x => x.GetParameters().Length).ToList();
+                        .OrderBy(x => x.GetParameters().Length).ToList();
                     found = candidates.FirstOrDefault(x => x.GetCustomAttribute<JavaSideAttribute>()?.Name == signature)
                         ?? candidates.FirstOrDefault(x => x.GetCustomAttribute<JavaSideAttribute>() == null && x.GetParameters() is var ps
                             && ps.Length >= descriptors.Count && ps.Skip(descriptors.Count).All(p => p.IsOptional)

@@ -110,11 +110,11 @@ namespace Java.Interop
             lock (Gate) { methods.Add(((GetValue(clazz) as Java.Lang.Class)?.JniName, name, signature)); return new IntPtr(methods.Count); }
         }
 
-        public static object CallMethod(IntPtr self, IntPtr methodId, JValue* args)
+        public static object CallMethod(IntPtr self, IntPtr methodId, JValue* args, JniCallKind kind = JniCallKind.Call)
         {
             (string cls, string name, string sig) m;
             lock (Gate) m = methods[(int) methodId - 1];
-            return Dispatch(JniCallKind.Call, m.cls, m.name, m.sig, self, (JniArgumentValue*) args);
+            return Dispatch(kind, m.cls, m.name, m.sig, self, (JniArgumentValue*) args);
         }
     }
 }

@@ -1,0 +1,138 @@
+// Stands in for the Android device and launcher: boots the app, launches its MainLauncher activity, runs the UI thread and plays the user's commands.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+
+namespace AndroidHost
+{
+    /// <summary>The device a person holds: Run(command) plays one command line and returns what it prints.</summary>
+    public class Device
+    {
+        int toastsSeen;
+
+        /// <summary>Boots the device (the app's Application, BOOT_COMPLETED to its receivers, which start its service) and launches the app.</summary>
+        public Device()
+        {
+            System.Reflection.Assembly.Load("QuadaBex");
+            Looper.PrepareMainLooper();
+            DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(Intent.ActionBootCompleted));
+            DeviceHost.Launch();
+            Drain(0);
+        }
+
+        /// <summary>Runs one command: screen, tap &lt;id or text&gt;, type &lt;id&gt; &lt;text&gt;, back, wait &lt;ms&gt;, quit.</summary>
+        public string Run(string command)
+        {
+            var parts = (command ?? "").Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || parts[0].StartsWith("#")) return "";
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            var output = new StringBuilder(Drain(0));
+            switch (parts[0].ToLowerInvariant())
+            {
+                case "screen": output.Append(Screen()); break;
+                case "wait": output.Append(Drain(int.TryParse(arg, out int ms) ? ms : 1000)); break;
+                case "back": DeviceHost.Back(); output.Append(Drain(0)); break;
+                case "tap":
+                    var view = Find(arg);
+                    if (view == null) return output.Append("no view " + arg + "\n").ToString();
+                    output.Append(Guard(() => DeviceHost.Tap(view))).Append(Drain(0));
+                    break;
+                case "type":
+                    var idAndText = arg.Split(' ', 2);
+                    if (!(Find(idAndText[0]) is EditText edit)) return output.Append("no text field " + idAndText[0] + "\n").ToString();
+                    output.Append(Guard(() => { edit.RequestFocus(); edit.Text = idAndText.Length > 1 ? idAndText[1] : ""; })).Append(Drain(0));
+                    break;
+                case "quit": break;
+                default: output.Append("commands: screen, tap <id or text>, type <id> <text>, back, wait <ms>, quit\n"); break;
+            }
+            return output.ToString();
+        }
+
+        /// <summary>Runs the UI thread for ms milliseconds (at least what is due now); an exception no code caught goes to the app's handlers and is printed.</summary>
+        static string Drain(int ms)
+        {
+            var output = new StringBuilder();
+            long end = System.Environment.TickCount64 + ms;
+            string error;
+            do output.Append(error = Guard(() => Looper.MainLooper.RunFor((int)Math.Max(0, end - System.Environment.TickCount64))));
+            while (error != "");
+            return output.ToString();
+        }
+
+        static string Guard(Action action)
+        {
+            try { action(); return ""; }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("[device] uncaught " + e);
+                Android.Runtime.AndroidEnvironment.RaiseUnhandled(null, e);
+                return "! " + e.GetType().Name + ": " + e.Message + "\n";
+            }
+        }
+
+        /// <summary>Windows the user sees, topmost first: the dialogs, then the current activity.</summary>
+        static IEnumerable<View> Windows()
+        {
+            Dialog[] dialogs; lock (DeviceHost.Dialogs) dialogs = DeviceHost.Dialogs.ToArray();
+            return dialogs.Reverse().Select(d => d.Window.DecorView).Append(DeviceHost.CurrentActivity?.Window.DecorView).Where(v => v != null);
+        }
+
+        static IEnumerable<View> Shown(View view)
+        {
+            if (view.Visibility != ViewStates.Visible) yield break;
+            yield return view;
+            if (view is ViewGroup group)
+                for (int i = 0; i < group.ChildCount; i++) foreach (var v in Shown(group.GetChildAt(i))) yield return v;
+        }
+
+        static string IdName(View v)
+        {
+            if (v.Id == -1) return null;
+            try { return v.Context.Resources.GetResourceEntryName(v.Id); } catch (Exception) { return null; }
+        }
+
+        /// <summary>The shown view, in the topmost window, whose id name or else text is the given one.</summary>
+        static View Find(string idOrText)
+        {
+            var top = Windows().FirstOrDefault();
+            if (top == null) return null;
+            var views = Shown(top).ToList();
+            return views.FirstOrDefault(v => IdName(v) == idOrText) ?? views.FirstOrDefault(v => v is TextView t && t.Text == idOrText)
+                ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Text?.Trim(), idOrText, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>The current activity, the core form, the shown views (id, type, text, state), dialogs and new toasts.</summary>
+        public string Screen()
+        {
+            var s = new StringBuilder();
+            var form = TelveTix.TsForm.CurrentForm;
+            s.Append("activity: " + (DeviceHost.CurrentActivity?.GetType().Name ?? "(none)") + "\n");
+            s.Append("form: " + (form == null ? "(none)" : form.GetType().Name + " \"" + form.Name + "\"") + "\n");
+            foreach (var window in Windows().Reverse())
+            {
+                if (window != DeviceHost.CurrentActivity?.Window.DecorView) s.Append("dialog:\n");
+                foreach (var v in Shown(window))
+                {
+                    string id = IdName(v), text = (v as TextView)?.Text;
+                    if (id == null && string.IsNullOrEmpty(text)) continue;
+                    s.Append("  " + (id ?? "-") + " " + v.GetType().Name + (text != null ? " \"" + text.Replace("\n", "\\n") + "\"" : ""));
+                    if (!v.Enabled) s.Append(" disabled");
+                    if (v is CompoundButton c) s.Append(c.Checked ? " checked" : " unchecked");
+                    s.Append("\n");
+                }
+            }
+            lock (DeviceHost.Toasts)
+            {
+                foreach (var t in DeviceHost.Toasts.Skip(toastsSeen)) s.Append("toast: " + t + "\n");
+                toastsSeen = DeviceHost.Toasts.Count;
+            }
+            return s.ToString();
+        }
+    }
+}
