@@ -1,6 +1,7 @@
 // Stands in for the Android device and launcher: boots the app, launches its MainLauncher activity, runs the UI thread and plays the user's commands.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using Android.App;
@@ -16,9 +17,11 @@ namespace AndroidHost
     {
         int toastsSeen;
 
-        /// <summary>Boots the device (the app's Application, BOOT_COMPLETED to its receivers, which start its service) and launches the app.</summary>
+        /// <summary>Boots the device (its language the machine's, else English; the app's Application; BOOT_COMPLETED to the app's
+        /// receivers, which start its service) and launches the app.</summary>
         public Device()
         {
+            if (CultureInfo.CurrentCulture.Name == "") CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("en-GB");
             System.Reflection.Assembly.Load("QuadaBex");
             Looper.PrepareMainLooper();
             DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(Intent.ActionBootCompleted));
@@ -41,7 +44,7 @@ namespace AndroidHost
                 case "tap":
                     var view = Find(arg);
                     if (view == null) return output.Append("no view " + arg + "\n").ToString();
-                    output.Append(Guard(() => DeviceHost.Tap(view))).Append(Drain(0));
+                    output.Append(Guard(() => { if (!DeviceHost.Tap(view)) output.Append("(the tap did nothing)\n"); })).Append(Drain(0));
                     break;
                 case "type":
                     var idAndText = arg.Split(' ', 2);
@@ -120,7 +123,7 @@ namespace AndroidHost
                 foreach (var v in Shown(window))
                 {
                     string id = IdName(v), text = (v as TextView)?.Text;
-                    if (id == null && string.IsNullOrEmpty(text)) continue;
+                    if ((id == null && string.IsNullOrEmpty(text)) || (v is ViewGroup && !(v is AdapterView))) continue;
                     s.Append("  " + (id ?? "-") + " " + v.GetType().Name + (text != null ? " \"" + text.Replace("\n", "\\n") + "\"" : ""));
                     if (!v.Enabled) s.Append(" disabled");
                     if (v is CompoundButton c) s.Append(c.Checked ? " checked" : " unchecked");

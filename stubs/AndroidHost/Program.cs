@@ -10,12 +10,14 @@ namespace AndroidHost
         static void Main(string[] args)
         {
             var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            var output = Console.Out;
+            Console.SetOut(Console.Error);  // the app's own console lines are the device log
             var device = new Device();
-            Console.WriteLine("device ready: screen, tap <id or text>, type <id> <text>, back, wait <ms>, quit");
+            output.WriteLine("device ready: screen, tap <id or text>, type <id> <text>, back, wait <ms>, quit");
             for (string line; (line = input.ReadLine()) != null;)
             {
-                if (args.Length > 0) Console.WriteLine("> " + line);
-                Console.Write(device.Run(line));
+                if (args.Length > 0) output.WriteLine("> " + line);
+                output.Write(device.Run(line));
                 if (line.Trim() == "quit") break;
             }
             Environment.Exit(0);

@@ -41,6 +41,6 @@ namespace com.QuadaBex
                 }
             };
         }
-        static DateTime LastObjectClickStamp = DateTime.Now;
+        static DateTime LastObjectClickStamp = DateTime.MinValue;
     }
 }

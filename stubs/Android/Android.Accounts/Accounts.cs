@@ -27,7 +27,6 @@ namespace Android.Accounts
             lock (accounts) { if (accounts.Contains(account)) return false; accounts.Add(account); return true; }
         }
         public Account[] GetAccountsByType(string type) { lock (accounts) return accounts.Where(a => a.Type == type).ToArray(); }
-        public Account[] GetAccounts() { lock (accounts) return accounts.ToArray(); }
     }
 
     public abstract class AbstractAccountAuthenticator : Java.Lang.Object

@@ -71,7 +71,6 @@ namespace Android.App
             IsFinishing = true;
             DeviceHost.Finish(this);
         }
-        public virtual bool MoveTaskToBack(bool nonRoot) => false;
         public void RequestPermissions(string[] permissions, int requestCode) =>
             Looper.MainLooper.Enqueue(null, () => OnRequestPermissionsResult(requestCode, permissions, Array.ConvertAll(permissions, CheckSelfPermission)), null, 0);
 
@@ -88,10 +87,8 @@ namespace Android.App
         public virtual void OnBackPressed() => Finish();
         public virtual void OnWindowFocusChanged(bool hasFocus) { }
         public virtual void OnLowMemory() { }
-        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) { if (keyCode == Keycode.Back) { OnBackPressed(); return true; } return false; }
-        public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
         public virtual bool OnTouchEvent(MotionEvent e) => false;
 
         // Lifecycle steps DeviceHost runs on the UI thread.
@@ -133,7 +130,6 @@ namespace Android.App
         public override Context ApplicationContext => this;
         public virtual void OnCreate() { }
         public virtual void OnLowMemory() { }
-        public virtual void OnTerminate() { }
     }
 
     public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
@@ -156,7 +152,6 @@ namespace Android.App
         public virtual void OnRebind(Intent intent) { }
         public virtual void OnDestroy() { }
         public virtual void OnLowMemory() { }
-        public virtual void OnTaskRemoved(Intent rootIntent) { }
         public void StartForeground(int id, Notification notification) { ForegroundNotification = notification; lock (DeviceHost.Notifications) DeviceHost.Notifications[id] = notification; }
         public void StopForeground(bool removeNotification)
         {
@@ -180,7 +175,6 @@ namespace Android.App
         public LaunchMode LaunchMode { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
-        public string TaskAffinity { get; set; }
         public bool ExcludeFromRecents { get; set; }
     }
 
@@ -202,8 +196,6 @@ namespace Android.App
         public string[] Actions { get; }
         public string[] Categories { get; set; }
         public string DataScheme { get; set; }
-        public string DataHost { get; set; }
-        public string DataMimeType { get; set; }
         public int Priority { get; set; }
         public string Label { get; set; }
     }

@@ -37,7 +37,6 @@ namespace Android.App
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
         public virtual void SetTitle(string title) => Title = title;
         public void SetCancelable(bool flag) => Cancelable = flag;
-        public void SetCanceledOnTouchOutside(bool cancel) { }
 
         public virtual void Show()
         {
@@ -99,14 +98,12 @@ namespace Android.App
             public Builder SetTitle(int titleId) => SetTitle(S(titleId));
             public Builder SetMessage(string message) => Step(d => d.SetMessage(message));
             public Builder SetMessage(int messageId) => SetMessage(S(messageId));
-            public Builder SetIcon(int iconId) => this;
             public Builder SetView(View view) => Step(d => d.SetView(view));
             public Builder SetCancelable(bool c) { cancelable = c; return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Positive, text, handler));
             public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetPositiveButton(S(textId), handler);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Negative, text, handler));
             public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(S(textId), handler);
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Neutral, text, handler));
             public AlertDialog Create()
             {
                 var d = new AlertDialog(context);
@@ -133,7 +130,6 @@ namespace Android.App
         public Bitmap LargeIcon { get; set; }
         public PendingIntent ContentIntent { get; set; }
         public string ChannelId { get; set; }
-        public string TickerText { get; set; }
         public Bundle Extras { get; set; } = new Bundle();
         public override string ToString() => Extras.GetString(ExtraTitle) + ": " + Extras.GetString(ExtraText);
     }
@@ -155,7 +151,6 @@ namespace Android.App
         public void CreateNotificationChannel(NotificationChannel channel) { lock (Channels) Channels[channel.Id] = channel; }
         public void Notify(int id, Notification notification) { lock (DeviceHost.Notifications) DeviceHost.Notifications[id] = notification; DeviceHost.Log("notification " + id + " " + notification); }
         public void Cancel(int id) { lock (DeviceHost.Notifications) DeviceHost.Notifications.Remove(id); }
-        public void CancelAll() { lock (DeviceHost.Notifications) DeviceHost.Notifications.Clear(); }
     }
 
     [Flags] public enum PendingIntentFlags { OneShot = 0x40000000, NoCreate = 0x20000000, CancelCurrent = 0x10000000, UpdateCurrent = 0x8000000, Immutable = 0x4000000 }
@@ -166,7 +161,6 @@ namespace Android.App
         readonly Context context; readonly Intent intent; readonly int kind;
         PendingIntent(Context context, Intent intent, int kind) { this.context = context; this.intent = intent; this.kind = kind; }
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, 0);
-        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, 1);
         public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, intent, 2);
         public void Send()
         {

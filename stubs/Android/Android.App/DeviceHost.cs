@@ -97,9 +97,27 @@ namespace Android.App
 
         static void Post(Action action) => Looper.MainLooper.Enqueue(null, action, null, 0);
 
-        internal static IEnumerable<Type> AppTypes() => AppDomain.CurrentDomain.GetAssemblies()
-            .Where(a => !a.IsDynamic && a.GetName().Name != "Mono.Android")
-            .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } });
+        /// <summary>The loaded assemblies, after loading those the program references (so the app's are there before it is touched).</summary>
+        internal static System.Reflection.Assembly[] Assemblies()
+        {
+            if (!referencesLoaded)
+                foreach (var name in System.Reflection.Assembly.GetEntryAssembly()?.GetReferencedAssemblies() ?? new System.Reflection.AssemblyName[0])
+                    try { System.Reflection.Assembly.Load(name); } catch (IOException) { }
+            referencesLoaded = true;
+            return AppDomain.CurrentDomain.GetAssemblies();
+        }
+        static bool referencesLoaded;
+        static (int count, Type[] types) appTypes;
+
+        /// <summary>The types of the loaded assemblies other than .NET's and this stand-in's (the app, its libraries, the host).</summary>
+        internal static IEnumerable<Type> AppTypes()
+        {
+            var all = Assemblies();
+            if (appTypes.count != all.Length)
+                appTypes = (all.Length, all.Where(a => !a.IsDynamic && a != typeof(DeviceHost).Assembly && !a.GetName().Name.StartsWith("System") && !a.GetName().Name.StartsWith("Microsoft") && a.GetName().Name != "netstandard")
+                    .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); } }).ToArray());
+            return appTypes.types;
+        }
 
         /// <summary>The app class an intent names: by its component, else by an [IntentFilter] for its action.</summary>
         internal static Type Resolve(Intent intent, Type kind)
@@ -115,21 +133,33 @@ namespace Android.App
         public static void StartActivity(Context from, Intent intent, int requestCode)
         {
             var type = Resolve(intent, typeof(Activity));
+            if (type == null && intent.Action == Android.Provider.MediaStore.ActionImageCapture && from is Activity && requestCode >= 0) { TakePhoto((Activity)from, intent, requestCode); return; }
             if (type == null) { lock (OtherIntents) OtherIntents.Add(intent); Log("intent " + intent); return; }
             Post(() =>
             {
-                var caller = from as Activity;
                 var previous = CurrentActivity;
                 var activity = (Activity)Activator.CreateInstance(type);
-                activity.Attach(Application, intent, requestCode >= 0 ? caller : null, requestCode);
+                activity.Attach(Application, intent, requestCode >= 0 ? from as Activity : null, requestCode);
                 previous?.PerformPause();
                 lock (stack) stack.Add(activity);
                 activity.PerformCreate();
                 activity.PerformResume();
                 CurrentActivityChanged?.Invoke(activity);
-                if (previous != null && !previous.IsFinishing) previous.PerformStop();
+                if (previous != null && !previous.IsFinishing && (previous.Intent.Flags.HasFlag(ActivityFlags.NoHistory) || previous.GetType().GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.NoHistory))) previous.Finish();
+                else if (previous != null && !previous.IsFinishing) previous.PerformStop();
             });
         }
+
+        /// <summary>The device's camera app: writes a picture (see CameraImage) to the EXTRA_OUTPUT file and answers Ok.</summary>
+        static void TakePhoto(Activity caller, Intent intent, int requestCode) => Post(() =>
+        {
+            Log("camera app " + intent);
+            var output = intent.GetParcelableExtra(Android.Provider.MediaStore.ExtraOutput) as Android.Net.Uri;
+            if (output?.Path != null)
+                using (var f = File.Create(output.Path))
+                    Android.Hardware.Camera.Image(new Android.Hardware.Camera.Size(null, 2592, 1944)).Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 90, f);
+            caller.DeliverResult(requestCode, output?.Path != null ? Result.Ok : Result.Canceled, null);
+        });
 
         internal static void Finish(Activity activity)
         {

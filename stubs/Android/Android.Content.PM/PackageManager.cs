@@ -17,8 +17,6 @@ namespace Android.Content.PM
         public string PackageName { get; set; }
         public string Name { get; set; }
         public int Uid { get; set; }
-        public string SourceDir { get; set; }
-        public string DataDir { get; set; }
         internal string Label;
     }
 
@@ -60,7 +58,7 @@ namespace Android.Content.PM
             apps.Add(new ApplicationInfo { PackageName = Launcher, Label = "Launcher3", Uid = 10001 });
             apps.Add(new ApplicationInfo { PackageName = Settings, Label = "Settings", Uid = 1000 });
             lock (DeviceHost.InstalledPackages) apps.AddRange(DeviceHost.InstalledPackages.Select((kv, i) => new ApplicationInfo { PackageName = kv.Key, Label = kv.Value, Uid = 10100 + i }));
-            foreach (var a in apps) { a.Name = a.PackageName; a.DataDir = "/data/data/" + a.PackageName; a.SourceDir = "/data/app/" + a.PackageName + "/base.apk"; }
+            foreach (var a in apps) { a.Name = a.PackageName; }
             return apps;
         }
 

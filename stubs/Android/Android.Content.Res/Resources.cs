@@ -37,7 +37,7 @@ namespace Android.Content.Res
             {
                 if (loaded) return;
                 loaded = true;
-                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (var asm in DeviceHost.Assemblies())
                 {
                     var attr = asm.GetCustomAttributes<Android.Runtime.ResourceDesignerAttribute>().FirstOrDefault(a => a.IsApplication);
                     if (attr != null) { resourceClass = asm.GetType(attr.FullName); break; }
@@ -184,10 +184,7 @@ namespace Android.Content.Res
     {
         public Orientation Orientation { get; set; } = Orientation.Portrait;
         public ScreenLayout ScreenLayout { get; set; } = ScreenLayout.SizeNormal | ScreenLayout.LongYes;
-        public int ScreenWidthDp => (int)(DisplayMetrics.Screen.WidthPixels / DisplayMetrics.Screen.Density);
-        public int ScreenHeightDp => (int)(DisplayMetrics.Screen.HeightPixels / DisplayMetrics.Screen.Density);
         public int DensityDpi => (int)DisplayMetrics.Screen.DensityDpi;
-        public float FontScale { get; set; } = 1f;
         public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
     }
 
@@ -213,7 +210,6 @@ namespace Android.Content.Res
             ?? throw new NotFoundException("Array resource ID #0x" + id.ToString("x"));
         public Color GetColor(int id) => Color.ParseColor(Value(id, "color"));
         public Color GetColor(int id, Theme theme) => GetColor(id);
-        public int GetInteger(int id) => int.Parse(Value(id, "integer"));
         public bool GetBoolean(int id) => bool.Parse(Value(id, "bool"));
         public float GetDimension(int id)
         {
@@ -221,7 +217,6 @@ namespace Android.Content.Res
             if (n.pkg == "android") return TypedValue.ApplyDimension(ComplexUnitType.Dip, 64, DisplayMetrics);
             return Android.Views.LayoutInflater.ParseDimension(Value(id, "dimen"));
         }
-        public int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
         public Drawable GetDrawable(int id) => Drawable.FromResource(this, id);
         public Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
         public System.IO.Stream OpenRawResource(int id) =>
@@ -237,8 +232,6 @@ namespace Android.Content.Res
             return pkg == "android" ? ResourceTable.FrameworkId(type, local) : ResourceTable.GetId(type, local);
         }
         public string GetResourceEntryName(int resid) => ResourceTable.Name(resid).name;
-        public string GetResourceTypeName(int resid) => ResourceTable.Name(resid).type;
-        public string GetResourceName(int resid) => ResourceTable.FullName(resid);
 
         public class Theme : Java.Lang.Object { }
 

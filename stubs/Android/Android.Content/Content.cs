@@ -38,7 +38,7 @@ namespace Android.Content
             ActionAssist = "android.intent.action.ASSIST", ActionBootCompleted = "android.intent.action.BOOT_COMPLETED",
             ActionCallButton = "android.intent.action.CALL_BUTTON", ActionDelete = "android.intent.action.DELETE",
             ActionDial = "android.intent.action.DIAL", ActionInstallPackage = "android.intent.action.INSTALL_PACKAGE",
-            ActionBatteryChanged = "android.intent.action.BATTERY_CHANGED", ActionScreenOn = "android.intent.action.SCREEN_ON", ActionScreenOff = "android.intent.action.SCREEN_OFF",
+            ActionBatteryChanged = "android.intent.action.BATTERY_CHANGED",
             CategoryDefault = "android.intent.category.DEFAULT", CategoryHome = "android.intent.category.HOME",
             CategoryBrowsable = "android.intent.category.BROWSABLE", CategoryLauncher = "android.intent.category.LAUNCHER",
             ExtraShortcutIconResource = "android.intent.extra.shortcut.ICON_RESOURCE", ExtraShortcutIntent = "android.intent.extra.shortcut.INTENT",
@@ -73,7 +73,6 @@ namespace Android.Content
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent SetPackage(string packageName) { Package = packageName; return this; }
         public Intent SetComponent(ComponentName component) { Component = component; return this; }
-        public Intent SetClass(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); return this; }
         public Intent SetClassName(string packageName, string className) { Component = new ComponentName(packageName, className); return this; }
         public Intent SetClassName(Context packageContext, string className) { Component = new ComponentName(packageContext, className); return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
@@ -92,15 +91,8 @@ namespace Android.Content
         public Intent PutExtra(string name, int[] value) => Put(name, value);
         public Intent PutExtra(string name, Bundle value) => Put(name, value);
         public Intent PutExtra(string name, IParcelable value) => Put(name, value);
-        public Intent PutExtras(Bundle bundle) { (extras ??= new Bundle()).PutAll(bundle); return this; }
-        public bool HasExtra(string name) => extras != null && extras.ContainsKey(name);
         public string GetStringExtra(string name) => extras?.GetString(name);
         public int GetIntExtra(string name, int defaultValue) => extras == null ? defaultValue : extras.GetInt(name, defaultValue);
-        public long GetLongExtra(string name, long defaultValue) => extras == null ? defaultValue : extras.GetLong(name, defaultValue);
-        public bool GetBooleanExtra(string name, bool defaultValue) => extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
-        public double GetDoubleExtra(string name, double defaultValue) => extras == null ? defaultValue : extras.GetDouble(name, defaultValue);
-        public string[] GetStringArrayExtra(string name) => extras?.GetStringArray(name);
-        public Bundle GetBundleExtra(string name) => extras?.GetBundle(name);
         public Java.Lang.Object GetParcelableExtra(string name) => extras?.GetParcelable(name);
 
         public override string ToString() =>
@@ -122,11 +114,7 @@ namespace Android.Content
         public IntentFilter() { }
         public IntentFilter(string action) { actions.Add(action); }
         public int Priority { get; set; }
-        public void AddAction(string action) => actions.Add(action);
         public void AddCategory(string category) => categories.Add(category);
-        public int CountActions() => actions.Count;
-        public string GetAction(int index) => actions[index];
-        public bool HasAction(string action) => actions.Contains(action);
         internal bool Match(Intent intent) => intent.Action != null && actions.Contains(intent.Action);
     }
 
@@ -138,9 +126,7 @@ namespace Android.Content
         public ComponentName(Context pkg, Type cls) : this(pkg.PackageName, JavaName(cls)) { Type = cls; }
         public string PackageName { get; }
         public string ClassName { get; }
-        public string ShortClassName => ClassName != null && PackageName != null && ClassName.StartsWith(PackageName + ".") ? ClassName.Substring(PackageName.Length) : ClassName;
         public string FlattenToString() => PackageName + "/" + ClassName;
-        public string FlattenToShortString() => PackageName + "/" + ShortClassName;
         public static ComponentName UnflattenFromString(string str)
         {
             int sep = str?.IndexOf('/') ?? -1;
@@ -162,7 +148,6 @@ namespace Android.Content
     {
         public abstract void OnReceive(Context context, Intent intent);
         public int ResultCode { get; set; }
-        public void AbortBroadcast() { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -289,7 +274,6 @@ namespace Android.Content
         public void Put(string key, bool value) => Values[key] = value;
         public void Put(string key, double value) => Values[key] = value;
         public void Put(string key, float value) => Values[key] = value;
-        public string GetAsString(string key) => Values.TryGetValue(key, out var v) ? v?.ToString() : null;
         public int Size() => Values.Count;
         public ICollection<string> KeySet() => Values.Keys;
     }

@@ -11,7 +11,7 @@ namespace Android.Content
         public const string ActivityService = "activity", AudioService = "audio", ConnectivityService = "connectivity",
             InputMethodService = "input_method", LocationService = "location", NotificationService = "notification",
             PowerService = "power", SensorService = "sensor", TelephonyService = "phone", VibratorService = "vibrator",
-            WifiService = "wifi", WindowService = "window", AccountService = "account", AlarmService = "alarm", LayoutInflaterService = "layout_inflater";
+            WifiService = "wifi", WindowService = "window", AlarmService = "alarm";
 
         public virtual Context ApplicationContext => DeviceHost.Application;
         public virtual string PackageName => ResourceTable.PackageName;
@@ -20,14 +20,10 @@ namespace Android.Content
         public virtual ContentResolver ContentResolver => ContentResolver.Instance;
         public virtual AssetManager Assets => AssetManager.Instance;
         public virtual Java.IO.File FilesDir => new Java.IO.File(DeviceHost.DataPath("data", "files"));
-        public virtual Java.IO.File CacheDir => new Java.IO.File(DeviceHost.DataPath("data", "cache"));
         public virtual Java.IO.File GetExternalFilesDir(string type) =>
             new Java.IO.File(type == null ? DeviceHost.DataPath("sdcard", "Android", "data", PackageName, "files") : DeviceHost.DataPath("sdcard", "Android", "data", PackageName, "files", type));
-        public virtual Java.IO.File GetDir(string name, FileCreationMode mode) => new Java.IO.File(DeviceHost.DataPath("data", "app_" + name));
         public virtual System.IO.Stream OpenFileOutput(string name, FileCreationMode mode) =>
             new System.IO.FileStream(System.IO.Path.Combine(FilesDir.AbsolutePath, name), mode.HasFlag(FileCreationMode.Append) ? System.IO.FileMode.Append : System.IO.FileMode.Create);
-        public virtual System.IO.Stream OpenFileInput(string name) => System.IO.File.OpenRead(System.IO.Path.Combine(FilesDir.AbsolutePath, name));
-        public virtual bool DeleteFile(string name) { var f = new Java.IO.File(FilesDir, name); return f.Delete(); }
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Get(name);
 
         public virtual Java.Lang.Object GetSystemService(string name) => DeviceHost.GetSystemService(name);
@@ -37,7 +33,6 @@ namespace Android.Content
         public virtual void StartActivity(Intent intent) => DeviceHost.StartActivity(this, intent, -1);
         public void StartActivity(Type type) => StartActivity(new Intent(this, type));
         public virtual ComponentName StartService(Intent service) => DeviceHost.StartService(this, service);
-        public virtual ComponentName StartForegroundService(Intent service) => DeviceHost.StartService(this, service);
         public virtual bool StopService(Intent service) => DeviceHost.StopService(this, service);
         public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags) => DeviceHost.BindService(this, service, conn, flags);
         public virtual void UnbindService(IServiceConnection conn) => DeviceHost.UnbindService(this, conn);

@@ -8,7 +8,6 @@ namespace Android.Database
     {
         int Count { get; }
         int Position { get; }
-        string[] GetColumnNames();
         int GetColumnIndex(string columnName);
         bool MoveToFirst();
         bool MoveToNext();
@@ -18,7 +17,6 @@ namespace Android.Database
         long GetLong(int columnIndex);
         double GetDouble(int columnIndex);
         string GetString(int columnIndex);
-        bool IsNull(int columnIndex);
         void Close();
         bool IsClosed { get; }
     }
@@ -32,7 +30,6 @@ namespace Android.Database
         public int Count => rows.Count;
         public int Position { get; private set; } = -1;
         public bool IsClosed { get; private set; }
-        public string[] GetColumnNames() => (string[])columns.Clone();
         public int GetColumnIndex(string columnName) => Array.IndexOf(columns, columnName);
         public bool MoveToPosition(int position) { Position = Math.Max(-1, Math.Min(position, rows.Count)); return Position >= 0 && Position < rows.Count; }
         public bool MoveToFirst() => MoveToPosition(0);
@@ -44,14 +41,12 @@ namespace Android.Database
         public long GetLong(int columnIndex) => Cell(columnIndex) == null ? 0 : long.Parse(Text(columnIndex));
         public double GetDouble(int columnIndex) => Cell(columnIndex) == null ? 0 : double.Parse(Text(columnIndex), System.Globalization.CultureInfo.InvariantCulture);
         public string GetString(int columnIndex) => Cell(columnIndex) == null ? null : Text(columnIndex);
-        public bool IsNull(int columnIndex) => Cell(columnIndex) == null;
         public void Close() => IsClosed = true;
     }
 
     public abstract class DataSetObserver : Java.Lang.Object
     {
         public virtual void OnChanged() { }
-        public virtual void OnInvalidated() { }
     }
 
     public class SQLException : Java.Lang.RuntimeException

@@ -16,9 +16,6 @@ namespace Android.Graphics
         public int Height { get; }
         public bool IsRecycled { get; private set; }
         public bool IsMutable { get; private set; } = true;
-        public bool HasAlpha => config == Config.Argb8888;
-        public int ByteCount => Width * Height * (config == Config.Rgb565 ? 2 : 4);
-        public int RowBytes => Width * (config == Config.Rgb565 ? 2 : 4);
         public Config GetConfig() => config;
         public void Recycle() { IsRecycled = true; Pixels = new int[0]; }
 
@@ -118,13 +115,9 @@ namespace Android.Graphics
         {
             public bool InJustDecodeBounds { get; set; }
             public int InSampleSize { get; set; }
-            public Bitmap.Config InPreferredConfig { get; set; } = Bitmap.Config.Argb8888;
             public bool InPurgeable { get; set; }
             public bool InInputShareable { get; set; }
             public byte[] InTempStorage { get; set; }
-            public bool InMutable { get; set; }
-            public bool InDither { get; set; }
-            public bool InScaled { get; set; } = true;
             public int OutWidth { get; set; }
             public int OutHeight { get; set; }
             public string OutMimeType { get; set; }

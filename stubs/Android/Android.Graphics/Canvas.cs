@@ -13,7 +13,6 @@ namespace Android.Graphics
 
         public Canvas() { }
         public Canvas(Bitmap bitmap) { this.bitmap = bitmap; }
-        public void SetBitmap(Bitmap bitmap) => this.bitmap = bitmap;
         public int Width => bitmap?.Width ?? 0;
         public int Height => bitmap?.Height ?? 0;
         public Matrix Matrix { get => new Matrix(matrix); set => matrix = new Matrix(value); }
@@ -97,14 +96,6 @@ namespace Android.Graphics
         }
         public void DrawRect(Rect r, Paint paint) => DrawRect(r.Left, r.Top, r.Right, r.Bottom, paint);
         public void DrawRect(RectF r, Paint paint) => DrawRect(r.Left, r.Top, r.Right, r.Bottom, paint);
-
-        public void DrawCircle(float cx, float cy, float radius, Paint paint)
-        {
-            var pts = new (float, float)[48];
-            for (int i = 0; i < pts.Length; i++) pts[i] = (cx + radius * (float)Math.Cos(i * Math.PI * 2 / pts.Length), cy + radius * (float)Math.Sin(i * Math.PI * 2 / pts.Length));
-            if (paint.GetStyle() != Paint.Style.Stroke) FillPolygon(Map(pts), paint.Color);
-            if (paint.GetStyle() != Paint.Style.Fill) for (int i = 0; i < pts.Length; i++) Stroke(pts[i].Item1, pts[i].Item2, pts[(i + 1) % pts.Length].Item1, pts[(i + 1) % pts.Length].Item2, paint);
-        }
 
         public void DrawPath(Path path, Paint paint)
         {

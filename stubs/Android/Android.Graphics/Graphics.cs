@@ -15,7 +15,6 @@ namespace Android.Graphics
         public byte R => (byte)(argb >> 16);
         public byte G => (byte)(argb >> 8);
         public byte B => (byte)argb;
-        public int ToArgb() => argb;
         public static implicit operator int(Color c) => c.argb;
         public static bool operator ==(Color a, Color b) => a.argb == b.argb;
         public static bool operator !=(Color a, Color b) => a.argb != b.argb;
@@ -25,10 +24,6 @@ namespace Android.Graphics
 
         public static Color Argb(int alpha, int red, int green, int blue) => new Color((byte)red, (byte)green, (byte)blue, (byte)alpha);
         public static Color Rgb(int red, int green, int blue) => Argb(255, red, green, blue);
-        public static int GetAlphaComponent(int color) => (color >> 24) & 255;
-        public static int GetRedComponent(int color) => (color >> 16) & 255;
-        public static int GetGreenComponent(int color) => (color >> 8) & 255;
-        public static int GetBlueComponent(int color) => color & 255;
 
         static readonly Dictionary<string, Color> names = new Dictionary<string, Color>(StringComparer.OrdinalIgnoreCase)
         {
@@ -57,7 +52,6 @@ namespace Android.Graphics
         public static Color Yellow => names["yellow"];
         public static Color Gray => names["gray"];
         public static Color LightGray => names["lightgray"];
-        public static Color DarkGray => names["darkgray"];
         public static Color Transparent => new Color(0);
     }
 
@@ -72,8 +66,6 @@ namespace Android.Graphics
         public int Bottom { get; set; }
         public int Width() => Right - Left;
         public int Height() => Bottom - Top;
-        public int CenterX() => (Left + Right) / 2;
-        public int CenterY() => (Top + Bottom) / 2;
         public bool IsEmpty => Left >= Right || Top >= Bottom;
         public void Set(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
         public bool Contains(int x, int y) => x >= Left && x < Right && y >= Top && y < Bottom;
@@ -91,8 +83,6 @@ namespace Android.Graphics
         public float Bottom { get; set; }
         public float Width() => Right - Left;
         public float Height() => Bottom - Top;
-        public float CenterX() => (Left + Right) / 2;
-        public float CenterY() => (Top + Bottom) / 2;
     }
 
     public class Point : Java.Lang.Object
@@ -135,7 +125,6 @@ namespace Android.Graphics
         public bool PreRotate(float degrees) { var (c, s) = Angle(degrees); Pre(c, -s, 0, s, c, 0); return true; }
         public bool PreScale(float sx, float sy) { Pre(sx, 0, 0, 0, sy, 0); return true; }
         public bool PreTranslate(float dx, float dy) { Pre(1, 0, dx, 0, 1, dy); return true; }
-        public void SetRotate(float degrees) { Reset(); PostRotate(degrees); }
         public void SetScale(float sx, float sy) { Reset(); PostScale(sx, sy); }
         public void SetScale(float sx, float sy, float px, float py) { Reset(); PostScale(sx, sy, px, py); }
         public void SetTranslate(float dx, float dy) { Reset(); PostTranslate(dx, dy); }
@@ -164,16 +153,6 @@ namespace Android.Graphics
         public void Reset() => Contours.Clear();
         public void MoveTo(float x, float y) => Contours.Add(new List<PointF> { new PointF(x, y) });
         public void LineTo(float x, float y) { if (Current == null) MoveTo(0, 0); Current.Add(new PointF(x, y)); }
-        public void QuadTo(float x1, float y1, float x2, float y2)
-        {
-            if (Current == null) MoveTo(0, 0);
-            var p0 = Current[Current.Count - 1];
-            for (int i = 1; i <= 8; i++)
-            {
-                float t = i / 8f, u = 1 - t;
-                Current.Add(new PointF(u * u * p0.X + 2 * u * t * x1 + t * t * x2, u * u * p0.Y + 2 * u * t * y1 + t * t * y2));
-            }
-        }
         public void Close() { if (Current != null && Current.Count > 0) Current.Add(new PointF(Current[0].X, Current[0].Y)); }
     }
 
@@ -210,7 +189,6 @@ namespace Android.Graphics
         public Typeface SetTypeface(Typeface typeface) => Typeface = typeface ?? Typeface.Default;
         public PathEffect SetPathEffect(PathEffect effect) => PathEffect = effect;
         public void SetShadowLayer(float radius, float dx, float dy, Color shadowColor) { }
-        public void SetARGB(int a, int r, int g, int b) => Color = Color.Argb(a, r, g, b);
 
         // Text metrics of a plain proportional font: average glyph width 0.55 em (0.6 em bold).
         float Advance => TextSize * (Typeface.IsBold ? 0.6f : 0.55f);
@@ -255,9 +233,8 @@ namespace Android.Graphics
         internal string Family { get; }
         public TypefaceStyle Style { get; }
         public bool IsBold => Style.HasFlag(TypefaceStyle.Bold);
-        public bool IsItalic => Style.HasFlag(TypefaceStyle.Italic);
         public static readonly Typeface Default = new Typeface("sans-serif", TypefaceStyle.Normal), DefaultBold = new Typeface("sans-serif", TypefaceStyle.Bold),
-            SansSerif = new Typeface("sans-serif", TypefaceStyle.Normal), Serif = new Typeface("serif", TypefaceStyle.Normal), Monospace = new Typeface("monospace", TypefaceStyle.Normal);
+            SansSerif = new Typeface("sans-serif", TypefaceStyle.Normal), Serif = new Typeface("serif", TypefaceStyle.Normal);
         public static Typeface Create(Typeface family, TypefaceStyle style) => new Typeface((family ?? Default).Family, style);
         public static Typeface Create(string familyName, TypefaceStyle style) => new Typeface(familyName ?? "sans-serif", style);
         /// <summary>A font file of the app's Assets folder, named by it.</summary>

@@ -33,8 +33,9 @@ namespace Android.Hardware
         public Parameters GetParameters() => new Parameters(parameters);
         public void SetParameters(Parameters p) => parameters = new Parameters(p);
         public void SetPreviewDisplay(ISurfaceHolder holder) { }
-        public void SetDisplayOrientation(int degrees) { }
         public void SetPreviewCallback(IPreviewCallback cb) => previewCallback = cb;
+        public bool ShutterSound { get; private set; } = true;
+        public bool EnableShutterSound(bool enabled) { ShutterSound = enabled; return true; }
 
         /// <summary>While previewing, a frame (NV21) goes to the preview callback every 100 ms.</summary>
         public void StartPreview()
@@ -135,7 +136,6 @@ namespace Android.Hardware
             public void Set(string key, int value) => map[key] = value.ToString();
             public string Get(string key) => map.TryGetValue(key, out var v) ? v : null;
             public string Flatten() => string.Join(";", map.Select(kv => kv.Key + "=" + kv.Value));
-            public void Unflatten(string flattened) { foreach (var kv in flattened.Split(';').Select(s => s.Split('=', 2)).Where(p => p.Length == 2)) map[kv[0]] = kv[1]; }
             public string FocusMode { get => Get("focus-mode"); set => Set("focus-mode", value); }
             public string FlashMode { get => Get("flash-mode"); set => Set("flash-mode", value); }
             public int JpegQuality { get => int.Parse(Get("jpeg-quality")); set => Set("jpeg-quality", value); }

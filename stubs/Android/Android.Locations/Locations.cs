@@ -29,9 +29,6 @@ namespace Android.Locations
         public float Speed { get; set; }
         public double Altitude { get; set; }
         public long Time { get; set; }
-        public bool HasAccuracy => Accuracy > 0;
-        public bool HasSpeed => true;
-        public bool HasBearing => true;
     }
 
     public class GpsSatellite : Java.Lang.Object
@@ -40,8 +37,6 @@ namespace Android.Locations
         internal GpsSatellite(int prn, float snr, bool used) { Prn = prn; Snr = snr; this.used = used; }
         public int Prn { get; }
         public float Snr { get; }
-        public float Azimuth => Prn * 36 % 360;
-        public float Elevation => 30 + Prn % 5 * 10;
         public bool UsedInFix() => used;
     }
 
@@ -50,8 +45,6 @@ namespace Android.Locations
         readonly List<GpsSatellite> satellites;
         internal GpsStatus(List<GpsSatellite> satellites) { this.satellites = satellites; }
         public Java.Lang.IIterable Satellites => new Java.Util.ManagedIterator(satellites);
-        public int MaxSatellites => 255;
-        public int TimeToFirstFix => satellites.Count > 0 ? 1000 : 0;
 
         public interface IListener : Android.Runtime.IJavaObject
         {
@@ -70,7 +63,7 @@ namespace Android.Locations
         List<GpsSatellite> satellites = new List<GpsSatellite>();
 
         public bool IsProviderEnabled(string provider) { lock (enabled) return enabled.Contains(provider); }
-        public IList<string> AllProviders { get { lock (enabled) return new List<string> { GpsProvider, NetworkProvider, PassiveProvider }; } }
+        public IList<string> AllProviders => new List<string> { GpsProvider, NetworkProvider, PassiveProvider };
         public Location GetLastKnownLocation(string provider) { lock (last) return last.TryGetValue(provider, out var l) ? new Location(l) : null; }
 
         static Handler CallerHandler(Looper looper) => new Handler(looper ?? Looper.MyLooper() ?? Looper.MainLooper);

@@ -28,7 +28,6 @@ namespace Android.Media
         string file;
         long started = -1;
         public int Duration { get; private set; }
-        public bool IsPlaying => started >= 0 && Environment.TickCount64 - started < Duration;
         public void SetAudioStreamType(Stream streamtype) { }
         public void SetDataSource(string path) => file = path;
         public void SetDataSource(Context context, Android.Net.Uri uri)

@@ -20,8 +20,6 @@ namespace Android.Net
         int SchemeEnd => text.IndexOf(':') is int i && i > 0 && text.IndexOfAny(new[] { '/', '?', '#' }) is int j && (j < 0 || i < j) ? i : -1;
         public string Scheme => SchemeEnd < 0 ? null : text.Substring(0, SchemeEnd);
         public string EncodedSchemeSpecificPart { get { var s = text.Substring(SchemeEnd + 1); int h = s.IndexOf('#'); return h < 0 ? s : s.Substring(0, h); } }
-        public string SchemeSpecificPart => System.Uri.UnescapeDataString(EncodedSchemeSpecificPart);
-        public string Fragment { get { int h = text.IndexOf('#'); return h < 0 ? null : System.Uri.UnescapeDataString(text.Substring(h + 1)); } }
         bool Hierarchical => EncodedSchemeSpecificPart.StartsWith("/");
         string Authority { get { var s = EncodedSchemeSpecificPart; if (!s.StartsWith("//")) return null; s = s.Substring(2); int e = s.IndexOfAny(new[] { '/', '?' }); return e < 0 ? s : s.Substring(0, e); } }
         public string Host { get { var a = Authority; if (a == null) return null; a = a.Substring(a.IndexOf('@') + 1); int c = a.LastIndexOf(':'); return c < 0 ? a : a.Substring(0, c); } }
@@ -73,7 +71,6 @@ namespace Android.Net
 
     public enum ConnectivityType { Mobile = 0, Wifi = 1, Ethernet = 9, None = -1 }
     public enum NetCapability { Mms = 0, Internet = 12, NotRestricted = 13, Validated = 16 }
-    public enum TransportType { Cellular = 0, Wifi = 1, Ethernet = 3 }
 
     public class NetworkInfo : Java.Lang.Object
     {
@@ -81,9 +78,7 @@ namespace Android.Net
         public ConnectivityType Type { get; }
         public string TypeName => Type == ConnectivityType.Wifi ? "WIFI" : Type == ConnectivityType.Mobile ? "MOBILE" : Type.ToString().ToUpperInvariant();
         public bool IsConnected { get; }
-        public bool IsConnectedOrConnecting => IsConnected;
         public bool IsAvailable => IsConnected;
-        public bool IsRoaming => false;
     }
 
     public class Network : Java.Lang.Object { }
@@ -91,7 +86,6 @@ namespace Android.Net
     public class NetworkCapabilities : Java.Lang.Object
     {
         public bool HasCapability(NetCapability capability) => capability == NetCapability.Internet || capability == NetCapability.Validated || capability == NetCapability.NotRestricted;
-        public bool HasTransport(TransportType transportType) => transportType == TransportType.Wifi;
     }
 
     [Register("android/net/ConnectivityManager", DoNotGenerateAcw = true)]

@@ -87,9 +87,6 @@ namespace Android.OS
     public class Message : Java.Lang.Object
     {
         public int What { get; set; }
-        public int Arg1 { get; set; }
-        public int Arg2 { get; set; }
-        public Java.Lang.Object Obj { get; set; }
         public Handler Target { get; set; }
         public static Message Obtain() => new Message();
         public void SendToTarget() => Target.SendMessage(this);
@@ -110,15 +107,10 @@ namespace Android.OS
         public bool Post(Java.Lang.IRunnable r) => Post(r.Run);
         public bool PostDelayed(Action action, long delayMillis) { looper.Enqueue(this, action, null, delayMillis); return true; }
         public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) => PostDelayed(r.Run, delayMillis);
-        public void RemoveCallbacks(Action action) => looper.Remove(this, action);
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) => looper.Remove(this, null);
         public Message ObtainMessage() => new Message { Target = this };
         public Message ObtainMessage(int what) => new Message { Target = this, What = what };
-        public Message ObtainMessage(int what, Java.Lang.Object obj) => new Message { Target = this, What = what, Obj = obj };
         public bool SendMessage(Message msg) => SendMessageDelayed(msg, 0);
         public bool SendMessageDelayed(Message msg, long delayMillis) { msg.Target = this; looper.Enqueue(this, null, msg, delayMillis); return true; }
-        public bool SendEmptyMessage(int what) => SendMessage(ObtainMessage(what));
-        public bool SendEmptyMessageDelayed(int what, long delayMillis) => SendMessageDelayed(ObtainMessage(what), delayMillis);
         public virtual void DispatchMessage(Message msg) { if (callback == null || !callback.HandleMessage(msg)) HandleMessage(msg); }
         public virtual void HandleMessage(Message msg) { }
 

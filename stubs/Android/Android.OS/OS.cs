@@ -28,11 +28,7 @@ namespace Android.OS
         public void PutInt(string key, int value) => Put(key, value);
         public void PutLong(string key, long value) => Put(key, value);
         public void PutBoolean(string key, bool value) => Put(key, value);
-        public void PutDouble(string key, double value) => Put(key, value);
         public void PutFloat(string key, float value) => Put(key, value);
-        public void PutStringArray(string key, string[] value) => Put(key, value);
-        public void PutBundle(string key, Bundle value) => Put(key, value);
-        public void PutParcelable(string key, IParcelable value) => Put(key, value);
         public string GetString(string key) => Read<object>(key, null)?.ToString();
         public string GetString(string key, string defaultValue) => GetString(key) ?? defaultValue;
         public int GetInt(string key) => Read(key, 0);
@@ -45,7 +41,6 @@ namespace Android.OS
         public double GetDouble(string key, double defaultValue) => Read(key, defaultValue);
         public float GetFloat(string key) => Read(key, 0f);
         public string[] GetStringArray(string key) => Read<string[]>(key, null);
-        public Bundle GetBundle(string key) => Read<Bundle>(key, null);
         public Java.Lang.Object GetParcelable(string key) => Read<Java.Lang.Object>(key, null);
     }
 
@@ -66,16 +61,13 @@ namespace Android.OS
     {
         public static string Model { get; } = "QuadaBex stand-in device";
         public static string Manufacturer { get; } = "QuadaBex";
-        public static string Brand { get; } = "QuadaBex";
         public static string Device { get; } = "stand-in";
-        public static string Serial { get; } = "0000000000";
         public static string[] SupportedAbis { get; } = { System.Runtime.InteropServices.RuntimeInformation.OSArchitecture == System.Runtime.InteropServices.Architecture.Arm64 ? "arm64-v8a" : "x86_64" };
 
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt { get; } = BuildVersionCodes.P;
             public static string Release { get; } = "9";
-            public static string Sdk { get; } = "28";
         }
     }
 
@@ -93,7 +85,6 @@ namespace Android.OS
         public const string DirectoryDcim = "DCIM", DirectoryPictures = "Pictures", DirectoryDownloads = "Download", DirectoryDocuments = "Documents";
         public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(DeviceHost.DataPath("sdcard"));
         public static string ExternalStorageState => MediumMounted;
-        public static Java.IO.File DataDirectory => new Java.IO.File(DeviceHost.DataPath("data"));
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(DeviceHost.DataPath("sdcard", type));
     }
 
@@ -112,8 +103,6 @@ namespace Android.OS
         public const string ActionPowerSaveModeChanged = "android.os.action.POWER_SAVE_MODE_CHANGED";
         internal readonly List<WakeLock> Held = new List<WakeLock>();
         public bool IsPowerSaveMode { get; set; }
-        public bool IsInteractive => true;
-        public bool IsScreenOn => true;
         /// <summary>This device runs no battery optimiser, so every app is exempt.</summary>
         public bool IsIgnoringBatteryOptimizations(string packageName) => true;
         public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(this, levelAndFlags, tag);
@@ -124,7 +113,6 @@ namespace Android.OS
             public WakeLock(PowerManager pm, WakeLockFlags flags, string tag) { this.pm = pm; Flags = flags; Tag = tag; }
             public WakeLockFlags Flags { get; }
             public string Tag { get; }
-            public bool IsHeld { get { lock (pm.Held) return pm.Held.Contains(this); } }
             public void Acquire() { lock (pm.Held) pm.Held.Add(this); }
             public void Acquire(long timeout) => Acquire();
             public void Release() { lock (pm.Held) pm.Held.Remove(this); }
@@ -141,7 +129,6 @@ namespace Android.OS
 
     public class Vibrator : Java.Lang.Object
     {
-        public bool HasVibrator => true;
         public void Vibrate(long milliseconds) => DeviceHost.Log("vibrate " + milliseconds + " ms");
         public void Cancel() { }
     }

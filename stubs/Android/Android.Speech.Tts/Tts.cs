@@ -33,8 +33,6 @@ namespace Android.Speech.Tts
         }
         public OperationResult Speak(string text, QueueMode queueMode, IDictionary<string, string> @params) => Speak(text, queueMode, null, null);
         public OperationResult Stop() => OperationResult.Success;
-        public void Shutdown() { }
-        public bool IsSpeaking => false;
 
         public interface IOnInitListener : Android.Runtime.IJavaObject
         {

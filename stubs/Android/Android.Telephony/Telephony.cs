@@ -12,7 +12,6 @@ namespace Android.Telephony
     {
         internal SignalStrength(int asu) { GsmSignalStrength = asu; }
         public int GsmSignalStrength { get; }
-        public bool IsGsm => true;
     }
 
     public class PhoneStateListener : Java.Lang.Object
@@ -31,9 +30,7 @@ namespace Android.Telephony
         public string DeviceId => "358240051111110";
         public string SubscriberId => null;
         public string SimOperatorName => "";
-        public string NetworkOperatorName => "";
         public string VoiceMailNumber => null;
-        public string Line1Number => null;
 
         /// <summary>Registers a listener; it is told the current state at once (as Android does) on its thread's looper.</summary>
         public void Listen(PhoneStateListener listener, PhoneStateListenerFlags events)

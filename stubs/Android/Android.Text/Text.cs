@@ -28,11 +28,7 @@ namespace Android.Text
         public int Width { get; }
         public int LineCount => Lines.Count;
         public int Height => (int)Math.Ceiling(LineCount * Paint.FontSpacing);
-        public int GetLineStart(int line) => Lines.Take(line).Sum(l => l.Length);
-        public int GetLineEnd(int line) => GetLineStart(line) + Lines[line].Length;
-        public float GetLineWidth(int line) => Paint.MeasureText(Lines[line]);
         public int GetLineTop(int line) => (int)(line * Paint.FontSpacing);
-        public int GetLineBottom(int line) => (int)((line + 1) * Paint.FontSpacing);
         public void Draw(Canvas canvas)
         {
             for (int i = 0; i < Lines.Count; i++) canvas.DrawText(Lines[i], 0, GetLineTop(i) - Paint.Ascent(), Paint);

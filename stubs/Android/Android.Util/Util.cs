@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace Android.Util
 {
-    public enum LogPriority { Verbose = 2, Debug = 3, Info = 4, Warn = 5, Error = 6, Assert = 7 }
 
     public static class Log
     {
@@ -15,7 +14,6 @@ namespace Android.Util
         }
         static string F(string format, object[] args) => args == null || args.Length == 0 ? format : string.Format(format, args);
 
-        public static int Verbose(string tag, string msg) => Write("V", tag, msg);
         public static int Verbose(string tag, string format, params object[] args) => Write("V", tag, F(format, args));
         public static int Debug(string tag, string msg) => Write("D", tag, msg);
         public static int Debug(string tag, string msg, Java.Lang.Throwable tr) => Write("D", tag, msg, tr);
@@ -29,8 +27,6 @@ namespace Android.Util
         public static int Error(string tag, string msg) => Write("E", tag, msg);
         public static int Error(string tag, string msg, Java.Lang.Throwable tr) => Write("E", tag, msg, tr);
         public static int Error(string tag, string format, params object[] args) => Write("E", tag, F(format, args));
-        public static int Wtf(string tag, string msg) => Write("A", tag, msg);
-        public static bool IsLoggable(string tag, LogPriority level) => true;
     }
 
     public class DisplayMetrics : Java.Lang.Object
@@ -64,14 +60,11 @@ namespace Android.Util
 
     public interface IAttributeSet
     {
-        int AttributeCount { get; }
-        string GetAttributeName(int index);
         string GetAttributeValue(int index);
         string GetAttributeValue(string namespaceUri, string name);
         bool GetAttributeBooleanValue(string namespaceUri, string attribute, bool defaultValue);
         int GetAttributeIntValue(string namespaceUri, string attribute, int defaultValue);
         float GetAttributeFloatValue(string namespaceUri, string attribute, float defaultValue);
-        int GetAttributeResourceValue(string namespaceUri, string attribute, int defaultValue);
         string IdAttribute { get; }
     }
 
@@ -81,15 +74,12 @@ namespace Android.Util
         readonly List<KeyValuePair<string, string>> attrs = new List<KeyValuePair<string, string>>();
         public XmlAttributeSet(System.Xml.Linq.XElement e) { foreach (var a in e.Attributes()) if (!a.IsNamespaceDeclaration) attrs.Add(new KeyValuePair<string, string>(a.Name.LocalName, a.Value)); }
         public string this[string name] { get { foreach (var kv in attrs) if (kv.Key == name) return kv.Value; return null; } }
-        public int AttributeCount => attrs.Count;
-        public string GetAttributeName(int index) => attrs[index].Key;
         public string GetAttributeValue(int index) => attrs[index].Value;
         public string GetAttributeValue(string namespaceUri, string name) => this[name];
         public bool GetAttributeBooleanValue(string namespaceUri, string attribute, bool defaultValue) => bool.TryParse(Android.Content.Res.ResourceTable.Resolve(this[attribute]), out var b) ? b : defaultValue;
         public int GetAttributeIntValue(string namespaceUri, string attribute, int defaultValue) => int.TryParse(Android.Content.Res.ResourceTable.Resolve(this[attribute]), out var i) ? i : defaultValue;
         public float GetAttributeFloatValue(string namespaceUri, string attribute, float defaultValue) =>
             float.TryParse(Android.Content.Res.ResourceTable.Resolve(this[attribute]), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
-        public int GetAttributeResourceValue(string namespaceUri, string attribute, int defaultValue) => Android.Views.LayoutInflater.ResourceRef(this[attribute]) is int id && id != 0 ? id : defaultValue;
         public string IdAttribute => this["id"];
     }
 

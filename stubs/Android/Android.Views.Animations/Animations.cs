@@ -8,11 +8,8 @@ namespace Android.Views.Animations
     {
         long start = -1;
         public long Duration { get; set; }
-        public bool FillAfter { get; set; }
         public int RepeatCount { get; set; }
         public bool HasStarted => start >= 0;
-        /// <summary>Ended once its duration has passed since it started (never, when it repeats forever).</summary>
-        public bool HasEnded => HasStarted && RepeatCount != -1 && Environment.TickCount64 - start >= Duration * (RepeatCount + 1);
         public void Start() => start = Environment.TickCount64;
         public void Cancel() => start = -1;
     }

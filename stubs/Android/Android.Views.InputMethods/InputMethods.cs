@@ -11,7 +11,6 @@ namespace Android.Views.InputMethods
     {
         /// <summary>The view the soft keyboard is typing into, while it is shown.</summary>
         public View ServedView { get; private set; }
-        public bool IsAcceptingText => ServedView != null;
         public bool ShowSoftInput(View view, ShowFlags flags) { view.RequestFocus(); ServedView = view; return true; }
         public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags)
         {

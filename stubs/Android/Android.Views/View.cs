@@ -22,9 +22,7 @@ namespace Android.Views
         ViewStates visibility;
         ViewGroup.LayoutParams layoutParams;
         ViewTreeObserver observer;
-        IOnClickListener clickListener;
         IOnTouchListener touchListener;
-        IOnLongClickListener longClickListener;
         bool focused;
         internal IAttributeSet Attrs;
 
@@ -49,9 +47,7 @@ namespace Android.Views
         public bool FocusableInTouchMode { get; set; }
         public virtual bool Pressed { get; set; }
         public virtual bool Selected { get; set; }
-        public bool Activated { get; set; }
         public bool SoundEffectsEnabled { get; set; } = true;
-        public bool HapticFeedbackEnabled { get; set; } = true;
         public bool KeepScreenOn { get; set; }
         public float Alpha { get; set; } = 1f;
         public float Rotation { get; set; }
@@ -59,10 +55,8 @@ namespace Android.Views
         public float ScaleY { get; set; } = 1f;
         public float TranslationX { get; set; }
         public float TranslationY { get; set; }
-        public float Elevation { get; set; }
         public float X { get => Left + TranslationX; set => TranslationX = value - Left; }
         public float Y { get => Top + TranslationY; set => TranslationY = value - Top; }
-        public void SetX(float x) => X = x;
         public void SetY(float y) => Y = y;
         public int MinimumHeight { get; set; }
         public int MinimumWidth { get; set; }
@@ -90,37 +84,32 @@ namespace Android.Views
         public Drawable Background { get; set; }
         public IBinder WindowToken => RootView is DecorFrame d ? d.Token : null;
         public bool IsShown { get { for (View v = this; v != null; v = v.Parent as View) if (v.visibility != ViewStates.Visible) return false; return RootView is DecorFrame; } }
-        public bool IsFocused => focused;
         public bool HasFocus => FindFocus() != null;
-        public bool IsAttachedToWindow => RootView is DecorFrame;
         public Animations.Animation Animation { get; private set; }
 
         public event EventHandler Click;
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
-        public event EventHandler<KeyEventArgs> KeyPress;
 
-        public void SetOnClickListener(IOnClickListener l) { clickListener = l; Clickable = true; }
-        public void SetOnLongClickListener(IOnLongClickListener l) { longClickListener = l; LongClickable = true; }
         public void SetOnTouchListener(IOnTouchListener l) { touchListener = l; }
 
-        bool HasClick => Click != null || clickListener != null;
+        bool HasClick => Click != null;
 
         /// <summary>Runs the click listeners as a tap does; true when one ran.</summary>
         public virtual bool PerformClick()
         {
             if (!HasClick) return false;
-            clickListener?.OnClick(this);
-            Click?.Invoke(this, EventArgs.Empty);
+            Click(this, EventArgs.Empty);
             return true;
         }
 
         public virtual bool PerformLongClick()
         {
-            bool handled = longClickListener?.OnLongClick(this) ?? false;
-            if (LongClick != null) { var e = new LongClickEventArgs(true); LongClick(this, e); handled |= e.Handled; }
-            return handled;
+            if (LongClick == null) return false;
+            var e = new LongClickEventArgs(true);
+            LongClick(this, e);
+            return e.Handled;
         }
 
         /// <summary>Touch dispatch as Android does it: touch listeners first, then OnTouchEvent (which clicks on Up).</summary>
@@ -139,14 +128,6 @@ namespace Android.Views
             else if (e.Action == MotionEventActions.Cancel) Pressed = false;
             else if (e.Action == MotionEventActions.Up) { bool was = Pressed; Pressed = false; if (was) PerformClick(); }
             return true;
-        }
-
-        public virtual bool DispatchKeyEvent(KeyEvent e)
-        {
-            if (KeyPress == null) return false;
-            var args = new KeyEventArgs(true, e.KeyCode, e);
-            KeyPress(this, args);
-            return args.Handled;
         }
 
         public bool RequestFocus()
@@ -170,12 +151,9 @@ namespace Android.Views
             PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom;
             RequestLayout();
         }
-        public void SetMinimumHeight(int h) => MinimumHeight = h;
-        public void SetMinimumWidth(int w) => MinimumWidth = w;
 
         public View FindViewById(int id) => id == -1 ? null : FindViewTraversal(v => v.Id == id);
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
-        public View FindViewWithTag(Java.Lang.Object tag) => FindViewTraversal(v => v.Tag != null && v.Tag.Equals(tag));
         internal virtual View FindViewTraversal(Predicate<View> match) => match(this) ? this : null;
 
         public void GetLocationOnScreen(int[] location)
@@ -188,7 +166,6 @@ namespace Android.Views
             }
             location[0] = x; location[1] = y;
         }
-        public void GetLocationInWindow(int[] location) => GetLocationOnScreen(location);
 
         public void StartAnimation(Animations.Animation animation) { Animation = animation; animation?.Start(); }
         public void ClearAnimation() { Animation?.Cancel(); Animation = null; }
@@ -198,11 +175,9 @@ namespace Android.Views
         public int[] GetDrawableState() => Pressed ? new[] { 16842919 } : Enabled ? new[] { 16842910 } : new int[0];
         public virtual void Invalidate() { }
         public void Invalidate(int l, int t, int r, int b) => Invalidate();
-        public void PostInvalidate() => Invalidate();
 
         // ---- layout: a plain measure/layout pass (see ViewGroup) over the display's size
         public virtual void RequestLayout() => Parent?.RequestLayout();
-        public void ForceLayout() => RequestLayout();
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) =>
@@ -234,8 +209,6 @@ namespace Android.Views
         }
         protected virtual void OnDraw(Canvas canvas) { }
 
-        public interface IOnClickListener { void OnClick(View v); }
-        public interface IOnLongClickListener { bool OnLongClick(View v); }
         public interface IOnTouchListener { bool OnTouch(View v, MotionEvent e); }
 
         public class TouchEventArgs : EventArgs
@@ -256,14 +229,6 @@ namespace Android.Views
             public FocusChangeEventArgs(bool handled, bool hasFocus) { Handled = handled; HasFocus = hasFocus; }
             public bool Handled { get; set; }
             public bool HasFocus { get; }
-        }
-
-        public class KeyEventArgs : EventArgs
-        {
-            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e) { Handled = handled; KeyCode = keyCode; Event = e; }
-            public bool Handled { get; set; }
-            public Keycode KeyCode { get; }
-            public KeyEvent Event { get; }
         }
 
         public static class MeasureSpec

@@ -18,7 +18,6 @@ namespace Android.Views
         IViewParent IViewParent.Parent => Parent;
         public int ChildCount { get { lock (children) return children.Count; } }
         public View GetChildAt(int index) { lock (children) return index >= 0 && index < children.Count ? children[index] : null; }
-        public int IndexOfChild(View child) { lock (children) return children.IndexOf(child); }
         internal List<View> Children { get { lock (children) return children.ToList(); } }
 
         public virtual void AddView(View child) => AddView(child, -1);
@@ -37,7 +36,6 @@ namespace Android.Views
             RequestLayout();
         }
         public virtual void RemoveView(View view) { lock (children) { if (!children.Remove(view)) return; } Detach(view); }
-        public virtual void RemoveViewAt(int index) { var v = GetChildAt(index); if (v != null) RemoveView(v); }
         public virtual void RemoveAllViews() { foreach (var v in Children) RemoveView(v); }
         void Detach(View view) { view.ClearFocus(); view.Parent = null; RequestLayout(); }
         public void BringChildToFront(View child) { lock (children) { if (!children.Remove(child)) return; children.Add(child); } RequestLayout(); }
@@ -152,7 +150,6 @@ namespace Android.Views
         public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener victim) { lock (layout) layout.Remove(victim); }
         public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener victim) => RemoveOnGlobalLayoutListener(victim);
         public void AddOnScrollChangedListener(IOnScrollChangedListener listener) { lock (scroll) scroll.Add(listener); }
-        public void RemoveOnScrollChangedListener(IOnScrollChangedListener victim) { lock (scroll) scroll.Remove(victim); }
 
         public void DispatchOnGlobalLayout()
         {

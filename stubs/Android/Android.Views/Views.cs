@@ -28,7 +28,6 @@ namespace Android.Views
 
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState) =>
             new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y };
-        /// <summary>A Move with earlier points of the same gesture as its history.</summary>
         public static MotionEvent ObtainMove(long downTime, long eventTime, IEnumerable<PointF> history, float x, float y)
         {
             var e = Obtain(downTime, eventTime, MotionEventActions.Move, x, y, 0);
@@ -37,20 +36,15 @@ namespace Android.Views
         }
 
         public MotionEventActions Action { get; private set; }
-        public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
         public long DownTime { get; private set; }
         public long EventTime { get; private set; }
-        public int PointerCount => 1;
         public int HistorySize => history.Count;
-        public float RawX => x;
-        public float RawY => y;
         public float GetX() => x;
         public float GetY() => y;
         public float GetX(int pointerIndex) => x;
         public float GetY(int pointerIndex) => y;
         public float GetHistoricalX(int pos) => history[pos].X;
         public float GetHistoricalY(int pos) => history[pos].Y;
-        public void OffsetLocation(float deltaX, float deltaY) { x += deltaX; y += deltaY; }
         public void Recycle() { }
     }
 
@@ -85,10 +79,7 @@ namespace Android.Views
         void AddCallback(ISurfaceHolderCallback callback);
         void RemoveCallback(ISurfaceHolderCallback callback);
         void SetType(SurfaceType type);
-        void SetFixedSize(int width, int height);
-        void SetKeepScreenOn(bool screenOn);
         Surface Surface { get; }
-        Rect SurfaceFrame { get; }
         bool IsCreating { get; }
     }
 
@@ -124,13 +115,10 @@ namespace Android.Views
             readonly List<ISurfaceHolderCallback> callbacks = new List<ISurfaceHolderCallback>();
             public SurfaceHolder(SurfaceView view) { this.view = view; }
             public Surface Surface { get; } = new Surface();
-            public Rect SurfaceFrame => new Rect(0, 0, view.Width, view.Height);
             public bool IsCreating { get; private set; }
             public void AddCallback(ISurfaceHolderCallback callback) { lock (callbacks) callbacks.Add(callback); }
             public void RemoveCallback(ISurfaceHolderCallback callback) { lock (callbacks) callbacks.Remove(callback); }
             public void SetType(SurfaceType type) { }
-            public void SetFixedSize(int width, int height) { }
-            public void SetKeepScreenOn(bool screenOn) => view.KeepScreenOn = screenOn;
             ISurfaceHolderCallback[] All { get { lock (callbacks) return callbacks.ToArray(); } }
             internal void Change(int w, int h)
             {

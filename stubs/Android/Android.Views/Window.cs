@@ -19,7 +19,6 @@ namespace Android.Views
 
     public enum WindowManagerTypes { Application = 2, Phone = 2002, SystemAlert = 2003, Toast = 2005, SystemOverlay = 2006, SystemError = 2010, ApplicationOverlay = 2038 }
     public enum WindowFeatures { OptionsPanel = 0, NoTitle = 1, Progress = 2, ActionBar = 8 }
-    [Flags] public enum SoftInput { StateUnspecified = 0, StateHidden = 2, StateAlwaysHidden = 3, StateVisible = 4, AdjustResize = 16, AdjustPan = 32 }
 
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams
     {
@@ -33,9 +32,7 @@ namespace Android.Views
         public int X { get; set; }
         public int Y { get; set; }
         public float HorizontalMargin { get; set; }
-        public float VerticalMargin { get; set; }
         public float ScreenBrightness { get; set; } = -1f;
-        public SoftInput SoftInputMode { get; set; }
     }
 
     /// <summary>The top view of a window; its layout pass runs on the UI thread after changes.</summary>
@@ -91,9 +88,7 @@ namespace Android.Views
         public void ClearFlags(WindowManagerFlags flags) => attributes.Flags &= ~flags;
         public void SetStatusBarColor(Color color) => StatusBarColor = color;
         public void SetNavigationBarColor(Color color) => NavigationBarColor = color;
-        public void SetSoftInputMode(SoftInput mode) => attributes.SoftInputMode = mode;
         public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable drawable) => Decor.Background = drawable;
-        public void SetLayout(int width, int height) { attributes.Width = width; attributes.Height = height; }
         public void SetGravity(GravityFlags gravity) => attributes.Gravity = gravity;
     }
 
@@ -107,7 +102,6 @@ namespace Android.Views
     public interface IWindowManager : IViewManager
     {
         Display DefaultDisplay { get; }
-        void RemoveViewImmediate(View view);
     }
 
     /// <summary>The window service: overlay views added through it are kept in Overlays, each in a window of its own.</summary>
@@ -126,7 +120,6 @@ namespace Android.Views
             lock (Overlays) { if (!Overlays.Remove(view)) throw new Java.Lang.IllegalArgumentException("View not attached to window manager"); }
             (view.Parent as ViewGroup)?.RemoveView(view);
         }
-        public void RemoveViewImmediate(View view) => RemoveView(view);
         public void UpdateViewLayout(View view, ViewGroup.LayoutParams @params) => view.LayoutParameters = @params;
     }
 
@@ -134,12 +127,7 @@ namespace Android.Views
     {
         public int Width => DisplayMetrics.Screen.WidthPixels;
         public int Height => DisplayMetrics.Screen.HeightPixels;
-        public SurfaceOrientation Rotation => SurfaceOrientation.Rotation0;
-        public int DisplayId => 0;
-        public void GetMetrics(DisplayMetrics outMetrics) => outMetrics.SetTo(DisplayMetrics.Screen);
-        public void GetRealMetrics(DisplayMetrics outMetrics) => outMetrics.SetTo(DisplayMetrics.Screen);
         public void GetSize(Point outSize) { outSize.X = Width; outSize.Y = Height; }
     }
 
-    public enum SurfaceOrientation { Rotation0 = 0, Rotation90 = 1, Rotation180 = 2, Rotation270 = 3 }
 }

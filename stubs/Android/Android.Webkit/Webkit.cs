@@ -9,8 +9,6 @@ namespace Android.Webkit
     public class WebSettings : Java.Lang.Object
     {
         public bool JavaScriptEnabled { get; set; }
-        public bool DomStorageEnabled { get; set; }
-        public bool BuiltInZoomControls { get; set; }
     }
 
     public class WebViewClient : Java.Lang.Object
@@ -45,7 +43,5 @@ namespace Android.Webkit
             });
         }
         public void ClearView() => PageContent = "";
-        public void Reload() { if (Url != null) LoadUrl(Url); }
-        public bool CanGoBack() => false;
     }
 }

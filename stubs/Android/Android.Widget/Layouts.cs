@@ -178,7 +178,6 @@ namespace Android.Widget
             }
             public void AddRule(LayoutRules verb) => rules[(int)verb] = -1;
             public void AddRule(LayoutRules verb, int anchor) => rules[(int)verb] = anchor;
-            public void RemoveRule(LayoutRules verb) => rules[(int)verb] = 0;
             public int[] GetRules() => (int[])rules.Clone();
         }
     }
@@ -206,15 +205,8 @@ namespace Android.Widget
             ViewTreeObserver.DispatchOnScrollChanged();
         }
         public void ScrollBy(int x, int y) => ScrollTo(ScrollX + x, ScrollY + y);
-        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
-        public bool FullScroll(FocusSearchDirection direction) { ScrollTo(0, direction == FocusSearchDirection.Up ? 0 : MaxScroll); return true; }
     }
 
-    public class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context context) : base(context) { }
-        public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
 }
 
 namespace Android.Views

@@ -41,7 +41,6 @@ namespace Android.Widget
             get => text;
             set => SetText(value, BufferType.Normal);
         }
-        public Java.Lang.ICharSequence TextFormatted { get => formatted ?? new Java.Lang.String(text); set => SetText(value, BufferType.Normal); }
         public virtual void SetText(string value, BufferType type) => Change(value ?? "", null);
         public void SetText(Java.Lang.ICharSequence value, BufferType type) => Change(value?.ToString() ?? "", value);
         public void SetText(int resid) => SetText(Context.Resources.GetString(resid), BufferType.Normal);
@@ -81,18 +80,14 @@ namespace Android.Widget
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Paint.SetTypeface(Typeface.Create(tf, style));
         public Color CurrentTextColor { get; private set; } = Color.Black;
         public void SetTextColor(Color color) => CurrentTextColor = color;
-        public void SetHintTextColor(Color color) { }
         /// <summary>Get: the size in pixels; set: in sp, as Android does.</summary>
         public float TextSize { get => Paint.TextSize; set => SetTextSize(ComplexUnitType.Sp, value); }
         public void SetTextSize(ComplexUnitType unit, float size) { Paint.TextSize = TypedValue.ApplyDimension(unit, size, DisplayMetrics.Screen); layout = null; RequestLayout(); }
         public bool AllCaps { get; private set; }
         public void SetAllCaps(bool allCaps) => AllCaps = allCaps;
         public InputTypes InputType { get; set; } = InputTypes.ClassText;
-        public ImeAction ImeOptions { get; set; }
         public int MaxLines { get; private set; } = int.MaxValue;
         public void SetMaxLines(int maxLines) { MaxLines = maxLines; RequestLayout(); }
-        public void SetLines(int lines) => SetMaxLines(lines);
-        public void SetSingleLine(bool singleLine) => SetMaxLines(singleLine ? 1 : int.MaxValue);
 
         /// <summary>Applies a style resource's textSize, textColor and textStyle (Resources/values styles).</summary>
         public void SetTextAppearance(Context context, int resId)
@@ -115,7 +110,6 @@ namespace Android.Widget
         public void SetTextAppearance(int resId) => SetTextAppearance(Context, resId);
 
         public void SetCompoundDrawables(Drawable left, Drawable top, Drawable right, Drawable bottom) { compound[0] = left; compound[1] = top; compound[2] = right; compound[3] = bottom; RequestLayout(); }
-        public void SetCompoundDrawablesWithIntrinsicBounds(Drawable left, Drawable top, Drawable right, Drawable bottom) => SetCompoundDrawables(left, top, right, bottom);
         public Drawable[] GetCompoundDrawables() => (Drawable[])compound.Clone();
         public int CompoundDrawablePadding { get; set; }
         public int CompoundPaddingLeft => PaddingLeft + (compound[0] == null ? 0 : compound[0].Bounds.Width() + CompoundDrawablePadding);
@@ -123,7 +117,6 @@ namespace Android.Widget
         public int CompoundPaddingTop => PaddingTop + (compound[1] == null ? 0 : compound[1].Bounds.Height() + CompoundDrawablePadding);
         public int CompoundPaddingBottom => PaddingBottom + (compound[3] == null ? 0 : compound[3].Bounds.Height() + CompoundDrawablePadding);
         public int ExtendedPaddingTop => CompoundPaddingTop;
-        public int ExtendedPaddingBottom => CompoundPaddingBottom;
 
         /// <summary>The text laid out in lines across the view's width (words wrapped with the paint's measure).</summary>
         public new Layout Layout => layout ??= new StaticLayout(AllCaps ? text.ToUpperInvariant() : text, Paint, Math.Max(1, Width - CompoundPaddingLeft - CompoundPaddingRight), Android.Text.Layout.Alignment.AlignNormal, 1f, 0f, false);
@@ -166,7 +159,6 @@ namespace Android.Widget
             if (start < 0 || stop > Length()) throw new Java.Lang.IndexOutOfBoundsException("setSpan (" + start + " ... " + stop + ") ends beyond length " + Length());
             SelectionStart = start; SelectionEnd = stop;
         }
-        public void SelectAll() => SetSelection(0, Length());
         public override void SetText(string value, BufferType type) { base.SetText(value, type); SelectionStart = SelectionEnd = Math.Min(SelectionEnd, Length()); }
         public override bool PerformClick() { RequestFocus(); return base.PerformClick(); }
     }
@@ -211,20 +203,5 @@ namespace Android.Widget
     {
         public CheckBox(Context context) : base(context) { }
         public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
-    public class RadioButton : CompoundButton
-    {
-        public RadioButton(Context context) : base(context) { }
-        public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public override void Toggle() { if (!Checked) Checked = true; }
-    }
-
-    public class Switch : CompoundButton
-    {
-        public Switch(Context context) : base(context) { }
-        public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { TextOn = LayoutInflater.Text(attrs, "textOn") ?? "ON"; TextOff = LayoutInflater.Text(attrs, "textOff") ?? "OFF"; }
-        public string TextOn { get; set; } = "ON";
-        public string TextOff { get; set; } = "OFF";
     }
 }

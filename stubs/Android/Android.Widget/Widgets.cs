@@ -24,12 +24,10 @@ namespace Android.Widget
 
         public Drawable Drawable { get; private set; }
         public bool AdjustViewBounds { get; set; }
-        public void SetAdjustViewBounds(bool adjustViewBounds) => AdjustViewBounds = adjustViewBounds;
         public virtual void SetImageResource(int resId) => SetImageDrawable(Context.Resources.GetDrawable(resId));
         public virtual void SetImageBitmap(Bitmap bm) => SetImageDrawable(bm == null ? null : new BitmapDrawable(Context.Resources, bm));
         public virtual void SetImageDrawable(Drawable drawable) { Drawable = drawable; RequestLayout(); }
         public void SetScaleType(ScaleType scaleType) => this.scaleType = scaleType;
-        public ScaleType GetScaleType() => scaleType;
 
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) =>
             SetMeasuredDimension(ResolveSize(Math.Max(MinimumWidth, (Drawable?.IntrinsicWidth ?? 0) + PaddingLeft + PaddingRight), widthMeasureSpec),
@@ -44,12 +42,6 @@ namespace Android.Widget
             public static ScaleType ValueOf(string name) => Array.Find(new[] { Center, CenterCrop, CenterInside, FitCenter, FitEnd, FitStart, FitXy, Matrix }, s => s.name.Equals(name, StringComparison.OrdinalIgnoreCase)) ?? FitCenter;
             public override string ToString() => name;
         }
-    }
-
-    public class ImageButton : ImageView
-    {
-        public ImageButton(Context context) : base(context) { Clickable = Focusable = true; }
-        public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = Focusable = true; }
     }
 
     public class ProgressBar : View
@@ -72,10 +64,6 @@ namespace Android.Widget
         public bool Indeterminate { get; set; } = true;
         public int Max { get => max; set { max = Math.Max(0, value); if (progress > max) progress = max; } }
         public int Progress { get => progress; set => progress = Math.Max(0, Math.Min(value, max)); }
-        public int SecondaryProgress { get; set; }
-        public void SetProgress(int progress, bool animate) => Progress = progress;
-        public void IncrementProgressBy(int diff) => Progress += diff;
-        public Drawable ProgressDrawable { get; set; }
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) =>
             SetMeasuredDimension(ResolveSize(Math.Max(MinimumWidth, 96), widthMeasureSpec), ResolveSize(Math.Max(MinimumHeight, Indeterminate ? 96 : 32), heightMeasureSpec));
     }
@@ -121,7 +109,6 @@ namespace Android.Widget
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
         public virtual bool IsEmpty => Count == 0;
-        public virtual bool HasStableIds => false;
         public void RegisterDataSetObserver(Android.Database.DataSetObserver observer) { lock (observers) observers.Add(observer); }
         public void UnregisterDataSetObserver(Android.Database.DataSetObserver observer) { lock (observers) observers.Remove(observer); }
         public virtual void NotifyDataSetChanged() { Android.Database.DataSetObserver[] all; lock (observers) all = observers.ToArray(); foreach (var o in all) o.OnChanged(); }
@@ -138,21 +125,12 @@ namespace Android.Widget
         protected AdapterView(Context context) : base(context) { }
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public event EventHandler<ItemClickEventArgs> ItemClick;
-        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
 
         public bool PerformItemClick(View view, int position, long id)
         {
             if (ItemClick == null) return false;
             ItemClick(this, new ItemClickEventArgs(this, view, position, id));
             return true;
-        }
-
-        internal bool PerformItemLongClick(View view, int position, long id)
-        {
-            if (ItemLongClick == null) return false;
-            var e = new ItemLongClickEventArgs(true, this, view, position, id);
-            ItemLongClick(this, e);
-            return e.Handled;
         }
 
         public class ItemClickEventArgs : EventArgs
@@ -162,12 +140,6 @@ namespace Android.Widget
             public View View { get; }
             public int Position { get; }
             public long Id { get; }
-        }
-
-        public class ItemLongClickEventArgs : ItemClickEventArgs
-        {
-            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { Handled = handled; }
-            public bool Handled { get; set; }
         }
     }
 
@@ -226,17 +198,6 @@ namespace Android.Widget
         }
     }
 
-    public class ListView : AbsListView
-    {
-        public ListView(Context context) : base(context) { }
-        public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        protected override void OnLayout(bool changed, int l, int t, int r, int b)
-        {
-            int y = PaddingTop;
-            foreach (var c in Laid) { c.Layout(PaddingLeft, y, PaddingLeft + c.MeasuredWidth, y + c.MeasuredHeight); y += c.MeasuredHeight; }
-        }
-    }
-
     public class GridView : AbsListView
     {
         public GridView(Context context) : base(context) { }
@@ -248,8 +209,6 @@ namespace Android.Widget
         }
         public int NumColumns { get; set; } = 1;
         public int ColumnWidth { get; set; }
-        public void SetNumColumns(int numColumns) => NumColumns = numColumns;
-        public void SetColumnWidth(int columnWidth) => ColumnWidth = columnWidth;
 
         int Columns(int width) => NumColumns > 0 ? NumColumns : Math.Max(1, ColumnWidth > 0 ? width / ColumnWidth : width / Math.Max(1, Laid.Select(c => c.MeasuredWidth).DefaultIfEmpty(1).Max()));
 

@@ -20,7 +20,6 @@ namespace Java.IO
     public class File : Java.Lang.Object
     {
         public static readonly string Separator = "/";
-        public static readonly char SeparatorChar = '/';
         readonly string path;
 
         public File(string pathname) { path = Normalize(pathname ?? throw new ArgumentNullException(nameof(pathname))); }
@@ -30,21 +29,14 @@ namespace Java.IO
 
         public string Path => path;
         public string AbsolutePath => System.IO.Path.GetFullPath(path);
-        public File AbsoluteFile => new File(AbsolutePath);
-        public string CanonicalPath => AbsolutePath;
         public string Name => System.IO.Path.GetFileName(path);
         public string Parent => System.IO.Path.GetDirectoryName(path)?.Replace('\\', '/');
         public File ParentFile => Parent == null ? null : new File(Parent);
         public bool IsDirectory => Directory.Exists(path);
         public bool IsFile => System.IO.File.Exists(path);
         public bool Exists() => IsFile || IsDirectory;
-        public bool CanRead() => Exists();
-        public bool CanWrite() => Exists();
         public long Length() => IsFile ? new FileInfo(path).Length : 0;
         public long LastModified() => Exists() ? new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(path)).ToUnixTimeMilliseconds() : 0;
-        public long FreeSpace => IsDirectory ? new DriveInfo(AbsolutePath).AvailableFreeSpace : 0;
-        public long UsableSpace => FreeSpace;
-        public long TotalSpace => IsDirectory ? new DriveInfo(AbsolutePath).TotalSize : 0;
 
         public bool Delete()
         {
@@ -71,13 +63,7 @@ namespace Java.IO
             System.IO.File.Create(path).Dispose();
             return true;
         }
-        public bool RenameTo(File dest)
-        {
-            try { if (IsDirectory) Directory.Move(path, dest.path); else System.IO.File.Move(path, dest.path); return true; }
-            catch (System.IO.IOException) { return false; }
-        }
         public string[] List() => IsDirectory ? Directory.EnumerateFileSystemEntries(path).Select(System.IO.Path.GetFileName).ToArray() : null;
-        public File[] ListFiles() => IsDirectory ? Directory.EnumerateFileSystemEntries(path).Select(p => new File(p)).ToArray() : null;
 
         public static File CreateTempFile(string prefix, string suffix, File directory)
         {

@@ -40,17 +40,11 @@ namespace Java.Lang
 
     public partial interface ICharSequence : IJavaObject, IEnumerable<char>
     {
-        char CharAt(int index);
-        int Length();
-        ICharSequence SubSequenceFormatted(int start, int end);
         string ToString();
     }
 
     public partial class String : ICharSequence
     {
-        public char CharAt(int index) => value[index];
-        public int Length() => value.Length;
-        public ICharSequence SubSequenceFormatted(int start, int end) => new String(value.Substring(start, end - start));
         public IEnumerator<char> GetEnumerator() => value.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public override bool Equals(object obj) => obj is String s && s.value == value;
@@ -123,7 +117,6 @@ namespace Java.Lang
         }
         public bool IsAlive => thread != null && thread.IsAlive;
         public void Join() => thread?.Join();
-        public void Interrupt() => thread?.Interrupt();
         public static void Sleep(long millis) => System.Threading.Thread.Sleep((int)millis);
     }
 
@@ -137,13 +130,11 @@ namespace Java.Lang
         public long FreeMemory() => Math.Max(0, TotalMemory() - GC.GetTotalMemory(false));
         public long TotalMemory() => GC.GetGCMemoryInfo().TotalCommittedBytes is long c && c > 0 ? c : GC.GetTotalMemory(false);
         public long MaxMemory() => GC.GetGCMemoryInfo().TotalAvailableMemoryBytes;
-        public int AvailableProcessors() => System.Environment.ProcessorCount;
     }
 
     public static class JavaSystem
     {
         public static long CurrentTimeMillis() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        public static long NanoTime() => System.Diagnostics.Stopwatch.GetTimestamp() * (1_000_000_000L / System.Diagnostics.Stopwatch.Frequency);
         /// <summary>The VM properties an app may read; a property this VM lacks is null.</summary>
         public static string GetProperty(string name) => name switch
         {

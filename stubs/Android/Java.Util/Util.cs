@@ -10,7 +10,6 @@ namespace Java.Util
         public Locale(string language, string country) { Language = language.ToLowerInvariant(); Country = country.ToUpperInvariant(); }
         public string Language { get; }
         public string Country { get; }
-        public string DisplayLanguage => new CultureInfo(Language).EnglishName;
         public static readonly Locale English = new Locale("en"), Us = new Locale("en", "US"), Uk = new Locale("en", "GB"), French = new Locale("fr"), German = new Locale("de");
         public static Locale Default { get { var c = CultureInfo.CurrentCulture.Name.Split('-'); return new Locale(c[0].Length == 0 ? "en" : c[0], c.Length > 1 ? c[1] : ""); } }
         public override string ToString() => Country.Length == 0 ? Language : Language + "_" + Country;
@@ -33,14 +32,12 @@ namespace Java.Util
         bool cancelled;
         public void Schedule(TimerTask task, long delay) => Start(task, delay, System.Threading.Timeout.Infinite);
         public void Schedule(TimerTask task, long delay, long period) => Start(task, delay, period);
-        public void ScheduleAtFixedRate(TimerTask task, long delay, long period) => Start(task, delay, period);
         void Start(TimerTask task, long delay, long period)
         {
             if (cancelled) throw new Java.Lang.IllegalStateException("Timer already cancelled.");
             task.Timer = new System.Threading.Timer(_ => { lock (gate) if (!cancelled && task.Timer != null) task.Run(); }, null, delay, period);
         }
         public void Cancel() { lock (gate) cancelled = true; }
-        public int Purge() => 0;
     }
 
     public interface IIterator : Android.Runtime.IJavaObject
