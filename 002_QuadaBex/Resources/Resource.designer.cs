@@ -301,6 +301,21 @@ namespace com.QuadaBex
             public const int tv_ScreenTitle = 0x7f0300f8;
             public const int webView = 0x7f0300f9;
             public const int wifiDataUsedLabel = 0x7f0300fa;
+            public const int helper_Button = 0x7f0300fb;
+            public const int helper_Container = 0x7f0300fc;
+            public const int helper_Label = 0x7f0300fd;
+            public const int mbrCancelButton = 0x7f0300fe;
+            public const int mbrCompanyButton_Button = 0x7f0300ff;
+            public const int mbrCompanyButton_Container = 0x7f030100;
+            public const int mbrCompanyButton_Label = 0x7f030101;
+            public const int mbrPasswordEntryButton_Button = 0x7f030102;
+            public const int mbrPasswordEntryButton_Container = 0x7f030103;
+            public const int mbrPasswordEntryButton_Label = 0x7f030104;
+            public const int mbrPinLogonButton = 0x7f030105;
+            public const int mbrQRLogonButton = 0x7f030106;
+            public const int mbrUsernameEntryButton_Button = 0x7f030107;
+            public const int mbrUsernameEntryButton_Container = 0x7f030108;
+            public const int mbrUsernameEntryButton_Label = 0x7f030109;
         }
 
         public partial class Layout
@@ -316,6 +331,7 @@ namespace com.QuadaBex
             public const int Act_JobCannotComplete = 0x7f040008;
             public const int Act_KeyboardForm = 0x7f040009;
             public const int Act_Machine_Regulation_Dialogue2 = 0x7f04000a;
+            public const int Act_Logon = 0x7f040027;
             public const int Act_MainMenu = 0x7f04000b;
             public const int Act_Message = 0x7f04000c;
             public const int Act_MessageDialog = 0x7f04000d;

@@ -100,12 +100,12 @@ namespace AndroidHost
             try { return v.Context.Resources.GetResourceEntryName(v.Id); } catch (Exception) { return null; }
         }
 
-        /// <summary>The shown view, in the topmost window, whose id name or else text is the given one.</summary>
+        /// <summary>The shown view, in the topmost window, whose id name or else text is the given one (a button before a label).</summary>
         static View Find(string idOrText)
         {
             var top = Windows().FirstOrDefault();
             if (top == null) return null;
-            var views = Shown(top).ToList();
+            var views = Shown(top).OrderBy(v => v is Button ? 0 : 1).ToList();
             return views.FirstOrDefault(v => IdName(v) == idOrText) ?? views.FirstOrDefault(v => v is TextView t && t.Text == idOrText)
                 ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Text?.Trim(), idOrText, StringComparison.OrdinalIgnoreCase));
         }

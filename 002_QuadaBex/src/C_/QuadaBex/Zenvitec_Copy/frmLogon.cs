@@ -232,6 +232,7 @@ namespace TelveTix {
                 TsMessageDialog.DisplayOk(theParent,mbrLogonMessage,"Message",true);
                 return;
             }
+            new PlatformFile("CtrTsSession.txt",false).CreateTextFileAndOpenForWrite().Close();
 
             if(simpleLogon | TsStateSettings.SkipLogonVehicleChecks) {
                 mbrShowDefectCheckOnLogon = false;

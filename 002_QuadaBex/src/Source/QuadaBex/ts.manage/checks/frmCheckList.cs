@@ -612,7 +612,7 @@ namespace TelveTix
                         List<string> fl = new List<string>();
                         foreach (string s in TsStateSettings.RequiredRegulationChecks)
                         {
-                            if (!s.Equals(mbrChecksFolder.TrimEnd('\\')))
+                            if (!("Regulation\\" + s).Equals(mbrChecksFolder.TrimEnd('\\')))
                             {
                                 fl.Add(s);
                             }

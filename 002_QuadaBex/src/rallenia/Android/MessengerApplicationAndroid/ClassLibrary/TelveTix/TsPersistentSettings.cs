@@ -35,7 +35,7 @@ namespace TelveTix
             0,
             true,
             TsPlatform.TsPersistentSetting.enmKeyBoardOption.None,
-            "www1.fleetserver.example");
+            "www1.zenvitec.example");
 
         static public TsPlatform.TsPersistentSetting NPServer = new TsPlatform.TsPersistentSetting("NP Server",
             "RalleniaNPServer.txt",
