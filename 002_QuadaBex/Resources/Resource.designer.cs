@@ -316,6 +316,19 @@ namespace com.QuadaBex
             public const int mbrUsernameEntryButton_Button = 0x7f030107;
             public const int mbrUsernameEntryButton_Container = 0x7f030108;
             public const int mbrUsernameEntryButton_Label = 0x7f030109;
+            public const int DriverEntryButton_Button = 0x7f03010a;
+            public const int DriverEntryButton_Container = 0x7f03010b;
+            public const int DriverEntryButton_Label = 0x7f03010c;
+            public const int RegistrationEntryButton_Button = 0x7f03010d;
+            public const int RegistrationEntryButton_Container = 0x7f03010e;
+            public const int RegistrationEntryButton_Label = 0x7f03010f;
+            public const int OdometerButton_Button = 0x7f030110;
+            public const int OdometerButton_Container = 0x7f030111;
+            public const int OdometerButton_Label = 0x7f030112;
+            public const int TrailerEntryButton_Button = 0x7f030113;
+            public const int TrailerEntryButton_Container = 0x7f030114;
+            public const int TrailerEntryButton_Label = 0x7f030115;
+            public const int OkButton = 0x7f030116;
         }
 
         public partial class Layout
@@ -331,6 +344,7 @@ namespace com.QuadaBex
             public const int Act_JobCannotComplete = 0x7f040008;
             public const int Act_KeyboardForm = 0x7f040009;
             public const int Act_Machine_Regulation_Dialogue2 = 0x7f04000a;
+            public const int Act_CheckStart = 0x7f040028;
             public const int Act_Logon = 0x7f040027;
             public const int Act_MainMenu = 0x7f04000b;
             public const int Act_Message = 0x7f04000c;

@@ -195,6 +195,70 @@ namespace QuadaBex.Tests
             Until(LogonScreen);
         }
 
+        /// <summary>Taps the entry and types the text on the keyboard screen, or picks the option from the list it opens.</summary>
+        void Type(string entry, string text)
+        {
+            Until(entry);
+            Tap(entry);
+            Until("activity: Act_KeyboardForm");
+            Assert.Equal("", Run("type MbrValueLabel " + text));
+            Tap("mbrOkButton");
+        }
+
+        void Pick(string entry, string option)
+        {
+            Until(entry);
+            Tap(entry);
+            Until("form: SelectForm");
+            Tap(option);
+        }
+
+        /// <summary>The fuel gauge screen: picks the value and taps OK.</summary>
+        void Gauge(string value)
+        {
+            Pick("Enter Fuel Gauge", value);
+            Until("  - Button \"OK\"");
+            Tap("OK");
+        }
+
+        /// <summary>J04's fuel gauge and vehicle details, J43's odometers and fuel gauge (bjones): a logoff gauge equal to the logon one is
+        /// refused, a logoff odometer below the logon one questioned; the reports carry what was entered.</summary>
+        [Fact]
+        public void J04_J43_FuelGaugeAndOdometerAtLogonAndLogoff()
+        {
+            const string LogoffButton = "  - Button \"Logoff\"";
+            Boot();
+            PasswordLogon("bjones", "5678", "ACMEHAUL");
+            Gauge("6/8");
+            Type("OdometerButton_Button", "120500");
+            Until("OkButton Button \"OK\"");
+            Tap("OkButton");
+            Until("form: frmMainMenu");
+            Tap("Logoff");
+            Assert.Contains("  - TextView \"Logon Odometer\"\n  - Button \"120500\"", Until(LogoffButton));
+            Pick("Enter Night Out", "No");
+            Type("Enter Logoff Odometer", "120400");
+            Until("  - Button \"120400\"");
+            Tap("Logoff");
+            Gauge("6/8");
+            Until("The fuel gauge you entered at logoff must be different from the fuel entered at logon.");
+            Tap("OK");
+            Until(LogoffButton);
+            Tap("Logoff");
+            Gauge("3/8");
+            Until("The Logon Odometer value of 120500 is inconsistent with the Logoff Odometer value of 120400. Would you like to continue?");
+            Tap("No");
+            Until(LogoffButton);
+            Type("120400", "120730");
+            Until("  - Button \"120730\"");
+            Tap("Logoff");
+            Gauge("3/8");
+            Until("form: frmOutgoingQueue");
+            Assert.Contains("&LogonFuelGauge=6&", Received("LogonReport", "&LogonOdometer=120500&"));
+            Assert.Contains("&Text11=3&", Received("LogoffReport", "&Value1=120730&Value2=120500&"));
+            Assert.Contains("&Text16=6&", server.Request("LogoffReport"));
+        }
+
         [Fact]
         public void J06_ResumeAfterRestart()
         {
