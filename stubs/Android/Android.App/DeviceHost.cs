@@ -155,10 +155,11 @@ namespace Android.App
         {
             Log("camera app " + intent);
             var output = intent.GetParcelableExtra(Android.Provider.MediaStore.ExtraOutput) as Android.Net.Uri;
-            if (output?.Path != null)
-                using (var f = File.Create(output.Path))
+            string path = output?.Scheme == "content" && output.Path.StartsWith("/root/") ? output.Path.Substring(5) : output?.Path; // a FileProvider's root-path entry
+            if (path != null)
+                using (var f = File.Create(path))
                     Android.Hardware.Camera.Image(new Android.Hardware.Camera.Size(null, 2592, 1944)).Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 90, f);
-            caller.DeliverResult(requestCode, output?.Path != null ? Result.Ok : Result.Canceled, null);
+            caller.DeliverResult(requestCode, path != null ? Result.Ok : Result.Canceled, null);
         });
 
         internal static void Finish(Activity activity)
