@@ -15,7 +15,7 @@ namespace AndroidHost
     /// <summary>The device a person holds: Run(command) plays one command line and returns what it prints.</summary>
     public class Device
     {
-        int toastsSeen;
+        int toastsSeen, intentsSeen;
 
         /// <summary>Boots the device (its language the machine's, else English; the app's Application; BOOT_COMPLETED to the app's
         /// receivers, which start its service) and launches the app.</summary>
@@ -29,7 +29,9 @@ namespace AndroidHost
             Drain(0);
         }
 
-        /// <summary>Runs one command: screen, tap &lt;id or text&gt;, type &lt;id&gt; &lt;text&gt;, back, wait &lt;ms&gt;, quit.</summary>
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, quit";
+
+        /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
         {
             var parts = (command ?? "").Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -51,8 +53,14 @@ namespace AndroidHost
                     if (!(Find(idAndText[0]) is EditText edit)) return output.Append("no text field " + idAndText[0] + "\n").ToString();
                     output.Append(Guard(() => { edit.RequestFocus(); edit.Text = idAndText.Length > 1 ? idAndText[1] : ""; })).Append(Drain(0));
                     break;
+                case "install": // a package installed on the device, with its label
+                    var package = arg.Split(' ', 2);
+                    lock (DeviceHost.InstalledPackages) DeviceHost.InstalledPackages[package[0]] = package.Length > 1 ? package[1] : package[0];
+                    break;
+                case "home": DeviceHost.HomePackage = arg; break; // the installed package chosen as the home screen
+                case "model": Android.OS.Build.Model = arg; break;
                 case "quit": break;
-                default: output.Append("commands: screen, tap <id or text>, type <id> <text>, back, wait <ms>, quit\n"); break;
+                default: output.Append("commands: " + Commands + "\n"); break;
             }
             return output.ToString();
         }
@@ -110,7 +118,8 @@ namespace AndroidHost
                 ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Text?.Trim(), idOrText, StringComparison.OrdinalIgnoreCase));
         }
 
-        /// <summary>The current activity, the core form, the shown views (id, type, text, state), dialogs and new toasts.</summary>
+        /// <summary>The current activity, the core form, the shown views (id, type, text, state), dialogs, and the toasts and the intents
+        /// that went to other apps (dialler, browser, settings...) since the last screen.</summary>
         public string Screen()
         {
             var s = new StringBuilder();
@@ -134,6 +143,11 @@ namespace AndroidHost
             {
                 foreach (var t in DeviceHost.Toasts.Skip(toastsSeen)) s.Append("toast: " + t + "\n");
                 toastsSeen = DeviceHost.Toasts.Count;
+            }
+            lock (DeviceHost.OtherIntents)
+            {
+                foreach (var i in DeviceHost.OtherIntents.Skip(intentsSeen)) s.Append("intent: " + i + "\n");
+                intentsSeen = DeviceHost.OtherIntents.Count;
             }
             return s.ToString();
         }

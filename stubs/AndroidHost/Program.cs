@@ -13,7 +13,7 @@ namespace AndroidHost
             var output = Console.Out;
             Console.SetOut(Console.Error);  // the app's own console lines are the device log
             var device = new Device();
-            output.WriteLine("device ready: screen, tap <id or text>, type <id> <text>, back, wait <ms>, quit");
+            output.WriteLine("device ready: " + Device.Commands);
             for (string line; (line = input.ReadLine()) != null;)
             {
                 if (args.Length > 0) output.WriteLine("> " + line);

@@ -1,107 +1,42 @@
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Text;
-using Bitmap = Android.Graphics.Bitmap;
-using Color = Android.Graphics.Color;
 using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J04-J07: log on from the welcome screen against the server stand-in, as a user does it. The app's state lives in its
-    /// process (its service and statics outlast a new Device), so each test starts the device as the README does, in its own process.</summary>
+    /// <summary>J04-J07: log on from the welcome screen against the server stand-in, as a user does it, each test on a device of its
+    /// own process (HostProcess).</summary>
     [Collection("Device")]
     public sealed class LogonTests : IClassFixture<ServerFixture>, IDisposable
     {
         readonly ServerFixture server;
-        Process host;
-        string dataDir, camera = "";
-        const string LogonScreen = "activity: Act_AutoBridge\nform: frmLogon";
-        public LogonTests(ServerFixture server) { this.server = server; }
+        readonly HostProcess device;
+        const string LogonScreen = HostProcess.LogonScreen;
+        public LogonTests(ServerFixture server) { this.server = server; device = new HostProcess(server); }
 
-        /// <summary>Starts the device (stubs/AndroidHost) on a fresh data folder and goes to the logon screen, or restarts it on the
-        /// last one: its Legacy Mode setting on, HTTP_PROXY at the server.</summary>
+        public void Dispose() => device.Dispose();
+
+        /// <summary>A fresh device, on the logon screen; or the device restarted on its last data folder.</summary>
         void Boot(bool restart = false)
         {
-            Stop();
-            if (!restart) dataDir = DeviceFixture.TempDir();
-            Directory.CreateDirectory(Path.Combine(dataDir, "data", "files", "Zenvitec"));
-            File.WriteAllText(Path.Combine(dataDir, "data", "files", "Zenvitec", "RalleniaLegacyMode"), "Legacy Mode (http)\n");
-            var start = new ProcessStartInfo("dotnet") { ArgumentList = { Path.Combine(AppContext.BaseDirectory, "AndroidHost.dll") },
-                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            start.Environment["QUADABEX_DEVICE_DATA"] = dataDir;
-            start.Environment["QUADABEX_CAMERA_IMAGE"] = camera;
-            start.Environment["HTTP_PROXY"] = "http://127.0.0.1:" + server.Port;
-            host = Process.Start(start);
-            host.ErrorDataReceived += (sender, e) => { };  // the app's log
-            host.BeginErrorReadLine();
-            Assert.StartsWith("device ready", host.StandardOutput.ReadLine());
+            device.Boot(restart);
             if (restart) return;
-            Until("activity: Act_Top");
             Tap("Logon");
             Until(LogonScreen);
         }
 
-        /// <summary>Runs one command; the help line an unknown command prints ends its output.</summary>
-        string Run(string command)
-        {
-            host.StandardInput.WriteLine(command + "\nhelp");
-            var output = new StringBuilder();
-            for (string line; (line = host.StandardOutput.ReadLine()) != null && !line.StartsWith("commands:");) output.Append(line).Append('\n');
-            return output.ToString();
-        }
-
-        /// <summary>A tap, a user's moment after the last one (the app ignores taps 200 ms apart).</summary>
-        void Tap(string view) => Assert.Equal("", Run("wait 250\ntap " + view));
-
-        public void Dispose()
-        {
-            Stop();
-            if (camera != "") File.Delete(camera);
-        }
-
-        void Stop()
-        {
-            host?.StandardInput.WriteLine("quit");
-            if (host?.WaitForExit(10000) == false) host.Kill();
-            host?.Dispose();
-            host = null;
-        }
-
-        /// <summary>Lets the device run until screen shows the text (at most 20 s) and returns that screen.</summary>
-        string Until(string text)
-        {
-            string screen = "";
-            for (int i = 0; i < 200 && !(screen = Run("screen")).Contains(text); i++) Run("wait 100");
-            Assert.Contains(text, screen);
-            return screen;
-        }
-
-        /// <summary>Lets the device run until the server's last request for the page holds the text (the outgoing queue goes every 60 s).</summary>
-        string Received(string page, string text)
-        {
-            for (int i = 0; i < 90 && server.Request(page)?.Contains(text) != true; i++) Run("wait 1000");
-            Assert.Contains(text, server.Request(page) ?? "(none)");
-            return server.Request(page);
-        }
+        string Run(string command) => device.Run(command);
+        void Tap(string view) => device.Tap(view);
+        string Until(string text) => device.Until(text);
+        string Received(string page, string text) => device.Received(page, text);
+        void PasswordLogon(string user, string password, string company) => device.PasswordLogon(user, password, company);
+        void Type(string entry, string text) => device.Type(entry, text);
+        void Pick(string entry, string option) => device.Pick(entry, option);
 
         /// <summary>Taps the logon form's entry and types the text on the keyboard screen.</summary>
         void Enter(string entry, string text)
         {
-            Tap(entry + "_Button");
-            Until("activity: Act_KeyboardForm");
-            Assert.Equal("", Run("type MbrValueLabel " + text));
-            Tap("mbrOkButton");
+            Type(entry + "_Button", text);
             Until(LogonScreen);
-        }
-
-        void PasswordLogon(string user, string password, string company)
-        {
-            Enter("mbrUsernameEntryButton", user);
-            Enter("mbrPasswordEntryButton", password);
-            Enter("mbrCompanyButton", company);
-            Assert.Contains("mbrCompanyButton_Button Button \"" + company.ToUpperInvariant() + "\"", Until("mbrLogonButton Button \"Logon\""));
-            Tap("mbrLogonButton");
         }
 
         [Fact]
@@ -128,21 +63,10 @@ namespace QuadaBex.Tests
             Assert.Contains("DK=ACMEHAUL&", Received("LogonAndGet", "&k=4711&"));
         }
 
-        /// <summary>The camera sees a QR code with the text.</summary>
-        void CameraSeesQr(string text)
-        {
-            var matrix = new ZXing.QrCode.QRCodeWriter().encode(text, ZXing.BarcodeFormat.QR_CODE, 480, 480);
-            var bitmap = Bitmap.CreateBitmap(matrix.Width, matrix.Height, Bitmap.Config.Argb8888);
-            for (int y = 0; y < matrix.Height; y++)
-                for (int x = 0; x < matrix.Width; x++) bitmap.SetPixel(x, y, matrix[x, y] ? Color.Black : Color.White);
-            camera = DeviceFixture.TempDir() + ".png";
-            using (var file = File.Create(camera)) bitmap.Compress(Bitmap.CompressFormat.Png, 100, file);
-        }
-
         [Fact]
         public void J04_QrLogon()
         {
-            CameraSeesQr("TC|jsmith|1234|ACMEHAUL");
+            device.CameraSeesQr("TC|jsmith|1234|ACMEHAUL");
             Boot();
             Tap("QR Logon");
             Until("form: frmMainMenu");
@@ -152,7 +76,7 @@ namespace QuadaBex.Tests
         [Fact]
         public void J04_EmptyCompanyAndWrongPasswordAreRefused()
         {
-            CameraSeesQr("TC|jsmith|1234|");
+            device.CameraSeesQr("TC|jsmith|1234|");
             Boot();
             string lastLogon = server.Request("LogonAndGet");
             Tap("QR Logon");
@@ -193,24 +117,6 @@ namespace QuadaBex.Tests
             Until("mbrLabel TextView \"You must agree with the regulation before y"); // the label shows what fits
             Tap("OK");
             Until(LogonScreen);
-        }
-
-        /// <summary>Taps the entry and types the text on the keyboard screen, or picks the option from the list it opens.</summary>
-        void Type(string entry, string text)
-        {
-            Until(entry);
-            Tap(entry);
-            Until("activity: Act_KeyboardForm");
-            Assert.Equal("", Run("type MbrValueLabel " + text));
-            Tap("mbrOkButton");
-        }
-
-        void Pick(string entry, string option)
-        {
-            Until(entry);
-            Tap(entry);
-            Until("form: SelectForm");
-            Tap(option);
         }
 
         /// <summary>The fuel gauge screen: picks the value and taps OK.</summary>

@@ -34,6 +34,8 @@ namespace Android.App
         public static readonly List<Dialog> Dialogs = new List<Dialog>();
         /// <summary>Other installed packages the app may look for (package name → label).</summary>
         public static readonly Dictionary<string, string> InstalledPackages = new Dictionary<string, string>();
+        /// <summary>The package chosen as the home screen (the device's launcher unless a host picks an installed one, such as Lockdown).</summary>
+        public static string HomePackage { get; set; }
         public static event Action<Activity> CurrentActivityChanged;
         public static event Action<string> ToastShown;
 

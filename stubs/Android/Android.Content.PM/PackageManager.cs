@@ -96,7 +96,11 @@ namespace Android.Content.PM
             string pkg = null, name = null;
             var type = DeviceHost.Resolve(intent, typeof(Activity));
             if (type != null) { pkg = Own; name = ComponentName.JavaName(type); }
-            else if (intent.HasCategory(Intent.CategoryHome)) { pkg = Launcher; name = Launcher + ".Launcher"; }
+            else if (intent.HasCategory(Intent.CategoryHome))
+            {
+                pkg = Installed().Any(a => a.PackageName == DeviceHost.HomePackage) ? DeviceHost.HomePackage : Launcher;
+                name = pkg + (pkg == Launcher ? ".Launcher" : ".Home");
+            }
             else if (intent.Action != null && intent.Action.StartsWith("android.settings.")) { pkg = Settings; name = Settings + ".Settings"; }
             else if (intent.Component != null && Installed().Any(a => a.PackageName == intent.Component.PackageName)) { pkg = intent.Component.PackageName; name = intent.Component.ClassName; }
             if (pkg == null) return null;

@@ -59,7 +59,8 @@ namespace Android.OS
 
     public static class Build
     {
-        public static string Model { get; } = "QuadaBex stand-in device";
+        /// <summary>The device model; a host may set it (AndroidHost: model &lt;name&gt;).</summary>
+        public static string Model { get; set; } = "QuadaBex stand-in device";
         public static string Manufacturer { get; } = "QuadaBex";
         public static string Device { get; } = "stand-in";
         public static string[] SupportedAbis { get; } = { System.Runtime.InteropServices.RuntimeInformation.OSArchitecture == System.Runtime.InteropServices.Architecture.Arm64 ? "arm64-v8a" : "x86_64" };
