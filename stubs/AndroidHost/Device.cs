@@ -29,7 +29,7 @@ namespace AndroidHost
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -59,6 +59,15 @@ namespace AndroidHost
                     break;
                 case "home": DeviceHost.HomePackage = arg; break; // the installed package chosen as the home screen
                 case "model": Android.OS.Build.Model = arg; break;
+                case "gps": // a GPS fix (lat lon [speed m/s]), or the GPS switched off or on in the device's settings
+                    var location = (Android.Locations.LocationManager)DeviceHost.GetSystemService(Context.LocationService);
+                    var fix = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (arg == "off" || arg == "on") location.SetTestProviderEnabled(Android.Locations.LocationManager.GpsProvider, arg == "on");
+                    else location.SetTestProviderLocation(Android.Locations.LocationManager.GpsProvider, new Android.Locations.Location("gps")
+                        { Latitude = double.Parse(fix[0], CultureInfo.InvariantCulture), Longitude = double.Parse(fix[1], CultureInfo.InvariantCulture),
+                          Speed = fix.Length > 2 ? float.Parse(fix[2], CultureInfo.InvariantCulture) : 0, Accuracy = 5 });
+                    output.Append(Drain(0));
+                    break;
                 case "quit": break;
                 default: output.Append("commands: " + Commands + "\n"); break;
             }
