@@ -29,7 +29,7 @@ namespace AndroidHost
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -67,6 +67,23 @@ namespace AndroidHost
                         { Latitude = double.Parse(fix[0], CultureInfo.InvariantCulture), Longitude = double.Parse(fix[1], CultureInfo.InvariantCulture),
                           Speed = fix.Length > 2 ? float.Parse(fix[2], CultureInfo.InvariantCulture) : 0, Accuracy = 5 });
                     output.Append(Drain(0));
+                    break;
+                case "draw": // finger strokes on a view, in its own pixels: per stroke Down at the first point, Move through the rest, Up at the last
+                    var idAndStrokes = arg.Split(' ', 2);
+                    var pad = Find(idAndStrokes[0]);
+                    if (pad == null) return output.Append("no view " + idAndStrokes[0] + "\n").ToString();
+                    output.Append(Guard(() =>
+                    {
+                        foreach (var stroke in (idAndStrokes.Length > 1 ? idAndStrokes[1] : "").Split(';', StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            var points = stroke.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(','))
+                                .Select(p => (x: float.Parse(p[0], CultureInfo.InvariantCulture), y: float.Parse(p[1], CultureInfo.InvariantCulture))).ToList();
+                            long down = SystemClock.UptimeMillis();
+                            for (int i = 0; i < points.Count; i++)
+                                pad.DispatchTouchEvent(MotionEvent.Obtain(down, down + 20 * i, i == 0 ? MotionEventActions.Down : MotionEventActions.Move, points[i].x, points[i].y, 0));
+                            if (points.Count > 0) pad.DispatchTouchEvent(MotionEvent.Obtain(down, down + 20 * points.Count, MotionEventActions.Up, points[^1].x, points[^1].y, 0));
+                        }
+                    })).Append(Drain(0));
                     break;
                 case "quit": break;
                 default: output.Append("commands: " + Commands + "\n"); break;

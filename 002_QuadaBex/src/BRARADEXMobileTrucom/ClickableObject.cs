@@ -30,7 +30,7 @@ namespace com.QuadaBex
         {
             view.Click += delegate
             {
-                if (Math.Abs(DateTime.Now.Subtract(LastObjectClickStamp).TotalMilliseconds) > 200)
+                if (OnClick != null && Math.Abs(DateTime.Now.Subtract(LastObjectClickStamp).TotalMilliseconds) > 200)
                 {
                     LastObjectClickStamp = DateTime.Now;
                     new System.Threading.Thread(() =>
