@@ -29,7 +29,7 @@ namespace AndroidHost
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], call <ringing|offhook|idle> [number], sms <number> <text>, quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -85,11 +85,31 @@ namespace AndroidHost
                         }
                     })).Append(Drain(0));
                     break;
+                case "call": // the phone's call state: the device's telephony, and Lockdown (when installed) relays it to the app's PhoneReceiver
+                    var stateAndNumber = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                    var callState = Enum.Parse<Android.Telephony.CallState>(stateAndNumber.Length > 0 ? stateAndNumber[0] : "", true);
+                    string number = stateAndNumber.Length > 1 ? stateAndNumber[1] : "";
+                    ((Android.Telephony.TelephonyManager)DeviceHost.GetSystemService(Context.TelephonyService)).SetCallState(callState, number);
+                    if (Lockdown()) DeviceHost.SendBroadcast(DeviceHost.Application, new Intent("com.QuadaBex.Service.ReceivePhoneFromLockdown")
+                        .SetComponent(new ComponentName(DeviceHost.Application, "com.QuadaBex.Service.ReceivePhone"))
+                        .PutExtra("PHONE_STATE_RECEIVE_DATA_LOCKDOWN", callState == Android.Telephony.CallState.Idle ? 0 : callState == Android.Telephony.CallState.Offhook ? 1 : 2)
+                        .PutExtra("PHONE_NUM_RECEIVE_DATA_LOCKDOWN", number));
+                    output.Append(Drain(0));
+                    break;
+                case "sms": // an SMS received, which Lockdown (when installed) relays to the app's ReceiveMessage
+                    var numberAndText = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                    if (Lockdown()) DeviceHost.SendBroadcast(DeviceHost.Application, new Intent("com.QuadaBex.Service.ReceiveMessageFromLockdown")
+                        .SetComponent(new ComponentName(DeviceHost.Application, "com.QuadaBex.Service.ReceiveMessage"))
+                        .PutExtra("SMS_RECEIVE_DATA_LOCKDOWN", "SMS from " + numberAndText[0] + ": " + (numberAndText.Length > 1 ? numberAndText[1] : "")));
+                    output.Append(Drain(0));
+                    break;
                 case "quit": break;
                 default: output.Append("commands: " + Commands + "\n"); break;
             }
             return output.ToString();
         }
+
+        static bool Lockdown() { lock (DeviceHost.InstalledPackages) return DeviceHost.InstalledPackages.ContainsKey("com.NorreLio"); }
 
         /// <summary>Runs the UI thread for ms milliseconds (at least what is due now); an exception no code caught goes to the app's handlers and is printed.</summary>
         static string Drain(int ms)
