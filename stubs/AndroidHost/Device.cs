@@ -192,7 +192,8 @@ namespace AndroidHost
             }
             lock (DeviceHost.OtherIntents)
             {
-                foreach (var i in DeviceHost.OtherIntents.Skip(intentsSeen)) s.Append("intent: " + i + "\n");
+                foreach (var i in DeviceHost.OtherIntents.Skip(intentsSeen))
+                    s.Append("intent: " + i + (i.Extras == null ? "" : " " + string.Join(", ", i.Extras.KeySet().Select(k => k + "=" + i.Extras.GetString(k)))) + "\n");
                 intentsSeen = DeviceHost.OtherIntents.Count;
             }
             return s.ToString();

@@ -283,13 +283,15 @@ namespace Android.App
             lock (receivers) receivers.RemoveAll(r => r.receiver == receiver);
         }
 
-        /// <summary>Delivers a broadcast to registered receivers and to the app's [BroadcastReceiver] classes with a matching [IntentFilter].</summary>
+        /// <summary>Delivers a broadcast to registered receivers and to the app's [BroadcastReceiver] classes with a matching [IntentFilter];
+        /// one for another app's component (Lockdown's SendSMS...) is kept with the intents to other apps.</summary>
         public static void SendBroadcast(Context from, Intent intent)
         {
+            if (intent.Component != null && intent.Component.PackageName != Application.PackageName) { lock (OtherIntents) OtherIntents.Add(intent); Log("broadcast " + intent); return; }
             Post(() =>
             {
                 List<(BroadcastReceiver receiver, IntentFilter filter, Context context)> matches;
-                lock (receivers) matches = receivers.Where(r => r.filter.Match(intent)).ToList();
+                lock (receivers) matches = receivers.Where(r => intent.Component == null && r.filter.Match(intent)).ToList();
                 foreach (var r in matches) r.receiver.OnReceive(r.context, intent);
                 var declared = intent.Component != null ? new[] { Resolve(intent, typeof(BroadcastReceiver)) }.Where(t => t != null)
                     : AppTypes().Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract && t.IsDefined(typeof(BroadcastReceiverAttribute), false)

@@ -278,14 +278,33 @@ namespace Android.Content
         public ICollection<string> KeySet() => Values.Keys;
     }
 
-    /// <summary>Content providers as in-memory tables keyed by URI; selections of the form "col = ?" / "col=value" joined by AND.</summary>
+    /// <summary>Content providers as in-memory tables keyed by URI; selections of the form "col = ?" / "col=value" joined by AND.
+    /// The contacts provider's tables are kept in the device's data folder (data/contacts), as a phone keeps its contacts.</summary>
     public class ContentResolver : Java.Lang.Object
     {
         internal static readonly ContentResolver Instance = new ContentResolver();
         readonly Dictionary<string, List<Dictionary<string, object>>> tables = new Dictionary<string, List<Dictionary<string, object>>>();
         public static bool MasterSyncAutomatically { get; set; } = true;
 
-        List<Dictionary<string, object>> Table(Android.Net.Uri uri) { var k = uri.ToString().Split('?')[0]; return tables.TryGetValue(k, out var t) ? t : tables[k] = new List<Dictionary<string, object>>(); }
+        List<Dictionary<string, object>> Table(Android.Net.Uri uri)
+        {
+            var k = uri.ToString().Split('?')[0];
+            if (tables.TryGetValue(k, out var t)) return t;
+            t = tables[k] = new List<Dictionary<string, object>>();
+            if (Kept(k) && System.IO.File.Exists(KeptFile(k)))
+                t.AddRange(System.Text.Json.JsonSerializer.Deserialize<List<Dictionary<string, string>>>(System.IO.File.ReadAllText(KeptFile(k))).Select(r => r.ToDictionary(kv => kv.Key, kv => (object)kv.Value)));
+            return t;
+        }
+
+        static bool Kept(string table) => table.StartsWith("content://com.android.contacts/");
+        static string KeptFile(string table) => System.IO.Path.Combine(DeviceHost.DataPath("data", "contacts"), table.Substring(table.LastIndexOf('/') + 1) + ".json");
+
+        void Save(Android.Net.Uri uri)
+        {
+            var k = uri.ToString().Split('?')[0];
+            if (Kept(k)) System.IO.File.WriteAllText(KeptFile(k), System.Text.Json.JsonSerializer.Serialize(Table(uri).Select(r => r.ToDictionary(kv => kv.Key,
+                kv => Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture)))));
+        }
 
         static IEnumerable<Dictionary<string, object>> Select(List<Dictionary<string, object>> rows, string selection, string[] args)
         {
@@ -318,8 +337,9 @@ namespace Android.Content
             lock (tables)
             {
                 var t = Table(uri);
-                var row = new Dictionary<string, object>(values.Values) { ["_id"] = t.Count + 1 };
+                var row = new Dictionary<string, object>(values.Values) { ["_id"] = t.Select(r => r.TryGetValue("_id", out var id) ? Convert.ToInt64(id) : 0).DefaultIfEmpty(0).Max() + 1 };
                 t.Add(row);
+                Save(uri);
                 return Android.Net.Uri.WithAppendedPath(uri, row["_id"].ToString());
             }
         }
@@ -332,13 +352,14 @@ namespace Android.Content
                 if (t.Count == 0 && where == null) t.Add(new Dictionary<string, object>());
                 var rows = Select(t, where, selectionArgs).ToList();
                 foreach (var r in rows) foreach (var kv in values.Values) r[kv.Key] = kv.Value;
+                Save(uri);
                 return rows.Count;
             }
         }
 
         public int Delete(Android.Net.Uri uri, string where, string[] selectionArgs)
         {
-            lock (tables) { var t = Table(uri); var rows = Select(t, where, selectionArgs).ToList(); t.RemoveAll(rows.Contains); return rows.Count; }
+            lock (tables) { var t = Table(uri); var rows = Select(t, where, selectionArgs).ToList(); t.RemoveAll(rows.Contains); Save(uri); return rows.Count; }
         }
     }
 
