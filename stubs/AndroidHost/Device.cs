@@ -15,7 +15,7 @@ namespace AndroidHost
     /// <summary>The device a person holds: Run(command) plays one command line and returns what it prints.</summary>
     public class Device
     {
-        int toastsSeen, intentsSeen;
+        int toastsSeen, intentsSeen, spokenSeen;
 
         /// <summary>Boots the device (its language the machine's, else English; the app's Application; BOOT_COMPLETED to the app's
         /// receivers, which start its service) and launches the app.</summary>
@@ -85,7 +85,8 @@ namespace AndroidHost
                         }
                     })).Append(Drain(0));
                     break;
-                case "call": // the phone's call state: the device's telephony, and Lockdown (when installed) relays it to the app's PhoneReceiver
+                case "call": // the phone's call state: the device's telephony, and Lockdown (when installed) relays it to the app's PhoneReceiver;
+                             // Lockdown as the home screen brings the app to the front when a call starts
                     var stateAndNumber = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
                     var callState = Enum.Parse<Android.Telephony.CallState>(stateAndNumber.Length > 0 ? stateAndNumber[0] : "", true);
                     string number = stateAndNumber.Length > 1 ? stateAndNumber[1] : "";
@@ -94,7 +95,8 @@ namespace AndroidHost
                         .SetComponent(new ComponentName(DeviceHost.Application, "com.QuadaBex.Service.ReceivePhone"))
                         .PutExtra("PHONE_STATE_RECEIVE_DATA_LOCKDOWN", callState == Android.Telephony.CallState.Idle ? 0 : callState == Android.Telephony.CallState.Offhook ? 1 : 2)
                         .PutExtra("PHONE_NUM_RECEIVE_DATA_LOCKDOWN", number));
-                    output.Append(Drain(0));
+                    output.Append(Drain(500));
+                    if (Lockdown() && DeviceHost.HomePackage == "com.NorreLio" && callState != Android.Telephony.CallState.Idle) { DeviceHost.Launch(); output.Append(Drain(0)); } // Lockdown as home brings the app back
                     break;
                 case "sms": // an SMS received, which Lockdown (when installed) relays to the app's ReceiveMessage
                     var numberAndText = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -164,8 +166,8 @@ namespace AndroidHost
                 ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Text?.Trim(), idOrText, StringComparison.OrdinalIgnoreCase));
         }
 
-        /// <summary>The current activity, the core form, the shown views (id, type, text, state), dialogs, and the toasts and the intents
-        /// that went to other apps (dialler, browser, settings...) since the last screen.</summary>
+        /// <summary>The current activity, the core form, the shown views (id, type, text, state), dialogs, and the toasts, the spoken text and
+        /// the intents that went to other apps (dialler, browser, settings...) since the last screen.</summary>
         public string Screen()
         {
             var s = new StringBuilder();
@@ -189,6 +191,11 @@ namespace AndroidHost
             {
                 foreach (var t in DeviceHost.Toasts.Skip(toastsSeen)) s.Append("toast: " + t + "\n");
                 toastsSeen = DeviceHost.Toasts.Count;
+            }
+            lock (Android.Speech.Tts.TextToSpeech.Spoken)
+            {
+                foreach (var t in Android.Speech.Tts.TextToSpeech.Spoken.Skip(spokenSeen)) s.Append("spoken: " + t + "\n");
+                spokenSeen = Android.Speech.Tts.TextToSpeech.Spoken.Count;
             }
             lock (DeviceHost.OtherIntents)
             {

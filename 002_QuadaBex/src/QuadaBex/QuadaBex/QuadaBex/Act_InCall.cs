@@ -67,6 +67,7 @@ namespace com.QuadaBex.Activities
             };
             
             mbrInCallMonitorTimer.Interval = 250;
+            mbrInCallMonitorTimer.Start();
         }
 
         public void returnToZenvitec()

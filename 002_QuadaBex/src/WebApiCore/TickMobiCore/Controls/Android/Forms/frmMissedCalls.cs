@@ -84,7 +84,7 @@ namespace TelveTix
                 
                 String lName = "";
                 String lNumber = "";
-                if (lCallLogEntry.CallerName != null)
+                if ((lCallLogEntry.CallerName != null) && (lCallLogEntry.CallerName.ToLower() != "unknown"))
                 {
                     lName = lCallLogEntry.CallerName;
                 }
