@@ -181,5 +181,55 @@ namespace QuadaBex.Tests
             Run("call idle");
             Until("activity: Act_ButtonList\nform: frmContactOptions");
         }
+
+        /// <summary>The checks J35-J38 rest on: an SMS answered through the SMS app and named from the contacts, delete one and all
+        /// messages with their confirmations, a search that finds nobody, and no e-mail once logged off.</summary>
+        [Fact]
+        public void Checks_SmsReplyDeletesSearchAndEmailWhenLoggedOff()
+        {
+            LogOn();
+            Run("sms 07700900333 Yard gate is open");
+            Run("wait 1000");
+            Run("sms 07700900002 Trailer at bay 4");
+            TapShown("Messages");
+            TapShown("New Messages");
+            Until("Button \"Yard gate is open\"");
+            TapShown("Trailer at bay 4");
+            Assert.Contains("mbrTopLabel TextView \"SMS from 07700900002 <Acme Workshop>\"", Until("form: frmMessage"));
+            Tap("mbrBackButton");
+            TapShown("Yard gate is open");
+            TapShown("Options");
+            TapShown("Reply");
+            Keyboard("Thanks");
+            Assert.Contains("intent: Intent { act=android.intent.action.VIEW dat=sms:07700900333 (has extras) } sms_body=Thanks", Await("intent: ", 10));
+            TapShown("Trailer at bay 4");
+            TapShown("Options");
+            TapShown("Delete");
+            Until("Are you sure you want to delete this message?");
+            Tap("Delete");
+            TapShown("Messages");
+            TapShown("Delete Messages");
+            Until("Are you sure you want to delete all messages?");
+            Tap("Delete");
+            TapShown("Messages");
+            Assert.DoesNotContain("New Messages", Until("form: frmMessages"));
+            Tap("mbrUpButton");
+            TapShown("Contacts");
+            TapShown("Search Contacts");
+            Keyboard("Nobody");
+            Until("No contacts found");
+            Tap("mbrUpButton");
+            TapShown("mbrUpButton");
+            TapShown("Logoff");
+            TapShown("Enter Night Out");
+            TapShown("No");
+            TapShown("Logoff");
+            TapShown("Options");
+            TapShown("Contacts");
+            TapShown("Contact List");
+            TapShown("Acme Traffic Office");
+            TapShown("Send Email");
+            Until("Emails cannot be sent when you are not Logged On");
+        }
     }
 }
