@@ -87,6 +87,11 @@ namespace com.QuadaBex
             public const int mbrAddressValueLabel_Button = 0x7f030022;
             public const int mbrAddressValueLabel_Container = 0x7f030023;
             public const int mbrAddressValueLabel_Label = 0x7f030024;
+            public const int mbrArrived_v2Container = 0x7f031000;
+            public const int mbrArrived_v2LLegend = 0x7f031001;
+            public const int mbrArrived_v2LegendContainer = 0x7f031002;
+            public const int mbrArrived_v2RLegend = 0x7f031003;
+            public const int mbrArrived_v2Time = 0x7f031004;
             public const int mbrArrow = 0x7f030025;
             public const int mbrBack = 0x7f030026;
             public const int mbrBackButton = 0x7f030027;
@@ -116,6 +121,11 @@ namespace com.QuadaBex
             public const int mbrDay_Container = 0x7f03003f;
             public const int mbrDay_Label = 0x7f030040;
             public const int mbrDefectButton = 0x7f030041;
+            public const int mbrDeparted_v2Container = 0x7f031005;
+            public const int mbrDeparted_v2LLegend = 0x7f031006;
+            public const int mbrDeparted_v2LegendContainer = 0x7f031007;
+            public const int mbrDeparted_v2RLegend = 0x7f031008;
+            public const int mbrDeparted_v2Time = 0x7f031009;
             public const int mbrDial = 0x7f030042;
             public const int mbrDocuments = 0x7f030043;
             public const int mbrETAButton = 0x7f030044;
@@ -246,6 +256,11 @@ namespace com.QuadaBex
             public const int mbrTachoButton = 0x7f0300c1;
             public const int mbrTimeEntry = 0x7f0300c2;
             public const int mbrTimeOnSite = 0x7f0300c3;
+            public const int mbrTimeOnSite_v2Container = 0x7f03100a;
+            public const int mbrTimeOnSite_v2LLegend = 0x7f03100b;
+            public const int mbrTimeOnSite_v2LegendContainer = 0x7f03100c;
+            public const int mbrTimeOnSite_v2RLegend = 0x7f03100d;
+            public const int mbrTimeOnSite_v2Time = 0x7f03100e;
             public const int mbrTopLabel = 0x7f0300c4;
             public const int mbrTopLabelContainer = 0x7f0300c5;
             public const int mbrTopMessage = 0x7f0300c6;
@@ -336,6 +351,7 @@ namespace com.QuadaBex
             public const int AccidentDetails2 = 0x7f040000;
             public const int Act_Alert = 0x7f040001;
             public const int Act_BluetoothSetup = 0x7f040002;
+            public const int Act_CompletedJobDetails = 0x7f041000;
             public const int Act_DataUsage = 0x7f040003;
             public const int Act_DateEntry = 0x7f040004;
             public const int Act_Disclaimer = 0x7f040005;

@@ -245,7 +245,7 @@ namespace ZenvitecServer
                 }
                 f.AddRange(new[] { L("ContainerNumber"), L("ContainerType"), L("ContainerState") });
                 if (!np) f.Add(DateTime.Today.Ticks.ToString());
-                f.AddRange(LegStates.Select(k => L(k) == "" ? "0" : L(k)));
+                f.AddRange(LegStates.Select(k => L(k).Contains(':') ? Plan(k) : L(k) == "" ? "0" : L(k)));
                 f.AddRange(new[] { "StartNotes", "FinishNotes", "LegNotes", "StartReference", "FinishReference" }.Select(L));
                 if (!np) f.Add(L("Id"));
                 f.AddRange(new[] { L("VesselVoyage"), L("VesselClosingTime"), L("PortOfDestination") });
