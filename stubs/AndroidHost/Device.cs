@@ -29,7 +29,7 @@ namespace AndroidHost
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], launch <uri>, quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -84,6 +84,10 @@ namespace AndroidHost
                             if (points.Count > 0) pad.DispatchTouchEvent(MotionEvent.Obtain(down, down + 20 * points.Count, MotionEventActions.Up, points[^1].x, points[^1].y, 0));
                         }
                     })).Append(Drain(0));
+                    break;
+                case "launch": // a link tapped: a VIEW intent with the uri as its data, to the app whose filter takes its scheme
+                    DeviceHost.StartActivity(DeviceHost.Application, new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg)).AddFlags(ActivityFlags.NewTask), -1);
+                    output.Append(Drain(0));
                     break;
                 case "quit": break;
                 default: output.Append("commands: " + Commands + "\n"); break;
