@@ -29,7 +29,7 @@ namespace AndroidHost
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], call <ringing|offhook|idle> [number], sms <number> <text>, quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], call <ringing|offhook|idle> [number], sms <number> <text>, launch <uri>, quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -105,6 +105,8 @@ namespace AndroidHost
                         .PutExtra("SMS_RECEIVE_DATA_LOCKDOWN", "SMS from " + numberAndText[0] + ": " + (numberAndText.Length > 1 ? numberAndText[1] : "")));
                     output.Append(Drain(0));
                     break;
+                case "launch": // a link tapped: a VIEW intent with the uri as its data, to the app whose filter takes its scheme
+                    DeviceHost.StartActivity(DeviceHost.Application, new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg)).AddFlags(ActivityFlags.NewTask), -1);
                 case "quit": break;
                 default: output.Append("commands: " + Commands + "\n"); break;
             }
