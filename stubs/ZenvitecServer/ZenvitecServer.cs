@@ -16,7 +16,7 @@ using Microsoft.Extensions.Logging;
 
 namespace ZenvitecServer
 {
-    public static class Program
+    public static partial class Program
     {
         const string Ok = @"SUCCESS=TRUE\";
         static readonly string[] AcknowledgedPages = { "LogonReport", "LogoffReport", "ReportVehicleCheck", "SendOutgoingMessage", "SendLateAdvice", "SendDelayAdvice",
@@ -161,7 +161,7 @@ namespace ZenvitecServer
                 else if (page == "SubmitPostScan")
                     answer = "SUCCESS=TRUE";
                 else if (page == "HolidayInterfaceReq")
-                    answer = Q("requestType").StartsWith("Get") ? Item("0") : Ok;
+                    answer = Holidays(c, u, Q("requestType"), Q("holDate"), Q("reqReason"));
                 else if (page == "UploadFile" || page == "AssembleFile")
                 {
                     if (page == "UploadFile") SaveChunk(Cdata(body, "FilePath"), Convert.FromBase64String(Cdata(body, "f")));

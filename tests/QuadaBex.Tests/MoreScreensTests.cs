@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace QuadaBex.Tests
+{
+    /// <summary>J42, J40, J41, J44, J09, J10: the More menu's pictures, holidays, accident claim, expenses, unlocked apps and Live Help,
+    /// from the app's start on a device of its own process, against the server stand-in.</summary>
+    [Collection("MoreScreens")]
+    public sealed class MoreScreensTests : IClassFixture<ServerFixture>, IDisposable
+    {
+        readonly ServerFixture server;
+        readonly HostProcess device;
+        public MoreScreensTests(ServerFixture server) { this.server = server; device = new HostProcess(server); }
+
+        public void Dispose() => device.Dispose();
+
+        string Run(string command) => device.Run(command);
+        void Tap(string view) => device.Tap(view);
+        string Until(string text) => device.Until(text);
+
+        /// <summary>A fresh device logged on as the ACMEHAUL user (logon odometer entered), on the More menu.</summary>
+        void More(string user, string password)
+        {
+            device.Boot();
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon(user, password, "ACMEHAUL");
+            device.Type("OdometerButton_Button", "50100");
+            Until("OkButton Button \"OK\"");
+            Tap("OkButton");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Tap("More");
+            Until("form: frmMainMenuMore");
+        }
+
+        [Fact]
+        public void J42_TakeViewSendAndDeletePictures()
+        {
+            More("mfarrow", "3141");
+            string pictures = Path.Combine(device.DataDir, "data", "files", "Zenvitec", "Pictures");
+            for (int taken = 1; taken <= 2; taken++)
+            {
+                Tap("Pictures");
+                Until("form: frmPictureOptions");
+                Tap("Take New Picture");
+                for (int i = 0; i < 100 && !File.Exists(Path.Combine(pictures, taken + ".jpg")); i++) Run("wait 100");
+                Run("wait 1000");
+                Tap("Back");
+                Until("form: frmMainMenuMore");
+            }
+            Tap("Pictures");
+            Tap("View Pictures");
+            Until("form: frmPictures");
+            Assert.Equal("", Run("draw gridView 5,5"));
+            Until("right_button Button \"Send\"");
+            Tap("Send");
+            Until("Picture has been sent");
+            Tap("OK");
+            string sent = device.Received("SendPicture", "isEmail=True");
+            string name = sent.Split("PictureName=")[1].Split('&')[0];
+            Assert.True(new FileInfo(Path.Combine(server.Received, "uploads", "Signatures", name)).Length > 0);
+            Until("form: frmPictures");
+            Assert.Equal("", Run("draw gridView 5,5"));
+            Tap("Delete");
+            Until("Are you sure you want to delete this picture?");
+            Tap("Delete");
+            Until("Picture has been deleted");
+            Assert.Single(Directory.GetFiles(pictures, "*.jpg"));
+        }
+
+        [Fact]
+        public void J40_ViewRequestAndCancelHolidays()
+        {
+            More("mfarrow", "3141");
+            Tap("Holiday Entry");
+            Tap("View Holiday");
+            Assert.Contains("  - Button \"2026\"\n  - Button \"2027\"", Until("form: frmHolidayYears"));
+            Tap("2026");
+            Tap("December");
+            Assert.Contains("  - Button \"Thursday 24th\"\n  mbrUpButton", Until("form: frmHolidayDays \"December 2026\""));
+            Run("back");
+            Until("form: frmHolidayOptions");
+            Tap("Request Holiday");
+            Tap("2027");
+            Tap("January");
+            Until("form: frmHolidayDays \"January 2027\"");
+            Tap("Saturday 2nd");
+            Run("wait 500");
+            Until("form: frmHolidayDays \"January 2027\"");
+            Tap("Tuesday 5th");
+            Until("Holiday has been requested - Family visit");
+            Tap("Cancel Request");
+            Until("toast: Holiday Request Canceled : 05 January 2027");
+            Tap("Thursday 7th");
+            Until("No holiday requested");
+            Tap("Request Holiday");
+            Until("Enter Holiday Request Reason");
+            Run("type MbrValueLabel Dentist");
+            Tap("mbrOkButton");
+            Until("form: frmHolidayDays \"January 2027\"");
+            device.Received("HolidayInterfaceReq", "AddOrChangeHoliday");
+            string[] changes = Directory.GetFiles(server.Received, "*_HolidayInterfaceReq.txt").OrderBy(f => f).Select(File.ReadAllText)
+                .Select(r => r.Split("requestType=")[1].Split("&Signal")[0]).Where(r => !r.StartsWith("Get")).ToArray();
+            Assert.Equal(new[] { "DeleteHoliday&holDate=05%20January%202027&reqReason=", "AddOrChangeHoliday&holDate=07%20January%202027&reqReason=Dentist" }, changes);
+        }
+
+        [Fact]
+        public void J40_RefusedUserHasNoHolidaysAndCannotRequest()
+        {
+            More("tbright", "2718");
+            Tap("Holiday Entry");
+            Tap("View Holiday");
+            Until("  - TextView \"No holidays found\"");
+            Run("back");
+            Tap("Request Holiday");
+            Until("Holiday requests are not permitted for this user");
+        }
+    }
+}
