@@ -117,5 +117,63 @@ namespace QuadaBex.Tests
             Tap("Request Holiday");
             Until("Holiday requests are not permitted for this user");
         }
+
+        [Fact]
+        public void J41_AccidentClaimWithPhotoSent()
+        {
+            More("mfarrow", "3141");
+            Tap("Accident Claim");
+            Until("form: frmClaimForm");
+            Tap("Insurance Details");
+            Until("Insurer: Harbour Mutual, policy HM-448120");
+            Tap("Back");
+            Tap("Send");
+            Until("Please enter the accident time");
+            Tap("Back");
+            Tap("Accident Details");
+            Until("form: frmAccidentDetails");
+            Tap("Enter Time");
+            Until("form: TimeEntry");
+            Tap("mbrOkButton");
+            foreach (var (entry, option) in new[] { ("Lighting", "Daylight"), ("Atmospheric Conditions", "Rain"), ("Road Conditions", "Wet"),
+                ("Traffic Conditions", "Heavy"), ("Are You Responsible?", "No"), ("Claim Type", "Mirror Damage"), ("Police Present", "No") })
+                device.Pick("Enter " + entry, option);
+            foreach (var (entry, text) in new[] { ("Estimated speed (MPH)", "20"), ("Own Damage", "Nearside mirror"),
+                ("Accident Description", "Van clipped mirror at junction"), ("Own Injuries", "None") })
+                device.Type("Enter " + entry, text);
+            Until("  - Button \"None\"");
+            Tap("Back");
+            Tap("Send");
+            Until("Please enter the locaton of the accident");
+            Tap("Back");
+            Tap("Accident Details");
+            device.Type("Enter Accident Location", "A38 Northport");
+            Until("  - Button \"A38 Northport\"");
+            Tap("Back");
+            Tap("Driver Details");
+            device.Type("Enter Driver Name", "Maya Farrow");
+            device.Pick("Enter Depot", "Southam");
+            Until("  - Button \"Southam\"");
+            Tap("Back");
+            Tap("Send");
+            Until("You are required to take 1 more photo.");
+            Tap("Back");
+            Tap("Accident Details");
+            Tap("Add photos");
+            Until("Please take a photo of the damage");
+            Tap("OK");
+            Tap("Take New Picture");
+            Until("form: frmAccidentDetails");
+            Tap("Back");
+            Tap("Send");
+            Until("Details of your accident have been sent to the office");
+            string claim = device.Received("SubmitAccidentClaim", "&Location=A38%20Northport&");
+            Assert.Contains("&EstimatedSpeed=20mph&Responsible=No&AccidentDescription=Van%20clipped%20mirror%20at%20junction&", claim);
+            Assert.Contains("&Depot=Southam&", claim);
+            string uid = claim.Split("&PictureUID=")[1].Split('&')[0];
+            Assert.Contains("&PictureCount=1&", claim);
+            device.Received("SendPicture", "PictureName=" + uid + "0.jpg&");
+            Assert.True(File.Exists(Path.Combine(server.Received, "uploads", "Signatures", uid + "0.jpg")));
+        }
     }
 }
