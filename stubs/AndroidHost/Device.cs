@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -29,7 +30,7 @@ namespace AndroidHost
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], battery <level> [charging], powersave on|off, network on|off, push <key=value...>, token <t>, quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -84,6 +85,32 @@ namespace AndroidHost
                             if (points.Count > 0) pad.DispatchTouchEvent(MotionEvent.Obtain(down, down + 20 * points.Count, MotionEventActions.Up, points[^1].x, points[^1].y, 0));
                         }
                     })).Append(Drain(0));
+                    break;
+                case "battery": // the battery's charge and whether it is charging (the sticky ACTION_BATTERY_CHANGED)
+                    var charge = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    DeviceHost.SendStickyBroadcast(DeviceHost.Application, new Intent(Intent.ActionBatteryChanged).PutExtra(BatteryManager.ExtraLevel, int.Parse(charge[0])).PutExtra(BatteryManager.ExtraScale, 100)
+                        .PutExtra(BatteryManager.ExtraStatus, (int)(charge.Length > 1 ? BatteryStatus.Charging : BatteryStatus.Discharging)).PutExtra(BatteryManager.ExtraPlugged, charge.Length > 1 ? (int)BatteryPlugged.Ac : 0));
+                    output.Append(Drain(0));
+                    break;
+                case "powersave": // the power-save mode switched on or off
+                    ((PowerManager)DeviceHost.GetSystemService(Context.PowerService)).IsPowerSaveMode = arg == "on";
+                    DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(PowerManager.ActionPowerSaveModeChanged));
+                    output.Append(Drain(0));
+                    break;
+                case "network": // the device's network switched off or on
+                    Android.Net.ConnectivityManager.SwitchedOff = arg == "off";
+                    DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(Android.Net.ConnectivityManager.ConnectivityAction));
+                    output.Append(Drain(0));
+                    break;
+                case "push": // a Firebase push reaching the device: its data, key=value each
+                    var message = new Intent("com.google.firebase.MESSAGING_EVENT");
+                    foreach (Match pair in Regex.Matches(arg, @"(\w+)=(.*?)(?=\s+\w+=|$)")) message.PutExtra(pair.Groups[1].Value, pair.Groups[2].Value);
+                    DeviceHost.StartService(DeviceHost.Application, message);
+                    output.Append(Drain(0));
+                    break;
+                case "token": // Firebase hands the device a new push token
+                    DeviceHost.StartService(DeviceHost.Application, new Intent("com.google.firebase.messaging.NEW_TOKEN").SetClassName(DeviceHost.Application, "com.QuadaBex.Service.MessagingService").PutExtra("token", arg));
+                    output.Append(Drain(0));
                     break;
                 case "quit": break;
                 default: output.Append("commands: " + Commands + "\n"); break;

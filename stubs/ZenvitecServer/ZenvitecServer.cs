@@ -124,7 +124,7 @@ namespace ZenvitecServer
                     MessagesSent.TryGetValue(key, out int sent);
                     JsonObject msg = Arr(u, "Messages").Skip(sent).FirstOrDefault();
                     MessagesSent[key] = sent + (msg == null ? 0 : 1);
-                    answer = msg == null ? "" : (S(msg, "Id") == "" ? "" : S(msg, "Id") + ":") + "Message from " + S(msg, "From") + ": " + S(msg, "Text");
+                    answer = msg == null ? "" : S(msg, "Command") != "" ? S(msg, "Command") : (S(msg, "Id") == "" ? "" : S(msg, "Id") + ":") + "Message from " + S(msg, "From") + ": " + S(msg, "Text");
                 }
                 else if (page == "PdaDefectCheck")
                     answer = Defects(c, Q("cab"), Q("trailer")) + Item(S(Obj(c, "Settings"), "DefectCheckMessage"));

@@ -93,7 +93,9 @@ namespace Android.Net
     {
         public const string ConnectivityAction = "android.net.conn.CONNECTIVITY_CHANGE";
         readonly Network wifi = new Network();
-        static bool HostOnline => NetworkInterface.GetIsNetworkAvailable();
+        static bool HostOnline => !SwitchedOff && NetworkInterface.GetIsNetworkAvailable();
+        /// <summary>Host: the device's network switched off (no active network).</summary>
+        public static bool SwitchedOff { get; set; }
         public NetworkInfo ActiveNetworkInfo => HostOnline ? new NetworkInfo(ConnectivityType.Wifi, true) : null;
         public Network ActiveNetwork => HostOnline ? wifi : null;
         public NetworkInfo GetNetworkInfo(ConnectivityType networkType) => new NetworkInfo(networkType, networkType == ConnectivityType.Wifi && HostOnline);
