@@ -108,6 +108,8 @@ namespace AndroidHost
                     break;
                 case "launch": // a link tapped: a VIEW intent with the uri as its data, to the app whose filter takes its scheme
                     DeviceHost.StartActivity(DeviceHost.Application, new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg)).AddFlags(ActivityFlags.NewTask), -1);
+                    output.Append(Drain(0));
+                    break;
                 case "battery": // the battery's charge and whether it is charging (the sticky ACTION_BATTERY_CHANGED)
                     var charge = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     DeviceHost.SendStickyBroadcast(DeviceHost.Application, new Intent(Intent.ActionBatteryChanged).PutExtra(BatteryManager.ExtraLevel, int.Parse(charge[0])).PutExtra(BatteryManager.ExtraScale, 100)
