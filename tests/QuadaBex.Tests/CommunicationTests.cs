@@ -182,12 +182,24 @@ namespace QuadaBex.Tests
             Until("activity: Act_ButtonList\nform: frmContactOptions");
         }
 
-        /// <summary>The checks J35-J38 rest on: an SMS answered through the SMS app and named from the contacts, delete one and all
+        /// <summary>The checks J35-J38 rest on: an SMS spoken (Speak Messages enabled), answered through the SMS app and named from the contacts, delete one and all
         /// messages with their confirmations, a search that finds nobody, and no e-mail once logged off.</summary>
         [Fact]
         public void Checks_SmsReplyDeletesSearchAndEmailWhenLoggedOff()
         {
             LogOn();
+            TapShown("More");
+            TapShown("Settings");
+            TapShown("Sound");
+            TapShown("Disable Speech");
+            TapShown("Enable");
+            Until("Button \"Enable Speech\"");
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("mbrUpButton");
+            Until("form: frmMainMenuMore");
+            Tap("Back");
+            Until("form: frmMainMenu \"Zenvitec\"");
             Run("sms 07700900333 Yard gate is open");
             Run("wait 1000");
             Run("sms 07700900002 Trailer at bay 4");
@@ -195,7 +207,8 @@ namespace QuadaBex.Tests
             TapShown("New Messages");
             Until("Button \"Yard gate is open\"");
             TapShown("Trailer at bay 4");
-            Assert.Contains("mbrTopLabel TextView \"SMS from 07700900002 <Acme Workshop>\"", Until("form: frmMessage"));
+            var sms = Until("spoken: Trailer at bay 4");
+            Assert.Contains("mbrTopLabel TextView \"SMS from 07700900002 <Acme Workshop>\"", sms);
             Tap("mbrBackButton");
             TapShown("Yard gate is open");
             TapShown("Options");
