@@ -25,12 +25,15 @@ namespace AndroidHost
             if (CultureInfo.CurrentCulture.Name == "") CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("en-GB");
             System.Reflection.Assembly.Load("QuadaBex");
             Looper.PrepareMainLooper();
+            if (System.IO.File.Exists(PackagesFile))
+                foreach (var line in System.IO.File.ReadAllLines(PackagesFile).Select(l => l.Split(' ', 2)))
+                    if (line[0] == "home") DeviceHost.HomePackage = line[1]; else DeviceHost.InstalledPackages[line[0]] = line[1];
             DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(Intent.ActionBootCompleted));
             DeviceHost.Launch();
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], call <ringing|offhook|idle> [number], sms <number> <text>, launch <uri>, battery <level> [charging], powersave on|off, network on|off, push <key=value...>, token <t>, quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], call <ringing|offhook|idle> [number], sms <number> <text>, voicemail on|off, launch <uri>, battery <level> [charging], powersave on|off, network on|off, push <key=value...>, token <t>, quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -57,8 +60,9 @@ namespace AndroidHost
                 case "install": // a package installed on the device, with its label
                     var package = arg.Split(' ', 2);
                     lock (DeviceHost.InstalledPackages) DeviceHost.InstalledPackages[package[0]] = package.Length > 1 ? package[1] : package[0];
+                    SavePackages();
                     break;
-                case "home": DeviceHost.HomePackage = arg; break; // the installed package chosen as the home screen
+                case "home": DeviceHost.HomePackage = arg; SavePackages(); break; // the installed package chosen as the home screen
                 case "model": Android.OS.Build.Model = arg; break;
                 case "gps": // a GPS fix (lat lon [speed m/s]), or the GPS switched off or on in the device's settings
                     var location = (Android.Locations.LocationManager)DeviceHost.GetSystemService(Context.LocationService);
@@ -106,6 +110,10 @@ namespace AndroidHost
                         .PutExtra("SMS_RECEIVE_DATA_LOCKDOWN", "SMS from " + numberAndText[0] + ": " + (numberAndText.Length > 1 ? numberAndText[1] : "")));
                     output.Append(Drain(0));
                     break;
+                case "voicemail": // the network signals a voicemail waiting (on) or none (off)
+                    ((Android.Telephony.TelephonyManager)DeviceHost.GetSystemService(Context.TelephonyService)).SetMessageWaiting(arg == "on");
+                    output.Append(Drain(0));
+                    break;
                 case "launch": // a link tapped: a VIEW intent with the uri as its data, to the app whose filter takes its scheme
                     DeviceHost.StartActivity(DeviceHost.Application, new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg)).AddFlags(ActivityFlags.NewTask), -1);
                     output.Append(Drain(0));
@@ -140,6 +148,16 @@ namespace AndroidHost
                 default: output.Append("commands: " + Commands + "\n"); break;
             }
             return output.ToString();
+        }
+
+        /// <summary>The installed apps and the home screen chosen, which the device keeps over restarts: "home &lt;package&gt;", then "&lt;package&gt; &lt;label&gt;" a line.</summary>
+        static string PackagesFile => System.IO.Path.Combine(DeviceHost.DataPath("data", "system"), "packages.txt");
+
+        static void SavePackages()
+        {
+            lock (DeviceHost.InstalledPackages)
+                System.IO.File.WriteAllLines(PackagesFile, (DeviceHost.HomePackage == null ? new string[0] : new[] { "home " + DeviceHost.HomePackage })
+                    .Concat(DeviceHost.InstalledPackages.Select(p => p.Key + " " + p.Value)));
         }
 
         static bool Lockdown() { lock (DeviceHost.InstalledPackages) return DeviceHost.InstalledPackages.ContainsKey("com.NorreLio"); }

@@ -81,7 +81,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J36_MissedCallsFromLockdownCalledBackAndDeleted()
+        public void J36_MissedCallsFromLockdownCalledBackAndDeletedAndVoicemail()
         {
             LogOn(lockdownHome: true);
             foreach (var number in new[] { "07700 900001", "07700900555" })
@@ -109,6 +109,12 @@ namespace QuadaBex.Tests
             TapShown("Messages");
             TapShown("Missed Calls");
             Until("No missed calls found");
+            device.Boot(restart: true); // Lockdown installed when the app starts: it listens to the phone's state
+            Until("form: frmMainMenu");
+            Run("voicemail on");
+            TapShown("Messages");
+            TapShown("Voicemails");
+            Until("Unable to access voicemail, unknown network.");
         }
 
         [Fact]

@@ -1,4 +1,5 @@
-// Stands in for android.telephony: the device's phone (idle, not roaming); a host can ring it through TelephonyManager.SetCallState.
+// Stands in for android.telephony: the device's phone (idle, not roaming); a host can ring it through TelephonyManager.SetCallState
+// and signal a waiting voicemail through SetMessageWaiting.
 using System;
 using System.Collections.Generic;
 using Android.OS;
@@ -24,6 +25,7 @@ namespace Android.Telephony
     public class TelephonyManager : Java.Lang.Object
     {
         readonly List<(PhoneStateListener listener, PhoneStateListenerFlags events, Handler handler)> listeners = new List<(PhoneStateListener, PhoneStateListenerFlags, Handler)>();
+        bool messageWaiting;
         public bool IsNetworkRoaming => false;
         public CallState CallState { get; private set; }
         /// <summary>The stand-in device: an IMEI, no SIM card (so no subscriber, operator or voicemail number).</summary>
@@ -38,8 +40,16 @@ namespace Android.Telephony
             var handler = new Handler(Looper.MyLooper() ?? Looper.MainLooper);
             lock (listeners) { listeners.RemoveAll(l => l.listener == listener); if (events != PhoneStateListenerFlags.None) listeners.Add((listener, events, handler)); }
             if (events.HasFlag(PhoneStateListenerFlags.CallState)) handler.Post(() => listener.OnCallStateChanged(CallState, ""));
-            if (events.HasFlag(PhoneStateListenerFlags.MessageWaitingIndicator)) handler.Post(() => listener.OnMessageWaitingIndicatorChanged(false));
+            if (events.HasFlag(PhoneStateListenerFlags.MessageWaitingIndicator)) handler.Post(() => listener.OnMessageWaitingIndicatorChanged(messageWaiting));
             if (events.HasFlag(PhoneStateListenerFlags.SignalStrengths)) handler.Post(() => listener.OnSignalStrengthsChanged(new SignalStrength(31)));
+        }
+
+        /// <summary>Host/test: the network's voicemail waiting indicator set or cleared.</summary>
+        public void SetMessageWaiting(bool mwi)
+        {
+            messageWaiting = mwi;
+            (PhoneStateListener listener, PhoneStateListenerFlags events, Handler handler)[] ls; lock (listeners) ls = listeners.ToArray();
+            foreach (var l in ls) if (l.events.HasFlag(PhoneStateListenerFlags.MessageWaitingIndicator)) l.handler.Post(() => l.listener.OnMessageWaitingIndicatorChanged(mwi));
         }
 
         /// <summary>Host/test: an incoming call ringing, answered (Offhook) or ended (Idle).</summary>

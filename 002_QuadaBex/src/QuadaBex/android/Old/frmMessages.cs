@@ -101,11 +101,11 @@ namespace TelveTix
                     if (!lPermissionsCheck.checkPermission(Permission.Phone, lForm, "This is required to dial a number")) return;
 
                     PlatformPhone lPhone = new PlatformPhone();
-                    if (PlatformDeviceDetails.DeviceIsAndroid() && TsPersistentSettings.VoicemailNumber.Value != null)
+                    if (PlatformDeviceDetails.DeviceIsAndroid() && !string.IsNullOrEmpty(TsPersistentSettings.VoicemailNumber.Value))
                     {
                         lPhone.DialNumber(TsPersistentSettings.VoicemailNumber.Value);
                     }
-                    else if (PlatformDeviceDetails.DeviceIsAndroid() && TsPersistentSettings.VoicemailNumber.Value == null)
+                    else if (PlatformDeviceDetails.DeviceIsAndroid() && string.IsNullOrEmpty(TsPersistentSettings.VoicemailNumber.Value))
                     {
                         TsMessageDialog.DisplayOk(lForm, "Unable to access voicemail, unknown network.", "Message", true);
                     }
