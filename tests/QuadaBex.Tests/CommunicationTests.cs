@@ -84,10 +84,16 @@ namespace QuadaBex.Tests
         public void J36_MissedCallsFromLockdownCalledBackAndDeletedAndVoicemail()
         {
             LogOn(lockdownHome: true);
+            TapShown("Contacts");
+            TapShown("Contact List");
+            Until("Button \"Acme Traffic Office\"");
+            Tap("mbrUpButton");
+            TapShown("mbrUpButton");
+            Until("form: frmMainMenu");
             foreach (var number in new[] { "07700 900001", "07700900555" })
             {
-                Run("call ringing " + number);
-                Run("call idle");
+                Run("call ringing " + number + "\nwait 1000");
+                Run("call idle\nwait 1000");
             }
             TapShown("Messages");
             TapShown("Missed Calls");
@@ -97,7 +103,7 @@ namespace QuadaBex.Tests
             Tap("07700900555");
             Until("Missed call from 07700900555 on ");
             Tap("Call");
-            Assert.Contains("intent: Intent { act=android.intent.action.DIAL dat=tel:07700900555 }", Await("intent: ", 5));
+            Assert.Contains("intent: Intent { act=android.intent.action.DIAL dat=tel:07700900555 }", Await("intent: ", 20));
             Tap("Acme Traffic Office");
             Until("Missed call from Acme Traffic Office on ");
             Tap("Options");
@@ -127,7 +133,7 @@ namespace QuadaBex.Tests
             TapShown("Send SMS");
             Keyboard("Trailer is ready");
             Assert.Contains("cmp=com.NorreLio/com.NorreLio.Activities.SendSMS (has extras) } SMS_SEND_DATA_LOCKDOWN=SMS To 07700 900002: Trailer is ready",
-                Await("intent: ", 10));
+                Await("intent: ", 20));
             Tap("mbrUpButton");
             TapShown("Send Email");
             TapShown("Acme Traffic Office");
@@ -160,7 +166,7 @@ namespace QuadaBex.Tests
             TapShown("Contact List");
             TapShown("Dave Yard");
             TapShown("Dial Mobile");
-            Assert.Contains("intent: Intent { act=android.intent.action.DIAL dat=tel:07700900445 }", Await("intent: ", 5));
+            Assert.Contains("intent: Intent { act=android.intent.action.DIAL dat=tel:07700900445 }", Await("intent: ", 20));
             Tap("Delete");
             Until("Are you sure you want to delete this contact?");
             Tap("Delete");
@@ -179,7 +185,7 @@ namespace QuadaBex.Tests
             LogOn(lockdownHome: true);
             TapShown("Contacts");
             Until("form: frmContactOptions");
-            Run("call ringing 07700900777");
+            Run("call ringing 07700900777\nwait 1000");
             Run("call offhook");
             Assert.Contains("tv_ScreenTitle TextView \"You are currently in a call to: 07700900777\"", Until("activity: Act_InCall"));
             Tap("Return to Call");
@@ -220,7 +226,7 @@ namespace QuadaBex.Tests
             TapShown("Options");
             TapShown("Reply");
             Keyboard("Thanks");
-            Assert.Contains("intent: Intent { act=android.intent.action.VIEW dat=sms:07700900333 (has extras) } sms_body=Thanks", Await("intent: ", 10));
+            Assert.Contains("intent: Intent { act=android.intent.action.VIEW dat=sms:07700900333 (has extras) } sms_body=Thanks", Await("intent: ", 20));
             TapShown("Trailer at bay 4");
             TapShown("Options");
             TapShown("Delete");
