@@ -59,7 +59,7 @@ namespace TelveTix
 
             if (TsPersistentSettings.TextToSpeech.Value.ToLower().StartsWith("enable"))
             {
-                PlatformTextToSpeech.getInstance().voice(messageComponents[1].Trim());
+                PlatformTextToSpeech.getInstance().voice(mbrMainMessage.getLegend(false));
             }
 
             mbrBackButton.Click.AddEventHandler(new mbrBackButton_Click(), this);
