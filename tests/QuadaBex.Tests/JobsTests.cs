@@ -1,0 +1,316 @@
+using System;
+using Xunit;
+
+namespace QuadaBex.Tests
+{
+    /// <summary>J11-J15, J20, J21, J24, J25, J27 and J01's deep link: the driver's jobs from the list to the on-site screen, each test
+    /// on a device of its own process (HostProcess) against the class's server stand-in, whose legs keep what the app reports.
+    /// Sample users: ACMEHAUL dkowalski (status options, load lines, late/delay reasons, payment), NORTHFREIGHT rmorgan (error types,
+    /// job NF9001 for the deep link).</summary>
+    [Collection("Jobs")]
+    public sealed class JobsTests : IClassFixture<ServerFixture>, IDisposable
+    {
+        readonly ServerFixture server;
+        readonly HostProcess device;
+        public JobsTests(ServerFixture server) { this.server = server; device = new HostProcess(server); }
+
+        public void Dispose() => device.Dispose();
+
+        string Run(string command) => device.Run(command);
+        void Tap(string view) => device.Tap(view);
+        string Until(string text) => device.Until(text);
+
+        /// <summary>dkowalski logs on and opens Today's Jobs.</summary>
+        void TodaysJobs()
+        {
+            device.LogOn("dkowalski", "3141", "ACMEHAUL");
+            Tap("Jobs");
+            Until("form: frmJobOptions \"Jobs\"");
+            Tap("Today's Jobs");
+            Until("mbrBottomRightButton Button");
+        }
+
+        /// <summary>Lets the device run until screen shows one of the texts (at most 20 s) and returns that screen.</summary>
+        string UntilAny(params string[] texts)
+        {
+            string screen = "";
+            for (int i = 0; i < 200 && !Array.Exists(texts, (screen = Run("screen")).Contains); i++) Run("wait 100");
+            Assert.True(Array.Exists(texts, screen.Contains), screen);
+            return screen;
+        }
+
+        /// <summary>Lets the device run until a request the server received for the page holds all the parts (at most 90 s).</summary>
+        string ReceivedWith(string page, params string[] parts)
+        {
+            for (int i = 0; i < 90; i++)
+            {
+                foreach (string file in System.IO.Directory.GetFiles(server.Received, "*_" + page + ".txt"))
+                {
+                    string request = System.IO.File.ReadAllText(file);
+                    if (Array.TrueForAll(parts, request.Contains)) return request;
+                }
+                Run("wait 1000");
+            }
+            throw new Xunit.Sdk.XunitException("no " + page + " with " + string.Join(", ", parts));
+        }
+
+        /// <summary>Taps the stop in the job list and, unless an earlier test left it on site, arrives there.</summary>
+        string OnSite(string stop)
+        {
+            Tap(stop);
+            if (UntilAny("form: frmOnSite \"" + stop + "\"", "form: frmJobDetails \"" + stop + "\"").Contains("frmJobDetails"))
+            {
+                Tap("mbrOnSiteButton");
+                Until("Please confirm that you are definitely on site at " + stop);
+                Tap("mbrButton2");
+            }
+            return Until("activity: Act_OnSite\nform: frmOnSite \"" + stop + "\"");
+        }
+
+        /// <summary>Taps the entry and types the text on the keyboard screen.</summary>
+        void Type(string entry, string text) => device.Type(entry, text);
+
+        [Fact]
+        public void J11_JobListsRefreshAndTapByState()
+        {
+            device.LogOn("dkowalski", "3141", "ACMEHAUL");
+            Tap("Jobs");
+            Assert.Contains("  - Button \"Today's Jobs\"\n  - Button \"Other Days\"\n  - Button \"Refresh Jobs\"\n  - Button \"All Jobs\"", Until("form: frmJobOptions \"Jobs\""));
+            Tap("Refresh Jobs");
+            Until("mbrLabel TextView \"Jobs have been refreshed\"");
+            Assert.Contains("DK=ACMEHAUL&V=1.0.0A&UK=1001", server.Request("GetAssignedLegs"));
+            Tap("OK");
+            Until("form: frmJobOptions");
+            Tap("Other Days");
+            Until("form: frmJobDayList \"Other Days\"");
+            Tap(DateTime.Today.AddDays(1).DayOfWeek.ToString() + " " + DateTime.Today.AddDays(1).Day + Ordinal(DateTime.Today.AddDays(1).Day));
+            Assert.Contains("  - Button \"Depot\"\n  - Button \"Kilnworth\"\n", Until("form: frmJobList"));
+            Tap("mbrUpButton");
+            Until("form: frmJobDayList");
+            Tap("mbrUpButton");
+            Until("form: frmJobOptions");
+            Tap("Today's Jobs");
+            Assert.Contains("  - Button \"Kiln Yard\"\n  - Button \"Yard\"\n", Until("mbrBottomRightButton Button \"Short Name\""));
+            Tap("mbrBottomRightButton");
+            Assert.Contains("  - Button \"Kilnworth Builders Merchant, Brick Lane,...\"", Until("mbrBottomRightButton Button \"Long Name\""));
+            Tap("mbrBottomRightButton");
+            Until("mbrBottomRightButton Button \"Short Name\"");
+            Tap("Kiln Yard"); // done: the completed job's details
+            Until("form: frmCompletedJobDetails \"Kiln Yard\"");
+            Tap("mbrUpButton");
+            Until("mbrBottomRightButton Button \"Short Name\"");
+            Tap("Yard"); // not done: the job details
+            Until("activity: Act_JobDetails\nform: frmJobDetails \"Yard\"");
+        }
+
+        static string Ordinal(int day) => day % 10 == 1 && day != 11 ? "st" : day % 10 == 2 && day != 12 ? "nd" : day % 10 == 3 && day != 13 ? "rd" : "th";
+
+        [Fact]
+        public void J12_AcceptAllJobsThenAllAccepted()
+        {
+            device.LogOn("dkowalski", "3141", "ACMEHAUL");
+            Tap("Jobs");
+            Until("form: frmJobOptions");
+            Tap("Accept Jobs");
+            Until("form: frmJobAcceptanceDayList \"Accept Jobs\"");
+            Tap(DateTime.Today.DayOfWeek.ToString() + " " + DateTime.Today.Day + Ordinal(DateTime.Today.Day));
+            Until("  - Button \"Accept All Jobs\"");
+            Tap("Accept All Jobs");
+            Until("Are you sure you want to accept All Jobs?");
+            Tap("mbrButton2");
+            ReceivedWith("UpdateLegReport", "LegKey=10001&", "AcceptedFlag=True&");
+            ReceivedWith("UpdateLegReport", "LegKey=10002&", "AcceptedFlag=True&");
+            Until("form: frmJobAcceptanceList");
+            Tap("Accept All Jobs");
+            Until("mbrLabel TextView \"All of the Jobs have already been Accepted\"");
+        }
+
+        [Fact]
+        public void J13_DeepLinkLogsOnToSimpleListAndOnSite()
+        {
+            device.Boot();
+            Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9001");
+            Assert.Contains("  - Button \"Hub\"\n  - Button \"Bakery\"\n  - Button \"Bakery\"\n  - Button \"Hub\"\n  mbrUpButton Button \"Back\"",
+                Until("form: frmSimpleJobList \"Jobs\""));
+            Assert.Contains("b=rmorgan&c=8080", server.Request("LogonAndGet"));
+            Tap("Hub");
+            Until("  - Button \"Details\"\n  - Button \"On Site\"");
+            Tap("On Site");
+            Until("Please confirm that you are definitely on site at Hub");
+            Tap("mbrButton2");
+            ReceivedWith("UpdateLegReport", "LegKey=10101&StartOnSiteTimestamp=6");
+            Until("form: frmSimpleJobList");
+            Tap("Hub");
+            Until("  - Button \"Details\"\n  - Button \"Complete\"");
+            Tap("mbrUpButton");
+            Until("form: frmLogoff");
+        }
+
+        [Fact]
+        public void J14_JobDetailsLoadLinesSmsAndSequence()
+        {
+            TodaysJobs();
+            Tap("Riverside");
+            string details = Until("activity: Act_JobDetails\nform: frmJobDetails \"Riverside\"");
+            Assert.Contains("  mbrInstructionsValueButton Button \"09:30 - 10:00 Deliver\"\n", details);
+            Assert.Contains("  mbrETAButton Button \"Options\"\n", details);
+            Assert.Contains("  mbrJobDetails2_Label TextView \"Reference\"\n  mbrJobDetails2_Button Button \"RF-1|RF-2|RF-3\"\n", details);
+            Tap("mbrJobDetails1_Button");
+            Until("mbrMessageLabel TextView \"10 x pallets dry goods\\n\\n4 x chilled cages\\n\\n2 x returns\"");
+            Tap("mbrUpButton");
+            Until("form: frmJobDetails \"Riverside\"");
+            Tap("mbrWarningPhone");
+            Until("advising that you will be with them shortly");
+            Tap("mbrButton2");
+            Until("intent: Intent { act=android.intent.action.VIEW dat=sms:07700 900441");
+            Type("mbrSequenceNumber_Button", "3");
+            ReceivedWith("AdjustLegSequenceNumber", "UK=1001&LegID=10001&SequenceNumber=");
+        }
+
+        [Fact]
+        public void J15_OnSiteStatusAndLoadLimit()
+        {
+            TodaysJobs();
+            string onSite = OnSite("Riverside Returns");
+            Assert.Contains("mbrTimeOnSite_v2LLegend TextView \"Time On Site\"", onSite);
+            Assert.Contains("  mbrStatus_Label TextView \"Status\"\n  mbrStatus_Button Button \"Collected OK\"", onSite);
+            ReceivedWith("UpdateLegReport", "LegKey=10002&StartOnSiteTimestamp=6");
+            device.Pick("mbrStatus_Button", "Part load");
+            Until("mbrStatus_Button Button \"Part load\"");
+            Type("mbrContainerNumber_Button", new string('L', 51));
+            Until("mbrLabel TextView \"Load field is limited to 50 characters\"");
+            ReceivedWith("UpdateLegReport", "LegKey=10002&", "ContainerNumber=" + new string('L', 51) + "&");
+        }
+
+        [Fact]
+        public void J15_ErrorDetailsOkOnceAllChosen()
+        {
+            device.Boot();
+            Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9002");
+            Until("form: frmSimpleJobList \"Jobs\"");
+            Tap("Hub");
+            Until("  - Button \"On Site\"");
+            Tap("On Site");
+            Until("Please confirm that you are definitely on site at Hub");
+            Tap("mbrButton2");
+            Until("form: frmSimpleJobList");
+            Tap("Hub");
+            Until("  - Button \"Details\"");
+            Tap("Details");
+            Until("form: frmOnSite \"Hub\"");
+            Tap("mbrOptionsButton");
+            Until("  - Button \"Error\"");
+            Tap("Error");
+            Until("  - Button \"New\"");
+            Tap("New");
+            string errorDetails = Until("form: frmErrorDetails \"Error Details\"");
+            Assert.DoesNotContain("Button \"OK\"", errorDetails);
+            Type("Enter Quantity", "2");
+            device.Pick("Enter Error type", "Missing");
+            Assert.DoesNotContain("Button \"OK\"", Until("  - Button \"Missing\""));
+            device.Pick("Enter Urgency", "High");
+            Until("  - Button \"High\"\n  - Button \"OK\"");
+            Tap("OK");
+            Until("form: frmOnSite \"Hub\"");
+        }
+
+        [Fact]
+        public void J20_DelayAdviceNeedsReasonThenSent()
+        {
+            TodaysJobs();
+            OnSite("Depot");
+            Tap("mbrOptionsButton");
+            Until("  - Button \"Delay\"");
+            Tap("Delay");
+            Until("form: frmDelayAdvice \"Delay Advice\"");
+            Tap("Send Delay Advice");
+            Until("mbrLabel TextView \"You must enter a Reason for the delay\"");
+            Tap("OK");
+            Until("form: frmDelayAdvice");
+            device.Pick("Enter Reason", "Paperwork");
+            Until("  - Button \"Paperwork\"");
+            Tap("mbrUpButton");
+            Until("Are you sure you want to back out without sending the Delay Advice?");
+            Tap("mbrButton1");
+            Until("form: frmDelayAdvice");
+            Tap("Send Delay Advice");
+            Until("mbrLabel TextView \"Delay Advice has been sent\"");
+            Assert.Contains("UK=1001&LegKey=10001&", device.Received("SendDelayAdvice", "Reason1=Paperwork&"));
+        }
+
+        [Fact]
+        public void J21_PaymentPaidChangeShort()
+        {
+            TodaysJobs();
+            OnSite("Depot");
+            Tap("mbrOptionsButton");
+            Until("  - Button \"Payment\"");
+            Tap("Payment");
+            Until("form: frmPayment \"Payment\"");
+            Type("mbrPrice_Button", "12.50");
+            Type("mbr10Pound", "1");
+            Assert.Contains("  mbrPaid_Button Button \"£10\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£0\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£2.5\"",
+                Until("mbr10Pound Button \"£10 x 1\""));
+            Type("mbr5Pound", "1");
+            Assert.Contains("  mbrPaid_Button Button \"£15\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£2.5\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£0\"",
+                Until("mbr5Pound Button \"£5 x 1\""));
+            Tap("mbrCancelButton");
+            Until("Are you sure you want to cancel this payment ?");
+            Tap("mbrButton1");
+            Until("form: frmPayment");
+            Tap("mbrAcceptButton");
+            Until("form: frmOnSite \"Depot\"");
+        }
+
+        [Fact]
+        public void J24_LateAdviceNeedsReasonOneThenSent()
+        {
+            TodaysJobs();
+            Tap("Riverside");
+            Until("form: frmJobDetails \"Riverside\"");
+            Tap("mbrETAButton");
+            Until("  - Button \"ETA\"\n  - Button \"Late\"");
+            Tap("Late");
+            Until("form: frmLateAdvice \"Late Advice\"");
+            Tap("Send Late Advice");
+            Until("mbrLabel TextView \"You must enter Reason 1\"");
+            Tap("OK");
+            Until("form: frmLateAdvice");
+            device.Pick("Enter Reason 1", "Traffic");
+            Until("  - Button \"Traffic\"");
+            Tap("Send Late Advice");
+            Until("mbrLabel TextView \"Late Advice has been sent\"");
+            Assert.Contains("UK=1001&LegKey=10001&EtaHour=", device.Received("SendLateAdvice", "Reason1=Traffic&Reason2=notapplicable&"));
+        }
+
+        [Fact]
+        public void J25_CompletedJobDetailsWithPostScan()
+        {
+            TodaysJobs();
+            Tap("Kiln Yard");
+            string completed = Until("activity: Act_AutoBridge\nform: frmCompletedJobDetails \"Kiln Yard\"");
+            Assert.Contains("  mbrArrived_v2LLegend TextView \"Arrived\"\n  mbrArrived_v2RLegend TextView \"\"\n  mbrArrived_v2Time TextView \"00:05\"\n", completed);
+            Assert.Contains("  mbrDeparted_v2LLegend TextView \"Departed\"\n  mbrDeparted_v2RLegend TextView \"\"\n  mbrDeparted_v2Time TextView \"00:20\"\n", completed);
+            Assert.Contains("  mbrScanButton Button \"Scan\"\n", completed);
+            Tap("mbrUpButton");
+            Until("form: frmJobList");
+            Tap("Yard");
+            Until("form: frmJobDetails \"Yard\"");
+        }
+
+        [Fact]
+        public void J27_AddressContactAndDial()
+        {
+            TodaysJobs();
+            Tap("Riverside");
+            Until("form: frmJobDetails \"Riverside\"");
+            Tap("mbrAddressButton");
+            Assert.Contains("mbrAddress TextView \"Riverside Foods\\n4 Mill Wharf\\nRiverford\\nRV1 4AB   \\n\\nContact:\\nSam Reed\\n\\nTel:\\n01632960441\\n07700900441\"",
+                Until("form: frmJobAddress \"Address\""));
+            Tap("mbrDial");
+            Until("  - Button \"07700900441\"");
+            Tap("07700900441");
+            Until("intent: Intent { act=android.intent.action.DIAL dat=tel:07700900441 }");
+        }
+    }
+}
