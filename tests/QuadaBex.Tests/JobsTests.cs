@@ -6,7 +6,7 @@ namespace QuadaBex.Tests
     /// <summary>J11-J15, J20, J21, J24, J25, J27 and J01's deep link: the driver's jobs from the list to the on-site screen, each test
     /// on a device of its own process (HostProcess) against the class's server stand-in, whose legs keep what the app reports.
     /// Sample users: ACMEHAUL dkowalski (status options, load lines, late/delay reasons, payment), NORTHFREIGHT rmorgan (error types,
-    /// job NF9001 for the deep link).</summary>
+    /// jobs NF9001 and NF9002 for the deep link).</summary>
     [Collection("Jobs")]
     public sealed class JobsTests : IClassFixture<ServerFixture>, IDisposable
     {
@@ -125,23 +125,36 @@ namespace QuadaBex.Tests
             Until("mbrLabel TextView \"All of the Jobs have already been Accepted\"");
         }
 
+        /// <summary>J13 with J01's deep link and J14's pre-job checks button (job NF9002: a chilled delivery with a Pre-Job check folder,
+        /// an export collection).</summary>
         [Fact]
-        public void J13_DeepLinkLogsOnToSimpleListAndOnSite()
+        public void J13_DeepLinkLogsOnToSimpleListCtnAndSeal()
         {
             device.Boot();
-            Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9001");
-            Assert.Contains("  - Button \"Hub\"\n  - Button \"Bakery\"\n  - Button \"Bakery\"\n  - Button \"Hub\"\n  mbrUpButton Button \"Back\"",
+            Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9002");
+            Assert.Contains("  - Button \"Hub\"\n  - Button \"Bakery\"\n  - Button \"Hub Yard\"\n  - Button \"Port\"\n  mbrUpButton Button \"Back\"",
                 Until("form: frmSimpleJobList \"Jobs\""));
             Assert.Contains("b=rmorgan&c=8080", server.Request("LogonAndGet"));
-            Tap("Hub");
+            Tap("Bakery");
+            Assert.Contains("  mbrPreJobChecksButton Button \"Pre-Job Checks\"\n", Until("form: frmJobDetails \"Bakery\""));
+            Tap("mbrUpButton");
+            Until("form: frmSimpleJobList");
+            Tap("Hub Yard");
             Until("  - Button \"Details\"\n  - Button \"On Site\"");
             Tap("On Site");
-            Until("Please confirm that you are definitely on site at Hub");
+            Until("Please confirm that you are definitely on site at Hub Yard");
             Tap("mbrButton2");
-            ReceivedWith("UpdateLegReport", "LegKey=10101&StartOnSiteTimestamp=6");
+            ReceivedWith("UpdateLegReport", "LegKey=10104&StartOnSiteTimestamp=6");
             Until("form: frmSimpleJobList");
-            Tap("Hub");
-            Until("  - Button \"Details\"\n  - Button \"Complete\"");
+            Tap("Hub Yard");
+            Until("  - Button \"Details\"\n  - Button \"CTN & Seal\"");
+            Tap("CTN & Seal");
+            Assert.Contains("  - Button \"Enter Container Number\"\n  - TextView \"Seal Number\"\n  - Button \"Enter Seal Number\"\n  - Button \"OK\"",
+                Until("form: frmContainerAndSeal \"Container & Seal Numbers\""));
+            Tap("mbrUpButton");
+            Until("form: frmOnSite \"Hub Yard\"");
+            Tap("mbrUpButton");
+            Until("form: frmSimpleJobList");
             Tap("mbrUpButton");
             Until("form: frmLogoff");
         }
@@ -186,7 +199,7 @@ namespace QuadaBex.Tests
         public void J15_ErrorDetailsOkOnceAllChosen()
         {
             device.Boot();
-            Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9002");
+            Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9001");
             Until("form: frmSimpleJobList \"Jobs\"");
             Tap("Hub");
             Until("  - Button \"On Site\"");
@@ -203,6 +216,8 @@ namespace QuadaBex.Tests
             Tap("Error");
             Until("  - Button \"New\"");
             Tap("New");
+            Until("form: SelectForm \"Error for\"");
+            Tap("Yeast 4 boxes");
             string errorDetails = Until("form: frmErrorDetails \"Error Details\"");
             Assert.DoesNotContain("Button \"OK\"", errorDetails);
             Type("Enter Quantity", "2");
