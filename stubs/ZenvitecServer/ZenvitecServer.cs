@@ -215,7 +215,7 @@ namespace ZenvitecServer
             DateTime now = DateTime.Now;
             var sb = new StringBuilder(Items(S(u, "Id"), S(u, "Name"), "True", npServer, features));
             if (pin != "") sb.Append(Items(S(u, "Username"), S(u, "Password"), S(u, "JobNumber")));
-            sb.Append(Items(Setting(c, u, "PocText", "Goods collected in good condition"), Setting(c, u, "PodText", "Goods received in good condition")));
+            sb.Append(Items(Setting(c, u, "PocText", "Goods collected in good condition"), Setting(c, u, "PodText", "Goods received in good condition/Signed/0")));
             foreach (string field in LogonFields)
             {
                 string[] nv = field.Split('=', 2);
