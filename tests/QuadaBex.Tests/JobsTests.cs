@@ -210,7 +210,7 @@ namespace QuadaBex.Tests
             Tap("Hub");
             Until("  - Button \"Details\"");
             Tap("Details");
-            Until("form: frmOnSite \"Hub\"");
+            Assert.Contains("  mbrTrailerEntryLabel TextView \"Trailer\"\n  mbrTrailerEntryButton Button \"Enter Trailer\"\n", Until("form: frmOnSite \"Hub\""));
             Tap("mbrOptionsButton");
             Until("  - Button \"Error\"");
             Tap("Error");
