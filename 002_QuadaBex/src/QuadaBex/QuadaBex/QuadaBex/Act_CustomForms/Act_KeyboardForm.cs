@@ -26,12 +26,14 @@ namespace com.QuadaBex.Activities
             EditText valueText = FindViewById<EditText>(Resource.Id.MbrValueLabel);
             FindViewById<TextView>(Resource.Id.tv_ScreenTitle).Text = form.GetTitle(true);
 
+            bool forEmail = false;
+            foreach (TsObject obj in coreControls) forEmail |= obj is TsButton key && key.getLegend(false) == "@";
             foreach (TsObject obj in coreControls)
             {
                 if (obj.Name == "MbrValueLabel")
                 {
                     TsLabel coreLabel = (TsLabel)obj;
-                    new brgLabel(this, valueText, ref coreLabel, form.CurrentMode());
+                    new brgLabel(this, valueText, ref coreLabel, forEmail ? TsPersistentSetting.enmKeyBoardOption.Email : form.CurrentMode());
                 }
                 else if (obj.Name == "mbrBackButton" || obj.Name == "mbrOkButton")
                 {

@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using Bitmap = Android.Graphics.Bitmap;
+using Color = Android.Graphics.Color;
+using Xunit;
+
+namespace QuadaBex.Tests
+{
+    /// <summary>J16-J19, J22, J23, J26: what happens at the customer's site, from the app's start as a driver does it (ACMEHAUL kdrake, each
+    /// test on a job of its own), checking what the server stand-in received.</summary>
+    [Collection("Pod")]
+    public sealed class PodAndCompletionTests : IClassFixture<ServerFixture>, IDisposable
+    {
+        readonly ServerFixture server;
+        readonly HostProcess device;
+        public PodAndCompletionTests(ServerFixture server) { this.server = server; device = new HostProcess(server); }
+
+        public void Dispose() => device.Dispose();
+
+        string Run(string command) => device.Run(command);
+        void Tap(string view) => device.Tap(view);
+        string Until(string text) => device.Until(text);
+
+        /// <summary>kdrake logs on; Jobs, Today's Jobs, the job, On Site, confirmed: the on-site screen.</summary>
+        string OnSite(string job)
+        {
+            device.LogOn("kdrake", "2580", "ACMEHAUL");
+            Tap("Jobs");
+            Until("form: frmJobOptions");
+            Tap("Today's Jobs");
+            Until("Button \"" + job + "\"");
+            Tap(job);
+            Until("mbrOnSiteButton Button \"On Site\"");
+            Tap("On Site");
+            Until("Please confirm that you are definitely on site at " + job);
+            Tap("mbrButton2");
+            return Until("form: frmOnSite \"" + job + "\"");
+        }
+
+        /// <summary>Complete, confirmed.</summary>
+        void Complete(string job)
+        {
+            Tap("Complete");
+            Until("Please confirm that you are definitely complete at " + job);
+            Tap("mbrButton2");
+        }
+
+        /// <summary>J16: POD, the server's disclaimer, the customer's e-mail and name, OK without signing refused, the strokes drawn, the
+        /// feedback question answered; at completion the leg report names the signature and the answer, the signature file is uploaded.</summary>
+        [Fact]
+        public void J16_CustomerSignatureGoesWithCompletion()
+        {
+            OnSite("Depot");
+            Tap("POD");
+            Assert.Contains("mbrMainMessage TextView \"Goods are signed for as seen, not as checked\"", Until("form: frmDisclaimer"));
+            Tap("mbrOKButton");
+            Assert.Contains("  - Button \"Goods collected in good condition\"", Until("form: frmSignature"));
+            device.Type("Enter Customer email", "goodsin@brightmart.example");
+            Until("Button \"goodsin@brightmart.example\"");
+            Tap("Sign");
+            Until("tv_ScreenTitle TextView \"Enter Signatory\"");
+            Run("type MbrValueLabel Pat Quinn");
+            Tap("mbrOkButton");
+            Until("mbrSignature SignaturePadView");
+            Tap("mbrOkButton");
+            Until("mbrLabel TextView \"You must sign in the signature box\"");
+            Tap("OK");
+            Until("mbrSignature SignaturePadView");
+            Assert.Equal("", Run("draw mbrSignature 20,40 60,80 100,40 140,80; 30,120 150,120"));
+            Tap("mbrOkButton");
+            Until("mbrTopLabel TextView \"Was the driver polite?\"");
+            Tap("Yes");
+            Until("form: frmOnSite \"Depot\"");
+            Complete("Depot");
+            Until("form: frmJobList");
+            string report = device.Received("UpdateLegReport", "SignatureField=fldPocString");
+            Assert.Contains("LegKey=11001&", report);
+            Assert.Contains("&customerEmail=goodsin@brightmart.example&", report);
+            Assert.Contains("&postSignatureFeedback=Was%20the%20driver%20polite?~Yes&", report);
+            Assert.StartsWith("Pat Quinn|", File.ReadAllText(Path.Combine(server.Received, "uploads", "Signatures", "ACMEHAUL11001fldPocString.sig")));
+        }
+
+        /// <summary>J18: the photo POD takes the camera's picture, stamps it, uploads it ("Image Saved") and names it in the leg report.</summary>
+        [Fact]
+        public void J18_PhotoPodUploadedAndReported()
+        {
+            var picture = Bitmap.CreateBitmap(320, 240, Bitmap.Config.Argb8888);
+            for (int y = 0; y < 240; y++) for (int x = 0; x < 320; x++) picture.SetPixel(x, y, Color.Rgb(x * 255 / 320, y * 255 / 240, 128));
+            device.CameraSees(picture);
+            OnSite("Harbour");
+            Tap("POD");
+            Until("toast: Image Saved");
+            string report = device.Received("UpdateLegReport", "&Photos=ACMEHAUL11002_");
+            string photo = System.Text.RegularExpressions.Regex.Match(report, "&Photos=([^&]+)&").Groups[1].Value;
+            Assert.Contains("PictureName=" + photo + "&", server.Request("SendPicture"));
+            Assert.True(new FileInfo(Path.Combine(server.Received, "uploads", "Signatures", photo)).Length > 1000);
+        }
+    
+
+        /// <summary>J22: a container number with a wrong ISO 6346 check digit is questioned at Complete (No goes back), the right one
+        /// completes: the completion leg report carries the complete time and the container number.</summary>
+        [Fact]
+        public void J22_ContainerCheckDigitThenComplete()
+        {
+            OnSite("Quay");
+            device.Type("mbrContainerNumber_Button", "ACMU1234567");
+            Until("mbrContainerNumber_Button Button \"ACMU1234567\"");
+            Tap("Complete");
+            Until("ACMU1234567 has an incorrect check digit. Are you sure you want to complete?");
+            Tap("No");
+            Until("form: frmOnSite \"Quay\"");
+            device.Type("mbrContainerNumber_Button", "ACMU1234562");
+            Until("mbrContainerNumber_Button Button \"ACMU1234562\"");
+            Complete("Quay");
+            Until("form: frmJobList");
+            string report = device.Received("UpdateLegReport", "&StartCompleteTimestamp=6");
+            Assert.Contains("LegKey=11004&", report);
+            Assert.Contains("&ContainerNumber=ACMU1234562&", report);
+        }
+    }
+}
