@@ -16,7 +16,7 @@ using Microsoft.Extensions.Logging;
 
 namespace ZenvitecServer
 {
-    public static class Program
+    public static partial class Program
     {
         const string Ok = @"SUCCESS=TRUE\";
         static readonly string[] AcknowledgedPages = { "LogonReport", "LogoffReport", "ReportVehicleCheck", "SendOutgoingMessage", "SendLateAdvice", "SendDelayAdvice",
@@ -124,7 +124,7 @@ namespace ZenvitecServer
                     MessagesSent.TryGetValue(key, out int sent);
                     JsonObject msg = Arr(u, "Messages").Skip(sent).FirstOrDefault();
                     MessagesSent[key] = sent + (msg == null ? 0 : 1);
-                    answer = msg == null ? "" : (S(msg, "Id") == "" ? "" : S(msg, "Id") + ":") + "Message from " + S(msg, "From") + ": " + S(msg, "Text");
+                    answer = msg == null ? "" : S(msg, "Command") != "" ? S(msg, "Command") : (S(msg, "Id") == "" ? "" : S(msg, "Id") + ":") + "Message from " + S(msg, "From") + ": " + S(msg, "Text");
                 }
                 else if (page == "PdaDefectCheck")
                     answer = Defects(c, Q("cab"), Q("trailer")) + Item(S(Obj(c, "Settings"), "DefectCheckMessage"));
@@ -161,7 +161,7 @@ namespace ZenvitecServer
                 else if (page == "SubmitPostScan")
                     answer = "SUCCESS=TRUE";
                 else if (page == "HolidayInterfaceReq")
-                    answer = Q("requestType").StartsWith("Get") ? Item("0") : Ok;
+                    answer = Holidays(c, u, Q("requestType"), Q("holDate"), Q("reqReason"));
                 else if (page == "UploadFile" || page == "AssembleFile")
                 {
                     if (page == "UploadFile") SaveChunk(Cdata(body, "FilePath"), Convert.FromBase64String(Cdata(body, "f")));
@@ -245,7 +245,7 @@ namespace ZenvitecServer
                 }
                 f.AddRange(new[] { L("ContainerNumber"), L("ContainerType"), L("ContainerState") });
                 if (!np) f.Add(DateTime.Today.Ticks.ToString());
-                f.AddRange(LegStates.Select(k => L(k) == "" ? "0" : L(k)));
+                f.AddRange(LegStates.Select(k => L(k).Contains(':') ? Plan(k) : L(k) == "" ? "0" : L(k)));
                 f.AddRange(new[] { "StartNotes", "FinishNotes", "LegNotes", "StartReference", "FinishReference" }.Select(L));
                 if (!np) f.Add(L("Id"));
                 f.AddRange(new[] { L("VesselVoyage"), L("VesselClosingTime"), L("PortOfDestination") });

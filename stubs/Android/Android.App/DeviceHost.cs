@@ -121,7 +121,7 @@ namespace Android.App
             return appTypes.types;
         }
 
-        /// <summary>The app class an intent names: by its component, else by an [IntentFilter] for its action.</summary>
+        /// <summary>The app class an intent names: by its component, else by an [IntentFilter] for its action (and its data's scheme).</summary>
         internal static Type Resolve(Intent intent, Type kind)
         {
             var component = intent.Component;
@@ -129,7 +129,8 @@ namespace Android.App
                 return component.Type ?? AppTypes().FirstOrDefault(t => kind.IsAssignableFrom(t) && component.ClassName != null && (t.FullName == component.ClassName || ComponentName.JavaName(t) == component.ClassName));
             if (intent.Action == null || (intent.Package != null && intent.Package != Application.PackageName)) return null;
             return AppTypes().FirstOrDefault(t => kind.IsAssignableFrom(t) && !t.IsAbstract
-                && t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)));
+                && t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)
+                    && (f.DataScheme == null ? intent.Data == null : f.DataScheme == intent.Data?.Scheme)));
         }
 
         public static void StartActivity(Context from, Intent intent, int requestCode)
@@ -283,13 +284,15 @@ namespace Android.App
             lock (receivers) receivers.RemoveAll(r => r.receiver == receiver);
         }
 
-        /// <summary>Delivers a broadcast to registered receivers and to the app's [BroadcastReceiver] classes with a matching [IntentFilter].</summary>
+        /// <summary>Delivers a broadcast to registered receivers and to the app's [BroadcastReceiver] classes with a matching [IntentFilter];
+        /// one for another app's component (Lockdown's SendSMS...) is kept with the intents to other apps.</summary>
         public static void SendBroadcast(Context from, Intent intent)
         {
+            if (intent.Component != null && intent.Component.PackageName != Application.PackageName) { lock (OtherIntents) OtherIntents.Add(intent); Log("broadcast " + intent); return; }
             Post(() =>
             {
                 List<(BroadcastReceiver receiver, IntentFilter filter, Context context)> matches;
-                lock (receivers) matches = receivers.Where(r => r.filter.Match(intent)).ToList();
+                lock (receivers) matches = receivers.Where(r => intent.Component == null && r.filter.Match(intent)).ToList();
                 foreach (var r in matches) r.receiver.OnReceive(r.context, intent);
                 var declared = intent.Component != null ? new[] { Resolve(intent, typeof(BroadcastReceiver)) }.Where(t => t != null)
                     : AppTypes().Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract && t.IsDefined(typeof(BroadcastReceiverAttribute), false)
