@@ -117,5 +117,57 @@ namespace QuadaBex.Tests
             Assert.Contains("LegKey=11004&", report);
             Assert.Contains("&ContainerNumber=ACMU1234562&", report);
         }
+    
+
+        /// <summary>A Zenvitec label: the item, "0" and the job number, times 13, then the check digit.</summary>
+        static string Label(int item, string job)
+        {
+            string decoded = item + "0" + job;
+            return (long.Parse(decoded) * 13).ToString() + decoded[decoded.Length - 2];
+        }
+
+        /// <summary>J19: the labels POD scans what the camera sees: a wrong check digit, another job's label and an item past 250 are
+        /// refused, a good label is counted (n/m); Back records them; Complete wants them all (the POD), then they go with the completion
+        /// leg report.</summary>
+        [Fact]
+        public void J19_LabelsCheckedCountedAndReported()
+        {
+            device.CameraSeesQr(Label(1, "880123"));
+            OnSite("Mill Yard");
+            Tap("POD");
+            Assert.Contains("  - Button \"1 - Not captured\"\n  - Button \"2 - Not captured\"\n  - Button \"3 - Not captured\"", Until("form: frmJobBarcodes \"Labels\""));
+            foreach (var (label, message) in new[] { (Label(1, "880123")[..^1] + "7", "Invalid barcode - Please retry"), (Label(1, "880999"), "Invalid barcode - Barcode does not belong to this job"),
+                (Label(251, "880123"), "Invalid barcode - failed range check") })
+            {
+                device.CameraSeesQr(label);
+                Tap("Scan");
+                Until("mbrLabel TextView \"" + message + "\"");
+                Tap("OK");
+                Until("form: frmJobBarcodes");
+            }
+            device.CameraSeesQr(Label(2, "880123"));
+            Tap("Scan");
+            Assert.Contains("- Button \"2 - " + Label(2, "880123") + "\"", Until("Labels (1/3)"));
+            Tap("Back");
+            Until("form: frmOnSite \"Mill Yard\"");
+            Tap("Complete");
+            Until("mbrLabel TextView \"You must record a POD before completing this job\"");
+            Tap("OK");
+            Until("form: frmOnSite \"Mill Yard\"");
+            Tap("POD");
+            Until("- Button \"2 - " + Label(2, "880123") + "\"");
+            foreach (int item in new[] { 1, 3 })
+            {
+                device.CameraSeesQr(Label(item, "880123"));
+                Tap("Scan");
+                Until("- Button \"" + item + " - " + Label(item, "880123") + "\"");
+            }
+            Until("Labels (3/3)");
+            Tap("Back");
+            Until("form: frmOnSite \"Mill Yard\"");
+            Complete("Mill Yard");
+            Until("form: frmJobList");
+            Assert.Matches("&startBarcodes=[^&]*2/" + Label(2, "880123") + "/", device.Received("UpdateLegReport", "LegKey=11003&"));
+        }
     }
 }
