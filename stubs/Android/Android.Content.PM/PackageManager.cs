@@ -48,6 +48,8 @@ namespace Android.Content.PM
         /// <summary>The stand-in device's hardware: back and front cameras, autofocus and flash, GPS and telephony.</summary>
         static readonly string[] features = { FeatureCamera, FeatureCameraFront, FeatureCameraAutofocus, FeatureCameraFlash, FeatureLocationGps, FeatureTelephony };
         const string Launcher = "com.android.launcher3", Settings = "com.android.settings";
+        /// <summary>The data schemes of the view intents an installed app's manifest answers: Google Maps takes geo: and google.navigation:.</summary>
+        static readonly Dictionary<string, string[]> ViewSchemes = new Dictionary<string, string[]> { ["com.google.android.apps.maps"] = new[] { "geo", "google.navigation" } };
 
         /// <summary>Installed packages: the app, the device's launcher and settings, and DeviceHost.InstalledPackages.</summary>
         static List<ApplicationInfo> Installed()
@@ -103,6 +105,8 @@ namespace Android.Content.PM
             }
             else if (intent.Action != null && intent.Action.StartsWith("android.settings.")) { pkg = Settings; name = Settings + ".Settings"; }
             else if (intent.Component != null && Installed().Any(a => a.PackageName == intent.Component.PackageName)) { pkg = intent.Component.PackageName; name = intent.Component.ClassName; }
+            else if (intent.Action == Intent.ActionView && intent.Data?.Scheme != null && Installed().FirstOrDefault(a => ViewSchemes.TryGetValue(a.PackageName, out var schemes) && schemes.Contains(intent.Data.Scheme)) is ApplicationInfo viewer)
+            { pkg = viewer.PackageName; name = pkg + ".View"; }
             if (pkg == null) return null;
             return new ResolveInfo { ActivityInfo = new ActivityInfo { PackageName = pkg, Name = name, ApplicationInfo = Find(pkg) } };
         }
