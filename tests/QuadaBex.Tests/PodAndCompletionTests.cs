@@ -169,5 +169,76 @@ namespace QuadaBex.Tests
             Until("form: frmJobList");
             Assert.Matches("&startBarcodes=[^&]*2/" + Label(2, "880123") + "/", device.Received("UpdateLegReport", "LegKey=11003&"));
         }
+    
+
+        /// <summary>pnavarro (SWIFTPARCEL) logs on; Jobs, Today's Jobs, the job: its details.</summary>
+        void JobDetails(string job)
+        {
+            device.LogOn("pnavarro", "9753", "SWIFTPARCEL");
+            Tap("Jobs");
+            Until("form: frmJobOptions");
+            Tap("Today's Jobs");
+            Until("Button \"" + job + "\"");
+            Tap(job);
+            Until("mbrOnSiteButton Button \"On Site\"");
+        }
+
+        /// <summary>J26: Navigate with no maps app says so; with Google Maps installed it sends the google.navigation: intent; on a ZenmeFen
+        /// PRO 8275 the NavApp plans the trip and its app is launched.</summary>
+        [Fact]
+        public void J26_NavigateToTheJob()
+        {
+            JobDetails("Lock Works");
+            Tap("Navigate");
+            Until("toast: Please install a maps application");
+            Run("install com.google.android.apps.maps Maps");
+            Tap("Navigate");
+            Assert.Contains("toast: Launching Maps\nintent: Intent { act=android.intent.action.VIEW dat=google.navigation:q=53.42,-2.97 }", Until("intent:"));
+            Run("model ZenmeFen PRO 8275");
+            Run("install com.zenmefen.navpad.navapp NavApp");
+            Tap("Navigate");
+            Assert.Contains("toast: Launching Maps\nintent: Intent { act=android.intent.action.MAIN pkg=com.zenmefen.navpad.navapp }", Until("intent:"));
+        }
+
+        /// <summary>J23: the pre-completion "No" opens the non-completion report: no reason, "Other" without notes and no call to the
+        /// office are refused; the call dialled and made (the call state the host gives) goes with the reason and notes in ReportNoAccess.</summary>
+        [Fact]
+        public void J23_CannotCompleteReport()
+        {
+            JobDetails("Parcel Hub");
+            Tap("On Site");
+            Until("Please confirm that you are definitely on site at Parcel Hub");
+            Tap("mbrButton2");
+            Until("form: frmOnSite \"Parcel Hub\"");
+            Tap("Complete");
+            Until("mbrLabel TextView \"Are you able to complete the job?\"");
+            Tap("No");
+            Until("mbrCallButton Button \"Call Office\"");
+            foreach (var (step, message) in new[] { ("", "Please enter a reason before sending this report."),
+                ("Other", "Because the reason Other has been selected you cannot leave the Notes section blank"),
+                ("Gate locked", "A site contact is avaliable. Please call them before sending this report") })
+            {
+                if (step == "Other") device.Pick("mbrReasonsEntryButton_Button", "Other");
+                if (step == "Gate locked") device.Type("mbrNotesEntryButton_Button", "Gate locked");
+                Until("form: frmJobCannotComplete");
+                if (step != "") Until("Button \"" + step + "\"");
+                Tap("Send");
+                Until("mbrLabel TextView \"" + message + "\"");
+                Tap("OK");
+            }
+            Until("form: frmJobCannotComplete");
+            Tap("Call Office");
+            Until("intent: Intent { act=android.intent.action.DIAL dat=tel:01632960050 }");
+            Run("install com.NorreLio Lockdown"); // the app hears the phone's call state through Lockdown
+            Run("call offhook 01632960050");
+            Run("wait 2500");
+            Run("call idle");
+            Run("wait 1500");
+            Tap("Send");
+            Until("form: frmJobList");
+            string report = device.Received("ReportNoAccess", "DK=SWIFTPARCEL&");
+            Assert.Contains("&LegID=11005&Reason=Other&Notes=Gate%20locked&", report);
+            Assert.Contains("&callNumbers=01632960050&callDurations=00:00:0", report);
+        }
     }
 }
