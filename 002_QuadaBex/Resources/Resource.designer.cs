@@ -106,6 +106,7 @@ namespace com.QuadaBex
             public const int mbrCenterLabel = 0x7f030035;
             public const int mbrCheckBox = 0x7f030036;
             public const int mbrClearButton = 0x7f030037;
+            public const int mbrClock = 0x7f033000;
             public const int mbrCloseButton = 0x7f030038;
             public const int mbrCompleteButton = 0x7f030039;
             public const int mbrContactsButton = 0x7f03003a;
@@ -118,6 +119,8 @@ namespace com.QuadaBex
             public const int mbrDefectButton = 0x7f030041;
             public const int mbrDial = 0x7f030042;
             public const int mbrDocuments = 0x7f030043;
+            public const int mbrDtrLabel = 0x7f033001;
+            public const int mbrDtrclock = 0x7f033002;
             public const int mbrETAButton = 0x7f030044;
             public const int mbrExistingButton = 0x7f030045;
             public const int mbrExistingDefectButton = 0x7f030046;
@@ -172,6 +175,7 @@ namespace com.QuadaBex
             public const int mbrLoadItemsEntryButton_Label = 0x7f030077;
             public const int mbrLogonButton = 0x7f030078;
             public const int mbrMainMessage = 0x7f030079;
+            public const int mbrMenuButton = 0x7f033003;
             public const int mbrMenuOption0 = 0x7f03007a;
             public const int mbrMenuOption1 = 0x7f03007b;
             public const int mbrMenuOption2 = 0x7f03007c;
@@ -250,7 +254,17 @@ namespace com.QuadaBex
             public const int mbrTopLabelContainer = 0x7f0300c5;
             public const int mbrTopMessage = 0x7f0300c6;
             public const int mbrTopMessageContainer = 0x7f0300c7;
+            public const int mbrTotalDrivingClock = 0x7f033004;
+            public const int mbrTotalDrivingLabel = 0x7f033005;
             public const int mbrTotalItemsLabel = 0x7f0300c8;
+            public const int mbrTotalPOAClock = 0x7f033006;
+            public const int mbrTotalPOALabel = 0x7f033007;
+            public const int mbrTotalRestClock = 0x7f033008;
+            public const int mbrTotalRestLabel = 0x7f033009;
+            public const int mbrTotalShiftLabel = 0x7f03300a;
+            public const int mbrTotalShiftclock = 0x7f03300b;
+            public const int mbrTotalWorkClock = 0x7f03300c;
+            public const int mbrTotalWorkLabel = 0x7f03300d;
             public const int mbrTrailerEntryButton = 0x7f0300c9;
             public const int mbrTrailerEntryLabel = 0x7f0300ca;
             public const int mbrTurnOffButton = 0x7f0300cb;
@@ -258,6 +272,7 @@ namespace com.QuadaBex
             public const int mbrViewAllButton = 0x7f0300cd;
             public const int mbrViewButton = 0x7f0300ce;
             public const int mbrWarningPhone = 0x7f0300cf;
+            public const int mbrWorkButton = 0x7f03300e;
             public const int mbrYear_Button = 0x7f0300d0;
             public const int mbrYear_Container = 0x7f0300d1;
             public const int mbrYear_Label = 0x7f0300d2;
@@ -350,6 +365,7 @@ namespace com.QuadaBex
             public const int Act_Message = 0x7f04000c;
             public const int Act_MessageDialog = 0x7f04000d;
             public const int Act_OutgoingQueue = 0x7f04000e;
+            public const int Act_RestPOA = 0x7f043000;
             public const int Act_TimeEntry = 0x7f04000f;
             public const int Act_TsPleaseWaitForm = 0x7f040010;
             public const int Act_TurnOff = 0x7f040011;
