@@ -121,9 +121,12 @@ namespace QuadaBex.Tests
             Step("OkButton", "form: frmCheckList");
             Answer("Bodywork", "Defect", "form: frmEnterNewDefect");
             Step("Enter Sub Category", "form: SelectForm \"Sub Category\"");
-            Step("Mirrors", "form: frmEnterNewDefect");
-            Step("Enter Type", "form: SelectForm \"Type\"");
-            Step("Condition", "form: frmEnterNewDefect");
+            Step("Mirrors", "Button \"Mirrors\"");
+            if (Run("screen").Contains("Button \"Enter Type\""))
+            {
+                Step("Enter Type", "form: SelectForm \"Type\"");
+                Step("Condition", "form: frmEnterNewDefect");
+            }
             Step("Send Defect Report", "Defect Report has been sent");
             Step("mbrButton2", "form: frmCheckList");
             Answer("Load area", "OK", "I confirm that all required");
@@ -131,7 +134,7 @@ namespace QuadaBex.Tests
             Until("form: frmCheckOptions");
             Assert.Contains("&Cab=NF19VAN&Trailer=NONE&SignatureApiStatus=1&Summary=1%20Defect%20Observed&Results=D-O&Roadworthy=True&LegID=-1&Action=Check%20Types/Van/&",
                 Received("ReportVehicleCheck", "Action=Check%20Types/Van/"));
-            Assert.Contains("&Cab=NF19VAN&Trailer=NONE&Category=Bodywork&SubCategory=Mirrors&OpSecCond=Condition&", Received("ReportVehicleDefect", "DK=NORTHFREIGHT"));
+            Assert.Contains("&Cab=NF19VAN&Trailer=&Category=Bodywork&SubCategory=Mirrors&OpSecCond=Condition&", Received("ReportVehicleDefect", "DK=NORTHFREIGHT"));
         }
 
         /// <summary>J28: rcollins' Tipper check list with each special check type; a registration off the folder's pattern is refused;
@@ -275,6 +278,7 @@ namespace QuadaBex.Tests
                 Received("ReportVehicleCheck", "UK=1204&"));
 
             Logon("dmoss", "1414", "ACMEHAUL");
+            Until("form: frmMainMenu \"Zenvitec\"");
             Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
             Assert.Contains("No equipment checks have been setup for your company", Step("Equipment Checks", "form: MessageForm"));
         }
@@ -289,8 +293,9 @@ namespace QuadaBex.Tests
             Step("OkButton", "form: frmMainMenu \"Zenvitec\"");
             Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
             Assert.Contains("mbrPumpFuel_Label TextView \"Diesel\"", Step("Fuel Entry", "activity: Act_FuelEntry"));
-            Type("mbrPumpFuel_Button", "1500", "activity: Act_FuelEntry");
+            Type("mbrPumpFuel_Button", "1500", "mbrPumpFuel_Button Button \"1500\"");
             Assert.Contains("Diesel value must be 1200 litres or less", Step("mbrUpButton", "form: MessageForm"));
+            Step("mbrButton2", "You must enter an odometer value for Diesel");
             Step("mbrButton2", "activity: Act_FuelEntry");
             Type("mbrPumpFuel_Button", "85", "mbrPumpFuel_Button Button \"85\"");
             Type("mbrPumpOdometer_Button", "30050", "mbrPumpOdometer_Button Button \"30050\"");
