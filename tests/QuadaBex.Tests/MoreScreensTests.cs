@@ -175,5 +175,30 @@ namespace QuadaBex.Tests
             device.Received("SendPicture", "PictureName=" + uid + "0.jpg&");
             Assert.True(File.Exists(Path.Combine(server.Received, "uploads", "Signatures", uid + "0.jpg")));
         }
+
+        [Fact]
+        public void J44_ExpensesWithReceiptPhotoInLogoffReport()
+        {
+            More("mfarrow", "3141");
+            Tap("Back");
+            Tap("Logoff");
+            Tap("Expenses");
+            Assert.Contains("  - TextView \"Parking\"\n  - Button \"Enter Parking\"\n  - TextView \"Meals\"\n  - Button \"Enter Meals\"\n  - TextView \"Tolls\"",
+                Until("form: frmExpensesEntry"));
+            device.Type("Enter Parking", "12.50");
+            device.Type("Enter Meals", "8");
+            Until("  - Button \"8\"");
+            Tap("Take Receipt Photo");
+            string receipt = device.Received("SendPicture", "&Subfolder=Logoff_Expenses&").Split("PictureName=")[1].Split('&')[0];
+            Assert.StartsWith("ACMEHAUL_ExpenseReceipt_1401_", receipt);
+            Assert.True(File.Exists(Path.Combine(server.Received, "uploads", "Signatures", "Logoff_Expenses", receipt)));
+            Tap("Back");
+            device.Type("Enter Logoff Odometer", "50230");
+            device.Pick("Enter Night Out", "No");
+            Until("  - Button \"No\"");
+            Tap("Logoff");
+            Until("form: frmOutgoingQueue");
+            Assert.Contains("&Text8=12.50&Text9=8&Text10=&", device.Received("LogoffReport", "&Text15=" + receipt + "&"));
+        }
     }
 }
