@@ -102,7 +102,7 @@ namespace ZenvitecServer
                 JsonObject u = Users(c).FirstOrDefault(x => S(x, "Id") == new[] { "UK", "UserKey" }.Select(Q).FirstOrDefault(v => v != ""));
                 JsonObject leg = Users(c).SelectMany(x => Arr(x, "Legs")).FirstOrDefault(l => S(l, "Id") == (Q("LegKey") + Q("LegID")));
                 if (!m.Success)
-                    answer = Download(path, ref status);
+                    answer = path.StartsWith("/LiveHelp/") ? LiveHelp(path.Substring("/LiveHelp/".Length), Q) : Download(path, ref status);
                 else if (page == "LogonAndGet")
                     answer = Logon(ctx, path, Q, c, dk);
                 else if (page == "GetAssignedLegs")

@@ -100,10 +100,11 @@ namespace QuadaBex.Tests
             Run("type MbrValueLabel Dentist");
             Tap("mbrOkButton");
             Until("form: frmHolidayDays \"January 2027\"");
-            device.Received("HolidayInterfaceReq", "AddOrChangeHoliday");
-            string[] changes = Directory.GetFiles(server.Received, "*_HolidayInterfaceReq.txt").OrderBy(f => f).Select(File.ReadAllText)
-                .Select(r => r.Split("requestType=")[1].Split("&Signal")[0]).Where(r => !r.StartsWith("Get")).ToArray();
-            Assert.Equal(new[] { "DeleteHoliday&holDate=05%20January%202027&reqReason=", "AddOrChangeHoliday&holDate=07%20January%202027&reqReason=Dentist" }, changes);
+            string[] changes = { };
+            for (int i = 0; i < 90 && changes.Length < 2; i++, Run("wait 1000")) // the outgoing queue goes every 60 s
+                changes = Directory.GetFiles(server.Received, "*_HolidayInterfaceReq.txt").Select(File.ReadAllText)
+                    .Select(r => r.Split("requestType=")[1].Split("&Signal")[0]).Where(r => !r.StartsWith("Get")).OrderBy(r => r).ToArray();
+            Assert.Equal(new[] { "AddOrChangeHoliday&holDate=07%20January%202027&reqReason=Dentist", "DeleteHoliday&holDate=05%20January%202027&reqReason=" }, changes);
         }
 
         [Fact]

@@ -121,7 +121,7 @@ namespace Android.App
             return appTypes.types;
         }
 
-        /// <summary>The app class an intent names: by its component, else by an [IntentFilter] for its action.</summary>
+        /// <summary>The app class an intent names: by its component, else by an [IntentFilter] for its action (and data scheme).</summary>
         internal static Type Resolve(Intent intent, Type kind)
         {
             var component = intent.Component;
@@ -129,7 +129,7 @@ namespace Android.App
                 return component.Type ?? AppTypes().FirstOrDefault(t => kind.IsAssignableFrom(t) && component.ClassName != null && (t.FullName == component.ClassName || ComponentName.JavaName(t) == component.ClassName));
             if (intent.Action == null || (intent.Package != null && intent.Package != Application.PackageName)) return null;
             return AppTypes().FirstOrDefault(t => kind.IsAssignableFrom(t) && !t.IsAbstract
-                && t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)));
+                && t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action) && (f.DataScheme == null || f.DataScheme == intent.Data?.Scheme)));
         }
 
         public static void StartActivity(Context from, Intent intent, int requestCode)

@@ -23,7 +23,7 @@ namespace Android.Content
         public virtual Java.IO.File GetExternalFilesDir(string type) =>
             new Java.IO.File(type == null ? DeviceHost.DataPath("sdcard", "Android", "data", PackageName, "files") : DeviceHost.DataPath("sdcard", "Android", "data", PackageName, "files", type));
         public virtual System.IO.Stream OpenFileOutput(string name, FileCreationMode mode) =>
-            new System.IO.FileStream(System.IO.Path.Combine(FilesDir.AbsolutePath, name), mode.HasFlag(FileCreationMode.Append) ? System.IO.FileMode.Append : System.IO.FileMode.Create);
+            new System.IO.FileStream(System.IO.Path.Combine(FilesDir.AbsolutePath, name), mode.HasFlag(FileCreationMode.Append) ? System.IO.FileMode.Append : System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite, 1); // unbuffered, as Java's FileOutputStream
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Get(name);
 
         public virtual Java.Lang.Object GetSystemService(string name) => DeviceHost.GetSystemService(name);
