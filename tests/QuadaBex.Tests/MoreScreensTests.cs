@@ -201,5 +201,75 @@ namespace QuadaBex.Tests
             Until("form: frmOutgoingQueue");
             Assert.Contains("&Text8=12.50&Text9=8&Text10=&", device.Received("LogoffReport", "&Text15=" + receipt + "&"));
         }
+
+        [Fact]
+        public void J09_UnlockedWebPagesAndApps()
+        {
+            device.Boot();
+            Run("install com.NorreLio Lockdown");
+            Run("home com.NorreLio");
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("kdrummond", "1618", "ACMEHAUL");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Tap("More");
+            Tap("Route Planner");
+            Until("activity: Act_WebBrowser");
+            Assert.Contains("PATH /routes/today.html", device.Received("routes_today.html", "PAGE routes_today.html"));
+            Run("wait 2500");
+            Assert.DoesNotContain("Site blocked", Run("screen"));
+            Tap("closeButton");
+            Tap("Video Clips");
+            Until("toast: Site blocked");
+            Tap("closeButton");
+            Tap("Fuel Finder");
+            Until("Fuel Finder is not installed on this device. Would you like to download it from Google Play?");
+            Tap("Yes");
+            Until("intent: Intent { act=android.intent.action.VIEW dat=market://details?id=com.fuelfinder.app }");
+            Run("install com.fuelfinder.app Fuel Finder");
+            Tap("Fuel Finder");
+            Until("When completed with Fuel Finder please press the return key below the screen to return to Zenvitec");
+            Tap("OK");
+            Until("intent: Intent { act=android.intent.action.MAIN pkg=com.fuelfinder.app }");
+            Tap("PPW Route");
+            Until("PPW Route is currently not installed on this device.");
+            Tap("Install");
+            Until("intent: Intent { act=android.intent.action.INSTALL_PACKAGE dat=content://com.QuadaBex.fileprovider/root/");
+            Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "data", "downloads", "PELNEZAMobile.apk")),
+                File.ReadAllBytes(Path.Combine(device.DataDir, "data", "files", "Update.apk")));
+        }
+
+        [Fact]
+        public void J10_LiveHelpSessionGetsTheScreensAndRefusesAnUnknownDriver()
+        {
+            More("mfarrow", "3141");
+            Tap("Live Help");
+            Until("You must be in contact with the Zenvitec Helpdesk before proceeding. Do you want to continue?");
+            Tap("Yes");
+            Until("form: frmMainMenuMore");
+            Tap("Pictures");
+            Until("form: frmPictureOptions");
+            string session = Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-1.txt");
+            for (int i = 0; i < 100 && !(File.Exists(session) && File.ReadAllText(session).Contains("SCREEN Pictures|")); i++) Run("wait 100");
+            string[] lines = File.ReadAllLines(session);
+            Assert.Equal("SESSION ACMEHAUL-mfarrow-1 company ACMEHAUL driver mfarrow", lines[0]);
+            Assert.StartsWith("SCREEN Zenvitec|", lines[1]);
+            Assert.Contains(">B:Live Help;", lines[1]);
+            Assert.StartsWith("SCREEN Pictures|", lines[2]);
+            Assert.Contains(">B:Take New Picture;", lines[2]);
+
+            device.Boot(); // a company but no driver yet: the helpdesk refuses the session
+            Tap("Logon");
+            device.Type("mbrCompanyButton_Button", "ACMEHAUL");
+            Until("mbrCompanyButton_Button Button \"ACMEHAUL\"");
+            Tap("mbrCancelButton");
+            Tap("Options");
+            Assert.Contains("  - Button \"Live Help\"", Until("form: frmMainMenu"));
+            Tap("Live Help");
+            Tap("Yes");
+            Until("It was not possible to connect you to Live Help");
+            Assert.Contains("QUERY Company=ACMEHAUL&Driver=\n", File.ReadAllText(Directory.GetFiles(server.Received, "*_LiveHelp_Connect.txt").Max()));
+            Assert.Single(Directory.GetFiles(Path.Combine(server.Received, "livehelp")));
+        }
     }
 }
