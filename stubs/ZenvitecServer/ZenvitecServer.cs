@@ -169,6 +169,9 @@ namespace ZenvitecServer
                     answer = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + page
                         + "Response xmlns=\"http://tempuri.org/\"><" + page + "Result>" + Ok + "</" + page + "Result></" + page + "Response></soap:Body></soap:Envelope>";
                 }
+                else if (page == "SOP") // the document links of a message or job, as a page of links
+                    answer = "<html><body>" + string.Concat(Q("DocLinks").Split('@').Select(l => l.Trim(' ', '+', ';', ',')).Where(l => l != "")
+                        .Select(l => "<p><a href=\"http://" + l.Replace('\\', '/') + "\">" + l.Substring(l.LastIndexOf('\\') + 1) + "</a></p>")) + "</body></html>";
                 else if (AcknowledgedPages.Contains(page))
                     answer = Ok;
                 else

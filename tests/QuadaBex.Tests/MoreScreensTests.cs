@@ -17,7 +17,12 @@ namespace QuadaBex.Tests
         public void Dispose() => device.Dispose();
 
         string Run(string command) => device.Run(command);
-        void Tap(string view) => device.Tap(view);
+        /// <summary>Taps the view once the screen shows it.</summary>
+        void Tap(string view)
+        {
+            Until(view);
+            device.Tap(view);
+        }
         string Until(string text) => device.Until(text);
 
         /// <summary>A fresh device logged on as the ACMEHAUL user (logon odometer entered), on the More menu.</summary>
@@ -237,6 +242,17 @@ namespace QuadaBex.Tests
             Until("intent: Intent { act=android.intent.action.INSTALL_PACKAGE dat=content://com.QuadaBex.fileprovider/root/");
             Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "data", "downloads", "PELNEZAMobile.apk")),
                 File.ReadAllBytes(Path.Combine(device.DataDir, "data", "files", "Update.apk")));
+            Until("form: frmMainMenuMore");
+            Tap("Back");
+            Tap("Jobs");
+            Tap("All Jobs");
+            Tap("Brightmart");
+            Tap("mbrJobDetails3_Button");
+            Until("mbrMessageLabel TextView \"\\nLoading rules @Loading; @SiteMap;\"");
+            Tap("Open Links");
+            Until("activity: Act_WebBrowser");
+            Assert.Contains("QUERY DK=ACMEHAUL&DocLinks=%40www.acmehaul.example%5Cdocs%5CLoading.pdf%3B+%40www.acmehaul.example%5Cdocs%5CSiteMap.pdf",
+                device.Received("SOP", "DocLinks="));
         }
 
         [Fact]
@@ -257,6 +273,9 @@ namespace QuadaBex.Tests
             Assert.Contains(">B:Live Help;", lines[1]);
             Assert.StartsWith("SCREEN Pictures|", lines[2]);
             Assert.Contains(">B:Take New Picture;", lines[2]);
+            Run("push body=livehelp"); // the server's livehelp command
+            for (int i = 0; i < 100 && !File.Exists(Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-2.txt")); i++) Run("wait 100");
+            Assert.Equal("SESSION ACMEHAUL-mfarrow-2 company ACMEHAUL driver mfarrow", File.ReadAllLines(Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-2.txt"))[0]);
 
             device.Boot(); // a company but no driver yet: the helpdesk refuses the session
             Tap("Logon");
@@ -269,7 +288,7 @@ namespace QuadaBex.Tests
             Tap("Yes");
             Until("It was not possible to connect you to Live Help");
             Assert.Contains("QUERY Company=ACMEHAUL&Driver=\n", File.ReadAllText(Directory.GetFiles(server.Received, "*_LiveHelp_Connect.txt").Max()));
-            Assert.Single(Directory.GetFiles(Path.Combine(server.Received, "livehelp")));
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(server.Received, "livehelp")).Length);
         }
     }
 }
