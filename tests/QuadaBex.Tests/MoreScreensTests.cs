@@ -282,7 +282,8 @@ namespace QuadaBex.Tests
             device.Type("mbrCompanyButton_Button", "ACMEHAUL");
             Until("mbrCompanyButton_Button Button \"ACMEHAUL\"");
             Tap("mbrCancelButton");
-            Tap("Options");
+            Until("mbrOptionsButton Button \"Options\"");
+            Tap("mbrOptionsButton");
             Assert.Contains("  - Button \"Live Help\"", Until("form: frmMainMenu"));
             Tap("Live Help");
             Tap("Yes");
