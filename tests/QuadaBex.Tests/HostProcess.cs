@@ -127,6 +127,9 @@ namespace QuadaBex.Tests
             CameraSees(bitmap);
         }
 
+        /// <summary>Waits (at most 20 s) for the app to end the device's process itself, as its restart does (Process.KillProcess).</summary>
+        public bool Ended() => host.WaitForExit(20000);
+
         public void Dispose()
         {
             Stop();
@@ -135,7 +138,7 @@ namespace QuadaBex.Tests
 
         void Stop()
         {
-            host?.StandardInput.WriteLine("quit");
+            if (host?.HasExited == false) host.StandardInput.WriteLine("quit");
             if (host?.WaitForExit(10000) == false) host.Kill();
             host?.Dispose();
             host = null;

@@ -91,6 +91,73 @@ namespace QuadaBex.Tests
             Until("form: frmOutgoingQueue \"Outgoing Data\"");
         }
 
+        /// <summary>J47 behind the code: the form as ReleaseLockDownButton_Click's success branch redraws it (Panel cleared,
+        /// addScreenButtons(false)); the Debug Server entry's normalisation to http://.</summary>
+        [Fact]
+        public void J47_ReleasedConnectionSettingsAndDebugServerNormalisation()
+        {
+            var form = new frmNetworkSetup(null);
+            form.Panel.Clear();
+            typeof(frmNetworkSetup).GetMethod("addScreenButtons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(form, new object[] { false });
+            var objects = form.Panel.GetObjects().Cast<TsObject>().ToList();
+            Assert.Equal("server,NP Server,NP Modules,Company,outgoingDataButton,Ghost Mode,Change Background colour GM,Debug Server,Toggle Legacy Mode",
+                string.Join(",", objects.Where(o => o.Name != "mbrDebugServerReset" && o.Name != "mbrNPServerReset").Select(o => o.Name)));
+            Assert.IsType<TsEntryButton>(objects[0]);
+            Assert.IsType<TsEntryButton>(objects[3]);
+            var debugServer = (TsEntryButton)objects.Single(o => o.Name == "Debug Server");
+            string kept = TsPersistentSettings.DebugServer.Value;
+            try
+            {
+                foreach (var (typed, kept2) in new[] { ("devbox:8080/", "http://devbox:8080/"), ("http:dev.example/", "http://dev.example/"),
+                    ("httpdev.example", "http://dev.example"), ("HTTP://Dev.example", "HTTP://Dev.example") })
+                {
+                    object value = typed;
+                    debugServer.ValueChanged.Fire(ref value);
+                    Assert.Equal(kept2, value);
+                    Assert.Equal(kept2, TsPersistentSettings.DebugServer.Value);
+                }
+            }
+            finally { TsPersistentSettings.DebugServer.Value = kept; }
+        }
+
+        [Fact]
+        public void J53_VersionPushFilesRestartAndResetSession()
+        {
+            device.LogOn("jsmith", "1234", "ACMEHAUL");
+            Assert.True(File.Exists(Path.Combine(ZenvitecDir, "CtrTsSession.txt")));
+            Release();
+            Tap("mbrMoreButtonFullWidth");
+            Until("  - Button \"Settings\"");
+            Tap("Settings");
+            string menu = Until("  - Button \"Push Files\"");
+            Assert.DoesNotContain("Simple Logon", menu); // logged on
+            Tap("Version");
+            Until("mbrLabel TextView \"1.0.0A \"");
+            Tap("mbrButton1");
+            Until("form: frmSetupMenu");
+            Tap("Push Files");
+            Until("toast: Push Result : True");
+            Assert.Equal("", Run("deny WRITE_EXTERNAL_STORAGE"));
+            Tap("Push Files");
+            Until("mbrLabel TextView \"The Storage permission has not been allowed.\\nPress Settings to allow it.\"");
+            Tap("OK");
+            Until("toast: Need to turn Storage Permission on.");
+            Tap("Restart");
+            Until("This will close Zenvitec and start it again, any recent entered data will be lost. Are you sure you want to proceed?");
+            Tap("No");
+            Until("form: frmSetupMenu");
+            Tap("Reset Session");
+            Until("mbrLabel TextView \"Are you sure you want to reset your Zenvitec session files?\"");
+            Run("wait 250\ntap mbrButton2");
+            Assert.True(device.Ended());
+            Assert.False(File.Exists(Path.Combine(ZenvitecDir, "CtrTsSession.txt")));
+            int logons = server.Pages().Count(p => p == "LogonAndGet");
+            device.Boot(restart: true);
+            Until("mbrLogonButton Button \"Logon\"");
+            Assert.Equal(logons, server.Pages().Count(p => p == "LogonAndGet")); // no resume
+        }
+
         [Fact]
         public void J52_ReleaseLockdownRefusesAWrongCodeAndReleasedShowsTheUnlockedEntries()
         {

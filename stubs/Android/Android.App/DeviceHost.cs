@@ -36,6 +36,8 @@ namespace Android.App
         public static readonly Dictionary<string, string> InstalledPackages = new Dictionary<string, string>();
         /// <summary>The package chosen as the home screen (the device's launcher unless a host picks an installed one, such as Lockdown).</summary>
         public static string HomePackage { get; set; }
+        /// <summary>Runtime permissions the user has denied (manifest names); all others are granted.</summary>
+        public static readonly HashSet<string> DeniedPermissions = new HashSet<string>();
         public static event Action<Activity> CurrentActivityChanged;
         public static event Action<string> ToastShown;
 

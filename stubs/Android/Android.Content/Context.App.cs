@@ -39,6 +39,9 @@ namespace Android.Content
         public virtual void SendBroadcast(Intent intent) => DeviceHost.SendBroadcast(this, intent);
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => DeviceHost.RegisterReceiver(this, receiver, filter);
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => DeviceHost.UnregisterReceiver(receiver);
-        public virtual Android.Content.PM.Permission CheckSelfPermission(string permission) => Android.Content.PM.Permission.Granted;
+        public virtual Android.Content.PM.Permission CheckSelfPermission(string permission)
+        {
+            lock (DeviceHost.DeniedPermissions) return DeviceHost.DeniedPermissions.Contains(permission) ? Android.Content.PM.Permission.Denied : Android.Content.PM.Permission.Granted;
+        }
     }
 }
