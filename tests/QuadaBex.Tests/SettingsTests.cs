@@ -159,6 +159,114 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
+        public void J48_SpeechAndLockdownHomeVolumes()
+        {
+            Settings();
+            Tap("Sound");
+            Assert.Equal("Disable Clicks,Disable Speech,Disable Vibrate,Enable Alerts", Buttons(Until("form: frmSoundSetup \"Sound Settings\"")));
+            Tap("Disable Speech");
+            Until("  - Button \"Enable\"");
+            Tap("Enable");
+            Until("  - Button \"Enable Speech\"");
+            Assert.Equal("Enable Speech", File.ReadAllText(Path.Combine(ZenvitecDir, "RalleniaTextToSpeech.txt")).Trim());
+            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Sound");
+            Assert.Contains("  - TextView \"Ringer Volume\"\n  - Button \"5\"\n  - TextView \"Media Volume\"\n  - Button \"11\"\n" +
+                "  - TextView \"Notification Volume\"\n  - Button \"5\"", Until("form: frmSoundSetup"));
+            Tap("5");
+            Until("form: SelectForm \"Ringer Volume\"");
+            Tap("Max");
+            Until("  - TextView \"Ringer Volume\"\n  - Button \"Max\"\n  - TextView \"Media Volume\"\n  - Button \"11\"");
+        }
+
+        [Fact]
+        public void J49_ScreensaverRaisesTheDisplayTimeout()
+        {
+            Settings();
+            Tap("Screensaver");
+            Assert.Contains("  - TextView \"Show Screensaver\"\n  - Button \"Never\"\n  - TextView \"Time Display\"\n  - Button \"Time Of Day\"\n" +
+                "  - TextView \"Display Timeout\"\n  - Button \"After 2 Minutes\"", Until("form: frmScreenSaverSetup"));
+            device.Pick("Never", "After 5 Minutes");
+            Until("  - Button \"After 5 Minutes\"");
+            device.Pick("Time Of Day", "Drive Time Remaining");
+            Until("  - Button \"Drive Time Remaining\"");
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Screensaver");
+            Until("  - Button \"After 10 Minutes\""); // at most the screensaver's delay: raised
+            device.Pick("After 10 Minutes", "After 30 Minutes");
+            Until("  - Button \"After 30 Minutes\"");
+        }
+
+        [Fact]
+        public void J50_LanguageFromTheFlagAndFailedTranslationsAtLogoff()
+        {
+            device.Boot();
+            Tap("mbrFlagIcon");
+            Until("form: SelectForm \"Language\"");
+            Tap("Deutsch");
+            Until("mbrLogonButton Button \"Anmelden\"");
+            Tap("mbrLogonButton");
+            Until(HostProcess.LogonScreen);
+            foreach (var (entry, text) in new[] { ("mbrUsernameEntryButton", "mweber"), ("mbrPasswordEntryButton", "3131"), ("mbrCompanyButton", "ACMEHAUL") })
+            {
+                device.Type(entry + "_Button", text);
+                Until(HostProcess.LogonScreen);
+            }
+            Until("mbrCompanyButton_Button Button \"ACMEHAUL\"");
+            Tap("mbrLogonButton");
+            Assert.Contains("mbrMenuOption0 Button \"Aufträge\"", Until("mbrMoreButtonFullWidth Button \"Mehr\""));
+            Tap("Abmelden");
+            device.Pick("Enter Night Out", "Nein");
+            Until("  - Button \"Nein\"");
+            Tap("Abmelden");
+            device.Received("FailedTranslation", "&UK=1501&Language=German&Phrase=");
+            Assert.Contains(Directory.GetFiles(server.Received, "*_FailedTranslation.txt").Select(File.ReadAllText),
+                r => r.Contains("QUERY DK=ACMEHAUL&V=1.0.0A&UK=1501&Language=German&Phrase=Night%20Out&"));
+        }
+
+        [Fact]
+        public void J51_BluetoothConfirmationThenSystemSettings()
+        {
+            Settings();
+            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
+            Tap("mbrUpButton");
+            Until("  - Button \"Settings\"");
+            Tap("Settings");
+            Until("  - Button \"Bluetooth\"");
+            Tap("Bluetooth");
+            Until("mbrLabel TextView \"When completed with Bluetooth settings please press the return key below the screen to return to Zenvitec\"");
+            Tap("mbrButton2");
+            Until("intent: Intent { act=android.settings.BLUETOOTH_SETTINGS");
+        }
+
+        [Fact]
+        public void J54_PodSettingsSimpleLogonAndLockdownRequired()
+        {
+            Settings(released: true);
+            Tap("POD Settings");
+            Assert.Contains("  - TextView \"Signature Orientation\"\n  - Button \"Landscape\"\n  - TextView \"Scanner Version\"\n  - Button \"1\"",
+                Until("form: frmPODSettings"));
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Simple Logon");
+            device.Pick("No", "Yes");
+            Until("form: frmSimpleLogonSetup");
+            Assert.Equal("Yes", File.ReadAllText(Path.Combine(ZenvitecDir, "RalleniaSimpleLogon.txt")).Trim());
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Lockdown Required");
+            device.Pick("No", "Yes");
+            Until("  - Button \"Yes\"");
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Lockdown Required");
+            Assert.Contains("  - TextView \"Lockdown Required\"\n  - Button \"Yes\"", Until("form: frmLockdownRequiredSetup"));
+        }
+
+        [Fact]
         public void J52_ReleaseLockdownRefusesAWrongCodeAndReleasedShowsTheUnlockedEntries()
         {
             Settings();
