@@ -59,19 +59,27 @@ namespace QuadaBex.Tests
             Tap("mbrOkButton");
         }
 
+        /// <summary>Lets the device run until the screen's buttons (those without an id) are the expected ones, in order (at most 20 s).</summary>
+        void UntilButtons(string expected)
+        {
+            string screen = "";
+            for (int i = 0; i < 200 && Buttons(screen = Run("screen")) != expected; i++) Run("wait 100");
+            Assert.Equal(expected, Buttons(screen));
+        }
+
         static string Buttons(string screen) =>
             string.Join(",", screen.Split('\n').Where(l => l.StartsWith("  - Button \"")).Select(l => l.Substring(12).TrimEnd('"')));
 
         [Fact]
         public void J46_SettingsHubOffAndOnLockdownHome()
         {
-            Assert.Equal("Connection,Sound,Screensaver,Language,POD Settings,Version,Restart", Buttons(Settings()));
+            Settings();
+            UntilButtons("Connection,Sound,Screensaver,Language,POD Settings,Version,Restart");
             Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
             Tap("mbrUpButton");
             Until("  - Button \"Settings\"");
             Tap("Settings");
-            Assert.Equal("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,POD Settings,Version,Restart",
-                Buttons(Until("form: frmSetupMenu \"Settings\"")));
+            UntilButtons("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,POD Settings,Version,Restart");
         }
 
         [Fact]
@@ -163,7 +171,7 @@ namespace QuadaBex.Tests
         {
             Settings();
             Tap("Sound");
-            Assert.Equal("Disable Clicks,Disable Speech,Disable Vibrate,Enable Alerts", Buttons(Until("form: frmSoundSetup \"Sound Settings\"")));
+            UntilButtons("Disable Clicks,Disable Speech,Disable Vibrate,Enable Alerts");
             Tap("Disable Speech");
             Until("  - Button \"Enable\"");
             Tap("Enable");
@@ -285,8 +293,8 @@ namespace QuadaBex.Tests
             Tap("mbrUpButton");
             Until("  - Button \"Settings\"");
             Tap("Settings");
-            Assert.Equal("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,Simple Logon,Lockdown Required,POD Settings,Version,Restart," +
-                "Reset Session,Reset Files,Push Files", Buttons(Until("form: frmSetupMenu \"Settings\"")));
+            UntilButtons("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,Simple Logon,Lockdown Required,POD Settings,Version,Restart," +
+                "Reset Session,Reset Files,Push Files");
         }
     }
 }
