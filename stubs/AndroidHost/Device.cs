@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -15,7 +16,7 @@ namespace AndroidHost
     /// <summary>The device a person holds: Run(command) plays one command line and returns what it prints.</summary>
     public class Device
     {
-        int toastsSeen, intentsSeen;
+        int toastsSeen, intentsSeen, spokenSeen;
 
         /// <summary>Boots the device (its language the machine's, else English; the app's Application; BOOT_COMPLETED to the app's
         /// receivers, which start its service) and launches the app.</summary>
@@ -29,7 +30,7 @@ namespace AndroidHost
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], deny|grant <permission>, quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], call <ringing|offhook|idle> [number], sms <number> <text>, launch <uri>, battery <level> [charging], powersave on|off, network on|off, push <key=value...>, token <t>, deny|grant <permission>, quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -90,11 +91,63 @@ namespace AndroidHost
                         if (parts[0].ToLowerInvariant() == "deny") DeviceHost.DeniedPermissions.Add(arg.Contains('.') ? arg : "android.permission." + arg);
                         else DeviceHost.DeniedPermissions.Remove(arg.Contains('.') ? arg : "android.permission." + arg);
                     break;
+                case "call": // the phone's call state: the device's telephony, and Lockdown (when installed) relays it to the app's PhoneReceiver;
+                             // Lockdown as the home screen brings the app to the front when a call starts
+                    var stateAndNumber = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                    var callState = Enum.Parse<Android.Telephony.CallState>(stateAndNumber.Length > 0 ? stateAndNumber[0] : "", true);
+                    string number = stateAndNumber.Length > 1 ? stateAndNumber[1] : "";
+                    ((Android.Telephony.TelephonyManager)DeviceHost.GetSystemService(Context.TelephonyService)).SetCallState(callState, number);
+                    if (Lockdown()) DeviceHost.SendBroadcast(DeviceHost.Application, new Intent("com.QuadaBex.Service.ReceivePhoneFromLockdown")
+                        .SetComponent(new ComponentName(DeviceHost.Application, "com.QuadaBex.Service.ReceivePhone"))
+                        .PutExtra("PHONE_STATE_RECEIVE_DATA_LOCKDOWN", callState == Android.Telephony.CallState.Idle ? 0 : callState == Android.Telephony.CallState.Offhook ? 1 : 2)
+                        .PutExtra("PHONE_NUM_RECEIVE_DATA_LOCKDOWN", number));
+                    output.Append(Drain(500));
+                    if (Lockdown() && DeviceHost.HomePackage == "com.NorreLio" && callState != Android.Telephony.CallState.Idle) { DeviceHost.Launch(); output.Append(Drain(0)); } // Lockdown as home brings the app back
+                    break;
+                case "sms": // an SMS received, which Lockdown (when installed) relays to the app's ReceiveMessage
+                    var numberAndText = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                    if (Lockdown()) DeviceHost.SendBroadcast(DeviceHost.Application, new Intent("com.QuadaBex.Service.ReceiveMessageFromLockdown")
+                        .SetComponent(new ComponentName(DeviceHost.Application, "com.QuadaBex.Service.ReceiveMessage"))
+                        .PutExtra("SMS_RECEIVE_DATA_LOCKDOWN", "SMS from " + numberAndText[0] + ": " + (numberAndText.Length > 1 ? numberAndText[1] : "")));
+                    output.Append(Drain(0));
+                    break;
+                case "launch": // a link tapped: a VIEW intent with the uri as its data, to the app whose filter takes its scheme
+                    DeviceHost.StartActivity(DeviceHost.Application, new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg)).AddFlags(ActivityFlags.NewTask), -1);
+                    output.Append(Drain(0));
+                    break;
+                case "battery": // the battery's charge and whether it is charging (the sticky ACTION_BATTERY_CHANGED)
+                    var charge = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    DeviceHost.SendStickyBroadcast(DeviceHost.Application, new Intent(Intent.ActionBatteryChanged).PutExtra(BatteryManager.ExtraLevel, int.Parse(charge[0])).PutExtra(BatteryManager.ExtraScale, 100)
+                        .PutExtra(BatteryManager.ExtraStatus, (int)(charge.Length > 1 ? BatteryStatus.Charging : BatteryStatus.Discharging)).PutExtra(BatteryManager.ExtraPlugged, charge.Length > 1 ? (int)BatteryPlugged.Ac : 0));
+                    output.Append(Drain(0));
+                    break;
+                case "powersave": // the power-save mode switched on or off
+                    ((PowerManager)DeviceHost.GetSystemService(Context.PowerService)).IsPowerSaveMode = arg == "on";
+                    DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(PowerManager.ActionPowerSaveModeChanged));
+                    output.Append(Drain(0));
+                    break;
+                case "network": // the device's network switched off or on
+                    Android.Net.ConnectivityManager.SwitchedOff = arg == "off";
+                    DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(Android.Net.ConnectivityManager.ConnectivityAction));
+                    output.Append(Drain(0));
+                    break;
+                case "push": // a Firebase push reaching the device: its data, key=value each
+                    var message = new Intent("com.google.firebase.MESSAGING_EVENT");
+                    foreach (Match pair in Regex.Matches(arg, @"(\w+)=(.*?)(?=\s+\w+=|$)")) message.PutExtra(pair.Groups[1].Value, pair.Groups[2].Value);
+                    DeviceHost.StartService(DeviceHost.Application, message);
+                    output.Append(Drain(0));
+                    break;
+                case "token": // Firebase hands the device a new push token
+                    DeviceHost.StartService(DeviceHost.Application, new Intent("com.google.firebase.messaging.NEW_TOKEN").SetClassName(DeviceHost.Application, "com.QuadaBex.Service.MessagingService").PutExtra("token", arg));
+                    output.Append(Drain(0));
+                    break;
                 case "quit": break;
                 default: output.Append("commands: " + Commands + "\n"); break;
             }
             return output.ToString();
         }
+
+        static bool Lockdown() { lock (DeviceHost.InstalledPackages) return DeviceHost.InstalledPackages.ContainsKey("com.NorreLio"); }
 
         /// <summary>Runs the UI thread for ms milliseconds (at least what is due now); an exception no code caught goes to the app's handlers and is printed.</summary>
         static string Drain(int ms)
@@ -149,8 +202,8 @@ namespace AndroidHost
                 ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Text?.Trim(), idOrText, StringComparison.OrdinalIgnoreCase));
         }
 
-        /// <summary>The current activity, the core form, the shown views (id, type, text, state), dialogs, and the toasts and the intents
-        /// that went to other apps (dialler, browser, settings...) since the last screen.</summary>
+        /// <summary>The current activity, the core form, the shown views (id, type, text, state), dialogs, and the toasts, the spoken text and
+        /// the intents that went to other apps (dialler, browser, settings...) since the last screen.</summary>
         public string Screen()
         {
             var s = new StringBuilder();
@@ -175,9 +228,15 @@ namespace AndroidHost
                 foreach (var t in DeviceHost.Toasts.Skip(toastsSeen)) s.Append("toast: " + t + "\n");
                 toastsSeen = DeviceHost.Toasts.Count;
             }
+            lock (Android.Speech.Tts.TextToSpeech.Spoken)
+            {
+                foreach (var t in Android.Speech.Tts.TextToSpeech.Spoken.Skip(spokenSeen)) s.Append("spoken: " + t + "\n");
+                spokenSeen = Android.Speech.Tts.TextToSpeech.Spoken.Count;
+            }
             lock (DeviceHost.OtherIntents)
             {
-                foreach (var i in DeviceHost.OtherIntents.Skip(intentsSeen)) s.Append("intent: " + i + "\n");
+                foreach (var i in DeviceHost.OtherIntents.Skip(intentsSeen))
+                    s.Append("intent: " + i + (i.Extras == null ? "" : " " + string.Join(", ", i.Extras.KeySet().Select(k => k + "=" + i.Extras.GetString(k)))) + "\n");
                 intentsSeen = DeviceHost.OtherIntents.Count;
             }
             return s.ToString();
