@@ -296,5 +296,27 @@ namespace QuadaBex.Tests
             UntilButtons("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,Simple Logon,Lockdown Required,POD Settings,Version,Restart," +
                 "Reset Session,Reset Files,Push Files");
         }
+
+        /// <summary>J60 on a Dalvik device: the location permission denied stops the logon with its rationale; granted, GPS switched off
+        /// brings the setup instruction, whose Settings button opens the location settings and whose watcher goes on once GPS is on.</summary>
+        [Fact]
+        public void J60_LocationPermissionThenGpsSetupInstruction()
+        {
+            device.Boot();
+            Assert.Equal("", Run("runtime dalvik\ngps off\ndeny ACCESS_FINE_LOCATION"));
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("kdorsey", "5353", "ACMEHAUL");
+            Until("mbrLabel TextView \"The Location permission has not been allowed.\\nPress Settings to allow it.\"");
+            Tap("OK");
+            Until("mbrLogonButton Button \"Logon\"");
+            Assert.Equal("", Run("grant ACCESS_FINE_LOCATION"));
+            Tap("mbrLogonButton");
+            Until("  - TextView \"Zenvitec needs GPS to be enabled. Please press Settings then enable Location and ensuring Mode is either 'GPS Only' or 'High Accuracy'\"");
+            Tap("Settings");
+            Until("intent: Intent { act=android.settings.LOCATION_SOURCE_SETTINGS }");
+            Assert.Equal("", Run("gps on"));
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+        }
     }
 }

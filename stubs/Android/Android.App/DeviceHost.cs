@@ -38,6 +38,8 @@ namespace Android.App
         public static string HomePackage { get; set; }
         /// <summary>Runtime permissions the user has denied (manifest names); all others are granted.</summary>
         public static readonly HashSet<string> DeniedPermissions = new HashSet<string>();
+        /// <summary>The Java VM's version (java.vm.version): 2 and above is ART, below Dalvik.</summary>
+        public static string VmVersion { get; set; } = "2.1.0";
         public static event Action<Activity> CurrentActivityChanged;
         public static event Action<string> ToastShown;
 

@@ -138,7 +138,7 @@ namespace Java.Lang
         /// <summary>The VM properties an app may read; a property this VM lacks is null.</summary>
         public static string GetProperty(string name) => name switch
         {
-            "java.vm.version" => "2.1.0",
+            "java.vm.version" => Android.App.DeviceHost.VmVersion,
             "java.vm.name" => "Dalvik",
             "line.separator" => "\n",
             "file.separator" => "/",
