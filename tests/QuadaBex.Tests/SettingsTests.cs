@@ -318,5 +318,31 @@ namespace QuadaBex.Tests
             Assert.Equal("", Run("gps on"));
             Until("mbrMoreButtonFullWidth Button \"More\"");
         }
+
+        /// <summary>J59: a non-privileged user is refused without Lockdown installed, then without it as the home screen; with it home he
+        /// logs on, and the resilient lock relaunches Lockdown once another home screen is chosen.</summary>
+        [Fact]
+        public void J59_LockdownRequiredForANonPrivilegedUserAndRelaunched()
+        {
+            device.Boot();
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("tnolan", "7272", "ACMEHAUL");
+            Until("mbrLabel TextView \"Logon failed. Please install and activate lockdown and retry.\"");
+            Tap("mbrButton1");
+            Until("mbrLogonButton Button \"Logon\"");
+            Assert.Equal("", Run("install com.NorreLio Lockdown"));
+            Tap("mbrLogonButton");
+            Until("mbrLabel TextView \"Logon failed. Please activate lockdown and retry.\"");
+            Tap("mbrButton1");
+            Until("mbrLogonButton Button \"Logon\"");
+            Assert.Equal("", Run("home com.NorreLio"));
+            Tap("mbrLogonButton");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Run("wait 3000\nscreen");
+            Assert.DoesNotContain("intent:", Run("wait 2000\nscreen")); // Lockdown home: left alone
+            Assert.Equal("", Run("home com.android.launcher"));
+            Until("intent: Intent { act=android.intent.action.MAIN pkg=com.NorreLio }");
+        }
     }
 }
