@@ -30,7 +30,7 @@ namespace AndroidHost
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], call <ringing|offhook|idle> [number], sms <number> <text>, launch <uri>, battery <level> [charging], powersave on|off, network on|off, push <key=value...>, token <t>, deny|grant <permission>, runtime dalvik|art, quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], call <ringing|offhook|idle> [number], sms <number> <text>, launch <uri>, battery <level> [charging], powersave on|off, network on|off, push <key=value...>, token <t>, deny|grant <permission>, runtime dalvik|art, sdcard mounted|removed, quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -91,6 +91,7 @@ namespace AndroidHost
                         if (parts[0].ToLowerInvariant() == "deny") DeviceHost.DeniedPermissions.Add(arg.Contains('.') ? arg : "android.permission." + arg);
                         else DeviceHost.DeniedPermissions.Remove(arg.Contains('.') ? arg : "android.permission." + arg);
                     break;
+                case "sdcard": DeviceHost.ExternalStorageState = arg == "removed" ? Android.OS.Environment.MediumRemoved : Android.OS.Environment.MediumMounted; break;
                 case "runtime": DeviceHost.VmVersion = arg.ToLowerInvariant() == "dalvik" ? "1.6.0" : "2.1.0"; break; // the Java VM the device runs
                 case "call": // the phone's call state: the device's telephony, and Lockdown (when installed) relays it to the app's PhoneReceiver;
                              // Lockdown as the home screen brings the app to the front when a call starts

@@ -344,5 +344,23 @@ namespace QuadaBex.Tests
             Assert.Equal("", Run("home com.android.launcher"));
             Until("intent: Intent { act=android.intent.action.MAIN pkg=com.NorreLio }");
         }
+
+        /// <summary>J62: at the start (the splash, 2 s) the storage permission denied opens the storage permission error screen, a
+        /// removed card the SD card error screen, whose monitor ends the app once the card is back.</summary>
+        [Fact]
+        public void J62_StoragePermissionAndSdCardErrorScreens()
+        {
+            device.Boot();
+            device.Boot(restart: true);
+            Assert.Equal("", Run("deny WRITE_EXTERNAL_STORAGE"));
+            Assert.Contains("  - TextView \"Storage permission is required.\"", Until("activity: Act_StoragePermissionError"));
+            device.Boot(restart: true);
+            Assert.Equal("", Run("sdcard removed"));
+            Assert.Contains("  - TextView \"The storage card is not available.\"", Until("activity: Act_SDCardError"));
+            Run("sdcard mounted");
+            Assert.True(device.Ended());
+            device.Boot(restart: true);
+            Until("activity: Act_Top");
+        }
     }
 }

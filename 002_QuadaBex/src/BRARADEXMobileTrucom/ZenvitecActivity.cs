@@ -195,7 +195,11 @@ namespace com.QuadaBex
                 Thread.Sleep(2000);
                 try
                 {
-                    if (TsForm.CurrentForm != null)
+                    if (global::Android.OS.Environment.ExternalStorageState != global::Android.OS.Environment.MediumMounted)
+                        this.StartActivity(typeof(Act_SDCardError));
+                    else if (!new PlatformPermissions().hasPermission(Plugin.Permissions.Abstractions.Permission.Storage))
+                        this.StartActivity(typeof(Act_StoragePermissionError));
+                    else if (TsForm.CurrentForm != null)
                         TsActivity.launchCurrentForm(this);
                     else
                         startTopActivity();

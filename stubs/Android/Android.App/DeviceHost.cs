@@ -40,6 +40,8 @@ namespace Android.App
         public static readonly HashSet<string> DeniedPermissions = new HashSet<string>();
         /// <summary>The Java VM's version (java.vm.version): 2 and above is ART, below Dalvik.</summary>
         public static string VmVersion { get; set; } = "2.1.0";
+        /// <summary>The storage card's state (Environment.ExternalStorageState): mounted until removed.</summary>
+        public static string ExternalStorageState { get; set; } = "mounted";
         public static event Action<Activity> CurrentActivityChanged;
         public static event Action<string> ToastShown;
 

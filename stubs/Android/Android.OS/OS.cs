@@ -85,7 +85,7 @@ namespace Android.OS
         public const string MediumMounted = "mounted", MediumRemoved = "removed";
         public const string DirectoryDcim = "DCIM", DirectoryPictures = "Pictures", DirectoryDownloads = "Download", DirectoryDocuments = "Documents";
         public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(DeviceHost.DataPath("sdcard"));
-        public static string ExternalStorageState => MediumMounted;
+        public static string ExternalStorageState => Android.App.DeviceHost.ExternalStorageState;
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(DeviceHost.DataPath("sdcard", type));
     }
 
