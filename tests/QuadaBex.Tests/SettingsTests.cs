@@ -253,7 +253,7 @@ namespace QuadaBex.Tests
         [Fact]
         public void J54_PodSettingsSimpleLogonAndLockdownRequired()
         {
-            Settings(released: true);
+            Settings("NORTHFREIGHT", released: true);
             Tap("POD Settings");
             Assert.Contains("  - TextView \"Signature Orientation\"\n  - Button \"Landscape\"\n  - TextView \"Scanner Version\"\n  - Button \"1\"",
                 Until("form: frmPODSettings"));
@@ -272,6 +272,24 @@ namespace QuadaBex.Tests
             Until("form: frmSetupMenu");
             Tap("Lockdown Required");
             Assert.Contains("  - TextView \"Lockdown Required\"\n  - Button \"Yes\"", Until("form: frmLockdownRequiredSetup"));
+            foreach (var back in new[] { "form: frmSetupMenu", "  - Button \"Settings\"", "mbrLogonButton Button \"Logon\"" })
+            {
+                Tap("mbrUpButton");
+                Until(back);
+            }
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("akhan", "2468", "NORTHFREIGHT"); // his logon vehicle check is skipped: the vehicle details, then the main menu
+            Until("North Freight stores your name");
+            Tap("Accept");
+            Until("activity: Act_RegulationDialog");
+            Tap("Accept");
+            device.Type("RegistrationEntryButton_Button", "AB12CDE");
+            device.Type("OdometerButton_Button", "1000");
+            device.Pick("TrailerEntryButton_Button", "NONE");
+            Until("OkButton Button \"OK\"");
+            Tap("OkButton");
+            Assert.DoesNotContain("Vehicle Checks", Until("mbrMoreButtonFullWidth Button \"More\""));
         }
 
         [Fact]
