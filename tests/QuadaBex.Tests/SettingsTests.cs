@@ -292,6 +292,21 @@ namespace QuadaBex.Tests
             Assert.DoesNotContain("Vehicle Checks", Until("mbrMoreButtonFullWidth Button \"More\""));
         }
 
+        /// <summary>J53 Reset Files: confirmed, the Zenvitec folder goes and the app restarts as on a first start (no company: QR Setup).</summary>
+        [Fact]
+        public void J53_ResetFilesForgetsTheCompany()
+        {
+            Settings(released: true);
+            Until("  - Button \"Reset Files\"");
+            Tap("Reset Files");
+            Until("mbrLabel TextView \"Are you sure you want to reset the Zenvitec folder?\"");
+            Run("wait 250\ntap mbrButton2");
+            Assert.True(device.Ended());
+            Assert.False(File.Exists(Path.Combine(ZenvitecDir, "Lockdown", "CtrUnlockDuration.txt")));
+            device.Boot(restart: true);
+            Until("mbrOptionsButton Button \"QR Setup\"");
+        }
+
         [Fact]
         public void J52_ReleaseLockdownRefusesAWrongCodeAndReleasedShowsTheUnlockedEntries()
         {
