@@ -137,6 +137,12 @@ namespace TelveTix
 						}
 					}
 					
+					int screenSaverSeconds = TsPersistentSettings.ScreensaverTimeout.Value == "After 60 Seconds" ? 60 : TsPersistentSettings.ScreensaverTimeout.Value == "After 5 Minutes" ? 300 : 0;
+					if (screenSaverSeconds > 0 && mbrAlertForm == null && TsForm.CurrentForm != null && !(TsForm.CurrentForm is frmScreenSaver)
+						&& PlatformDateTime.Now().Subtract(TsObject.LastClickTime).TotalSeconds() > screenSaverSeconds) {
+						new frmScreenSaver(TsForm.CurrentForm).Show();
+					}
+					
 					try {
 						PlatformFile oPlatformFile = new PlatformFile("\\Storage Card\\Lockdown\\CtrPrivilegedUser.txt", false);
 						if (!oPlatformFile.Exists() || PlatformDeviceDetails.LockdownIsInstalled()) {
