@@ -117,6 +117,7 @@ namespace TelveTix {
 					mbrButtonList.Add("Soft Reset", "Soft Reset", TsDrawingEnums.enmButtonColor.Red, TsDrawingEnums.enmSymbol.None, true);
 				}
 			}
+			mbrButtonList.Add("Auto Turn Off", "Auto Turn Off", TsDrawingEnums.enmButtonColor.Blue, TsDrawingEnums.enmSymbol.None, true);
 			if (lockDownCheck.SystemIsUnlocked()) {
 				mbrButtonList.Add("Reset Session", "Reset Session", TsDrawingEnums.enmButtonColor.Red, TsDrawingEnums.enmSymbol.None, true);
 				mbrButtonList.Add("Reset Files", "Reset Files", TsDrawingEnums.enmButtonColor.Red, TsDrawingEnums.enmSymbol.None, true);
