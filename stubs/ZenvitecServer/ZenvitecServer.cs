@@ -102,7 +102,7 @@ namespace ZenvitecServer
                 JsonObject u = Users(c).FirstOrDefault(x => S(x, "Id") == new[] { "UK", "UserKey" }.Select(Q).FirstOrDefault(v => v != ""));
                 JsonObject leg = Users(c).SelectMany(x => Arr(x, "Legs")).FirstOrDefault(l => S(l, "Id") == (Q("LegKey") + Q("LegID")));
                 if (!m.Success)
-                    answer = Download(path, ref status);
+                    answer = path.StartsWith("/LiveHelp/") ? LiveHelp(path.Substring("/LiveHelp/".Length), Q) : Download(path, ref status);
                 else if (page == "LogonAndGet")
                     answer = Logon(ctx, path, Q, c, dk);
                 else if (page == "GetAssignedLegs")
@@ -169,6 +169,9 @@ namespace ZenvitecServer
                     answer = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + page
                         + "Response xmlns=\"http://tempuri.org/\"><" + page + "Result>" + Ok + "</" + page + "Result></" + page + "Response></soap:Body></soap:Envelope>";
                 }
+                else if (page == "SOP") // the document links of a message or job, as a page of links
+                    answer = "<html><body>" + string.Concat(Q("DocLinks").Split('@').Select(l => l.Trim(' ', '+', ';', ',')).Where(l => l != "")
+                        .Select(l => "<p><a href=\"http://" + l.Replace('\\', '/') + "\">" + l.Substring(l.LastIndexOf('\\') + 1) + "</a></p>")) + "</body></html>";
                 else if (AcknowledgedPages.Contains(page))
                     answer = Ok;
                 else
@@ -215,7 +218,7 @@ namespace ZenvitecServer
             DateTime now = DateTime.Now;
             var sb = new StringBuilder(Items(S(u, "Id"), S(u, "Name"), "True", npServer, features));
             if (pin != "") sb.Append(Items(S(u, "Username"), S(u, "Password"), S(u, "JobNumber")));
-            sb.Append(Items(Setting(c, u, "PocText", "Goods collected in good condition"), Setting(c, u, "PodText", "Goods received in good condition")));
+            sb.Append(Items(Setting(c, u, "PocText", "Goods collected in good condition"), Setting(c, u, "PodText", "Goods received in good condition/Signed/0")));
             foreach (string field in LogonFields)
             {
                 string[] nv = field.Split('=', 2);
