@@ -90,11 +90,11 @@ namespace QuadaBex.Tests
             Tap("mbrUpButton");
             Until("form: frmJobOptions");
             Tap("Today's Jobs");
-            Assert.Contains("  - Button \"Kiln Yard\"\n  - Button \"Yard\"\n", Until("mbrBottomRightButton Button \"Short Name\""));
+            Assert.Contains("mbrBottomRightButton Button \"Short Name\"", Until("  - Button \"Kiln Yard\"\n  - Button \"Yard\"\n"));
             Tap("mbrBottomRightButton");
-            Assert.Contains("  - Button \"Kilnworth Builders Merchant, Brick Lane,...\"", Until("mbrBottomRightButton Button \"Long Name\""));
+            Assert.Contains("mbrBottomRightButton Button \"Long Name\"", Until("  - Button \"Kilnworth Builders Merchant, Brick Lane,...\""));
             Tap("mbrBottomRightButton");
-            Until("mbrBottomRightButton Button \"Short Name\"");
+            Until("  - Button \"Kiln Yard\"");
             Tap("Kiln Yard"); // done: the completed job's details
             Until("form: frmCompletedJobDetails \"Kiln Yard\"");
             Tap("mbrUpButton");
@@ -264,11 +264,11 @@ namespace QuadaBex.Tests
             Until("form: frmPayment \"Payment\"");
             Type("mbrPrice_Button", "12.50");
             Type("mbr10Pound", "1");
-            Assert.Contains("  mbrPaid_Button Button \"£10\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£0\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£2.5\"",
-                Until("mbr10Pound Button \"£10 x 1\""));
+            Assert.Contains("mbr10Pound Button \"£10 x 1\"",
+                Until("  mbrPaid_Button Button \"£10\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£0\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£2.5\""));
             Type("mbr5Pound", "1");
-            Assert.Contains("  mbrPaid_Button Button \"£15\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£2.5\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£0\"",
-                Until("mbr5Pound Button \"£5 x 1\""));
+            Assert.Contains("mbr5Pound Button \"£5 x 1\"",
+                Until("  mbrPaid_Button Button \"£15\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£2.5\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£0\""));
             Tap("mbrCancelButton");
             Until("Are you sure you want to cancel this payment ?");
             Tap("mbrButton1");
