@@ -106,7 +106,7 @@ namespace QuadaBex.Tests
         static string Ordinal(int day) => day % 10 == 1 && day != 11 ? "st" : day % 10 == 2 && day != 12 ? "nd" : day % 10 == 3 && day != 13 ? "rd" : "th";
 
         [Fact]
-        public void J12_AcceptAllJobsThenAllAccepted()
+        public void J12_AcceptOneJobThenAllThenAllAccepted()
         {
             device.LogOn("dkowalski", "3141", "ACMEHAUL");
             Tap("Jobs");
@@ -115,11 +115,15 @@ namespace QuadaBex.Tests
             Until("form: frmJobAcceptanceDayList \"Accept Jobs\"");
             Tap(DateTime.Today.DayOfWeek.ToString() + " " + DateTime.Today.Day + Ordinal(DateTime.Today.Day));
             Until("  - Button \"Accept All Jobs\"");
+            Tap("Kilnworth");
+            Until("Are you sure you want to accept this job?");
+            Tap("mbrButton2");
+            ReceivedWith("UpdateLegReport", "LegKey=10002&", "AcceptedFlag=True&");
+            Until("form: frmJobAcceptanceList");
             Tap("Accept All Jobs");
             Until("Are you sure you want to accept All Jobs?");
             Tap("mbrButton2");
             ReceivedWith("UpdateLegReport", "LegKey=10001&", "AcceptedFlag=True&");
-            ReceivedWith("UpdateLegReport", "LegKey=10002&", "AcceptedFlag=True&");
             Until("form: frmJobAcceptanceList");
             Tap("Accept All Jobs");
             Until("mbrLabel TextView \"All of the Jobs have already been Accepted\"");
