@@ -36,6 +36,12 @@ namespace Android.App
         public static readonly Dictionary<string, string> InstalledPackages = new Dictionary<string, string>();
         /// <summary>The package chosen as the home screen (the device's launcher unless a host picks an installed one, such as Lockdown).</summary>
         public static string HomePackage { get; set; }
+        /// <summary>Runtime permissions the user has denied (manifest names); all others are granted.</summary>
+        public static readonly HashSet<string> DeniedPermissions = new HashSet<string>();
+        /// <summary>The Java VM's version (java.vm.version): 2 and above is ART, below Dalvik.</summary>
+        public static string VmVersion { get; set; } = "2.1.0";
+        /// <summary>The storage card's state (Environment.ExternalStorageState): mounted until removed.</summary>
+        public static string ExternalStorageState { get; set; } = "mounted";
         public static event Action<Activity> CurrentActivityChanged;
         public static event Action<string> ToastShown;
 
