@@ -241,4 +241,96 @@ namespace QuadaBex.Tests
             Assert.Contains("&callNumbers=01632960050&callDurations=00:00:0", report);
         }
     }
+
+    /// <summary>J17: the document scanner (Act_Scan2, OpenCV) from the on-site POD, in the test process as the x64 runner needs
+    /// (the "Device" collection): the camera sees a page, Scan, Save, Finish; Complete queues the scan as an image and the
+    /// completion leg report goes. Logs off at the end, so the next in-process test finds the welcome screen.</summary>
+    [Collection("Device")]
+    public sealed class DocumentScanTests : IClassFixture<ServerFixture>
+    {
+        readonly ServerFixture server;
+        public DocumentScanTests(ServerFixture server) { this.server = server; }
+
+        static AndroidHost.Device device;
+
+        /// <summary>Runs the command; a tap comes 250 ms after the last command, as the app ignores taps 200 ms apart.</summary>
+        static string Run(string command) => device.Run(command.StartsWith("tap ") ? "wait 250" : "") + device.Run(command);
+
+        /// <summary>Lets the device run until screen shows the text (at most 20 s; 15 minutes for the scanner, slow when emulated).</summary>
+        static string Until(string text, int seconds = 20)
+        {
+            string screen = "";
+            for (var end = DateTime.Now.AddSeconds(seconds); !(screen = Run("screen")).Contains(text) && DateTime.Now < end;) Run("wait 100");
+            Assert.Contains(text, screen);
+            return screen;
+        }
+
+        [OpenCvFact]
+        public void J17_ScannedDocumentQueuedAtCompletion()
+        {
+            var pixels = new int[2592 * 1944]; // the camera's landscape frame: a light page on a dark desk
+            for (int y = 0; y < 1944; y++)
+                for (int x = 0; x < 2592; x++) pixels[y * 2592 + x] = Math.Abs(x - 1296) < 800 && Math.Abs(y - 972) < 560 ? (y % 40 < 8 ? unchecked((int)0xFF282828) : unchecked((int)0xFFE6E6E6)) : unchecked((int)0xFF1E1E1E);
+            var lens = Bitmap.CreateBitmap(2592, 1944, Bitmap.Config.Argb8888);
+            lens.SetPixels(pixels, 0, 2592, 0, 0, 2592, 1944);
+            string picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+            using (var file = File.Create(picture)) lens.Compress(Bitmap.CompressFormat.Png, 100, file);
+            Android.App.DeviceHost.CameraImage = picture;
+            device ??= new AndroidHost.Device();
+            server.PointApp();
+            if (TelveTix.TsForm.TopLevelForm == null) Until("form: frmTop");
+            TelveTix.TsForm.TopLevelForm.Show();
+            Until("activity: Act_Top");
+            Run("tap mbrLogonButton");
+            Until("form: frmLogon");
+            foreach (var (entry, text) in new[] { ("mbrUsernameEntryButton", "kdrake"), ("mbrPasswordEntryButton", "2580"), ("mbrCompanyButton", "ACMEHAUL") })
+            {
+                Run("tap " + entry + "_Button");
+                Until("activity: Act_KeyboardForm");
+                Run("type MbrValueLabel " + text);
+                Run("tap mbrOkButton");
+                Until("form: frmLogon");
+            }
+            Run("tap mbrLogonButton");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Run("tap Jobs");
+            Until("form: frmJobOptions");
+            Run("tap Today's Jobs");
+            Until("Button \"Print Works\"");
+            Run("tap Print Works");
+            Until("mbrOnSiteButton Button \"On Site\"");
+            Run("tap On Site");
+            Until("Please confirm that you are definitely on site at Print Works");
+            Run("tap mbrButton2");
+            Until("form: frmOnSite \"Print Works\"");
+            Run("tap POD");
+            Until("scanner2_btn_left Button \"Scan\"", 900);
+            Run("tap Scan");
+            Until("scanner2_btn_left Button \"Save\"", 900);
+            Run("tap Save");
+            Until("scanner2_btn_right Button \"Finish\"", 900);
+            Run("tap Finish");
+            Until("form: frmOnSite \"Print Works\"", 120);
+            Run("tap Complete");
+            Until("Please confirm that you are definitely complete at Print Works");
+            Run("tap mbrButton2");
+            Until("form: frmJobList");
+            for (int i = 0; i < 90 && server.Request("UpdateLegReport")?.Contains("LegKey=11007&") != true; i++) Run("wait 1000");
+            Assert.Contains("&StartCompleteTimestamp=6", server.Request("UpdateLegReport"));
+            for (int i = 0; i < 90 && !Directory.Exists(Path.Combine(server.Received, "uploads", "Signatures")); i++) Run("wait 1000");
+            Assert.Contains(Directory.GetFiles(Path.Combine(server.Received, "uploads", "Signatures")), f => Path.GetFileName(f).StartsWith("ACMEHAUL11007") && f.EndsWith(".jpg"));
+            Run("tap Back");
+            Until("form: frmJobOptions");
+            Run("tap Back");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Run("tap Logoff");
+            Until("form: frmLogoff");
+            Run("tap Enter Night Out");
+            Until("form: SelectForm \"Night Out\"");
+            Run("tap No");
+            Until("Button \"No\"\n  - Button \"Logoff\"");
+            Run("tap Logoff");
+            Until("activity: Act_Top", 120);
+        }
+    }
 }
