@@ -315,10 +315,15 @@ namespace QuadaBex.Tests
             Until("Please confirm that you are definitely complete at Print Works");
             Run("tap mbrButton2");
             Until("form: frmJobList");
-            for (int i = 0; i < 90 && server.Request("UpdateLegReport")?.Contains("LegKey=11007&") != true; i++) Run("wait 1000");
+            for (int i = 0; i < 180 && server.Request("UpdateLegReport")?.Contains("&StartCompleteTimestamp=6") != true; i++) Run("wait 1000");
+            Assert.Contains("LegKey=11007&", server.Request("UpdateLegReport"));
             Assert.Contains("&StartCompleteTimestamp=6", server.Request("UpdateLegReport"));
-            for (int i = 0; i < 90 && !Directory.Exists(Path.Combine(server.Received, "uploads", "Signatures")); i++) Run("wait 1000");
-            Assert.Contains(Directory.GetFiles(Path.Combine(server.Received, "uploads", "Signatures")), f => Path.GetFileName(f).StartsWith("ACMEHAUL11007") && f.EndsWith(".jpg"));
+            Assert.Contains("SignatureField=fldPocString&ImageCount=1&", server.Request("UpdateLegReport"));
+            string pod = File.ReadAllText(Path.Combine(server.Received, "uploads", "Signatures", "ACMEHAUL11007fldPocString.sig")).Trim();
+            Assert.Matches(@"^~ACMEHAUL11007-REF-KD1005_0\.N\.jpg$", pod); // the POD string names the scan
+            Assert.Contains("PictureName=" + pod.TrimStart('~') + "&", server.Request("SendPicture"));
+            Assert.Contains("&Subfolder=Scans&", server.Request("SendPicture"));
+            Assert.True(new FileInfo(Path.Combine(server.Received, "uploads", "Signatures", "Scans", pod.TrimStart('~'))).Length > 10000);
             Run("tap Back");
             Until("form: frmJobOptions");
             Run("tap Back");
