@@ -17,7 +17,12 @@ namespace QuadaBex.Tests
         public void Dispose() => device.Dispose();
 
         string Run(string command) => device.Run(command);
-        void Tap(string view) => device.Tap(view);
+        /// <summary>Taps the view once the screen shows it.</summary>
+        void Tap(string view)
+        {
+            Until(view);
+            device.Tap(view);
+        }
         string Until(string text) => device.Until(text);
 
         /// <summary>A fresh device logged on as the ACMEHAUL user (logon odometer entered), on the More menu.</summary>
@@ -100,10 +105,11 @@ namespace QuadaBex.Tests
             Run("type MbrValueLabel Dentist");
             Tap("mbrOkButton");
             Until("form: frmHolidayDays \"January 2027\"");
-            device.Received("HolidayInterfaceReq", "AddOrChangeHoliday");
-            string[] changes = Directory.GetFiles(server.Received, "*_HolidayInterfaceReq.txt").OrderBy(f => f).Select(File.ReadAllText)
-                .Select(r => r.Split("requestType=")[1].Split("&Signal")[0]).Where(r => !r.StartsWith("Get")).ToArray();
-            Assert.Equal(new[] { "DeleteHoliday&holDate=05%20January%202027&reqReason=", "AddOrChangeHoliday&holDate=07%20January%202027&reqReason=Dentist" }, changes);
+            string[] changes = { };
+            for (int i = 0; i < 90 && changes.Length < 2; i++, Run("wait 1000")) // the outgoing queue goes every 60 s
+                changes = Directory.GetFiles(server.Received, "*_HolidayInterfaceReq.txt").Select(File.ReadAllText)
+                    .Select(r => r.Split("requestType=")[1].Split("&Signal")[0]).Where(r => !r.StartsWith("Get")).OrderBy(r => r).ToArray();
+            Assert.Equal(new[] { "AddOrChangeHoliday&holDate=07%20January%202027&reqReason=Dentist", "DeleteHoliday&holDate=05%20January%202027&reqReason=" }, changes);
         }
 
         [Fact]
@@ -174,6 +180,116 @@ namespace QuadaBex.Tests
             Assert.Contains("&PictureCount=1&", claim);
             device.Received("SendPicture", "PictureName=" + uid + "0.jpg&");
             Assert.True(File.Exists(Path.Combine(server.Received, "uploads", "Signatures", uid + "0.jpg")));
+        }
+
+        [Fact]
+        public void J44_ExpensesWithReceiptPhotoInLogoffReport()
+        {
+            More("mfarrow", "3141");
+            Tap("Back");
+            Tap("Logoff");
+            Tap("Expenses");
+            Assert.Contains("  - TextView \"Parking\"\n  - Button \"Enter Parking\"\n  - TextView \"Meals\"\n  - Button \"Enter Meals\"\n  - TextView \"Tolls\"",
+                Until("form: frmExpensesEntry"));
+            device.Type("Enter Parking", "12.50");
+            device.Type("Enter Meals", "8");
+            Until("  - Button \"8\"");
+            Tap("Take Receipt Photo");
+            string receipt = device.Received("SendPicture", "&Subfolder=Logoff_Expenses&").Split("PictureName=")[1].Split('&')[0];
+            Assert.StartsWith("ACMEHAUL_ExpenseReceipt_1401_", receipt);
+            Assert.True(File.Exists(Path.Combine(server.Received, "uploads", "Signatures", "Logoff_Expenses", receipt)));
+            Tap("Back");
+            device.Type("Enter Logoff Odometer", "50230");
+            device.Pick("Enter Night Out", "No");
+            Until("  - Button \"No\"");
+            Tap("Logoff");
+            Until("form: frmOutgoingQueue");
+            Assert.Contains("&Text8=12.50&Text9=8&Text10=&", device.Received("LogoffReport", "&Text15=" + receipt + "&"));
+        }
+
+        [Fact]
+        public void J09_UnlockedWebPagesAndApps()
+        {
+            device.Boot();
+            Run("install com.NorreLio Lockdown");
+            Run("home com.NorreLio");
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("kdrummond", "1618", "ACMEHAUL");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Tap("More");
+            Tap("Route Planner");
+            Until("activity: Act_WebBrowser");
+            Assert.Contains("PATH /routes/today.html", device.Received("routes_today.html", "PAGE routes_today.html"));
+            Run("wait 2500");
+            Assert.DoesNotContain("Site blocked", Run("screen"));
+            Tap("closeButton");
+            Tap("Video Clips");
+            Until("toast: Site blocked");
+            Tap("closeButton");
+            Tap("Fuel Finder");
+            Until("Fuel Finder is not installed on this device. Would you like to download it from Google Play?");
+            Tap("Yes");
+            Until("intent: Intent { act=android.intent.action.VIEW dat=market://details?id=com.fuelfinder.app }");
+            Run("install com.fuelfinder.app Fuel Finder");
+            Tap("Fuel Finder");
+            Until("When completed with Fuel Finder please press the return key below the screen to return to Zenvitec");
+            Tap("OK");
+            Until("intent: Intent { act=android.intent.action.MAIN pkg=com.fuelfinder.app }");
+            Tap("PPW Route");
+            Until("PPW Route is currently not installed on this device.");
+            Tap("Install");
+            Until("intent: Intent { act=android.intent.action.INSTALL_PACKAGE dat=content://com.QuadaBex.fileprovider/root/");
+            Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "data", "downloads", "PELNEZAMobile.apk")),
+                File.ReadAllBytes(Path.Combine(device.DataDir, "data", "files", "Update.apk")));
+            Until("form: frmMainMenuMore");
+            Tap("Back");
+            Tap("Jobs");
+            Tap("All Jobs");
+            Tap("Brightmart");
+            Tap("mbrJobDetails3_Button");
+            Until("mbrMessageLabel TextView \"\\nLoading rules @Loading; @SiteMap;\"");
+            Tap("Open Links");
+            Until("activity: Act_WebBrowser");
+            Assert.Contains("QUERY DK=ACMEHAUL&DocLinks=%40www.acmehaul.example%5Cdocs%5CLoading.pdf%3B+%40www.acmehaul.example%5Cdocs%5CSiteMap.pdf",
+                device.Received("SOP", "DocLinks="));
+        }
+
+        [Fact]
+        public void J10_LiveHelpSessionGetsTheScreensAndRefusesAnUnknownDriver()
+        {
+            More("mfarrow", "3141");
+            Tap("Live Help");
+            Until("You must be in contact with the Zenvitec Helpdesk before proceeding. Do you want to continue?");
+            Tap("Yes");
+            Until("form: frmMainMenuMore");
+            Tap("Pictures");
+            Until("form: frmPictureOptions");
+            string session = Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-1.txt");
+            for (int i = 0; i < 100 && !(File.Exists(session) && File.ReadAllText(session).Contains("SCREEN Pictures|")); i++) Run("wait 100");
+            string[] lines = File.ReadAllLines(session);
+            Assert.Equal("SESSION ACMEHAUL-mfarrow-1 company ACMEHAUL driver mfarrow", lines[0]);
+            Assert.StartsWith("SCREEN Zenvitec|", lines[1]);
+            Assert.Contains(">B:Live Help;", lines[1]);
+            Assert.StartsWith("SCREEN Pictures|", lines[2]);
+            Assert.Contains(">B:Take New Picture;", lines[2]);
+            Run("push body=livehelp"); // the server's livehelp command
+            for (int i = 0; i < 100 && !File.Exists(Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-2.txt")); i++) Run("wait 100");
+            Assert.Equal("SESSION ACMEHAUL-mfarrow-2 company ACMEHAUL driver mfarrow", File.ReadAllLines(Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-2.txt"))[0]);
+
+            device.Boot(); // a company but no driver yet: the helpdesk refuses the session
+            Tap("Logon");
+            device.Type("mbrCompanyButton_Button", "ACMEHAUL");
+            Until("mbrCompanyButton_Button Button \"ACMEHAUL\"");
+            Tap("mbrCancelButton");
+            Until("mbrOptionsButton Button \"Options\"");
+            Tap("mbrOptionsButton");
+            Assert.Contains("  - Button \"Live Help\"", Until("form: frmMainMenu"));
+            Tap("Live Help");
+            Tap("Yes");
+            Until("It was not possible to connect you to Live Help");
+            Assert.Contains("QUERY Company=ACMEHAUL&Driver=\n", File.ReadAllText(Directory.GetFiles(server.Received, "*_LiveHelp_Connect.txt").Max()));
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(server.Received, "livehelp")).Length);
         }
     }
 }

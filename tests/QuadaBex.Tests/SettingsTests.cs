@@ -59,19 +59,27 @@ namespace QuadaBex.Tests
             Tap("mbrOkButton");
         }
 
+        /// <summary>Lets the device run until the screen's buttons (those without an id) are the expected ones, in order (at most 20 s).</summary>
+        void UntilButtons(string expected)
+        {
+            string screen = "";
+            for (int i = 0; i < 200 && Buttons(screen = Run("screen")) != expected; i++) Run("wait 100");
+            Assert.Equal(expected, Buttons(screen));
+        }
+
         static string Buttons(string screen) =>
             string.Join(",", screen.Split('\n').Where(l => l.StartsWith("  - Button \"")).Select(l => l.Substring(12).TrimEnd('"')));
 
         [Fact]
         public void J46_SettingsHubOffAndOnLockdownHome()
         {
-            Assert.Equal("Connection,Sound,Screensaver,Language,POD Settings,Version,Restart", Buttons(Settings()));
+            Settings();
+            UntilButtons("Connection,Sound,Screensaver,Language,POD Settings,Version,Restart");
             Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
             Tap("mbrUpButton");
             Until("  - Button \"Settings\"");
             Tap("Settings");
-            Assert.Equal("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,POD Settings,Version,Restart",
-                Buttons(Until("form: frmSetupMenu \"Settings\"")));
+            UntilButtons("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,POD Settings,Version,Restart");
         }
 
         [Fact]
@@ -89,6 +97,214 @@ namespace QuadaBex.Tests
             Assert.Contains("  - Button \"Release Settings\"", Until("form: frmNetworkSetup"));
             Tap("Outgoing Data");
             Until("form: frmOutgoingQueue \"Outgoing Data\"");
+        }
+
+        /// <summary>J47 behind the code: the form as ReleaseLockDownButton_Click's success branch redraws it (Panel cleared,
+        /// addScreenButtons(false)); the Debug Server entry's normalisation to http://.</summary>
+        [Fact]
+        public void J47_ReleasedConnectionSettingsAndDebugServerNormalisation()
+        {
+            var form = new frmNetworkSetup(null);
+            form.Panel.Clear();
+            typeof(frmNetworkSetup).GetMethod("addScreenButtons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(form, new object[] { false });
+            var objects = form.Panel.GetObjects().Cast<TsObject>().ToList();
+            Assert.Equal("server,NP Server,NP Modules,Company,outgoingDataButton,Ghost Mode,Change Background colour GM,Debug Server,Toggle Legacy Mode",
+                string.Join(",", objects.Where(o => o.Name != "mbrDebugServerReset" && o.Name != "mbrNPServerReset").Select(o => o.Name)));
+            Assert.IsType<TsEntryButton>(objects[0]);
+            Assert.IsType<TsEntryButton>(objects[3]);
+            var debugServer = (TsEntryButton)objects.Single(o => o.Name == "Debug Server");
+            string kept = TsPersistentSettings.DebugServer.Value;
+            try
+            {
+                foreach (var (typed, kept2) in new[] { ("devbox:8080/", "http://devbox:8080/"), ("http:dev.example/", "http://dev.example/"),
+                    ("httpdev.example", "http://dev.example"), ("HTTP://Dev.example", "HTTP://Dev.example") })
+                {
+                    object value = typed;
+                    debugServer.ValueChanged.Fire(ref value);
+                    Assert.Equal(kept2, value);
+                    Assert.Equal(kept2, TsPersistentSettings.DebugServer.Value);
+                }
+            }
+            finally { TsPersistentSettings.DebugServer.Value = kept; }
+        }
+
+        [Fact]
+        public void J53_VersionPushFilesRestartAndResetSession()
+        {
+            device.LogOn("jsmith", "1234", "ACMEHAUL");
+            Assert.True(File.Exists(Path.Combine(ZenvitecDir, "CtrTsSession.txt")));
+            Release();
+            Tap("mbrMoreButtonFullWidth");
+            Until("  - Button \"Settings\"");
+            Tap("Settings");
+            string menu = Until("  - Button \"Push Files\"");
+            Assert.DoesNotContain("Simple Logon", menu); // logged on
+            Tap("Version");
+            Until("mbrLabel TextView \"1.0.0A \"");
+            Tap("mbrButton1");
+            Until("form: frmSetupMenu");
+            Tap("Push Files");
+            Until("toast: Push Result : True");
+            Assert.Equal("", Run("deny WRITE_EXTERNAL_STORAGE"));
+            Tap("Push Files");
+            Until("mbrLabel TextView \"The Storage permission has not been allowed.\\nPress Settings to allow it.\"");
+            Tap("OK");
+            Until("toast: Need to turn Storage Permission on.");
+            Tap("Restart");
+            Until("This will close Zenvitec and start it again, any recent entered data will be lost. Are you sure you want to proceed?");
+            Tap("No");
+            Until("form: frmSetupMenu");
+            Tap("Reset Session");
+            Until("mbrLabel TextView \"Are you sure you want to reset your Zenvitec session files?\"");
+            Run("wait 250\ntap mbrButton2");
+            Assert.True(device.Ended());
+            Assert.False(File.Exists(Path.Combine(ZenvitecDir, "CtrTsSession.txt")));
+            int logons = server.Pages().Count(p => p == "LogonAndGet");
+            device.Boot(restart: true);
+            Until("mbrLogonButton Button \"Logon\"");
+            Assert.Equal(logons, server.Pages().Count(p => p == "LogonAndGet")); // no resume
+        }
+
+        [Fact]
+        public void J48_SpeechAndLockdownHomeVolumes()
+        {
+            Settings();
+            Tap("Sound");
+            UntilButtons("Disable Clicks,Disable Speech,Disable Vibrate,Enable Alerts");
+            Tap("Disable Speech");
+            Until("  - Button \"Enable\"");
+            Tap("Enable");
+            Until("  - Button \"Enable Speech\"");
+            Assert.Equal("Enable Speech", File.ReadAllText(Path.Combine(ZenvitecDir, "RalleniaTextToSpeech.txt")).Trim());
+            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Sound");
+            Assert.Contains("  - TextView \"Ringer Volume\"\n  - Button \"5\"\n  - TextView \"Media Volume\"\n  - Button \"11\"\n" +
+                "  - TextView \"Notification Volume\"\n  - Button \"5\"", Until("form: frmSoundSetup"));
+            Tap("5");
+            Until("form: SelectForm \"Ringer Volume\"");
+            Tap("Max");
+            Until("  - TextView \"Ringer Volume\"\n  - Button \"Max\"\n  - TextView \"Media Volume\"\n  - Button \"11\"");
+        }
+
+        [Fact]
+        public void J49_ScreensaverRaisesTheDisplayTimeout()
+        {
+            Settings();
+            Tap("Screensaver");
+            Assert.Contains("  - TextView \"Show Screensaver\"\n  - Button \"Never\"\n  - TextView \"Time Display\"\n  - Button \"Time Of Day\"\n" +
+                "  - TextView \"Display Timeout\"\n  - Button \"After 2 Minutes\"", Until("form: frmScreenSaverSetup"));
+            device.Pick("Never", "After 5 Minutes");
+            Until("  - Button \"After 5 Minutes\"");
+            device.Pick("Time Of Day", "Drive Time Remaining");
+            Until("  - Button \"Drive Time Remaining\"");
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Screensaver");
+            Until("  - Button \"After 10 Minutes\""); // at most the screensaver's delay: raised
+            device.Pick("After 10 Minutes", "After 30 Minutes");
+            Until("  - Button \"After 30 Minutes\"");
+        }
+
+        [Fact]
+        public void J50_LanguageFromTheFlagAndFailedTranslationsAtLogoff()
+        {
+            device.Boot();
+            Tap("mbrFlagIcon");
+            Until("form: SelectForm \"Language\"");
+            Tap("Deutsch");
+            Until("mbrLogonButton Button \"Anmelden\"");
+            Tap("mbrLogonButton");
+            Until(HostProcess.LogonScreen);
+            foreach (var (entry, text) in new[] { ("mbrUsernameEntryButton", "mweber"), ("mbrPasswordEntryButton", "3131"), ("mbrCompanyButton", "ACMEHAUL") })
+            {
+                device.Type(entry + "_Button", text);
+                Until(HostProcess.LogonScreen);
+            }
+            Until("mbrCompanyButton_Button Button \"ACMEHAUL\"");
+            Tap("mbrLogonButton");
+            Assert.Contains("mbrMenuOption0 Button \"Aufträge\"", Until("mbrMoreButtonFullWidth Button \"Mehr\""));
+            Tap("Abmelden");
+            device.Pick("Enter Night Out", "Nein");
+            Until("  - Button \"Nein\"");
+            Tap("Abmelden");
+            device.Received("FailedTranslation", "&UK=1501&Language=German&Phrase=");
+            Assert.Contains(Directory.GetFiles(server.Received, "*_FailedTranslation.txt").Select(File.ReadAllText),
+                r => r.Contains("QUERY DK=ACMEHAUL&V=1.0.0A&UK=1501&Language=German&Phrase=Night%20Out&"));
+        }
+
+        [Fact]
+        public void J51_BluetoothConfirmationThenSystemSettings()
+        {
+            Settings();
+            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
+            Tap("mbrUpButton");
+            Until("  - Button \"Settings\"");
+            Tap("Settings");
+            Until("  - Button \"Bluetooth\"");
+            Tap("Bluetooth");
+            Until("mbrLabel TextView \"When completed with Bluetooth settings please press the return key below the screen to return to Zenvitec\"");
+            Tap("mbrButton2");
+            Until("intent: Intent { act=android.settings.BLUETOOTH_SETTINGS");
+        }
+
+        [Fact]
+        public void J54_PodSettingsSimpleLogonAndLockdownRequired()
+        {
+            Settings("NORTHFREIGHT", released: true);
+            Tap("POD Settings");
+            Assert.Contains("  - TextView \"Signature Orientation\"\n  - Button \"Landscape\"\n  - TextView \"Scanner Version\"\n  - Button \"1\"",
+                Until("form: frmPODSettings"));
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Simple Logon");
+            device.Pick("No", "Yes");
+            Until("form: frmSimpleLogonSetup");
+            Assert.Equal("Yes", File.ReadAllText(Path.Combine(ZenvitecDir, "RalleniaSimpleLogon.txt")).Trim());
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Lockdown Required");
+            device.Pick("No", "Yes");
+            Until("  - Button \"Yes\"");
+            Tap("mbrUpButton");
+            Until("form: frmSetupMenu");
+            Tap("Lockdown Required");
+            Assert.Contains("  - TextView \"Lockdown Required\"\n  - Button \"Yes\"", Until("form: frmLockdownRequiredSetup"));
+            foreach (var back in new[] { "form: frmSetupMenu", "  - Button \"Settings\"", "mbrLogonButton Button \"Logon\"" })
+            {
+                Tap("mbrUpButton");
+                Until(back);
+            }
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("akhan", "2468", "NORTHFREIGHT"); // his logon vehicle check is skipped: the vehicle details, then the main menu
+            Until("North Freight stores your name");
+            Tap("Accept");
+            Until("activity: Act_RegulationDialog");
+            Tap("Accept");
+            device.Type("RegistrationEntryButton_Button", "AB12CDE");
+            device.Type("OdometerButton_Button", "1000");
+            device.Pick("TrailerEntryButton_Button", "NONE");
+            Until("OkButton Button \"OK\"");
+            Tap("OkButton");
+            Assert.DoesNotContain("Vehicle Checks", Until("mbrMoreButtonFullWidth Button \"More\""));
+        }
+
+        /// <summary>J53 Reset Files: confirmed, the Zenvitec folder goes and the app restarts as on a first start (no company: QR Setup).</summary>
+        [Fact]
+        public void J53_ResetFilesForgetsTheCompany()
+        {
+            Settings(released: true);
+            Until("  - Button \"Reset Files\"");
+            Tap("Reset Files");
+            Until("mbrLabel TextView \"Are you sure you want to reset the Zenvitec folder?\"");
+            Run("wait 250\ntap mbrButton2");
+            Assert.True(device.Ended());
+            Assert.False(File.Exists(Path.Combine(ZenvitecDir, "Lockdown", "CtrUnlockDuration.txt")));
+            device.Boot(restart: true);
+            Until("mbrOptionsButton Button \"QR Setup\"");
         }
 
         [Fact]
@@ -110,8 +326,74 @@ namespace QuadaBex.Tests
             Tap("mbrUpButton");
             Until("  - Button \"Settings\"");
             Tap("Settings");
-            Assert.Equal("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,Simple Logon,Lockdown Required,POD Settings,Version,Restart," +
-                "Reset Session,Reset Files,Push Files", Buttons(Until("form: frmSetupMenu \"Settings\"")));
+            UntilButtons("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,Simple Logon,Lockdown Required,POD Settings,Version,Restart," +
+                "Reset Session,Reset Files,Push Files");
+        }
+
+        /// <summary>J60 on a Dalvik device: the location permission denied stops the logon with its rationale; granted, GPS switched off
+        /// brings the setup instruction, whose Settings button opens the location settings and whose watcher goes on once GPS is on.</summary>
+        [Fact]
+        public void J60_LocationPermissionThenGpsSetupInstruction()
+        {
+            device.Boot();
+            Assert.Equal("", Run("runtime dalvik\ngps off\ndeny ACCESS_FINE_LOCATION"));
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("kdorsey", "5353", "ACMEHAUL");
+            Until("mbrLabel TextView \"The Location permission has not been allowed.\\nPress Settings to allow it.\"");
+            Tap("OK");
+            Until("mbrLogonButton Button \"Logon\"");
+            Assert.Equal("", Run("grant ACCESS_FINE_LOCATION"));
+            Tap("mbrLogonButton");
+            Until("  - TextView \"Zenvitec needs GPS to be enabled. Please press Settings then enable Location and ensuring Mode is either 'GPS Only' or 'High Accuracy'\"");
+            Tap("Settings");
+            Until("intent: Intent { act=android.settings.LOCATION_SOURCE_SETTINGS }");
+            Assert.Equal("", Run("gps on"));
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+        }
+
+        /// <summary>J59: a non-privileged user is refused without Lockdown installed, then without it as the home screen; with it home he
+        /// logs on, and the resilient lock relaunches Lockdown once another home screen is chosen.</summary>
+        [Fact]
+        public void J59_LockdownRequiredForANonPrivilegedUserAndRelaunched()
+        {
+            device.Boot();
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("tnolan", "7272", "ACMEHAUL");
+            Until("mbrLabel TextView \"Logon failed. Please install and activate lockdown and retry.\"");
+            Tap("mbrButton1");
+            Until("mbrLogonButton Button \"Logon\"");
+            Assert.Equal("", Run("install com.NorreLio Lockdown"));
+            Tap("mbrLogonButton");
+            Until("mbrLabel TextView \"Logon failed. Please activate lockdown and retry.\"");
+            Tap("mbrButton1");
+            Until("mbrLogonButton Button \"Logon\"");
+            Assert.Equal("", Run("home com.NorreLio"));
+            Tap("mbrLogonButton");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Run("wait 3000\nscreen");
+            Assert.DoesNotContain("intent:", Run("wait 2000\nscreen")); // Lockdown home: left alone
+            Assert.Equal("", Run("home com.android.launcher"));
+            Until("intent: Intent { act=android.intent.action.MAIN pkg=com.NorreLio }");
+        }
+
+        /// <summary>J62: at the start (the splash, 2 s) the storage permission denied opens the storage permission error screen, a
+        /// removed card the SD card error screen, whose monitor ends the app once the card is back.</summary>
+        [Fact]
+        public void J62_StoragePermissionAndSdCardErrorScreens()
+        {
+            device.Boot();
+            device.Boot(restart: true);
+            Assert.Equal("", Run("deny WRITE_EXTERNAL_STORAGE"));
+            Assert.Contains("  - TextView \"Storage permission is required.\"", Until("activity: Act_StoragePermissionError"));
+            device.Boot(restart: true);
+            Assert.Equal("", Run("sdcard removed"));
+            Assert.Contains("  - TextView \"The storage card is not available.\"", Until("activity: Act_SDCardError"));
+            Run("sdcard mounted");
+            Assert.True(device.Ended());
+            device.Boot(restart: true);
+            Until("activity: Act_Top");
         }
     }
 }
