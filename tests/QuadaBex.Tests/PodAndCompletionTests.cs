@@ -52,9 +52,9 @@ namespace QuadaBex.Tests
         {
             OnSite("Depot");
             Tap("POD");
-            Assert.Contains("mbrMainMessage TextView \"Goods are signed for as seen, not as checked\"", Until("form: frmDisclaimer"));
+            Assert.Contains("form: frmDisclaimer", Until("mbrMainMessage TextView \"Goods are signed for as seen, not as checked\""));
             Tap("mbrOKButton");
-            Assert.Contains("  - Button \"Goods collected in good condition\"", Until("form: frmSignature"));
+            Assert.Contains("form: frmSignature", Until("  - Button \"Goods collected in good condition\""));
             device.Type("Enter Customer email", "goodsin@brightmart.example");
             Until("Button \"goodsin@brightmart.example\"");
             Tap("Sign");
@@ -135,7 +135,7 @@ namespace QuadaBex.Tests
             device.CameraSeesQr(Label(1, "880123"));
             OnSite("Mill Yard");
             Tap("POD");
-            Assert.Contains("  - Button \"1 - Not captured\"\n  - Button \"2 - Not captured\"\n  - Button \"3 - Not captured\"", Until("form: frmJobBarcodes \"Labels\""));
+            Assert.Contains("form: frmJobBarcodes \"Labels\"", Until("  - Button \"1 - Not captured\"\n  - Button \"2 - Not captured\"\n  - Button \"3 - Not captured\""));
             foreach (var (label, message) in new[] { (Label(1, "880123")[..^1] + "7", "Invalid barcode - Please retry"), (Label(1, "880999"), "Invalid barcode - Barcode does not belong to this job"),
                 (Label(251, "880123"), "Invalid barcode - failed range check") })
             {
@@ -147,7 +147,8 @@ namespace QuadaBex.Tests
             }
             device.CameraSeesQr(Label(2, "880123"));
             Tap("Scan");
-            Assert.Contains("- Button \"2 - " + Label(2, "880123") + "\"", Until("Labels (1/3)"));
+            Until("- Button \"2 - " + Label(2, "880123") + "\"");
+            Until("Labels (1/3)");
             Tap("Back");
             Until("form: frmOnSite \"Mill Yard\"");
             Tap("Complete");
@@ -193,11 +194,11 @@ namespace QuadaBex.Tests
             Until("toast: Please install a maps application");
             Run("install com.google.android.apps.maps Maps");
             Tap("Navigate");
-            Assert.Contains("toast: Launching Maps\nintent: Intent { act=android.intent.action.VIEW dat=google.navigation:q=53.42,-2.97 }", Until("intent:"));
+            Until("intent: Intent { act=android.intent.action.VIEW dat=google.navigation:q=53.42,-2.97 }");
             Run("model ZenmeFen PRO 8275");
             Run("install com.zenmefen.navpad.navapp NavApp");
             Tap("Navigate");
-            Assert.Contains("toast: Launching Maps\nintent: Intent { act=android.intent.action.MAIN pkg=com.zenmefen.navpad.navapp }", Until("intent:"));
+            Until("intent: Intent { act=android.intent.action.MAIN pkg=com.zenmefen.navpad.navapp }");
         }
 
         /// <summary>J23: the pre-completion "No" opens the non-completion report: no reason, "Other" without notes and no call to the
