@@ -172,6 +172,23 @@ namespace QuadaBex.Tests
         }
     
 
+        /// <summary>J19: a job's own (company-supplied) labels: the camera's scan ticks its item, the same label typed by Manual Entry is
+        /// refused as already scanned.</summary>
+        [Fact]
+        public void J19_CompanyLabelScannedTwiceRefused()
+        {
+            device.CameraSeesQr("5012345678917");
+            OnSite("Cash Carry");
+            Tap("POD");
+            Until("  - Button \"Item 1\"\n  - Button \"Item 2\"");
+            Tap("Scan");
+            Until("  - Button \"Item 1\"\n  - Button \"2 - 5012345678917\"");
+            device.Type("Manual Entry", "5012345678917");
+            Until("mbrLabel TextView \"Barcode has already been scanned\"");
+            Tap("OK");
+            Until("  - Button \"2 - 5012345678917\"");
+        }
+
         /// <summary>pnavarro (SWIFTPARCEL) logs on; Jobs, Today's Jobs, the job: its details.</summary>
         void JobDetails(string job)
         {
