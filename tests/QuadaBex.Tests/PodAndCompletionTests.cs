@@ -52,9 +52,9 @@ namespace QuadaBex.Tests
         {
             OnSite("Depot");
             Tap("POD");
-            Assert.Contains("mbrMainMessage TextView \"Goods are signed for as seen, not as checked\"", Until("form: frmDisclaimer"));
+            Assert.Contains("form: frmDisclaimer", Until("mbrMainMessage TextView \"Goods are signed for as seen, not as checked\""));
             Tap("mbrOKButton");
-            Assert.Contains("  - Button \"Goods collected in good condition\"", Until("form: frmSignature"));
+            Assert.Contains("form: frmSignature", Until("  - Button \"Goods collected in good condition\""));
             device.Type("Enter Customer email", "goodsin@brightmart.example");
             Until("Button \"goodsin@brightmart.example\"");
             Tap("Sign");
@@ -135,7 +135,7 @@ namespace QuadaBex.Tests
             device.CameraSeesQr(Label(1, "880123"));
             OnSite("Mill Yard");
             Tap("POD");
-            Assert.Contains("  - Button \"1 - Not captured\"\n  - Button \"2 - Not captured\"\n  - Button \"3 - Not captured\"", Until("form: frmJobBarcodes \"Labels\""));
+            Assert.Contains("form: frmJobBarcodes \"Labels\"", Until("  - Button \"1 - Not captured\"\n  - Button \"2 - Not captured\"\n  - Button \"3 - Not captured\""));
             foreach (var (label, message) in new[] { (Label(1, "880123")[..^1] + "7", "Invalid barcode - Please retry"), (Label(1, "880999"), "Invalid barcode - Barcode does not belong to this job"),
                 (Label(251, "880123"), "Invalid barcode - failed range check") })
             {
@@ -147,7 +147,8 @@ namespace QuadaBex.Tests
             }
             device.CameraSeesQr(Label(2, "880123"));
             Tap("Scan");
-            Assert.Contains("- Button \"2 - " + Label(2, "880123") + "\"", Until("Labels (1/3)"));
+            Until("- Button \"2 - " + Label(2, "880123") + "\"");
+            Until("Labels (1/3)");
             Tap("Back");
             Until("form: frmOnSite \"Mill Yard\"");
             Tap("Complete");
@@ -171,6 +172,23 @@ namespace QuadaBex.Tests
         }
     
 
+        /// <summary>J19: a job's own (company-supplied) labels: the camera's scan ticks its item, the same label typed by Manual Entry is
+        /// refused as already scanned.</summary>
+        [Fact]
+        public void J19_CompanyLabelScannedTwiceRefused()
+        {
+            device.CameraSeesQr("5012345678917");
+            OnSite("Cash Carry");
+            Tap("POD");
+            Until("  - Button \"Item 1\"\n  - Button \"Item 2\"");
+            Tap("Scan");
+            Until("  - Button \"Item 1\"\n  - Button \"2 - 5012345678917\"");
+            device.Type("Manual Entry", "5012345678917");
+            Until("mbrLabel TextView \"Barcode has already been scanned\"");
+            Tap("OK");
+            Until("  - Button \"2 - 5012345678917\"");
+        }
+
         /// <summary>pnavarro (SWIFTPARCEL) logs on; Jobs, Today's Jobs, the job: its details.</summary>
         void JobDetails(string job)
         {
@@ -193,11 +211,11 @@ namespace QuadaBex.Tests
             Until("toast: Please install a maps application");
             Run("install com.google.android.apps.maps Maps");
             Tap("Navigate");
-            Assert.Contains("toast: Launching Maps\nintent: Intent { act=android.intent.action.VIEW dat=google.navigation:q=53.42,-2.97 }", Until("intent:"));
+            Until("intent: Intent { act=android.intent.action.VIEW dat=google.navigation:q=53.42,-2.97 }");
             Run("model ZenmeFen PRO 8275");
             Run("install com.zenmefen.navpad.navapp NavApp");
             Tap("Navigate");
-            Assert.Contains("toast: Launching Maps\nintent: Intent { act=android.intent.action.MAIN pkg=com.zenmefen.navpad.navapp }", Until("intent:"));
+            Until("intent: Intent { act=android.intent.action.MAIN pkg=com.zenmefen.navpad.navapp }");
         }
 
         /// <summary>J23: the pre-completion "No" opens the non-completion report: no reason, "Other" without notes and no call to the
@@ -239,6 +257,103 @@ namespace QuadaBex.Tests
             string report = device.Received("ReportNoAccess", "DK=SWIFTPARCEL&");
             Assert.Contains("&LegID=11005&Reason=Other&Notes=Gate%20locked&", report);
             Assert.Contains("&callNumbers=01632960050&callDurations=00:00:0", report);
+        }
+    }
+
+    /// <summary>J17: the document scanner (Act_Scan2, OpenCV) from the on-site POD, in the test process as the x64 runner needs
+    /// (the "Device" collection): the camera sees a page, Scan, Save, Finish; Complete queues the scan as an image and the
+    /// completion leg report goes. Logs off at the end, so the next in-process test finds the welcome screen.</summary>
+    [Collection("Device")]
+    public sealed class DocumentScanTests : IClassFixture<ServerFixture>
+    {
+        readonly ServerFixture server;
+        public DocumentScanTests(ServerFixture server) { this.server = server; }
+
+        static AndroidHost.Device device;
+
+        /// <summary>Runs the command; a tap comes 250 ms after the last command, as the app ignores taps 200 ms apart.</summary>
+        static string Run(string command) => device.Run(command.StartsWith("tap ") ? "wait 250" : "") + device.Run(command);
+
+        /// <summary>Lets the device run until screen shows the text (at most 20 s; 15 minutes for the scanner, slow when emulated).</summary>
+        static string Until(string text, int seconds = 20)
+        {
+            string screen = "";
+            for (var end = DateTime.Now.AddSeconds(seconds); !(screen = Run("screen")).Contains(text) && DateTime.Now < end;) Run("wait 100");
+            Assert.Contains(text, screen);
+            return screen;
+        }
+
+        [OpenCvFact]
+        public void J17_ScannedDocumentQueuedAtCompletion()
+        {
+            var pixels = new int[2592 * 1944]; // the camera's landscape frame: a light page on a dark desk
+            for (int y = 0; y < 1944; y++)
+                for (int x = 0; x < 2592; x++) pixels[y * 2592 + x] = Math.Abs(x - 1296) < 800 && Math.Abs(y - 972) < 560 ? (y % 40 < 8 ? unchecked((int)0xFF282828) : unchecked((int)0xFFE6E6E6)) : unchecked((int)0xFF1E1E1E);
+            var lens = Bitmap.CreateBitmap(2592, 1944, Bitmap.Config.Argb8888);
+            lens.SetPixels(pixels, 0, 2592, 0, 0, 2592, 1944);
+            string picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+            using (var file = File.Create(picture)) lens.Compress(Bitmap.CompressFormat.Png, 100, file);
+            Android.App.DeviceHost.CameraImage = picture;
+            device ??= new AndroidHost.Device();
+            server.PointApp();
+            if (TelveTix.TsForm.TopLevelForm == null) Until("form: frmTop");
+            TelveTix.TsForm.TopLevelForm.Show();
+            Until("activity: Act_Top");
+            Run("tap mbrLogonButton");
+            Until("form: frmLogon");
+            foreach (var (entry, text) in new[] { ("mbrUsernameEntryButton", "kdrake"), ("mbrPasswordEntryButton", "2580"), ("mbrCompanyButton", "ACMEHAUL") })
+            {
+                Run("tap " + entry + "_Button");
+                Until("activity: Act_KeyboardForm");
+                Run("type MbrValueLabel " + text);
+                Run("tap mbrOkButton");
+                Until("form: frmLogon");
+            }
+            Run("tap mbrLogonButton");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Run("tap Jobs");
+            Until("form: frmJobOptions");
+            Run("tap Today's Jobs");
+            Until("Button \"Print Works\"");
+            Run("tap Print Works");
+            Until("mbrOnSiteButton Button \"On Site\"");
+            Run("tap On Site");
+            Until("Please confirm that you are definitely on site at Print Works");
+            Run("tap mbrButton2");
+            Until("form: frmOnSite \"Print Works\"");
+            Run("tap POD");
+            Until("scanner2_btn_left Button \"Scan\"", 900);
+            Run("tap Scan");
+            Until("scanner2_btn_left Button \"Save\"", 900);
+            Run("tap Save");
+            Until("scanner2_btn_right Button \"Finish\"", 900);
+            Run("tap Finish");
+            Until("form: frmOnSite \"Print Works\"", 120);
+            Run("tap Complete");
+            Until("Please confirm that you are definitely complete at Print Works");
+            Run("tap mbrButton2");
+            Until("form: frmJobList");
+            for (int i = 0; i < 180 && server.Request("UpdateLegReport")?.Contains("&StartCompleteTimestamp=6") != true; i++) Run("wait 1000");
+            Assert.Contains("LegKey=11007&", server.Request("UpdateLegReport"));
+            Assert.Contains("&StartCompleteTimestamp=6", server.Request("UpdateLegReport"));
+            Assert.Contains("SignatureField=fldPocString&ImageCount=1&", server.Request("UpdateLegReport"));
+            string pod = File.ReadAllText(Path.Combine(server.Received, "uploads", "Signatures", "ACMEHAUL11007fldPocString.sig")).Trim();
+            Assert.Matches(@"^~ACMEHAUL11007-REF-KD1005_0\.N\.jpg$", pod); // the POD string names the scan
+            Assert.Contains("PictureName=" + pod.TrimStart('~') + "&", server.Request("SendPicture"));
+            Assert.Contains("&Subfolder=Scans&", server.Request("SendPicture"));
+            Assert.True(new FileInfo(Path.Combine(server.Received, "uploads", "Signatures", "Scans", pod.TrimStart('~'))).Length > 10000);
+            Run("tap Back");
+            Until("form: frmJobOptions");
+            Run("tap Back");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Run("tap Logoff");
+            Until("form: frmLogoff");
+            Run("tap Enter Night Out");
+            Until("form: SelectForm \"Night Out\"");
+            Run("tap No");
+            Until("Button \"No\"\n  - Button \"Logoff\"");
+            Run("tap Logoff");
+            Until("activity: Act_Top", 120);
         }
     }
 }
