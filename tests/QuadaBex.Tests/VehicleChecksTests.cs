@@ -299,7 +299,7 @@ namespace QuadaBex.Tests
             Step("mbrButton2", "activity: Act_FuelEntry");
             Type("mbrPumpFuel_Button", "85", "mbrPumpFuel_Button Button \"85\"");
             Type("mbrPumpOdometer_Button", "30050", "mbrPumpOdometer_Button Button \"30050\"");
-            Assert.Contains("Diesel must be entered exactly as displayed on the pump, to the decimal.", Step("mbrUpButton", "form: MessageForm"));
+            Step("mbrUpButton", "Diesel must be entered exactly as displayed on the pump, to the decimal.");
             Step("mbrButton2", "activity: Act_FuelEntry");
             Type("mbrPumpFuel_Button", "85.40", "mbrPumpFuel_Button Button \"85.40\"");
             Type("mbrBulkFuel_Button", "200.5", "mbrBulkFuel_Button Button \"200.5\"");
