@@ -74,6 +74,19 @@ namespace QuadaBex.Tests
             return Step(option, then ?? "  - Button \"" + category + "\"");
         }
 
+        /// <summary>From the More menu (logged on) or the welcome screen's Options: Settings, Connection, Outgoing Data sends the queue
+        /// now; then back where it started.</summary>
+        void SendNow(bool loggedOn = true)
+        {
+            Step(loggedOn ? "Settings" : "Options", loggedOn ? "form: frmSetupMenu" : "Button \"Settings\"");
+            if (!loggedOn) Step("Settings", "form: frmSetupMenu");
+            Step("Connection", "form: frmNetworkSetup");
+            Step("Outgoing Data", "mbrMessage TextView \"Queue empty\"");
+            Step("mbrExitButton", "form: frmNetworkSetup");
+            Step("mbrUpButton", "form: frmSetupMenu");
+            Step("mbrUpButton", loggedOn ? "form: frmMainMenuMore" : "form: ");
+        }
+
         /// <summary>The declaration confirmed, roadworthy or not, and the driver's signature drawn.</summary>
         void Declare(bool roadworthy = true)
         {
@@ -109,11 +122,11 @@ namespace QuadaBex.Tests
             Answer("Load area", "OK", "I confirm that all required");
             Declare();
             Assert.Contains("mbrMenuOption0 Button \"Jobs\"", Until("form: frmMainMenu \"Zenvitec\""));
+            Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
+            SendNow();
             string report = Received("LogonReport", "DK=NORTHFREIGHT&");
             Assert.Contains("&LogonOdometer=45120&", report);
             Assert.Contains("&Cab=NF19VAN&Trailer=NONE&SignatureApiStatus=1&Summary=Nil%20Defects%20Observed&Results=O-O&Roadworthy=True&", report);
-
-            Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
             Step("Vehicle Checks", "form: frmCheckOptions");
             Step("Perform Checks", "form: frmCheckStart");
             Registration("NF19VAN");
@@ -132,6 +145,8 @@ namespace QuadaBex.Tests
             Answer("Load area", "OK", "I confirm that all required");
             Declare();
             Until("form: frmCheckOptions");
+            Step("mbrUpButton", "form: frmMainMenuMore");
+            SendNow();
             Assert.Contains("&Cab=NF19VAN&Trailer=NONE&SignatureApiStatus=1&Summary=1%20Defect%20Observed&Results=D-O&Roadworthy=True&LegID=-1&Action=Check%20Types/Van/&",
                 Received("ReportVehicleCheck", "Action=Check%20Types/Van/"));
             Assert.Contains("&Cab=NF19VAN&Trailer=&Category=Bodywork&SubCategory=Mirrors&OpSecCond=Condition&", Received("ReportVehicleDefect", "DK=NORTHFREIGHT"));
@@ -177,6 +192,7 @@ namespace QuadaBex.Tests
             Type("Pressure", "12", "I confirm that all required");
             Declare(false);
             Assert.Contains("mbrLogonButton Button \"Logon\"", Until("activity: Act_Top"));
+            SendNow(false);
             string report = Received("LogonReport", "DK=KESTREL&V=1.0.0A&UK=1201&");
             Assert.Matches("&Cab=KT21ABC&Trailer=NONE&SignatureApiStatus=1&Summary=1%20Defect%20Observed&Results=D-O-3-Y-S4471-Empty%20run-Half-Y-\\d\\d:\\d\\d-"
                 + "~VehiclePhoto_1201_\\d+_\\d+\\.jpg-\\(Pressure%20:%2012\\)&Roadworthy=False&", report);
@@ -214,6 +230,8 @@ namespace QuadaBex.Tests
             Step("mbrYesButton", "I confirm that all required");
             Declare();
             Until("form: frmMainMenu \"Zenvitec\"");
+            Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
+            SendNow();
             Assert.Contains("&Cab=KT68TNK&Trailer=&Category=Valves&SubCategory=Foot%20valve&OpSecCond=Security&Summary=Handle%20loose&PictureUID=KESTREL1202",
                 Received("ReportVehicleDefect", "Cab=KT68TNK&"));
             Assert.Contains("&Cab=KT68TNK&Trailer=NONE&Category=Earthing&", Received("ReportVehicleOK", "Cab=KT68TNK&"));
@@ -248,6 +266,12 @@ namespace QuadaBex.Tests
             Assert.DoesNotContain("Kestrel Night Desk", Step("Contact List", "form: frmContactList"));
             Step("Kestrel Yard", "form: frmContact");
             Type("Send Email", "Valve report", "Message has been sent");
+            Step("mbrButton2", "form: frmContactList");
+            Step("mbrUpButton", "form: frmContactOptions");
+            Step("mbrUpButton", "form: frmChecksView");
+            Step("mbrUpButton", "form: frmCheckOptions");
+            Step("mbrUpButton", "form: frmMainMenuMore");
+            SendNow();
             Assert.Matches("&EmailAddress=yard@kestrel.example&messageInfo=Message%20from%20Noel%20Webb&MessageText=Valve%20report:CI:1202-\\d+&",
                 Received("SendOutgoingMessage", "UK=1202&"));
         }
@@ -268,14 +292,15 @@ namespace QuadaBex.Tests
             Declare();
             Until("form: frmEquipmentChecks");
             Step("mbrUpButton", "form: frmMainMenuMore");
+            SendNow();
+            Assert.Contains("&Summary=Nil%20Defects%20Observed&Results=O-O-O&Roadworthy=True&LegID=-1&Action=Equipment*Forklift*&",
+                Received("ReportVehicleCheck", "UK=1204&"));
             Step("Vehicle Checks", "form: frmCheckOptions");
             Step("View Last Checks", "form: frmChecksView");
             Step("Send Report", "form: frmContactOptions");
             Step("Contact List", "form: frmContactList");
             Step("Kestrel Yard", "form: frmContact");
-            Assert.Contains("Please complete a check before attempting to send a report.", Step("Send Email", "form: MessageForm"));
-            Assert.Contains("&Summary=Nil%20Defects%20Observed&Results=O-O-O&Roadworthy=True&LegID=-1&Action=Equipment*Forklift*&",
-                Received("ReportVehicleCheck", "UK=1204&"));
+            Step("Send Email", "Please complete a check before attempting to send a report.");
 
             Logon("dmoss", "1414", "ACMEHAUL");
             Until("form: frmMainMenu \"Zenvitec\"");
