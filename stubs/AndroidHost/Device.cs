@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -15,7 +16,7 @@ namespace AndroidHost
     /// <summary>The device a person holds: Run(command) plays one command line and returns what it prints.</summary>
     public class Device
     {
-        int toastsSeen, intentsSeen;
+        int toastsSeen, intentsSeen, spokenSeen;
 
         /// <summary>Boots the device (its language the machine's, else English; the app's Application; BOOT_COMPLETED to the app's
         /// receivers, which start its service) and launches the app.</summary>
@@ -24,12 +25,15 @@ namespace AndroidHost
             if (CultureInfo.CurrentCulture.Name == "") CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("en-GB");
             System.Reflection.Assembly.Load("QuadaBex");
             Looper.PrepareMainLooper();
+            if (System.IO.File.Exists(PackagesFile))
+                foreach (var line in System.IO.File.ReadAllLines(PackagesFile).Select(l => l.Split(' ', 2)))
+                    if (line[0] == "home") DeviceHost.HomePackage = line[1]; else DeviceHost.InstalledPackages[line[0]] = line[1];
             DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(Intent.ActionBootCompleted));
             DeviceHost.Launch();
             Drain(0);
         }
 
-        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], quit";
+        public const string Commands = "screen, tap <id or text>, type <id> <text>, back, wait <ms>, install <package> [label], home <package>, model <name>, gps <lat> <lon> [speed]|off|on, draw <id> x,y x,y ...[; x,y ...], call <ringing|offhook|idle> [number], sms <number> <text>, voicemail on|off, launch <uri>, battery <level> [charging], powersave on|off, network on|off, push <key=value...>, token <t>, deny|grant <permission>, runtime dalvik|art, sdcard mounted|removed, quit";
 
         /// <summary>Runs one command (see Commands).</summary>
         public string Run(string command)
@@ -56,8 +60,9 @@ namespace AndroidHost
                 case "install": // a package installed on the device, with its label
                     var package = arg.Split(' ', 2);
                     lock (DeviceHost.InstalledPackages) DeviceHost.InstalledPackages[package[0]] = package.Length > 1 ? package[1] : package[0];
+                    SavePackages();
                     break;
-                case "home": DeviceHost.HomePackage = arg; break; // the installed package chosen as the home screen
+                case "home": DeviceHost.HomePackage = arg; SavePackages(); break; // the installed package chosen as the home screen
                 case "model": Android.OS.Build.Model = arg; break;
                 case "gps": // a GPS fix (lat lon [speed m/s]), or the GPS switched off or on in the device's settings
                     var location = (Android.Locations.LocationManager)DeviceHost.GetSystemService(Context.LocationService);
@@ -85,11 +90,84 @@ namespace AndroidHost
                         }
                     })).Append(Drain(0));
                     break;
+                case "deny": case "grant": // the user's answer to a runtime permission (a manifest name; "android.permission." may be left out)
+                    lock (DeviceHost.DeniedPermissions)
+                        if (parts[0].ToLowerInvariant() == "deny") DeviceHost.DeniedPermissions.Add(arg.Contains('.') ? arg : "android.permission." + arg);
+                        else DeviceHost.DeniedPermissions.Remove(arg.Contains('.') ? arg : "android.permission." + arg);
+                    break;
+                case "sdcard": DeviceHost.ExternalStorageState = arg == "removed" ? Android.OS.Environment.MediumRemoved : Android.OS.Environment.MediumMounted; break;
+                case "runtime": DeviceHost.VmVersion = arg.ToLowerInvariant() == "dalvik" ? "1.6.0" : "2.1.0"; break; // the Java VM the device runs
+                case "call": // the phone's call state: the device's telephony, and Lockdown (when installed) relays it to the app's PhoneReceiver;
+                             // Lockdown as the home screen brings the app to the front when a call starts
+                    var stateAndNumber = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                    var callState = Enum.Parse<Android.Telephony.CallState>(stateAndNumber.Length > 0 ? stateAndNumber[0] : "", true);
+                    string number = stateAndNumber.Length > 1 ? stateAndNumber[1] : "";
+                    ((Android.Telephony.TelephonyManager)DeviceHost.GetSystemService(Context.TelephonyService)).SetCallState(callState, number);
+                    if (Lockdown()) DeviceHost.SendBroadcast(DeviceHost.Application, new Intent("com.QuadaBex.Service.ReceivePhoneFromLockdown")
+                        .SetComponent(new ComponentName(DeviceHost.Application, "com.QuadaBex.Service.ReceivePhone"))
+                        .PutExtra("PHONE_STATE_RECEIVE_DATA_LOCKDOWN", callState == Android.Telephony.CallState.Idle ? 0 : callState == Android.Telephony.CallState.Offhook ? 1 : 2)
+                        .PutExtra("PHONE_NUM_RECEIVE_DATA_LOCKDOWN", number));
+                    output.Append(Drain(500));
+                    if (Lockdown() && DeviceHost.HomePackage == "com.NorreLio" && callState != Android.Telephony.CallState.Idle) { DeviceHost.Launch(); output.Append(Drain(0)); } // Lockdown as home brings the app back
+                    break;
+                case "sms": // an SMS received, which Lockdown (when installed) relays to the app's ReceiveMessage
+                    var numberAndText = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                    if (Lockdown()) DeviceHost.SendBroadcast(DeviceHost.Application, new Intent("com.QuadaBex.Service.ReceiveMessageFromLockdown")
+                        .SetComponent(new ComponentName(DeviceHost.Application, "com.QuadaBex.Service.ReceiveMessage"))
+                        .PutExtra("SMS_RECEIVE_DATA_LOCKDOWN", "SMS from " + numberAndText[0] + ": " + (numberAndText.Length > 1 ? numberAndText[1] : "")));
+                    output.Append(Drain(0));
+                    break;
+                case "voicemail": // the network signals a voicemail waiting (on) or none (off)
+                    ((Android.Telephony.TelephonyManager)DeviceHost.GetSystemService(Context.TelephonyService)).SetMessageWaiting(arg == "on");
+                    output.Append(Drain(0));
+                    break;
+                case "launch": // a link tapped: a VIEW intent with the uri as its data, to the app whose filter takes its scheme
+                    DeviceHost.StartActivity(DeviceHost.Application, new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg)).AddFlags(ActivityFlags.NewTask), -1);
+                    output.Append(Drain(0));
+                    break;
+                case "battery": // the battery's charge and whether it is charging (the sticky ACTION_BATTERY_CHANGED)
+                    var charge = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    DeviceHost.SendStickyBroadcast(DeviceHost.Application, new Intent(Intent.ActionBatteryChanged).PutExtra(BatteryManager.ExtraLevel, int.Parse(charge[0])).PutExtra(BatteryManager.ExtraScale, 100)
+                        .PutExtra(BatteryManager.ExtraStatus, (int)(charge.Length > 1 ? BatteryStatus.Charging : BatteryStatus.Discharging)).PutExtra(BatteryManager.ExtraPlugged, charge.Length > 1 ? (int)BatteryPlugged.Ac : 0));
+                    output.Append(Drain(0));
+                    break;
+                case "powersave": // the power-save mode switched on or off
+                    ((PowerManager)DeviceHost.GetSystemService(Context.PowerService)).IsPowerSaveMode = arg == "on";
+                    DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(PowerManager.ActionPowerSaveModeChanged));
+                    output.Append(Drain(0));
+                    break;
+                case "network": // the device's network switched off or on
+                    Android.Net.ConnectivityManager.SwitchedOff = arg == "off";
+                    DeviceHost.SendBroadcast(DeviceHost.Application, new Intent(Android.Net.ConnectivityManager.ConnectivityAction));
+                    output.Append(Drain(0));
+                    break;
+                case "push": // a Firebase push reaching the device: its data, key=value each
+                    var message = new Intent("com.google.firebase.MESSAGING_EVENT");
+                    foreach (Match pair in Regex.Matches(arg, @"(\w+)=(.*?)(?=\s+\w+=|$)")) message.PutExtra(pair.Groups[1].Value, pair.Groups[2].Value);
+                    DeviceHost.StartService(DeviceHost.Application, message);
+                    output.Append(Drain(0));
+                    break;
+                case "token": // Firebase hands the device a new push token
+                    DeviceHost.StartService(DeviceHost.Application, new Intent("com.google.firebase.messaging.NEW_TOKEN").SetClassName(DeviceHost.Application, "com.QuadaBex.Service.MessagingService").PutExtra("token", arg));
+                    output.Append(Drain(0));
+                    break;
                 case "quit": break;
                 default: output.Append("commands: " + Commands + "\n"); break;
             }
             return output.ToString();
         }
+
+        /// <summary>The installed apps and the home screen chosen, which the device keeps over restarts: "home &lt;package&gt;", then "&lt;package&gt; &lt;label&gt;" a line.</summary>
+        static string PackagesFile => System.IO.Path.Combine(DeviceHost.DataPath("data", "system"), "packages.txt");
+
+        static void SavePackages()
+        {
+            lock (DeviceHost.InstalledPackages)
+                System.IO.File.WriteAllLines(PackagesFile, (DeviceHost.HomePackage == null ? new string[0] : new[] { "home " + DeviceHost.HomePackage })
+                    .Concat(DeviceHost.InstalledPackages.Select(p => p.Key + " " + p.Value)));
+        }
+
+        static bool Lockdown() { lock (DeviceHost.InstalledPackages) return DeviceHost.InstalledPackages.ContainsKey("com.NorreLio"); }
 
         /// <summary>Runs the UI thread for ms milliseconds (at least what is due now); an exception no code caught goes to the app's handlers and is printed.</summary>
         static string Drain(int ms)
@@ -144,8 +222,8 @@ namespace AndroidHost
                 ?? views.FirstOrDefault(v => v is TextView t && string.Equals(t.Text?.Trim(), idOrText, StringComparison.OrdinalIgnoreCase));
         }
 
-        /// <summary>The current activity, the core form, the shown views (id, type, text, state), dialogs, and the toasts and the intents
-        /// that went to other apps (dialler, browser, settings...) since the last screen.</summary>
+        /// <summary>The current activity, the core form, the shown views (id, type, text, state), dialogs, and the toasts, the spoken text and
+        /// the intents that went to other apps (dialler, browser, settings...) since the last screen.</summary>
         public string Screen()
         {
             var s = new StringBuilder();
@@ -170,9 +248,15 @@ namespace AndroidHost
                 foreach (var t in DeviceHost.Toasts.Skip(toastsSeen)) s.Append("toast: " + t + "\n");
                 toastsSeen = DeviceHost.Toasts.Count;
             }
+            lock (Android.Speech.Tts.TextToSpeech.Spoken)
+            {
+                foreach (var t in Android.Speech.Tts.TextToSpeech.Spoken.Skip(spokenSeen)) s.Append("spoken: " + t + "\n");
+                spokenSeen = Android.Speech.Tts.TextToSpeech.Spoken.Count;
+            }
             lock (DeviceHost.OtherIntents)
             {
-                foreach (var i in DeviceHost.OtherIntents.Skip(intentsSeen)) s.Append("intent: " + i + "\n");
+                foreach (var i in DeviceHost.OtherIntents.Skip(intentsSeen))
+                    s.Append("intent: " + i + (i.Extras == null ? "" : " " + string.Join(", ", i.Extras.KeySet().Select(k => k + "=" + i.Extras.GetString(k)))) + "\n");
                 intentsSeen = DeviceHost.OtherIntents.Count;
             }
             return s.ToString();

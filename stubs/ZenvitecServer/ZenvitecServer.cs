@@ -16,7 +16,7 @@ using Microsoft.Extensions.Logging;
 
 namespace ZenvitecServer
 {
-    public static class Program
+    public static partial class Program
     {
         const string Ok = @"SUCCESS=TRUE\";
         static readonly string[] AcknowledgedPages = { "LogonReport", "LogoffReport", "ReportVehicleCheck", "SendOutgoingMessage", "SendLateAdvice", "SendDelayAdvice",
@@ -102,7 +102,7 @@ namespace ZenvitecServer
                 JsonObject u = Users(c).FirstOrDefault(x => S(x, "Id") == new[] { "UK", "UserKey" }.Select(Q).FirstOrDefault(v => v != ""));
                 JsonObject leg = Users(c).SelectMany(x => Arr(x, "Legs")).FirstOrDefault(l => S(l, "Id") == (Q("LegKey") + Q("LegID")));
                 if (!m.Success)
-                    answer = Download(path, ref status);
+                    answer = path.StartsWith("/LiveHelp/") ? LiveHelp(path.Substring("/LiveHelp/".Length), Q) : Download(path, ref status);
                 else if (page == "LogonAndGet")
                     answer = Logon(ctx, path, Q, c, dk);
                 else if (page == "GetAssignedLegs")
@@ -124,7 +124,7 @@ namespace ZenvitecServer
                     MessagesSent.TryGetValue(key, out int sent);
                     JsonObject msg = Arr(u, "Messages").Skip(sent).FirstOrDefault();
                     MessagesSent[key] = sent + (msg == null ? 0 : 1);
-                    answer = msg == null ? "" : (S(msg, "Id") == "" ? "" : S(msg, "Id") + ":") + "Message from " + S(msg, "From") + ": " + S(msg, "Text");
+                    answer = msg == null ? "" : S(msg, "Command") != "" ? S(msg, "Command") : (S(msg, "Id") == "" ? "" : S(msg, "Id") + ":") + "Message from " + S(msg, "From") + ": " + S(msg, "Text");
                 }
                 else if (page == "PdaDefectCheck")
                     answer = Defects(c, Q("cab"), Q("trailer")) + Item(S(Obj(c, "Settings"), "DefectCheckMessage"));
@@ -161,7 +161,7 @@ namespace ZenvitecServer
                 else if (page == "SubmitPostScan")
                     answer = "SUCCESS=TRUE";
                 else if (page == "HolidayInterfaceReq")
-                    answer = Q("requestType").StartsWith("Get") ? Item("0") : Ok;
+                    answer = Holidays(c, u, Q("requestType"), Q("holDate"), Q("reqReason"));
                 else if (page == "UploadFile" || page == "AssembleFile")
                 {
                     if (page == "UploadFile") SaveChunk(Cdata(body, "FilePath"), Convert.FromBase64String(Cdata(body, "f")));
@@ -169,6 +169,9 @@ namespace ZenvitecServer
                     answer = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + page
                         + "Response xmlns=\"http://tempuri.org/\"><" + page + "Result>" + Ok + "</" + page + "Result></" + page + "Response></soap:Body></soap:Envelope>";
                 }
+                else if (page == "SOP") // the document links of a message or job, as a page of links
+                    answer = "<html><body>" + string.Concat(Q("DocLinks").Split('@').Select(l => l.Trim(' ', '+', ';', ',')).Where(l => l != "")
+                        .Select(l => "<p><a href=\"http://" + l.Replace('\\', '/') + "\">" + l.Substring(l.LastIndexOf('\\') + 1) + "</a></p>")) + "</body></html>";
                 else if (AcknowledgedPages.Contains(page))
                     answer = Ok;
                 else
@@ -215,7 +218,7 @@ namespace ZenvitecServer
             DateTime now = DateTime.Now;
             var sb = new StringBuilder(Items(S(u, "Id"), S(u, "Name"), "True", npServer, features));
             if (pin != "") sb.Append(Items(S(u, "Username"), S(u, "Password"), S(u, "JobNumber")));
-            sb.Append(Items(Setting(c, u, "PocText", "Goods collected in good condition"), Setting(c, u, "PodText", "Goods received in good condition")));
+            sb.Append(Items(Setting(c, u, "PocText", "Goods collected in good condition"), Setting(c, u, "PodText", "Goods received in good condition/Signed/0")));
             foreach (string field in LogonFields)
             {
                 string[] nv = field.Split('=', 2);
@@ -245,7 +248,7 @@ namespace ZenvitecServer
                 }
                 f.AddRange(new[] { L("ContainerNumber"), L("ContainerType"), L("ContainerState") });
                 if (!np) f.Add(DateTime.Today.Ticks.ToString());
-                f.AddRange(LegStates.Select(k => L(k) == "" ? "0" : L(k)));
+                f.AddRange(LegStates.Select(k => L(k).Contains(':') ? Plan(k) : L(k) == "" ? "0" : L(k)));
                 f.AddRange(new[] { "StartNotes", "FinishNotes", "LegNotes", "StartReference", "FinishReference" }.Select(L));
                 if (!np) f.Add(L("Id"));
                 f.AddRange(new[] { L("VesselVoyage"), L("VesselClosingTime"), L("PortOfDestination") });
