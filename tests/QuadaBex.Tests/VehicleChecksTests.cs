@@ -114,7 +114,7 @@ namespace QuadaBex.Tests
             Step("Accept", "form: RegulationForm \"Working Time Declaration\"");
             Step("mbrButton2", "form: frmCheckStart");
             VehicleDetails("45120");
-            Assert.Contains("Please enter the cab registration.", Step("OkButton", "form: MessageForm"));
+            Step("OkButton", "Please enter the cab registration.");
             Step("mbrButton1", "form: frmCheckStart");
             Registration("NF19VAN");
             Assert.Contains("  - Button \"Bodywork\"\n  - Button \"Load area\"", Step("OkButton", "form: frmCheckList \"Vehicle Checks\""));
@@ -160,7 +160,7 @@ namespace QuadaBex.Tests
             Logon("rcollins", "3141", "KESTREL");
             VehicleDetails("88000");
             Registration("KT21AB");
-            Assert.Contains("Please follow the pattern LLNNLLL 'N' for Number 'L' for letter", Step("OkButton", "form: MessageForm"));
+            Step("OkButton", "Please follow the pattern LLNNLLL 'N' for Number 'L' for letter");
             Step("mbrButton1", "form: frmCheckStart");
             Registration("KT21ABC");
             Step("OkButton", "form: frmCheckList");
@@ -210,14 +210,14 @@ namespace QuadaBex.Tests
             Assert.Contains("  - Button \"Valves\"\n  - Button \"Hoses\"\n  - Button \"Earthing\"", Step("OkButton", "form: frmCheckList"));
             Assert.Contains("  - Button \"Outlet valve\"", Answer("Valves", "Defect", "activity: Act_NewOrExistingDefect"));
             Step("mbrNewDefectButton", "form: frmEnterNewDefect");
-            Assert.Contains("Please enter the defect category, type and location", Step("Send Defect Report", "form: MessageForm"));
+            Step("Send Defect Report", "Please enter the defect category, type and location");
             Step("mbrButton1", "form: frmEnterNewDefect");
             Step("Enter Sub Category", "form: SelectForm \"Sub Category\"");
             Step("Foot valve", "form: frmEnterNewDefect");
             Step("Enter Type", "form: SelectForm \"Type\"");
             Step("Security", "form: frmEnterNewDefect");
             Type("Enter Notes", "Handle loose", "Button \"Handle loose\"");
-            Assert.Contains("A photo of the defect is required.", Step("Send Defect Report", "form: MessageForm"));
+            Step("Send Defect Report", "A photo of the defect is required.");
             Step("mbrButton1", "form: frmEnterNewDefect");
             Step("Attach Picture", "form: frmPictureOptions");
             Step("Take New Picture", "form: frmPictureOptions");
@@ -284,7 +284,7 @@ namespace QuadaBex.Tests
             Logon("jmarsh", "1732", "KESTREL");
             Until("form: frmMainMenu \"Zenvitec\"");
             Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
-            Assert.Contains("  - Button \"Trailer\"\n  - Button \"Forklift\"", Step("Equipment Checks", "form: frmEquipmentChecks"));
+            Step("Equipment Checks", "form: frmEquipmentChecks \"Equipment Checks\"\n  mbrTopLabel TextView \"Equipment Checks\"\n  mbrFlagIcon ImageView\n  - Button \"Trailer\"\n  - Button \"Forklift\"");
             Step("Forklift", "form: frmCheckList");
             Answer("Forks", "OK");
             Answer("Mast", "OK");
@@ -305,7 +305,7 @@ namespace QuadaBex.Tests
             Logon("dmoss", "1414", "ACMEHAUL");
             Until("form: frmMainMenu \"Zenvitec\"");
             Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
-            Assert.Contains("No equipment checks have been setup for your company", Step("Equipment Checks", "form: MessageForm"));
+            Step("Equipment Checks", "No equipment checks have been setup for your company");
         }
 
         /// <summary>J33 (and J28's logoff folder): fuel entry's litre limit and precise-entry rule, Clear, the logoff prompt for unentered
@@ -319,7 +319,7 @@ namespace QuadaBex.Tests
             Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
             Assert.Contains("mbrPumpFuel_Label TextView \"Diesel\"", Step("Fuel Entry", "activity: Act_FuelEntry"));
             Type("mbrPumpFuel_Button", "1500", "mbrPumpFuel_Button Button \"1500\"");
-            Assert.Contains("Diesel value must be 1200 litres or less", Step("mbrUpButton", "form: MessageForm"));
+            Step("mbrUpButton", "Diesel value must be 1200 litres or less");
             Step("mbrButton2", "You must enter an odometer value for Diesel");
             Step("mbrButton2", "activity: Act_FuelEntry");
             Type("mbrPumpFuel_Button", "85", "mbrPumpFuel_Button Button \"85\"");
