@@ -349,7 +349,7 @@ namespace QuadaBex.Tests
         }
 
         /// <summary>J34: Start Rest from More (the tacho switch prompt), the Rest screen with its clocks, its Options menu (View Jobs),
-        /// Return to Work.</summary>
+        /// Return to Work; a job's Tacho button (frmTachoMode), Start POA and back to the job.</summary>
         [Fact]
         public void J34_RestScreenOptionsAndReturnToWork()
         {
@@ -366,6 +366,16 @@ namespace QuadaBex.Tests
             Step("mbrBackButtonHalfWidth", "form: frmRestPOA");
             Step("mbrWorkButton", "Please ensure that Work is selected on the Tacho Mode Switch");
             Step("mbrButton2", "form: frmMainMenuMore");
+
+            Step("mbrUpButton", "form: frmMainMenu");
+            Step("Jobs", "form: frmJobOptions");
+            Step("Today's Jobs", "form: frmJobList");
+            Step("Quarry", "form: frmJobDetails \"Quarry\"");
+            Assert.Contains("  - Button \"Start Rest\"\n  - Button \"Start POA\"", Step("mbrTachoButton", "form: frmTachoMode \"Tacho\""));
+            Step("Start POA", "Please ensure that POA is selected on the Tacho Mode Switch");
+            Assert.Contains("mbrTotalPOALabel ImageView", Step("mbrButton2", "form: frmRestPOA \"POA\""));
+            Step("mbrWorkButton", "Please ensure that Work is selected on the Tacho Mode Switch");
+            Step("mbrButton2", "form: frmJobDetails \"Quarry\"");
         }
     }
 }
