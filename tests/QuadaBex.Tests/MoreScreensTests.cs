@@ -6,27 +6,29 @@ using Xunit;
 namespace QuadaBex.Tests
 {
     /// <summary>J42, J40, J41, J44, J09, J10: the More menu's pictures, holidays, accident claim, expenses, unlocked apps and Live Help,
-    /// from the app's start on a device of its own process, against the server stand-in.</summary>
-    [Collection("MoreScreens")]
-    public sealed class MoreScreensTests : IClassFixture<ServerFixture>, IDisposable
+    /// from the app's start on a device of its own process, against the server stand-in. The tests are in two classes that run in
+    /// parallel, as most wait for the outgoing queue (every 60 s).</summary>
+    public abstract class MoreScreensDevice : IDisposable
     {
-        readonly ServerFixture server;
-        readonly HostProcess device;
-        public MoreScreensTests(ServerFixture server) { this.server = server; device = new HostProcess(server); }
+        protected readonly ServerFixture server;
+        protected readonly HostProcess device;
+        protected MoreScreensDevice(ServerFixture server) { this.server = server; device = new HostProcess(server); }
 
         public void Dispose() => device.Dispose();
 
-        string Run(string command) => device.Run(command);
-        /// <summary>Taps the view once the screen shows it.</summary>
-        void Tap(string view)
+        protected string Run(string command) => device.Run(command);
+        /// <summary>Taps the view once the screen shows it (and the screen that showed it has settled).</summary>
+        protected void Tap(string view)
         {
             Until(view);
-            device.Tap(view);
+            string output = Run("wait 250\ntap " + view);
+            for (int i = 0; i < 20 && output.StartsWith("no view "); i++) output = Run("wait 250\ntap " + view);
+            Assert.Equal("", output);
         }
-        string Until(string text) => device.Until(text);
+        protected string Until(string text) => device.Until(text);
 
         /// <summary>A fresh device logged on as the ACMEHAUL user (logon odometer entered), on the More menu.</summary>
-        void More(string user, string password)
+        protected void More(string user, string password)
         {
             device.Boot();
             Tap("Logon");
@@ -39,6 +41,12 @@ namespace QuadaBex.Tests
             Tap("More");
             Until("form: frmMainMenuMore");
         }
+    }
+
+    [Collection("MoreScreens")]
+    public sealed class MoreScreensTests : MoreScreensDevice, IClassFixture<ServerFixture>
+    {
+        public MoreScreensTests(ServerFixture server) : base(server) { }
 
         [Fact]
         public void J42_TakeViewSendAndDeletePictures()
@@ -123,6 +131,49 @@ namespace QuadaBex.Tests
             Tap("Request Holiday");
             Until("Holiday requests are not permitted for this user");
         }
+
+        [Fact]
+        public void J10_LiveHelpSessionGetsTheScreensAndRefusesAnUnknownDriver()
+        {
+            More("mfarrow", "3141");
+            Tap("Live Help");
+            Until("You must be in contact with the Zenvitec Helpdesk before proceeding. Do you want to continue?");
+            Tap("Yes");
+            Until("form: frmMainMenuMore");
+            Tap("Pictures");
+            Until("form: frmPictureOptions");
+            string session = Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-1.txt");
+            for (int i = 0; i < 100 && !(File.Exists(session) && File.ReadAllText(session).Contains("SCREEN Pictures|")); i++) Run("wait 100");
+            string[] lines = File.ReadAllLines(session);
+            Assert.Equal("SESSION ACMEHAUL-mfarrow-1 company ACMEHAUL driver mfarrow", lines[0]);
+            Assert.StartsWith("SCREEN Zenvitec|", lines[1]);
+            Assert.Contains(">B:Live Help;", lines[1]);
+            Assert.StartsWith("SCREEN Pictures|", lines[2]);
+            Assert.Contains(">B:Take New Picture;", lines[2]);
+            Run("push body=livehelp"); // the server's livehelp command
+            for (int i = 0; i < 100 && !File.Exists(Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-2.txt")); i++) Run("wait 100");
+            Assert.Equal("SESSION ACMEHAUL-mfarrow-2 company ACMEHAUL driver mfarrow", File.ReadAllLines(Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-2.txt"))[0]);
+
+            device.Boot(); // a company but no driver yet: the helpdesk refuses the session
+            Tap("Logon");
+            device.Type("mbrCompanyButton_Button", "ACMEHAUL");
+            Until("mbrCompanyButton_Button Button \"ACMEHAUL\"");
+            Tap("mbrCancelButton");
+            Until("mbrOptionsButton Button \"Options\"");
+            Tap("mbrOptionsButton");
+            Assert.Contains("  - Button \"Live Help\"", Until("form: frmMainMenu"));
+            Tap("Live Help");
+            Tap("Yes");
+            Until("It was not possible to connect you to Live Help");
+            Assert.Contains("QUERY Company=ACMEHAUL&Driver=\n", File.ReadAllText(Directory.GetFiles(server.Received, "*_LiveHelp_Connect.txt").Max()));
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(server.Received, "livehelp")).Length);
+        }
+    }
+
+    [Collection("MoreScreensClaim")]
+    public sealed class MoreScreensClaimTests : MoreScreensDevice, IClassFixture<ServerFixture>
+    {
+        public MoreScreensClaimTests(ServerFixture server) : base(server) { }
 
         [Fact]
         public void J41_AccidentClaimWithPhotoSent()
@@ -253,43 +304,6 @@ namespace QuadaBex.Tests
             Until("activity: Act_WebBrowser");
             Assert.Contains("QUERY DK=ACMEHAUL&DocLinks=%40www.acmehaul.example%5Cdocs%5CLoading.pdf%3B+%40www.acmehaul.example%5Cdocs%5CSiteMap.pdf",
                 device.Received("SOP", "DocLinks="));
-        }
-
-        [Fact]
-        public void J10_LiveHelpSessionGetsTheScreensAndRefusesAnUnknownDriver()
-        {
-            More("mfarrow", "3141");
-            Tap("Live Help");
-            Until("You must be in contact with the Zenvitec Helpdesk before proceeding. Do you want to continue?");
-            Tap("Yes");
-            Until("form: frmMainMenuMore");
-            Tap("Pictures");
-            Until("form: frmPictureOptions");
-            string session = Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-1.txt");
-            for (int i = 0; i < 100 && !(File.Exists(session) && File.ReadAllText(session).Contains("SCREEN Pictures|")); i++) Run("wait 100");
-            string[] lines = File.ReadAllLines(session);
-            Assert.Equal("SESSION ACMEHAUL-mfarrow-1 company ACMEHAUL driver mfarrow", lines[0]);
-            Assert.StartsWith("SCREEN Zenvitec|", lines[1]);
-            Assert.Contains(">B:Live Help;", lines[1]);
-            Assert.StartsWith("SCREEN Pictures|", lines[2]);
-            Assert.Contains(">B:Take New Picture;", lines[2]);
-            Run("push body=livehelp"); // the server's livehelp command
-            for (int i = 0; i < 100 && !File.Exists(Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-2.txt")); i++) Run("wait 100");
-            Assert.Equal("SESSION ACMEHAUL-mfarrow-2 company ACMEHAUL driver mfarrow", File.ReadAllLines(Path.Combine(server.Received, "livehelp", "ACMEHAUL-mfarrow-2.txt"))[0]);
-
-            device.Boot(); // a company but no driver yet: the helpdesk refuses the session
-            Tap("Logon");
-            device.Type("mbrCompanyButton_Button", "ACMEHAUL");
-            Until("mbrCompanyButton_Button Button \"ACMEHAUL\"");
-            Tap("mbrCancelButton");
-            Until("mbrOptionsButton Button \"Options\"");
-            Tap("mbrOptionsButton");
-            Assert.Contains("  - Button \"Live Help\"", Until("form: frmMainMenu"));
-            Tap("Live Help");
-            Tap("Yes");
-            Until("It was not possible to connect you to Live Help");
-            Assert.Contains("QUERY Company=ACMEHAUL&Driver=\n", File.ReadAllText(Directory.GetFiles(server.Received, "*_LiveHelp_Connect.txt").Max()));
-            Assert.Equal(2, Directory.GetFiles(Path.Combine(server.Received, "livehelp")).Length);
         }
     }
 }
