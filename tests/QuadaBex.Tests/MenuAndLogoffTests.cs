@@ -144,9 +144,7 @@ namespace QuadaBex.Tests
             Run("tap Live Help");
             Until("You must be in contact with the Zenvitec Helpdesk before proceeding.");
             Run("tap Yes");
-            Until("It was not possible to connect you to Live Help\"");
-            Run("tap Back");
-            Until("form: frmMainMenuMore");
+            Until("form: frmMainMenuMore"); // the helpdesk's Live Help session opened (J10)
             Run("tap Back");
             Until("form: frmMainMenu \"Zenvitec\"");
         }
