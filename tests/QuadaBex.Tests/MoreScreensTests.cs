@@ -184,6 +184,14 @@ namespace QuadaBex.Tests
             Tap("Insurance Details");
             Until("Insurer: Harbour Mutual, policy HM-448120");
             Tap("Back");
+            Tap("Third Party Details");
+            device.Type("Enter Driver Name", "Jo Carter");
+            Until("  - Button \"Jo Carter\"");
+            Tap("Back");
+            Tap("Witness Details");
+            device.Type("Enter Name", "Sam Reid");
+            Until("  - Button \"Sam Reid\"");
+            Tap("Back");
             Tap("Send");
             Until("Please enter the accident time");
             Tap("Back");
@@ -227,6 +235,8 @@ namespace QuadaBex.Tests
             string claim = device.Received("SubmitAccidentClaim", "&Location=A38%20Northport&");
             Assert.Contains("&EstimatedSpeed=20mph&Responsible=No&AccidentDescription=Van%20clipped%20mirror%20at%20junction&", claim);
             Assert.Contains("&Depot=Southam&", claim);
+            Assert.Contains("&TPName=Jo%20Carter&", claim);
+            Assert.Contains("&WitnessName=Sam%20Reid&", claim);
             string uid = claim.Split("&PictureUID=")[1].Split('&')[0];
             Assert.Contains("&PictureCount=1&", claim);
             device.Received("SendPicture", "PictureName=" + uid + "0.jpg&");
