@@ -210,8 +210,9 @@ namespace AndroidHost
                 if (window != DeviceHost.CurrentActivity?.Window.DecorView) s.Append("dialog:\n");
                 foreach (var v in Shown(window))
                 {
-                    string id = IdName(v), text = (v as TextView)?.Text;
-                    if ((id == null && string.IsNullOrEmpty(text)) || (v is ViewGroup && !(v is AdapterView))) continue;
+                    string id = IdName(v), text = (v as TextView)?.Text
+                        ?? (v is Android.Webkit.WebView web ? web.Url + " " + Regex.Replace(Regex.Replace(web.PageContent ?? "", "<[^>]*>", " "), @"\s+", " ").Trim() : null);
+                    if ((id == null && string.IsNullOrEmpty(text)) || (v is ViewGroup && !(v is AdapterView) && !(v is Android.Webkit.WebView))) continue;
                     s.Append("  " + (id ?? "-") + " " + v.GetType().Name + (text != null ? " \"" + text.Replace("\n", "\\n") + "\"" : ""));
                     if (!v.Enabled) s.Append(" disabled");
                     if (v is CompoundButton c) s.Append(c.Checked ? " checked" : " unchecked");

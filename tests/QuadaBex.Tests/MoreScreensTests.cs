@@ -280,13 +280,13 @@ namespace QuadaBex.Tests
             Until("mbrMoreButtonFullWidth Button \"More\"");
             Tap("More");
             Tap("Route Planner");
-            Until("activity: Act_WebBrowser");
-            Assert.Contains("PATH /routes/today.html", device.Received("routes_today.html", "PAGE routes_today.html"));
+            Until("webView WebView \"http://www.routeplanner.example/routes/today.html Today's route Route for today Northport depot - A38");
+            Assert.Contains("PATH /routes/today.html", server.Request("routes_today.html"));
             Run("wait 2500");
             Assert.DoesNotContain("Site blocked", Run("screen"));
             Tap("closeButton");
             Tap("Video Clips");
-            Until("toast: Site blocked");
+            Assert.Contains("webView WebView \"http://www.video.example/clips/today.html \"", Until("toast: Site blocked")); // cleared
             Tap("closeButton");
             Tap("Fuel Finder");
             Until("Fuel Finder is not installed on this device. Would you like to download it from Google Play?");
@@ -311,7 +311,7 @@ namespace QuadaBex.Tests
             Tap("mbrJobDetails3_Button");
             Until("mbrMessageLabel TextView \"\\nLoading rules @Loading; @SiteMap;\"");
             Tap("Open Links");
-            Until("activity: Act_WebBrowser");
+            Until("webView WebView \"http://www3.zenvitec.example/CtmSOP.aspx?DK=ACMEHAUL&DocLinks=%40www.acmehaul.example%5Cdocs%5CLoading.pdf%3B+%40www.acmehaul.example%5Cdocs%5CSiteMap.pdf Loading.pdf SiteMap.pdf\"");
             Assert.Contains("QUERY DK=ACMEHAUL&DocLinks=%40www.acmehaul.example%5Cdocs%5CLoading.pdf%3B+%40www.acmehaul.example%5Cdocs%5CSiteMap.pdf",
                 device.Received("SOP", "DocLinks="));
         }
