@@ -89,10 +89,10 @@ namespace QuadaBex.Tests
             More("mfarrow", "3141");
             Tap("Holiday Entry");
             Tap("View Holiday");
-            Assert.Contains("  - Button \"2026\"\n  - Button \"2027\"", Until("form: frmHolidayYears"));
+            Until("form: frmHolidayYears \"Holiday Years\"\n  mbrTopLabel TextView \"View Holiday\"\n  mbrFlagIcon ImageView\n  - Button \"2026\"\n  - Button \"2027\"\n  mbrUpButton");
             Tap("2026");
             Tap("December");
-            Assert.Contains("  - Button \"Thursday 24th\"\n  mbrUpButton", Until("form: frmHolidayDays \"December 2026\""));
+            Until("form: frmHolidayDays \"December 2026\"\n  mbrTopLabel TextView \"December 2026\"\n  mbrFlagIcon ImageView\n  - Button \"Thursday 24th\"\n  mbrUpButton");
             Run("back");
             Until("form: frmHolidayOptions");
             Tap("Request Holiday");
@@ -161,7 +161,7 @@ namespace QuadaBex.Tests
             Tap("mbrCancelButton");
             Until("mbrOptionsButton Button \"Options\"");
             Tap("mbrOptionsButton");
-            Assert.Contains("  - Button \"Live Help\"", Until("form: frmMainMenu"));
+            Until("  - Button \"Pictures\"\n  - Button \"Live Help\"\n  mbrUpButton");
             Tap("Live Help");
             Tap("Yes");
             Until("It was not possible to connect you to Live Help");
@@ -250,8 +250,8 @@ namespace QuadaBex.Tests
             Tap("Back");
             Tap("Logoff");
             Tap("Expenses");
-            Assert.Contains("  - TextView \"Parking\"\n  - Button \"Enter Parking\"\n  - TextView \"Meals\"\n  - Button \"Enter Meals\"\n  - TextView \"Tolls\"",
-                Until("form: frmExpensesEntry"));
+            Until("form: frmExpensesEntry \"Expenses\"\n  mbrTopLabel TextView \"Expenses\"\n  mbrFlagIcon ImageView\n  - TextView \"Parking\"\n  - Button \"Enter Parking\"\n"
+                + "  - TextView \"Meals\"\n  - Button \"Enter Meals\"\n  - TextView \"Tolls\"");
             device.Type("Enter Parking", "12.50");
             device.Type("Enter Meals", "8");
             Until("  - Button \"8\"");
