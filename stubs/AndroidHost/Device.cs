@@ -225,6 +225,8 @@ namespace AndroidHost
                     s.Append("\n");
                 }
             }
+            lock (WindowManagerImpl.Overlays)
+                foreach (var o in WindowManagerImpl.Overlays) s.Append("overlay: " + o.GetType().Name + ((o as TextView)?.Text is string t ? " \"" + t + "\"" : "") + "\n");
             lock (DeviceHost.Toasts)
             {
                 foreach (var t in DeviceHost.Toasts.Skip(toastsSeen)) s.Append("toast: " + t + "\n");

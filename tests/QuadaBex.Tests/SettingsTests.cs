@@ -353,25 +353,32 @@ namespace QuadaBex.Tests
         }
 
         /// <summary>J59: a non-privileged user is refused without Lockdown installed, then without it as the home screen; with it home he
-        /// logs on, and the resilient lock relaunches Lockdown once another home screen is chosen.</summary>
+        /// logs on, the overlay service (started with Lockdown installed) blocks the status bar, and the resilient lock relaunches Lockdown
+        /// once another home screen is chosen.</summary>
         [Fact]
-        public void J59_LockdownRequiredForANonPrivilegedUserAndRelaunched()
+        public void J59_LockdownRequiredForANonPrivilegedUserAndEnforced()
         {
             device.Boot();
             Tap("Logon");
             Until(HostProcess.LogonScreen);
             device.PasswordLogon("tnolan", "7272", "ACMEHAUL");
             Until("mbrLabel TextView \"Logon failed. Please install and activate lockdown and retry.\"");
-            Tap("mbrButton1");
+            device.Boot(restart: true);
+            Assert.Equal("", Run("install com.NorreLio Lockdown")); // before the welcome screen, which starts the overlay service
             Until("mbrLogonButton Button \"Logon\"");
-            Assert.Equal("", Run("install com.NorreLio Lockdown"));
+            Tap("Logon");
+            Until("mbrUsernameEntryButton_Button Button \"tnolan\""); // kept from the last logon, with the company
+            device.Type("mbrPasswordEntryButton_Button", "7272");
+            Until("mbrLogonButton Button \"Logon\"");
             Tap("mbrLogonButton");
             Until("mbrLabel TextView \"Logon failed. Please activate lockdown and retry.\"");
+            Assert.DoesNotContain("overlay:", Run("screen"));
             Tap("mbrButton1");
             Until("mbrLogonButton Button \"Logon\"");
             Assert.Equal("", Run("home com.NorreLio"));
             Tap("mbrLogonButton");
             Until("mbrMoreButtonFullWidth Button \"More\"");
+            Until("overlay: ImageView");
             Run("wait 3000\nscreen");
             Assert.DoesNotContain("intent:", Run("wait 2000\nscreen")); // Lockdown home: left alone
             Assert.Equal("", Run("home com.android.launcher"));
