@@ -48,7 +48,7 @@ namespace QuadaBex.Tests
         {
             Directory.CreateDirectory(Path.Combine(ZenvitecDir, "Lockdown"));
             File.WriteAllText(Path.Combine(ZenvitecDir, "Lockdown", "CtrUnlockDuration.txt"),
-                TsPlatform.PlatformDateTime.Now().Add(new TsPlatform.PlatformTimeSpan(0, 60, 0)).TicksAsString() + "\n");
+                DateTime.Now.AddMinutes(60).Ticks + "\n"); // the device's clock (PlatformDateTime.TicksAsString)
         }
 
         /// <summary>Types the code on the unlock code keyboard.</summary>
