@@ -41,7 +41,7 @@ namespace Android.App
         /// <summary>The Java VM's version (java.vm.version): 2 and above is ART, below Dalvik.</summary>
         public static string VmVersion { get; set; } = "2.1.0";
         /// <summary>The storage card's state (Environment.ExternalStorageState): mounted until removed.</summary>
-        public static string ExternalStorageState { get; set; } = "mounted";
+        public static string ExternalStorageState { get; set; } = Android.OS.Environment.MediumMounted;
         public static event Action<Activity> CurrentActivityChanged;
         public static event Action<string> ToastShown;
 
