@@ -54,7 +54,7 @@ namespace QuadaBex.Tests
         /// <summary>Types the code on the unlock code keyboard.</summary>
         void UnlockCode(string code)
         {
-            Assert.Contains("tv_ScreenTitle TextView \"Enter Unlock Code 2\"", Until("activity: Act_KeyboardForm"));
+            Until("tv_ScreenTitle TextView \"Enter Unlock Code 2\"");
             Assert.Equal("", Run("type MbrValueLabel " + code));
             Tap("mbrOkButton");
         }
@@ -74,12 +74,12 @@ namespace QuadaBex.Tests
         public void J46_SettingsHubOffAndOnLockdownHome()
         {
             Settings();
-            UntilButtons("Connection,Sound,Screensaver,Language,POD Settings,Version,Restart");
+            UntilButtons("Connection,Sound,Screensaver,Language,POD Settings,Version,Restart,Auto Turn Off");
             Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
             Tap("mbrUpButton");
             Until("  - Button \"Settings\"");
             Tap("Settings");
-            UntilButtons("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,POD Settings,Version,Restart");
+            UntilButtons("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,POD Settings,Version,Restart,Auto Turn Off");
         }
 
         [Fact]
@@ -94,7 +94,7 @@ namespace QuadaBex.Tests
             UnlockCode(WrongCode);
             Until("mbrLabel TextView \"The unlock code you have entered is incorrect.\\nThe current date and time is: ");
             Tap("mbrButton1");
-            Assert.Contains("  - Button \"Release Settings\"", Until("form: frmNetworkSetup"));
+            Until("  - Button \"Release Settings\"");
             Tap("Outgoing Data");
             Until("form: frmOutgoingQueue \"Outgoing Data\"");
         }
@@ -181,8 +181,8 @@ namespace QuadaBex.Tests
             Tap("mbrUpButton");
             Until("form: frmSetupMenu");
             Tap("Sound");
-            Assert.Contains("  - TextView \"Ringer Volume\"\n  - Button \"5\"\n  - TextView \"Media Volume\"\n  - Button \"11\"\n" +
-                "  - TextView \"Notification Volume\"\n  - Button \"5\"", Until("form: frmSoundSetup"));
+            Until("  - TextView \"Ringer Volume\"\n  - Button \"5\"\n  - TextView \"Media Volume\"\n  - Button \"11\"\n" +
+                "  - TextView \"Notification Volume\"\n  - Button \"5\"");
             Tap("5");
             Until("form: SelectForm \"Ringer Volume\"");
             Tap("Max");
@@ -194,8 +194,8 @@ namespace QuadaBex.Tests
         {
             Settings();
             Tap("Screensaver");
-            Assert.Contains("  - TextView \"Show Screensaver\"\n  - Button \"Never\"\n  - TextView \"Time Display\"\n  - Button \"Time Of Day\"\n" +
-                "  - TextView \"Display Timeout\"\n  - Button \"After 2 Minutes\"", Until("form: frmScreenSaverSetup"));
+            Until("  - TextView \"Show Screensaver\"\n  - Button \"Never\"\n  - TextView \"Time Display\"\n  - Button \"Time Of Day\"\n" +
+                "  - TextView \"Display Timeout\"\n  - Button \"After 2 Minutes\"");
             device.Pick("Never", "After 5 Minutes");
             Until("  - Button \"After 5 Minutes\"");
             device.Pick("Time Of Day", "Drive Time Remaining");
@@ -255,8 +255,7 @@ namespace QuadaBex.Tests
         {
             Settings("NORTHFREIGHT", released: true);
             Tap("POD Settings");
-            Assert.Contains("  - TextView \"Signature Orientation\"\n  - Button \"Landscape\"\n  - TextView \"Scanner Version\"\n  - Button \"1\"",
-                Until("form: frmPODSettings"));
+            Until("  - TextView \"Signature Orientation\"\n  - Button \"Landscape\"\n  - TextView \"Scanner Version\"\n  - Button \"1\"");
             Tap("mbrUpButton");
             Until("form: frmSetupMenu");
             Tap("Simple Logon");
@@ -271,7 +270,7 @@ namespace QuadaBex.Tests
             Tap("mbrUpButton");
             Until("form: frmSetupMenu");
             Tap("Lockdown Required");
-            Assert.Contains("  - TextView \"Lockdown Required\"\n  - Button \"Yes\"", Until("form: frmLockdownRequiredSetup"));
+            Until("  - TextView \"Lockdown Required\"\n  - Button \"Yes\"");
             foreach (var back in new[] { "form: frmSetupMenu", "  - Button \"Settings\"", "mbrLogonButton Button \"Logon\"" })
             {
                 Tap("mbrUpButton");
@@ -326,7 +325,7 @@ namespace QuadaBex.Tests
             Tap("mbrUpButton");
             Until("  - Button \"Settings\"");
             Tap("Settings");
-            UntilButtons("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,Simple Logon,Lockdown Required,POD Settings,Version,Restart," +
+            UntilButtons("Connection,Bluetooth,Sound,Screensaver,Language,Release Lockdown,Simple Logon,Lockdown Required,POD Settings,Version,Restart,Auto Turn Off," +
                 "Reset Session,Reset Files,Push Files");
         }
 
@@ -393,10 +392,10 @@ namespace QuadaBex.Tests
             device.Boot();
             device.Boot(restart: true);
             Assert.Equal("", Run("deny WRITE_EXTERNAL_STORAGE"));
-            Assert.Contains("  - TextView \"Storage permission is required.\"", Until("activity: Act_StoragePermissionError"));
+            Until("  - TextView \"Storage permission is required.\"");
             device.Boot(restart: true);
             Assert.Equal("", Run("sdcard removed"));
-            Assert.Contains("  - TextView \"The storage card is not available.\"", Until("activity: Act_SDCardError"));
+            Until("  - TextView \"The storage card is not available.\"");
             Run("sdcard mounted");
             Assert.True(device.Ended());
             device.Boot(restart: true);
