@@ -351,7 +351,7 @@ namespace QuadaBex.Tests
             Until("mbrMoreButtonFullWidth Button \"More\"");
         }
 
-        /// <summary>J59: a non-privileged user is refused without Lockdown installed, then without it as the home screen; with it home he
+        /// <summary>J59: a non-privileged user is refused without Lockdown installed, then without it as the home screen; with it home she
         /// logs on, the overlay service (started with Lockdown installed) blocks the status bar, and the resilient lock relaunches Lockdown
         /// once another home screen is chosen.</summary>
         [Fact]
@@ -360,13 +360,13 @@ namespace QuadaBex.Tests
             device.Boot();
             Tap("Logon");
             Until(HostProcess.LogonScreen);
-            device.PasswordLogon("tnolan", "7272", "ACMEHAUL");
+            device.PasswordLogon("nlockhart", "7272", "ACMEHAUL");
             Until("mbrLabel TextView \"Logon failed. Please install and activate lockdown and retry.\"");
             device.Boot(restart: true);
             Assert.Equal("", Run("install com.NorreLio Lockdown")); // before the welcome screen, which starts the overlay service
             Until("mbrLogonButton Button \"Logon\"");
             Tap("Logon");
-            Until("mbrUsernameEntryButton_Button Button \"tnolan\""); // kept from the last logon, with the company
+            Until("mbrUsernameEntryButton_Button Button \"nlockhart\""); // kept from the last logon, with the company
             device.Type("mbrPasswordEntryButton_Button", "7272");
             Until("mbrLogonButton Button \"Logon\"");
             Tap("mbrLogonButton");
