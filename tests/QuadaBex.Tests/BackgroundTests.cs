@@ -59,7 +59,7 @@ namespace QuadaBex.Tests
                 Until(entry);
                 Tap(entry);
             }
-            Until("- Button \"After 60 Seconds\"");
+            Until("- TextView \"Show Screensaver\"\n  - Button \"After 60 Seconds\"");
             Tap("mbrUpButton");
             Until("form: frmSetupMenu");
             Assert.DoesNotContain("frmScreenSaver", Run("wait 45000\nscreen"));
