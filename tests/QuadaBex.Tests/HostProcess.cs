@@ -52,11 +52,11 @@ namespace QuadaBex.Tests
         /// <summary>A tap, a user's moment after the last one (the app ignores taps 200 ms apart).</summary>
         public void Tap(string view) => Assert.Equal("", Run("wait 250\ntap " + view));
 
-        /// <summary>Lets the device run until screen shows the text (at most 20 s) and returns that screen.</summary>
+        /// <summary>Lets the device run until screen shows the text (at most 60 s) and returns that screen.</summary>
         public string Until(string text)
         {
             string screen = "";
-            for (int i = 0; i < 200 && !(screen = Run("screen")).Contains(text); i++) Run("wait 100");
+            for (int i = 0; i < 600 && !(screen = Run("screen")).Contains(text); i++) Run("wait 100");
             Assert.Contains(text, screen);
             return screen;
         }

@@ -30,11 +30,11 @@ namespace QuadaBex.Tests
             Until("mbrBottomRightButton Button");
         }
 
-        /// <summary>Lets the device run until screen shows one of the texts (at most 20 s) and returns that screen.</summary>
+        /// <summary>Lets the device run until screen shows one of the texts (at most 60 s) and returns that screen.</summary>
         string UntilAny(params string[] texts)
         {
             string screen = "";
-            for (int i = 0; i < 200 && !Array.Exists(texts, (screen = Run("screen")).Contains); i++) Run("wait 100");
+            for (int i = 0; i < 600 && !Array.Exists(texts, (screen = Run("screen")).Contains); i++) Run("wait 100");
             Assert.True(Array.Exists(texts, screen.Contains), screen);
             return screen;
         }

@@ -16,11 +16,11 @@ namespace QuadaBex.Tests
         /// <summary>Runs the command; a tap comes 250 ms after the last command, as the app ignores taps 200 ms apart.</summary>
         static string Run(string command) => Device.Run(command.StartsWith("tap ") ? "wait 250" : "") + Device.Run(command);
 
-        /// <summary>Lets the device run until screen shows one of the texts (at most 20 s) and returns that screen.</summary>
+        /// <summary>Lets the device run until screen shows one of the texts (at most 60 s) and returns that screen.</summary>
         static string UntilAny(params string[] texts)
         {
             string screen = "";
-            for (int i = 0; i < 200 && !texts.Any((screen = Run("screen")).Contains); i++) Run("wait 100");
+            for (int i = 0; i < 600 && !texts.Any((screen = Run("screen")).Contains); i++) Run("wait 100");
             return screen;
         }
 

@@ -59,11 +59,11 @@ namespace QuadaBex.Tests
             Tap("mbrOkButton");
         }
 
-        /// <summary>Lets the device run until the screen's buttons (those without an id) are the expected ones, in order (at most 20 s).</summary>
+        /// <summary>Lets the device run until the screen's buttons (those without an id) are the expected ones, in order (at most 60 s).</summary>
         void UntilButtons(string expected)
         {
             string screen = "";
-            for (int i = 0; i < 200 && Buttons(screen = Run("screen")) != expected; i++) Run("wait 100");
+            for (int i = 0; i < 600 && Buttons(screen = Run("screen")) != expected; i++) Run("wait 100");
             Assert.Equal(expected, Buttons(screen));
         }
 

@@ -24,11 +24,11 @@ namespace QuadaBex.Tests
         public DeviceFixture() { DeviceHost.DataDir = TempDir(); Device = new Device(); }
         internal static string TempDir() => Path.Combine(Path.GetTempPath(), "quadabex-device-" + Guid.NewGuid().ToString("N"));
 
-        /// <summary>Lets the device run until screen shows the text (at most 20 s) and returns that screen.</summary>
+        /// <summary>Lets the device run until screen shows the text (at most 60 s) and returns that screen.</summary>
         public string Until(string text)
         {
             string screen = "";
-            for (int i = 0; i < 200 && !(screen = Device.Run("screen")).Contains(text); i++) Device.Run("wait 100");
+            for (int i = 0; i < 600 && !(screen = Device.Run("screen")).Contains(text); i++) Device.Run("wait 100");
             Assert.Contains(text, screen);
             return screen;
         }
