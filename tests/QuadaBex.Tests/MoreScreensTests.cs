@@ -286,7 +286,8 @@ namespace QuadaBex.Tests
             Assert.DoesNotContain("Site blocked", Run("screen"));
             Tap("closeButton");
             Tap("Video Clips");
-            Assert.Contains("webView WebView \"http://www.video.example/clips/today.html \"", Until("toast: Site blocked")); // cleared
+            Until("toast: Site blocked");
+            Until("webView WebView \"http://www.video.example/clips/today.html \""); // cleared
             Tap("closeButton");
             Tap("Fuel Finder");
             Until("Fuel Finder is not installed on this device. Would you like to download it from Google Play?");

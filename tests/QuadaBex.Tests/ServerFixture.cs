@@ -11,7 +11,8 @@ namespace QuadaBex.Tests
 {
     /// <summary>The server stand-in (stubs/ZenvitecServer, its sample data) on a free 127.0.0.1 port with a fresh received folder, and the
     /// app pointed at it as the README says: its default server in Legacy Mode (http), every request sent through the proxy 127.0.0.1:Port
-    /// (in-process, as HTTP_PROXY does for a fresh process). One per test class; the last one made is the one the app reaches.</summary>
+    /// (in-process, as HTTP_PROXY does for a fresh process). One per test class; the last one pointed at (PointApp) is the one the
+    /// in-process app reaches (classes run in parallel).</summary>
     public sealed class ServerFixture : IDisposable
     {
         public readonly int Port;
@@ -29,15 +30,19 @@ namespace QuadaBex.Tests
             server = Process.Start(new ProcessStartInfo("dotnet") { ArgumentList = { Path.Combine(AppContext.BaseDirectory, "ZenvitecServer.dll"), Port.ToString(),
                 "--data", Path.Combine(AppContext.BaseDirectory, "data"), "--received", Received }, RedirectStandardOutput = true });
             if (!server.StandardOutput.ReadLine().Contains("listening")) throw new InvalidOperationException("the server stand-in did not start");
-            Proxy.Address = new Uri("http://127.0.0.1:" + Port);
         }
 
-        /// <summary>No request of the test process leaves 127.0.0.1: all go to the proxy, port 9 (nothing) until a server starts.</summary>
+        /// <summary>No request of the test process leaves 127.0.0.1: all go to the proxy, port 9 (nothing) until a test points the app at a server.</summary>
         [ModuleInitializer]
         internal static void LocalOnly() => HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = Proxy.Instance;
 
-        /// <summary>Sets the app's own Legacy Mode (http) setting; call once the device is booted (its settings live on the device).</summary>
-        public void PointApp() => TelveTix.TsPersistentSettings.LegacyMode.Value = "Legacy Mode (http)";
+        /// <summary>Points the in-process app at this server: the proxy, and the app's own Legacy Mode (http) setting; call once the device is
+        /// booted (its settings live on the device).</summary>
+        public void PointApp()
+        {
+            Proxy.Address = new Uri("http://127.0.0.1:" + Port);
+            TelveTix.TsPersistentSettings.LegacyMode.Value = "Legacy Mode (http)";
+        }
 
         /// <summary>The pages received so far, in order (e.g. "LogonAndGet", "LogonReport").</summary>
         public string[] Pages() => Files().Select(f => Path.GetFileNameWithoutExtension(f).Substring(6)).ToArray();
