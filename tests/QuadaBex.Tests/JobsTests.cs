@@ -70,12 +70,21 @@ namespace QuadaBex.Tests
         /// <summary>Taps the entry and types the text on the keyboard screen.</summary>
         void Type(string entry, string text) => device.Type(entry, text);
 
+        /// <summary>Taps the entry and, once its list shows the option, picks it.</summary>
+        void Pick(string entry, string option)
+        {
+            Until(entry);
+            Tap(entry);
+            Assert.Contains("form: SelectForm", Until("  - Button \"" + option + "\"\n"));
+            Tap(option);
+        }
+
         [Fact]
         public void J11_JobListsRefreshAndTapByState()
         {
             device.LogOn("dkowalski", "3141", "ACMEHAUL");
             Tap("Jobs");
-            Assert.Contains("  - Button \"Today's Jobs\"\n  - Button \"Other Days\"\n  - Button \"Refresh Jobs\"\n  - Button \"All Jobs\"", Until("form: frmJobOptions \"Jobs\""));
+            Assert.Contains("form: frmJobOptions \"Jobs\"", Until("  - Button \"Today's Jobs\"\n  - Button \"Other Days\"\n  - Button \"Refresh Jobs\"\n  - Button \"All Jobs\""));
             Tap("Refresh Jobs");
             Until("mbrLabel TextView \"Jobs have been refreshed\"");
             Assert.Contains("DK=ACMEHAUL&V=1.0.0A&UK=1001", server.Request("GetAssignedLegs"));
@@ -84,7 +93,7 @@ namespace QuadaBex.Tests
             Tap("Other Days");
             Until("form: frmJobDayList \"Other Days\"");
             Tap(DateTime.Today.AddDays(1).DayOfWeek.ToString() + " " + DateTime.Today.AddDays(1).Day + Ordinal(DateTime.Today.AddDays(1).Day));
-            Assert.Contains("  - Button \"Depot\"\n  - Button \"Kilnworth\"\n", Until("form: frmJobList"));
+            Assert.Contains("form: frmJobList", Until("  - Button \"Depot\"\n  - Button \"Kilnworth\"\n"));
             Tap("mbrUpButton");
             Until("form: frmJobDayList");
             Tap("mbrUpButton");
@@ -136,11 +145,11 @@ namespace QuadaBex.Tests
         {
             device.Boot();
             Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9002");
-            Assert.Contains("  - Button \"Hub\"\n  - Button \"Bakery\"\n  - Button \"Hub Yard\"\n  - Button \"Port\"\n  mbrUpButton Button \"Back\"",
-                Until("form: frmSimpleJobList \"Jobs\""));
+            Assert.Contains("form: frmSimpleJobList \"Jobs\"",
+                Until("  - Button \"Hub\"\n  - Button \"Bakery\"\n  - Button \"Hub Yard\"\n  - Button \"Port\"\n  mbrUpButton Button \"Back\""));
             Assert.Contains("b=rmorgan&c=8080", server.Request("LogonAndGet"));
             Tap("Bakery");
-            Assert.Contains("  mbrPreJobChecksButton Button \"Pre-Job Checks\"\n", Until("form: frmJobDetails \"Bakery\""));
+            Assert.Contains("form: frmJobDetails \"Bakery\"", Until("  mbrPreJobChecksButton Button \"Pre-Job Checks\"\n"));
             Tap("mbrUpButton");
             Until("form: frmSimpleJobList");
             Tap("Hub Yard");
@@ -153,8 +162,8 @@ namespace QuadaBex.Tests
             Tap("Hub Yard");
             Until("  - Button \"Details\"\n  - Button \"CTN & Seal\"");
             Tap("CTN & Seal");
-            Assert.Contains("  - Button \"Enter Container Number\"\n  - TextView \"Seal Number\"\n  - Button \"Enter Seal Number\"\n  - Button \"OK\"",
-                Until("form: frmContainerAndSeal \"Container & Seal Numbers\""));
+            Assert.Contains("form: frmContainerAndSeal \"Container & Seal Numbers\"",
+                Until("  - Button \"Enter Container Number\"\n  - TextView \"Seal Number\"\n  - Button \"Enter Seal Number\"\n  - Button \"OK\""));
             Tap("mbrUpButton");
             Until("form: frmOnSite \"Hub Yard\"");
             Tap("mbrUpButton");
@@ -192,7 +201,7 @@ namespace QuadaBex.Tests
             Assert.Contains("mbrTimeOnSite_v2LLegend TextView \"Time On Site\"", onSite);
             Assert.Contains("  mbrStatus_Label TextView \"Status\"\n  mbrStatus_Button Button \"Collected OK\"", onSite);
             ReceivedWith("UpdateLegReport", "LegKey=10002&StartOnSiteTimestamp=6");
-            device.Pick("mbrStatus_Button", "Part load");
+            Pick("mbrStatus_Button", "Part load");
             Until("mbrStatus_Button Button \"Part load\"");
             Type("mbrContainerNumber_Button", new string('L', 51));
             Until("mbrLabel TextView \"Load field is limited to 50 characters\"");
@@ -214,7 +223,7 @@ namespace QuadaBex.Tests
             Tap("Hub");
             Until("  - Button \"Details\"");
             Tap("Details");
-            Assert.Contains("  mbrTrailerEntryLabel TextView \"Trailer\"\n  mbrTrailerEntryButton Button \"Enter Trailer\"\n", Until("form: frmOnSite \"Hub\""));
+            Assert.Contains("  mbrTrailerEntryLabel TextView \"Trailer\"\n  mbrTrailerEntryButton Button \"Enter Trailer\"\n", Until("activity: Act_OnSite\nform: frmOnSite \"Hub\""));
             Tap("mbrOptionsButton");
             Until("  - Button \"Error\"");
             Tap("Error");
@@ -222,12 +231,13 @@ namespace QuadaBex.Tests
             Tap("New");
             Until("form: SelectForm \"Error for\"");
             Tap("Yeast 4 boxes");
-            string errorDetails = Until("form: frmErrorDetails \"Error Details\"");
+            string errorDetails = Until("  - Button \"Enter Urgency\"\n");
+            Assert.Contains("form: frmErrorDetails \"Error Details\"", errorDetails);
             Assert.DoesNotContain("Button \"OK\"", errorDetails);
             Type("Enter Quantity", "2");
-            device.Pick("Enter Error type", "Missing");
+            Pick("Enter Error type", "Missing");
             Assert.DoesNotContain("Button \"OK\"", Until("  - Button \"Missing\""));
-            device.Pick("Enter Urgency", "High");
+            Pick("Enter Urgency", "High");
             Until("  - Button \"High\"\n  - Button \"OK\"");
             Tap("OK");
             Until("form: frmOnSite \"Hub\"");
@@ -246,7 +256,7 @@ namespace QuadaBex.Tests
             Until("mbrLabel TextView \"You must enter a Reason for the delay\"");
             Tap("OK");
             Until("form: frmDelayAdvice");
-            device.Pick("Enter Reason", "Paperwork");
+            Pick("Enter Reason", "Paperwork");
             Until("  - Button \"Paperwork\"");
             Tap("mbrUpButton");
             Until("Are you sure you want to back out without sending the Delay Advice?");
@@ -295,7 +305,7 @@ namespace QuadaBex.Tests
             Until("mbrLabel TextView \"You must enter Reason 1\"");
             Tap("OK");
             Until("form: frmLateAdvice");
-            device.Pick("Enter Reason 1", "Traffic");
+            Pick("Enter Reason 1", "Traffic");
             Until("  - Button \"Traffic\"");
             Tap("Send Late Advice");
             Until("mbrLabel TextView \"Late Advice has been sent\"");
@@ -324,8 +334,8 @@ namespace QuadaBex.Tests
             Tap("Riverside");
             Until("form: frmJobDetails \"Riverside\"");
             Tap("mbrAddressButton");
-            Assert.Contains("mbrAddress TextView \"Riverside Foods\\n4 Mill Wharf\\nRiverford\\nRV1 4AB   \\n\\nContact:\\nSam Reed\\n\\nTel:\\n01632960441\\n07700900441\"",
-                Until("form: frmJobAddress \"Address\""));
+            Assert.Contains("form: frmJobAddress \"Address\"",
+                Until("mbrAddress TextView \"Riverside Foods\\n4 Mill Wharf\\nRiverford\\nRV1 4AB   \\n\\nContact:\\nSam Reed\\n\\nTel:\\n01632960441\\n07700900441\""));
             Tap("mbrDial");
             Until("  - Button \"07700900441\"");
             Tap("07700900441");
