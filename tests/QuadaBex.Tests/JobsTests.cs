@@ -17,7 +17,13 @@ namespace QuadaBex.Tests
         public void Dispose() => device.Dispose();
 
         string Run(string command) => device.Run(command);
-        void Tap(string view) => device.Tap(view);
+        /// <summary>A tap, a user's moment after the last one, once the view is shown (at most 20 s).</summary>
+        void Tap(string view)
+        {
+            string output = "";
+            for (int i = 0; i < 80 && (output = Run("wait 250\ntap " + view)).StartsWith("no view "); i++) { }
+            Assert.Equal("", output);
+        }
         string Until(string text) => device.Until(text);
 
         /// <summary>dkowalski logs on and opens Today's Jobs.</summary>
