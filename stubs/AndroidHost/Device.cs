@@ -235,14 +235,17 @@ namespace AndroidHost
                 if (window != DeviceHost.CurrentActivity?.Window.DecorView) s.Append("dialog:\n");
                 foreach (var v in Shown(window))
                 {
-                    string id = IdName(v), text = (v as TextView)?.Text;
-                    if ((id == null && string.IsNullOrEmpty(text)) || (v is ViewGroup && !(v is AdapterView))) continue;
+                    string id = IdName(v), text = (v as TextView)?.Text
+                        ?? (v is Android.Webkit.WebView web ? web.Url + " " + Regex.Replace(Regex.Replace(web.PageContent ?? "", "<[^>]*>", " "), @"\s+", " ").Trim() : null);
+                    if ((id == null && string.IsNullOrEmpty(text)) || (v is ViewGroup && !(v is AdapterView) && !(v is Android.Webkit.WebView))) continue;
                     s.Append("  " + (id ?? "-") + " " + v.GetType().Name + (text != null ? " \"" + text.Replace("\n", "\\n") + "\"" : ""));
                     if (!v.Enabled) s.Append(" disabled");
                     if (v is CompoundButton c) s.Append(c.Checked ? " checked" : " unchecked");
                     s.Append("\n");
                 }
             }
+            lock (WindowManagerImpl.Overlays)
+                foreach (var o in WindowManagerImpl.Overlays) s.Append("overlay: " + o.GetType().Name + ((o as TextView)?.Text is string t ? " \"" + t + "\"" : "") + "\n");
             lock (DeviceHost.Toasts)
             {
                 foreach (var t in DeviceHost.Toasts.Skip(toastsSeen)) s.Append("toast: " + t + "\n");
