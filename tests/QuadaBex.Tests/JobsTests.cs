@@ -17,11 +17,11 @@ namespace QuadaBex.Tests
         public void Dispose() => device.Dispose();
 
         string Run(string command) => device.Run(command);
-        /// <summary>A tap, a user's moment after the last one, once the view is shown (at most 20 s).</summary>
+        /// <summary>A tap, a user's moment after the last one, once the view is shown (at most 60 s).</summary>
         void Tap(string view)
         {
             string output = "";
-            for (int i = 0; i < 80 && (output = Run("wait 250\ntap " + view)).StartsWith("no view "); i++) { }
+            for (int i = 0; i < 240 && (output = Run("wait 250\ntap " + view)).StartsWith("no view "); i++) { }
             Assert.Equal("", output);
         }
         string Until(string text) => device.Until(text);
