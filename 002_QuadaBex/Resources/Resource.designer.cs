@@ -120,6 +120,9 @@ namespace com.QuadaBex
             public const int mbrBulkOdometer_Label = 0x7f030031;
             public const int mbrButton1 = 0x7f030032;
             public const int mbrButton2 = 0x7f030033;
+            public const int mbrCabEntryButton_Button = 0x7f032000;
+            public const int mbrCabEntryButton_Container = 0x7f032001;
+            public const int mbrCabEntryButton_Label = 0x7f032002;
             public const int mbrCallButton = 0x7f030034;
             public const int mbrCenterLabel = 0x7f030035;
             public const int mbrChange_Button = 0x7f031016;
@@ -306,6 +309,9 @@ namespace com.QuadaBex
             public const int mbrTotalWorkClock = 0x7f03300c;
             public const int mbrTotalWorkLabel = 0x7f03300d;
             public const int mbrTrailerEntryButton = 0x7f0300c9;
+            public const int mbrTrailerEntryButton_Button = 0x7f032003;
+            public const int mbrTrailerEntryButton_Container = 0x7f032004;
+            public const int mbrTrailerEntryButton_Label = 0x7f032005;
             public const int mbrTrailerEntryLabel = 0x7f0300ca;
             public const int mbrTurnOffButton = 0x7f0300cb;
             public const int mbrUpButton = 0x7f0300cc;
@@ -392,6 +398,7 @@ namespace com.QuadaBex
             public const int Act_Alert = 0x7f040001;
             public const int Act_BluetoothSetup = 0x7f040002;
             public const int Act_CompletedJobDetails = 0x7f041000;
+            public const int Act_CompletionCheckStart = 0x7f042000;
             public const int Act_DataUsage = 0x7f040003;
             public const int Act_DateEntry = 0x7f040004;
             public const int Act_Disclaimer = 0x7f040005;
