@@ -168,7 +168,9 @@ namespace QuadaBex.Tests
             Until("form: frmOnSite \"Mill Yard\"");
             Complete("Mill Yard");
             Until("form: frmJobList");
-            Assert.Matches("&startBarcodes=[^&]*2/" + Label(2, "880123") + "/", device.Received("UpdateLegReport", "LegKey=11003&"));
+            string report = device.Received("UpdateLegReport", "&StartCompleteTimestamp=6");
+            Assert.Contains("LegKey=11003&", report);
+            Assert.Matches("&startBarcodes=[^&]*2/" + Label(2, "880123") + "/", report);
         }
     
 
@@ -199,6 +201,42 @@ namespace QuadaBex.Tests
             Until("Button \"" + job + "\"");
             Tap(job);
             Until("mbrOnSiteButton Button \"On Site\"");
+        }
+
+        /// <summary>J22: a job with completion checks: after the confirm the vehicle details (OK once both are in), the check list, the
+        /// declaration and the driver's signature; ReportVehicleCheck names the leg, then the completion leg report goes.</summary>
+        [Fact]
+        public void J22_CompletionChecksBeforeTheLegReport()
+        {
+            JobDetails("Canal Store");
+            Tap("On Site");
+            Until("Please confirm that you are definitely on site at Canal Store");
+            Tap("mbrButton2");
+            Until("form: frmOnSite \"Canal Store\"");
+            Tap("Complete");
+            Until("Please confirm that you are definitely complete at Canal Store");
+            Tap("mbrButton2");
+            Until("mbrCabEntryButton_Button Button \"Enter Registration\"");
+            device.Type("mbrCabEntryButton_Button", "SP19VAN");
+            device.Pick("mbrTrailerEntryButton_Button", "NONE");
+            Until("mbrOkButton Button \"OK\"");
+            Tap("mbrOkButton");
+            Until("  - Button \"Load area\"");
+            Tap("Load area");
+            Until("  - Button \"Defect\"\n  - Button \"OK\"");
+            Tap("OK");
+            Until("I confirm that all required vehicle checks have been performed");
+            Tap("Confirm");
+            Until("Is the vehicle safe and roadworthy?");
+            Tap("Yes");
+            Until("  - Button \"Paz Navarro\"\n  - Button \"Sign\"");
+            Tap("Sign");
+            Until("mbrSignature SignaturePadView");
+            Assert.Equal("", Run("draw mbrSignature 20,40 60,80 100,40 140,80"));
+            Tap("mbrOkButton");
+            Until("form: frmJobList");
+            Assert.Contains("&Cab=SP19VAN&Trailer=NONE&", device.Received("ReportVehicleCheck", "&LegID=11009&"));
+            Assert.Contains("LegKey=11009&", device.Received("UpdateLegReport", "&StartCompleteTimestamp=6"));
         }
 
         /// <summary>J26: Navigate with no maps app says so; with Google Maps installed it sends the google.navigation: intent; on a ZenmeFen
