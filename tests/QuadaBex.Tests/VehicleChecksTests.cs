@@ -74,6 +74,19 @@ namespace QuadaBex.Tests
             return Step(option, then ?? "  - Button \"" + category + "\"");
         }
 
+        /// <summary>From the More menu (logged on) or the welcome screen's Options: Settings, Connection, Outgoing Data sends the queue
+        /// now; then back where it started.</summary>
+        void SendNow(bool loggedOn = true)
+        {
+            Step(loggedOn ? "Settings" : "Options", loggedOn ? "form: frmSetupMenu" : "Button \"Settings\"");
+            if (!loggedOn) Step("Settings", "form: frmSetupMenu");
+            Step("Connection", "form: frmNetworkSetup");
+            Step("Outgoing Data", "mbrMessage TextView \"Queue empty\"");
+            Step("mbrExitButton", "form: frmNetworkSetup");
+            Step("mbrUpButton", "form: frmSetupMenu");
+            Step("mbrUpButton", loggedOn ? "form: frmMainMenuMore" : "form: ");
+        }
+
         /// <summary>The declaration confirmed, roadworthy or not, and the driver's signature drawn.</summary>
         void Declare(bool roadworthy = true)
         {
@@ -101,7 +114,7 @@ namespace QuadaBex.Tests
             Step("Accept", "form: RegulationForm \"Working Time Declaration\"");
             Step("mbrButton2", "form: frmCheckStart");
             VehicleDetails("45120");
-            Assert.Contains("Please enter the cab registration.", Step("OkButton", "form: MessageForm"));
+            Step("OkButton", "Please enter the cab registration.");
             Step("mbrButton1", "form: frmCheckStart");
             Registration("NF19VAN");
             Assert.Contains("  - Button \"Bodywork\"\n  - Button \"Load area\"", Step("OkButton", "form: frmCheckList \"Vehicle Checks\""));
@@ -109,11 +122,11 @@ namespace QuadaBex.Tests
             Answer("Load area", "OK", "I confirm that all required");
             Declare();
             Assert.Contains("mbrMenuOption0 Button \"Jobs\"", Until("form: frmMainMenu \"Zenvitec\""));
+            Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
+            SendNow();
             string report = Received("LogonReport", "DK=NORTHFREIGHT&");
             Assert.Contains("&LogonOdometer=45120&", report);
             Assert.Contains("&Cab=NF19VAN&Trailer=NONE&SignatureApiStatus=1&Summary=Nil%20Defects%20Observed&Results=O-O&Roadworthy=True&", report);
-
-            Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
             Step("Vehicle Checks", "form: frmCheckOptions");
             Step("Perform Checks", "form: frmCheckStart");
             Registration("NF19VAN");
@@ -132,6 +145,8 @@ namespace QuadaBex.Tests
             Answer("Load area", "OK", "I confirm that all required");
             Declare();
             Until("form: frmCheckOptions");
+            Step("mbrUpButton", "form: frmMainMenuMore");
+            SendNow();
             Assert.Contains("&Cab=NF19VAN&Trailer=NONE&SignatureApiStatus=1&Summary=1%20Defect%20Observed&Results=D-O&Roadworthy=True&LegID=-1&Action=Check%20Types/Van/&",
                 Received("ReportVehicleCheck", "Action=Check%20Types/Van/"));
             Assert.Contains("&Cab=NF19VAN&Trailer=&Category=Bodywork&SubCategory=Mirrors&OpSecCond=Condition&", Received("ReportVehicleDefect", "DK=NORTHFREIGHT"));
@@ -145,7 +160,7 @@ namespace QuadaBex.Tests
             Logon("rcollins", "3141", "KESTREL");
             VehicleDetails("88000");
             Registration("KT21AB");
-            Assert.Contains("Please follow the pattern LLNNLLL 'N' for Number 'L' for letter", Step("OkButton", "form: MessageForm"));
+            Step("OkButton", "Please follow the pattern LLNNLLL 'N' for Number 'L' for letter");
             Step("mbrButton1", "form: frmCheckStart");
             Registration("KT21ABC");
             Step("OkButton", "form: frmCheckList");
@@ -177,6 +192,7 @@ namespace QuadaBex.Tests
             Type("Pressure", "12", "I confirm that all required");
             Declare(false);
             Assert.Contains("mbrLogonButton Button \"Logon\"", Until("activity: Act_Top"));
+            SendNow(false);
             string report = Received("LogonReport", "DK=KESTREL&V=1.0.0A&UK=1201&");
             Assert.Matches("&Cab=KT21ABC&Trailer=NONE&SignatureApiStatus=1&Summary=1%20Defect%20Observed&Results=D-O-3-Y-S4471-Empty%20run-Half-Y-\\d\\d:\\d\\d-"
                 + "~VehiclePhoto_1201_\\d+_\\d+\\.jpg-\\(Pressure%20:%2012\\)&Roadworthy=False&", report);
@@ -194,14 +210,14 @@ namespace QuadaBex.Tests
             Assert.Contains("  - Button \"Valves\"\n  - Button \"Hoses\"\n  - Button \"Earthing\"", Step("OkButton", "form: frmCheckList"));
             Assert.Contains("  - Button \"Outlet valve\"", Answer("Valves", "Defect", "activity: Act_NewOrExistingDefect"));
             Step("mbrNewDefectButton", "form: frmEnterNewDefect");
-            Assert.Contains("Please enter the defect category, type and location", Step("Send Defect Report", "form: MessageForm"));
+            Step("Send Defect Report", "Please enter the defect category, type and location");
             Step("mbrButton1", "form: frmEnterNewDefect");
             Step("Enter Sub Category", "form: SelectForm \"Sub Category\"");
             Step("Foot valve", "form: frmEnterNewDefect");
             Step("Enter Type", "form: SelectForm \"Type\"");
             Step("Security", "form: frmEnterNewDefect");
             Type("Enter Notes", "Handle loose", "Button \"Handle loose\"");
-            Assert.Contains("A photo of the defect is required.", Step("Send Defect Report", "form: MessageForm"));
+            Step("Send Defect Report", "A photo of the defect is required.");
             Step("mbrButton1", "form: frmEnterNewDefect");
             Step("Attach Picture", "form: frmPictureOptions");
             Step("Take New Picture", "form: frmPictureOptions");
@@ -214,6 +230,8 @@ namespace QuadaBex.Tests
             Step("mbrYesButton", "I confirm that all required");
             Declare();
             Until("form: frmMainMenu \"Zenvitec\"");
+            Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
+            SendNow();
             Assert.Contains("&Cab=KT68TNK&Trailer=&Category=Valves&SubCategory=Foot%20valve&OpSecCond=Security&Summary=Handle%20loose&PictureUID=KESTREL1202",
                 Received("ReportVehicleDefect", "Cab=KT68TNK&"));
             Assert.Contains("&Cab=KT68TNK&Trailer=NONE&Category=Earthing&", Received("ReportVehicleOK", "Cab=KT68TNK&"));
@@ -248,6 +266,12 @@ namespace QuadaBex.Tests
             Assert.DoesNotContain("Kestrel Night Desk", Step("Contact List", "form: frmContactList"));
             Step("Kestrel Yard", "form: frmContact");
             Type("Send Email", "Valve report", "Message has been sent");
+            Step("mbrButton2", "form: frmContactList");
+            Step("mbrUpButton", "form: frmContactOptions");
+            Step("mbrUpButton", "form: frmChecksView");
+            Step("mbrUpButton", "form: frmCheckOptions");
+            Step("mbrUpButton", "form: frmMainMenuMore");
+            SendNow();
             Assert.Matches("&EmailAddress=yard@kestrel.example&messageInfo=Message%20from%20Noel%20Webb&MessageText=Valve%20report:CI:1202-\\d+&",
                 Received("SendOutgoingMessage", "UK=1202&"));
         }
@@ -260,7 +284,7 @@ namespace QuadaBex.Tests
             Logon("jmarsh", "1732", "KESTREL");
             Until("form: frmMainMenu \"Zenvitec\"");
             Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
-            Assert.Contains("  - Button \"Trailer\"\n  - Button \"Forklift\"", Step("Equipment Checks", "form: frmEquipmentChecks"));
+            Step("Equipment Checks", "form: frmEquipmentChecks \"Equipment Checks\"\n  mbrTopLabel TextView \"Equipment Checks\"\n  mbrFlagIcon ImageView\n  - Button \"Trailer\"\n  - Button \"Forklift\"");
             Step("Forklift", "form: frmCheckList");
             Answer("Forks", "OK");
             Answer("Mast", "OK");
@@ -268,19 +292,20 @@ namespace QuadaBex.Tests
             Declare();
             Until("form: frmEquipmentChecks");
             Step("mbrUpButton", "form: frmMainMenuMore");
+            SendNow();
+            Assert.Contains("&Summary=Nil%20Defects%20Observed&Results=O-O-O&Roadworthy=True&LegID=-1&Action=Equipment*Forklift*&",
+                Received("ReportVehicleCheck", "UK=1204&"));
             Step("Vehicle Checks", "form: frmCheckOptions");
             Step("View Last Checks", "form: frmChecksView");
             Step("Send Report", "form: frmContactOptions");
             Step("Contact List", "form: frmContactList");
             Step("Kestrel Yard", "form: frmContact");
-            Assert.Contains("Please complete a check before attempting to send a report.", Step("Send Email", "form: MessageForm"));
-            Assert.Contains("&Summary=Nil%20Defects%20Observed&Results=O-O-O&Roadworthy=True&LegID=-1&Action=Equipment*Forklift*&",
-                Received("ReportVehicleCheck", "UK=1204&"));
+            Step("Send Email", "Please complete a check before attempting to send a report.");
 
             Logon("dmoss", "1414", "ACMEHAUL");
             Until("form: frmMainMenu \"Zenvitec\"");
             Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
-            Assert.Contains("No equipment checks have been setup for your company", Step("Equipment Checks", "form: MessageForm"));
+            Step("Equipment Checks", "No equipment checks have been setup for your company");
         }
 
         /// <summary>J33 (and J28's logoff folder): fuel entry's litre limit and precise-entry rule, Clear, the logoff prompt for unentered
@@ -294,12 +319,12 @@ namespace QuadaBex.Tests
             Step("mbrMoreButtonFullWidth", "form: frmMainMenuMore");
             Assert.Contains("mbrPumpFuel_Label TextView \"Diesel\"", Step("Fuel Entry", "activity: Act_FuelEntry"));
             Type("mbrPumpFuel_Button", "1500", "mbrPumpFuel_Button Button \"1500\"");
-            Assert.Contains("Diesel value must be 1200 litres or less", Step("mbrUpButton", "form: MessageForm"));
+            Step("mbrUpButton", "Diesel value must be 1200 litres or less");
             Step("mbrButton2", "You must enter an odometer value for Diesel");
             Step("mbrButton2", "activity: Act_FuelEntry");
             Type("mbrPumpFuel_Button", "85", "mbrPumpFuel_Button Button \"85\"");
             Type("mbrPumpOdometer_Button", "30050", "mbrPumpOdometer_Button Button \"30050\"");
-            Assert.Contains("Diesel must be entered exactly as displayed on the pump, to the decimal.", Step("mbrUpButton", "form: MessageForm"));
+            Step("mbrUpButton", "Diesel must be entered exactly as displayed on the pump, to the decimal.");
             Step("mbrButton2", "activity: Act_FuelEntry");
             Type("mbrPumpFuel_Button", "85.40", "mbrPumpFuel_Button Button \"85.40\"");
             Type("mbrBulkFuel_Button", "200.5", "mbrBulkFuel_Button Button \"200.5\"");
@@ -324,7 +349,7 @@ namespace QuadaBex.Tests
         }
 
         /// <summary>J34: Start Rest from More (the tacho switch prompt), the Rest screen with its clocks, its Options menu (View Jobs),
-        /// Return to Work.</summary>
+        /// Return to Work; a job's Tacho button (frmTachoMode), Start POA and back to the job.</summary>
         [Fact]
         public void J34_RestScreenOptionsAndReturnToWork()
         {
@@ -341,6 +366,16 @@ namespace QuadaBex.Tests
             Step("mbrBackButtonHalfWidth", "form: frmRestPOA");
             Step("mbrWorkButton", "Please ensure that Work is selected on the Tacho Mode Switch");
             Step("mbrButton2", "form: frmMainMenuMore");
+
+            Step("mbrUpButton", "form: frmMainMenu");
+            Step("Jobs", "form: frmJobOptions");
+            Step("Today's Jobs", "form: frmJobList");
+            Step("Quarry", "form: frmJobDetails \"Quarry\"");
+            Assert.Contains("  - Button \"Start Rest\"\n  - Button \"Start POA\"", Step("mbrTachoButton", "form: frmTachoMode \"Tacho\""));
+            Step("Start POA", "Please ensure that POA is selected on the Tacho Mode Switch");
+            Assert.Contains("mbrTotalPOALabel ImageView", Step("mbrButton2", "form: frmRestPOA \"POA\""));
+            Step("mbrWorkButton", "Please ensure that Work is selected on the Tacho Mode Switch");
+            Step("mbrButton2", "form: frmJobDetails \"Quarry\"");
         }
     }
 }
