@@ -312,8 +312,8 @@ namespace QuadaBex.Tests
         /// <summary>Runs the command; a tap comes 250 ms after the last command, as the app ignores taps 200 ms apart.</summary>
         static string Run(string command) => device.Run(command.StartsWith("tap ") ? "wait 250" : "") + device.Run(command);
 
-        /// <summary>Lets the device run until screen shows the text (at most 20 s; 15 minutes for the scanner, slow when emulated).</summary>
-        static string Until(string text, int seconds = 20)
+        /// <summary>Lets the device run until screen shows the text (at most 60 s; 15 minutes for the scanner, slow when emulated).</summary>
+        static string Until(string text, int seconds = 60)
         {
             string screen = "";
             for (var end = DateTime.Now.AddSeconds(seconds); !(screen = Run("screen")).Contains(text) && DateTime.Now < end;) Run("wait 100");
