@@ -62,7 +62,8 @@ namespace QuadaBex.Tests
             TapShown("New Messages");
             Assert.Contains("Button \"Call the office when you reach Northport\"", Until("Button \"Yard gate is open\""));
             Tap("Call the office when you reach Northport");
-            Assert.Contains("mbrTopLabel TextView \"Message from traffic@acmehaul.example\"", Until("form: frmMessage \"Message\""));
+            Until("form: frmMessage \"Message\"");
+            Until("mbrTopLabel TextView \"Message from traffic@acmehaul.example\"");
             Tap("Options");
             TapShown("Reply");
             Keyboard("On my way now");

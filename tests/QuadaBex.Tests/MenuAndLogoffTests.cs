@@ -113,6 +113,7 @@ namespace QuadaBex.Tests
             Assert.Contains("mbrMessage TextView \"Please leave the device switched on whilst outgoing data is being sent.\"", queue);
             Assert.Matches("  mbrTotalItemsLabel TextView \"Queue size: [12]\"\n  mbrSentItemsLabel TextView \"Sent: 0\"\n  mbrExitButton Button \"Logon\"\n", queue);
             using var back = new ServerFixture(); // the server is back
+            back.PointApp();
             Run("tap mbrExitButton");
             Until("mbrOptionsButton Button \"Options\"");
             Run("tap Options");

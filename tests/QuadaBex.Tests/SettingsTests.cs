@@ -99,36 +99,6 @@ namespace QuadaBex.Tests
             Until("form: frmOutgoingQueue \"Outgoing Data\"");
         }
 
-        /// <summary>J47 behind the code: the form as ReleaseLockDownButton_Click's success branch redraws it (Panel cleared,
-        /// addScreenButtons(false)); the Debug Server entry's normalisation to http://.</summary>
-        [Fact]
-        public void J47_ReleasedConnectionSettingsAndDebugServerNormalisation()
-        {
-            var form = new frmNetworkSetup(null);
-            form.Panel.Clear();
-            typeof(frmNetworkSetup).GetMethod("addScreenButtons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(form, new object[] { false });
-            var objects = form.Panel.GetObjects().Cast<TsObject>().ToList();
-            Assert.Equal("server,NP Server,NP Modules,Company,outgoingDataButton,Ghost Mode,Change Background colour GM,Debug Server,Toggle Legacy Mode",
-                string.Join(",", objects.Where(o => o.Name != "mbrDebugServerReset" && o.Name != "mbrNPServerReset").Select(o => o.Name)));
-            Assert.IsType<TsEntryButton>(objects[0]);
-            Assert.IsType<TsEntryButton>(objects[3]);
-            var debugServer = (TsEntryButton)objects.Single(o => o.Name == "Debug Server");
-            string kept = TsPersistentSettings.DebugServer.Value;
-            try
-            {
-                foreach (var (typed, kept2) in new[] { ("devbox:8080/", "http://devbox:8080/"), ("http:dev.example/", "http://dev.example/"),
-                    ("httpdev.example", "http://dev.example"), ("HTTP://Dev.example", "HTTP://Dev.example") })
-                {
-                    object value = typed;
-                    debugServer.ValueChanged.Fire(ref value);
-                    Assert.Equal(kept2, value);
-                    Assert.Equal(kept2, TsPersistentSettings.DebugServer.Value);
-                }
-            }
-            finally { TsPersistentSettings.DebugServer.Value = kept; }
-        }
-
         [Fact]
         public void J53_VersionPushFilesRestartAndResetSession()
         {
@@ -400,6 +370,42 @@ namespace QuadaBex.Tests
             Assert.True(device.Ended());
             device.Boot(restart: true);
             Until("activity: Act_Top");
+        }
+    }
+
+    /// <summary>J47 behind the unlock code, on the core form in the test process: in the "Device" collection, as it sets the in-process app's
+    /// settings.</summary>
+    [Collection("Device")]
+    public sealed class ReleasedSettingsTests
+    {
+        /// <summary>J47 behind the code: the form as ReleaseLockDownButton_Click's success branch redraws it (Panel cleared,
+        /// addScreenButtons(false)); the Debug Server entry's normalisation to http://.</summary>
+        [Fact]
+        public void J47_ReleasedConnectionSettingsAndDebugServerNormalisation()
+        {
+            var form = new frmNetworkSetup(null);
+            form.Panel.Clear();
+            typeof(frmNetworkSetup).GetMethod("addScreenButtons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(form, new object[] { false });
+            var objects = form.Panel.GetObjects().Cast<TsObject>().ToList();
+            Assert.Equal("server,NP Server,NP Modules,Company,outgoingDataButton,Ghost Mode,Change Background colour GM,Debug Server,Toggle Legacy Mode",
+                string.Join(",", objects.Where(o => o.Name != "mbrDebugServerReset" && o.Name != "mbrNPServerReset").Select(o => o.Name)));
+            Assert.IsType<TsEntryButton>(objects[0]);
+            Assert.IsType<TsEntryButton>(objects[3]);
+            var debugServer = (TsEntryButton)objects.Single(o => o.Name == "Debug Server");
+            string kept = TsPersistentSettings.DebugServer.Value;
+            try
+            {
+                foreach (var (typed, kept2) in new[] { ("devbox:8080/", "http://devbox:8080/"), ("http:dev.example/", "http://dev.example/"),
+                    ("httpdev.example", "http://dev.example"), ("HTTP://Dev.example", "HTTP://Dev.example") })
+                {
+                    object value = typed;
+                    debugServer.ValueChanged.Fire(ref value);
+                    Assert.Equal(kept2, value);
+                    Assert.Equal(kept2, TsPersistentSettings.DebugServer.Value);
+                }
+            }
+            finally { TsPersistentSettings.DebugServer.Value = kept; }
         }
     }
 }
