@@ -334,6 +334,8 @@ namespace QuadaBex.Tests
             Android.App.DeviceHost.CameraImage = picture;
             device ??= new AndroidHost.Device();
             server.PointApp();
+            foreach (string left in new TsPlatform.PlatformDirectory(TelveTix.frmOnSite.ScannedDocumentsPath).GetFilesWithExtension("*.jpg"))
+                new TsPlatform.PlatformFile(left).Delete(); // no scan left waiting by an earlier scanner test (it would go with this job)
             if (TelveTix.TsForm.TopLevelForm == null) Until("form: frmTop");
             TelveTix.TsForm.TopLevelForm.Show();
             Until("activity: Act_Top");
