@@ -24,13 +24,7 @@ namespace QuadaBex.Tests
         /// <summary>kdrake logs on; Jobs, Today's Jobs, the job, On Site, confirmed: the on-site screen.</summary>
         string OnSite(string job)
         {
-            device.LogOn("kdrake", "2580", "ACMEHAUL");
-            Tap("Jobs");
-            Until("form: frmJobOptions");
-            Tap("Today's Jobs");
-            Until("Button \"" + job + "\"");
-            Tap(job);
-            Until("mbrOnSiteButton Button \"On Site\"");
+            JobDetails(job, "kdrake", "2580", "ACMEHAUL");
             Tap("On Site");
             Until("Please confirm that you are definitely on site at " + job);
             Tap("mbrButton2");
@@ -191,10 +185,10 @@ namespace QuadaBex.Tests
             Until("  - Button \"2 - 5012345678917\"");
         }
 
-        /// <summary>pnavarro (SWIFTPARCEL) logs on; Jobs, Today's Jobs, the job: its details.</summary>
-        void JobDetails(string job)
+        /// <summary>The user (pnavarro of SWIFTPARCEL unless named) logs on; Jobs, Today's Jobs, the job: its details.</summary>
+        void JobDetails(string job, string user = "pnavarro", string password = "9753", string company = "SWIFTPARCEL")
         {
-            device.LogOn("pnavarro", "9753", "SWIFTPARCEL");
+            device.LogOn(user, password, company);
             Tap("Jobs");
             Until("form: frmJobOptions");
             Tap("Today's Jobs");
