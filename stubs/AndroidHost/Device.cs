@@ -246,6 +246,7 @@ namespace AndroidHost
             }
             lock (WindowManagerImpl.Overlays)
                 foreach (var o in WindowManagerImpl.Overlays) s.Append("overlay: " + o.GetType().Name + ((o as TextView)?.Text is string t ? " \"" + t + "\"" : "") + "\n");
+            if (DeviceHost.OtherAppInFront != null) s.Append("in front: " + DeviceHost.OtherAppInFront + "\n");
             lock (DeviceHost.Toasts)
             {
                 foreach (var t in DeviceHost.Toasts.Skip(toastsSeen)) s.Append("toast: " + t + "\n");

@@ -188,8 +188,8 @@ namespace Android.App
         };
         public IList<RunningServiceInfo> GetRunningServices(int maxNum) =>
             DeviceHost.RunningServices.Take(maxNum).Select(t => new RunningServiceInfo { Service = new ComponentName(DeviceHost.Application, t), Pid = Process.MyPid() }).ToList();
-        /// <summary>The app has one task, always the front one on this device.</summary>
-        public void MoveTaskToFront(int taskId, MoveTaskFlags flags) { }
+        /// <summary>The app has one task: brought in front of another app's activity.</summary>
+        public void MoveTaskToFront(int taskId, MoveTaskFlags flags) => DeviceHost.BringAppToFront();
 
         public class RunningAppProcessInfo : Java.Lang.Object
         {

@@ -67,6 +67,8 @@ namespace Android.App
         }
 
         public static Activity CurrentActivity { get { lock (stack) return stack.LastOrDefault(); } }
+        /// <summary>The intent whose activity, another app's (dialler, browser, maps, an installed app...), is in front of the app's; null while the app's is.</summary>
+        public static Intent OtherAppInFront { get; private set; }
         public static IReadOnlyList<Activity> Activities { get { lock (stack) return stack.ToArray(); } }
 
         /// <summary>Starts an activity of the app as the launcher does (its MainLauncher activity when type is null).</summary>
@@ -99,7 +101,8 @@ namespace Android.App
         public static void Back() => Post(() =>
         {
             Dialog d; lock (Dialogs) d = Dialogs.LastOrDefault();
-            if (d != null) d.OnBackPressed();
+            if (OtherAppInFront != null) BringAppToFront();
+            else if (d != null) d.OnBackPressed();
             else CurrentActivity?.OnKeyDown(Android.Views.Keycode.Back, new Android.Views.KeyEvent(Android.Views.KeyEventActions.Down, Android.Views.Keycode.Back));
         });
 
@@ -143,13 +146,20 @@ namespace Android.App
         {
             var type = Resolve(intent, typeof(Activity));
             if (type == null && intent.Action == Android.Provider.MediaStore.ActionImageCapture && from is Activity && requestCode >= 0) { TakePhoto((Activity)from, intent, requestCode); return; }
-            if (type == null) { lock (OtherIntents) OtherIntents.Add(intent); Log("intent " + intent); return; }
+            if (type == null)
+            {
+                lock (OtherIntents) OtherIntents.Add(intent);
+                Log("intent " + intent);
+                Post(() => { if (OtherAppInFront == null) { CurrentActivity?.PerformPause(); CurrentActivity?.PerformStop(); } OtherAppInFront = intent; });
+                return;
+            }
             Post(() =>
             {
                 var previous = CurrentActivity;
                 var activity = (Activity)Activator.CreateInstance(type);
                 activity.Attach(Application, intent, requestCode >= 0 ? from as Activity : null, requestCode);
-                previous?.PerformPause();
+                if (OtherAppInFront == null) previous?.PerformPause();
+                OtherAppInFront = null;
                 lock (stack) stack.Add(activity);
                 activity.PerformCreate();
                 activity.PerformResume();
@@ -158,6 +168,16 @@ namespace Android.App
                 else if (previous != null && !previous.IsFinishing) previous.PerformStop();
             });
         }
+
+        /// <summary>The app's task back in front of the other app's activity (the back key in that app, ActivityManager.MoveTaskToFront): its top activity restarts and resumes.</summary>
+        internal static void BringAppToFront() => Post(() =>
+        {
+            if (OtherAppInFront == null) return;
+            OtherAppInFront = null;
+            Log("app in front");
+            CurrentActivity?.PerformRestart();
+            CurrentActivity?.PerformResume();
+        });
 
         /// <summary>The device's camera app: writes a picture (see CameraImage) to the EXTRA_OUTPUT file and answers Ok.</summary>
         static void TakePhoto(Activity caller, Intent intent, int requestCode) => Post(() =>
