@@ -1,0 +1,58 @@
+using System;
+using Xunit;
+
+namespace QuadaBex.Tests
+{
+    /// <summary>J59: Lockdown enforcement while a non-privileged user (ACMEHAUL qhollis) is logged on with Lockdown as the home screen, on a
+    /// device of its own process (HostProcess).</summary>
+    [Collection("Lockdown")]
+    public sealed class LockdownTests : IClassFixture<ServerFixture>, IDisposable
+    {
+        readonly HostProcess device;
+        public LockdownTests(ServerFixture server) { device = new HostProcess(server); }
+
+        public void Dispose() => device.Dispose();
+
+        string Run(string command) => device.Run(command);
+        void Tap(string view) => device.Tap(view);
+        string Until(string text) => device.Until(text);
+
+        /// <summary>Contacts, Clear Call History (an SM-G390), confirmed: the call history app comes to the front.</summary>
+        void ClearCallHistory()
+        {
+            Tap("Clear Call History");
+            Until("Once you have cleared the call history please Exit the application to return back to Zenvitec");
+            Tap("OK");
+            Until("intent: Intent { act=android.intent.action.VIEW dat=content://call_log/calls }");
+        }
+
+        /// <summary>J59: the call history, opened without Lockdown released, goes to the front and the app brings itself back (OnPause,
+        /// MoveTaskToFront); the dialler, opened with Lockdown released for it (TemporarilyUnlockLockdown), stays in front until the user
+        /// comes back, whose OnResume ends the release: the call history is brought back again.</summary>
+        [Fact]
+        public void J59_AnotherAppIsBroughtBackUnlessLockdownWasReleasedForIt()
+        {
+            device.Boot();
+            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio\nmodel SM-G390F"));
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("qhollis", "6464", "ACMEHAUL");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Tap("Contacts");
+            Until("  - Button \"Clear Call History\"");
+            ClearCallHistory();
+            Assert.DoesNotContain("in front:", Run("wait 2000\nscreen"));
+            Tap("Dial Number");
+            Until("tv_ScreenTitle TextView \"Enter Phone Number\"");
+            Assert.Equal("", Run("type MbrValueLabel 01632 960099"));
+            Tap("mbrOkButton");
+            Until("in front: Intent { act=android.intent.action.DIAL dat=tel:01632960099 }");
+            Assert.Contains("in front: Intent { act=android.intent.action.DIAL", Run("wait 2000\nscreen"));
+            Run("back");
+            Assert.Contains("form: frmContactOptions", Until("  - Button \"Clear Call History\""));
+            Assert.DoesNotContain("in front:", Run("screen"));
+            ClearCallHistory();
+            Assert.DoesNotContain("in front:", Run("wait 2000\nscreen"));
+        }
+    }
+}
