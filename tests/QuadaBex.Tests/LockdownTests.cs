@@ -28,7 +28,7 @@ namespace QuadaBex.Tests
 
         /// <summary>J59: the call history, opened without Lockdown released, goes to the front and the app brings itself back (OnPause,
         /// MoveTaskToFront); the dialler, opened with Lockdown released for it (TemporarilyUnlockLockdown), stays in front until the user
-        /// comes back, whose OnResume ends the release: the call history is brought back again.</summary>
+        /// comes back; the app's next resume ends the release: the call history is brought back again.</summary>
         [Fact]
         public void J59_AnotherAppIsBroughtBackUnlessLockdownWasReleasedForIt()
         {
@@ -53,6 +53,40 @@ namespace QuadaBex.Tests
             Assert.DoesNotContain("in front:", Run("screen"));
             ClearCallHistory();
             Assert.DoesNotContain("in front:", Run("wait 2000\nscreen"));
+        }
+
+        /// <summary>LockdownOverlayService on an ELNORIX device that has been locked (a logon with Lockdown home): another home screen
+        /// chosen shows "Please activate Lockdown" over the app and relaunches Lockdown, which the app's OnPause sends back behind it;
+        /// Lockdown home again removes the banner.</summary>
+        [Fact]
+        public void ActivateLockdownBannerOnElnorixOnceLocked()
+        {
+            device.Boot();
+            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("qhollis", "6464", "ACMEHAUL");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Tap("Logoff");
+            device.Pick("Enter Night Out", "No");
+            Until("  - Button \"No\"");
+            Tap("Logoff");
+            Until("form: frmTurnOff");
+            Tap("mbrLogonButton");
+            Until("mbrLogonButton Button \"Logon\"");
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.Type("mbrCompanyButton_Button", "ELNORIX");
+            Until("mbrCompanyButton_Button Button \"ELNORIX\"");
+            Assert.DoesNotContain("Please activate Lockdown", Run("screen"));
+            Assert.Equal("", Run("home com.android.launcher"));
+            Until("overlay: TextView \"Please activate Lockdown\"");
+            Until("intent: Intent { act=android.intent.action.MAIN pkg=com.NorreLio }");
+            string screen = "";
+            for (int i = 0; i < 20 && (screen = Run("wait 250\nscreen")).Contains("in front:"); i++) { } // Lockdown relaunched again meanwhile
+            Assert.DoesNotContain("in front:", screen);
+            Assert.Equal("", Run("home com.NorreLio"));
+            Assert.DoesNotContain("Please activate Lockdown", Run("wait 2000\nscreen"));
         }
     }
 }
