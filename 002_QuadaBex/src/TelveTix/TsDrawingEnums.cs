@@ -118,7 +118,7 @@ namespace TelveTix
 			Flag_spain,
 			Flag_spanish,
 			Flag_sweeden,
-            CustomJobIcon, Addjob, Minusjob
+            CustomJobIcon, Addjob = TruckLeaving, Minusjob = TruckApproaching
         }
 
         public static enmSymbol getFlagFromResource(string resource)
