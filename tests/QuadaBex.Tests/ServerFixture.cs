@@ -18,7 +18,7 @@ namespace QuadaBex.Tests
         public readonly int Port;
         /// <summary>The folder where the server keeps each request it receives, as NNNNN_Page.txt.</summary>
         public readonly string Received;
-        readonly Process server;
+        Process server;
 
         public ServerFixture()
         {
@@ -27,9 +27,26 @@ namespace QuadaBex.Tests
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Received = DeviceFixture.TempDir() + "-received";
-            server = Process.Start(new ProcessStartInfo("dotnet") { ArgumentList = { Path.Combine(AppContext.BaseDirectory, "ZenvitecServer.dll"), Port.ToString(),
-                "--data", Path.Combine(AppContext.BaseDirectory, "data"), "--received", Received }, RedirectStandardOutput = true });
+            Start(null);
+        }
+
+        void Start(string timeZone)
+        {
+            var start = new ProcessStartInfo("dotnet") { ArgumentList = { Path.Combine(AppContext.BaseDirectory, "ZenvitecServer.dll"), Port.ToString(),
+                "--data", Path.Combine(AppContext.BaseDirectory, "data"), "--received", Received }, RedirectStandardOutput = true };
+            if (timeZone != null) start.Environment["TZ"] = timeZone;
+            server = Process.Start(start);
             if (!server.StandardOutput.ReadLine().Contains("listening")) throw new InvalidOperationException("the server stand-in did not start");
+        }
+
+        /// <summary>Restarts the server on the same port, data and received folder with its clock in the time zone (TZ, e.g. Etc/GMT-10:
+        /// 10 hours on); the app's clock follows at its next sync with the server.</summary>
+        public void Restart(string timeZone)
+        {
+            server.Kill();
+            server.WaitForExit();
+            server.Dispose();
+            Start(timeZone);
         }
 
         /// <summary>No request of the test process leaves 127.0.0.1: all go to the proxy, port 9 (nothing) until a test points the app at a server.</summary>
