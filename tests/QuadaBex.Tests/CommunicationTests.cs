@@ -220,8 +220,8 @@ namespace QuadaBex.Tests
             TapShown("New Messages");
             Until("Button \"Yard gate is open\"");
             TapShown("Trailer at bay 4");
-            var sms = Until("spoken: Trailer at bay 4");
-            Assert.Contains("mbrTopLabel TextView \"SMS from 07700900002 <Acme Workshop>\"", sms);
+            Until("spoken: Trailer at bay 4");
+            Until("mbrTopLabel TextView \"SMS from 07700900002 <Acme Workshop>\"");
             Tap("mbrBackButton");
             TapShown("Yard gate is open");
             TapShown("Options");
