@@ -125,6 +125,7 @@ namespace ZenvitecServer
                     JsonObject msg = Arr(u, "Messages").Skip(sent).FirstOrDefault();
                     MessagesSent[key] = sent + (msg == null ? 0 : 1);
                     answer = msg == null ? "" : S(msg, "Command") != "" ? S(msg, "Command") : (S(msg, "Id") == "" ? "" : S(msg, "Id") + ":") + "Message from " + S(msg, "From") + ": " + S(msg, "Text");
+                    if (Setting(c, u, "SendDiagnosticEmail", "0") == "1") answer += "~";
                 }
                 else if (page == "PdaDefectCheck")
                     answer = Defects(c, Q("cab"), Q("trailer")) + Item(S(Obj(c, "Settings"), "DefectCheckMessage"));
