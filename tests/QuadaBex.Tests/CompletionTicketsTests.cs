@@ -17,7 +17,8 @@ namespace QuadaBex.Tests
         void Tap(string view) => device.Tap(view);
         string Until(string text) => device.Until(text);
 
-        /// <summary>On site at the stop, then Complete: the ticket's keyboard, its answer, the yes/no, the second answer, the confirm.</summary>
+        /// <summary>On site at the stop, then Complete: the ticket's keyboard (no OK while empty, no Back), its answer, the yes/no, the
+        /// second answer, the confirm.</summary>
         void CompleteWithTicket(string stop, string ticketTitle, string ticket, string question, string secondTitle, string second)
         {
             Tap(stop);
@@ -27,7 +28,10 @@ namespace QuadaBex.Tests
             Tap("mbrButton2");
             Until("form: frmOnSite \"" + stop + "\"");
             Tap("Complete");
-            Assert.Contains("tv_ScreenTitle TextView \"Enter " + ticketTitle + "\"", Until("activity: Act_KeyboardForm"));
+            string keyboard = Until("activity: Act_KeyboardForm");
+            Assert.Contains("tv_ScreenTitle TextView \"Enter " + ticketTitle + "\"", keyboard);
+            Assert.DoesNotContain("mbrOkButton", keyboard); // no empty ticket, and no way back
+            Assert.DoesNotContain("Back", keyboard);
             device.Run("type MbrValueLabel " + ticket);
             Tap("mbrOkButton");
             Until("mbrLabel TextView \"" + question + "\"");
