@@ -26,18 +26,24 @@ namespace QuadaBex.Tests
             Until("intent: Intent { act=android.intent.action.VIEW dat=content://call_log/calls }");
         }
 
+        /// <summary>A fresh device with Lockdown installed and home (and the host commands given), qhollis logged on: the main menu.</summary>
+        void LogOnWithLockdownHome(string commands)
+        {
+            device.Boot();
+            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio" + commands));
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("qhollis", "6464", "ACMEHAUL");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+        }
+
         /// <summary>J59: the call history, opened without Lockdown released, goes to the front and the app brings itself back (OnPause,
         /// MoveTaskToFront); the dialler, opened with Lockdown released for it (TemporarilyUnlockLockdown), stays in front until the user
         /// comes back; the app's next resume ends the release: the call history is brought back again.</summary>
         [Fact]
         public void J59_AnotherAppIsBroughtBackUnlessLockdownWasReleasedForIt()
         {
-            device.Boot();
-            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio\nmodel SM-G390F"));
-            Tap("Logon");
-            Until(HostProcess.LogonScreen);
-            device.PasswordLogon("qhollis", "6464", "ACMEHAUL");
-            Until("mbrMoreButtonFullWidth Button \"More\"");
+            LogOnWithLockdownHome("\nmodel SM-G390F");
             Tap("Contacts");
             Until("  - Button \"Clear Call History\"");
             ClearCallHistory();
@@ -61,12 +67,7 @@ namespace QuadaBex.Tests
         [Fact]
         public void ActivateLockdownBannerOnElnorixOnceLocked()
         {
-            device.Boot();
-            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
-            Tap("Logon");
-            Until(HostProcess.LogonScreen);
-            device.PasswordLogon("qhollis", "6464", "ACMEHAUL");
-            Until("mbrMoreButtonFullWidth Button \"More\"");
+            LogOnWithLockdownHome("");
             Tap("Logoff");
             device.Pick("Enter Night Out", "No");
             Until("  - Button \"No\"");
