@@ -93,7 +93,7 @@ namespace QuadaBex.Tests
             Assert.Contains("form: frmJobOptions \"Jobs\"", Until("  - Button \"Today's Jobs\"\n  - Button \"Other Days\"\n  - Button \"Refresh Jobs\"\n  - Button \"All Jobs\""));
             Tap("Refresh Jobs");
             Until("mbrLabel TextView \"Jobs have been refreshed\"");
-            Assert.Contains("DK=ACMEHAUL&V=1.0.0A&UK=1001", server.Request("GetAssignedLegs"));
+            Assert.Contains("DK=ACMEHAUL&V=1.0A&UK=1001", server.Request("GetAssignedLegs"));
             Tap("OK");
             Until("form: frmJobOptions");
             Tap("Other Days");
@@ -282,13 +282,13 @@ namespace QuadaBex.Tests
             Until("  - Button \"Payment\"");
             Tap("Payment");
             Until("form: frmPayment \"Payment\"");
-            Type("mbrPrice_Button", "12.50");
-            Type("mbr10Pound", "1");
-            Assert.Contains("mbr10Pound Button \"£10 x 1\"",
-                Until("  mbrPaid_Button Button \"£10\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£0\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£2.5\""));
+            Type("mbrPrice_Button", "7.35"); // pence amounts print as the app's runtime did: 15 significant digits (7.35 - 5 is 2.3499999999999996)
             Type("mbr5Pound", "1");
             Assert.Contains("mbr5Pound Button \"£5 x 1\"",
-                Until("  mbrPaid_Button Button \"£15\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£2.5\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£0\""));
+                Until("  mbrPaid_Button Button \"£5\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£0\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£2.35\""));
+            Type("mbr5Pound", "2");
+            Assert.Contains("mbr5Pound Button \"£5 x 2\"",
+                Until("  mbrPaid_Button Button \"£10\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£2.65\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£0\""));
             Tap("mbrCancelButton");
             Until("Are you sure you want to cancel this payment ?");
             Tap("mbrButton1");

@@ -46,8 +46,8 @@ namespace QuadaBex.Tests
             PasswordLogon("jsmith", "1234", "acmehaul");
             Assert.Contains("  mbrMenuOption0 Button \"Jobs\"\n  mbrMenuOption1 Button \"Contacts\"\n  mbrMenuOption2 Button \"Messages\"\n  mbrMenuOption3 Button \"Logoff\"",
                 Until("form: frmMainMenu \"Zenvitec\""));
-            Assert.Contains("DK=ACMEHAUL&V=1.0.0A&UK=-1&a=1.0.0A&b=jsmith&c=1234", server.Request("LogonAndGet"));
-            Assert.Contains("PATH /CtmLogonReportV2.aspx\nQUERY DK=ACMEHAUL&V=1.0.0A&UK=101&LogonTimestamp=", Received("LogonReport", "DK=ACMEHAUL&"));
+            Assert.Contains("DK=ACMEHAUL&V=1.0A&UK=-1&a=1.0A&b=jsmith&c=1234", server.Request("LogonAndGet"));
+            Assert.Contains("PATH /CtmLogonReportV2.aspx\nQUERY DK=ACMEHAUL&V=1.0A&UK=101&LogonTimestamp=", Received("LogonReport", "DK=ACMEHAUL&"));
         }
 
         [Fact]
@@ -70,7 +70,7 @@ namespace QuadaBex.Tests
             Boot();
             Tap("QR Logon");
             Until("form: frmMainMenu");
-            Assert.Contains("DK=ACMEHAUL&V=1.0.0A&UK=-1&a=1.0.0A&b=jsmith&c=1234", server.Request("LogonAndGet"));
+            Assert.Contains("DK=ACMEHAUL&V=1.0A&UK=-1&a=1.0A&b=jsmith&c=1234", server.Request("LogonAndGet"));
         }
 
         [Fact]

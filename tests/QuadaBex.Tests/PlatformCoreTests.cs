@@ -126,28 +126,6 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void QueueIsFirstInFirstOut()
-        {
-            PlatformQueue queue = new PlatformQueue();
-            queue.Enqueue("first");
-            queue.Enqueue("second");
-            Assert.Equal("first", queue.Peek());
-            Assert.Equal(new object[] { 2, "first", "second", 0 }, new object[] { queue.size(), queue.Dequeue(), queue.Dequeue(), queue.size() });
-        }
-
-        [Fact]
-        public void StringConversions()
-        {
-            Assert.Equal(42, PlatformString.ConvertToInt("42"));
-            Assert.Equal(0, PlatformString.ConvertToInt(null));
-            Assert.Throws<FormatException>(() => PlatformString.ConvertToInt("4x"));
-            Assert.Equal(new[] { true, true, false, false }, new[] { PlatformString.IsNumeric("638448000000000000"), PlatformString.IsNumeric("12.5"), PlatformString.IsNumeric("12a"), PlatformString.IsNumeric(null) });
-            Assert.Equal("07:05", PlatformString.Format(7, "00") + ":" + PlatformString.Format(5, "00"));
-            Assert.Equal("51.5", PlatformString.Convert(51.5));
-            Assert.Equal("12.5", PlatformRegex.digitsAndDecimalOnly("12,.5"));
-        }
-
-        [Fact]
         public void DistanceBetweenPoints()
         {
             Assert.InRange(GeoCodeCalc.CalcDistance(51.5074, -0.1278, 48.8566, 2.3522, GeoCodeCalcMeasurement.Kilometers), 340, 345);

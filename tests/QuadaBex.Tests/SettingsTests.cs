@@ -99,6 +99,32 @@ namespace QuadaBex.Tests
             Until("form: frmOutgoingQueue \"Outgoing Data\"");
         }
 
+        /// <summary>J55: the app captures its traffic from the device's counters each minute into the day's log under Logs/Traffic Stats;
+        /// Connection, Data Usage then lists Today, whose screen shows QuadaBex's Wi-Fi usage (the device has no mobile data).</summary>
+        [Fact]
+        public void J55_DataUsageTodayShowsTheAppsCapturedTraffic()
+        {
+            device.LogOn("jsmith", "1234", "ACMEHAUL");
+            Tap("mbrMoreButtonFullWidth");
+            Until("  - Button \"Settings\"");
+            Tap("Settings");
+            Until("  - Button \"Connection\"");
+            Tap("Connection");
+            Until("  - Button \"Outgoing Data\"\n  - Button \"Data Usage\"");
+            string log = Path.Combine(ZenvitecDir, "Logs", "Traffic Stats", DateTime.Now.ToString("yyyy.MM.dd") + ".txt"), app = null;
+            for (int i = 0; i < 150 && app?.Split('|')[2].StartsWith("0:") != false; i++) // a capture after the logon's requests
+            {
+                Run("wait 1000");
+                try { app = File.ReadAllLines(log).FirstOrDefault(l => l.StartsWith("10000:QuadaBex:False|")); } catch (IOException) { }
+            }
+            Assert.Matches(@"^[1-9]\d*:[1-9]\d*:", app.Split('|')[2]); // Wi-Fi bytes received and sent
+            Tap("Data Usage");
+            Until("  - Button \"Today\"");
+            Tap("Today");
+            var shown = System.Text.RegularExpressions.Regex.Match(Until("  - Button \"QuadaBex\""), "wifiDataUsedLabel TextView \"Wi-Fi\\\\n(.+)\"\n  - Button \"QuadaBex\"\n  - Button \"(.+)\"");
+            Assert.True(shown.Success && shown.Groups[1].Value == shown.Groups[2].Value && shown.Groups[1].Value != "0 Bytes", shown.Value);
+        }
+
         [Fact]
         public void J53_VersionPushFilesRestartAndResetSession()
         {
@@ -111,7 +137,7 @@ namespace QuadaBex.Tests
             string menu = Until("  - Button \"Push Files\"");
             Assert.DoesNotContain("Simple Logon", menu); // logged on
             Tap("Version");
-            Until("mbrLabel TextView \"1.0.0A \"");
+            Until("mbrLabel TextView \"1.0A \"");
             Tap("mbrButton1");
             Until("form: frmSetupMenu");
             Tap("Push Files");
@@ -202,7 +228,7 @@ namespace QuadaBex.Tests
             Tap("Abmelden");
             device.Received("FailedTranslation", "&UK=1501&Language=German&Phrase=");
             Assert.Contains(Directory.GetFiles(server.Received, "*_FailedTranslation.txt").Select(File.ReadAllText),
-                r => r.Contains("QUERY DK=ACMEHAUL&V=1.0.0A&UK=1501&Language=German&Phrase=Night%20Out&"));
+                r => r.Contains("QUERY DK=ACMEHAUL&V=1.0A&UK=1501&Language=German&Phrase=Night%20Out&"));
         }
 
         [Fact]
@@ -236,7 +262,7 @@ namespace QuadaBex.Tests
             Until("form: frmSetupMenu");
             Tap("Lockdown Required");
             device.Pick("No", "Yes");
-            Until("  - Button \"Yes\"");
+            Until("  - TextView \"Lockdown Required\"\n  - Button \"Yes\"");
             Tap("mbrUpButton");
             Until("form: frmSetupMenu");
             Tap("Lockdown Required");

@@ -193,7 +193,7 @@ namespace QuadaBex.Tests
             Declare(false);
             Assert.Contains("mbrLogonButton Button \"Logon\"", Until("activity: Act_Top"));
             SendNow(false);
-            string report = Received("LogonReport", "DK=KESTREL&V=1.0.0A&UK=1201&");
+            string report = Received("LogonReport", "DK=KESTREL&V=1.0A&UK=1201&");
             Assert.Matches("&Cab=KT21ABC&Trailer=NONE&SignatureApiStatus=1&Summary=1%20Defect%20Observed&Results=D-O-3-Y-S4471-Empty%20run-Half-Y-\\d\\d:\\d\\d-"
                 + "~VehiclePhoto_1201_\\d+_\\d+\\.jpg-\\(Pressure%20:%2012\\)&Roadworthy=False&", report);
             Assert.Contains("&ExistingDefectIDs=12001&", report);

@@ -13,7 +13,7 @@ namespace TelveTix
 
         public frmDataUsageDateSelection(TsForm ParentForm) : base(ParentForm, "Data usage", TsPanel.enmBackoutOptions.EnableBackout, true)
         {
-            PlatformDateTime todaysDate = PlatformDateTime.Now();
+            PlatformDateTime todaysDate = PlatformDateTime.Now().Date();
             PlatformDateTime yesterdaysDate = todaysDate.AddDays(-1);
             PlatformDateTime startOfAllowanceMonth = new PlatformDateTime(todaysDate.Year(), todaysDate.Month(), TsPersistentSettings.DataAllowanceStartDay.IntValue);
             PlatformDateTime endOfAllowanceMonth = startOfAllowanceMonth.AddMonths(1).AddDays(-1);

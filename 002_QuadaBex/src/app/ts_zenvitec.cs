@@ -18,6 +18,9 @@ namespace TelveTix
             PlatformDeviceLockdown.DisableUpdateMode();
 
             PlatformNetworkStatus.Initialise();
+            StatsLogger.Initialise("\\Storage Card\\Zenvitec Logs");
+            StatsLogger.Start();
+            new PlatformThread(new TsBackgroundVersionUpdate(), false).Run();
 
             TsCommunications.Initialise(TsPersistentSettings.Company.Value, TsPersistentSettings.Server.Value);
 

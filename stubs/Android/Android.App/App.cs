@@ -73,7 +73,6 @@ namespace Android.App
         public override void SetTitle(string text) { base.SetTitle(text); title.Text = text ?? ""; title.Visibility = text == null ? ViewStates.Gone : ViewStates.Visible; }
         public void SetMessage(string text) { message.Text = text ?? ""; message.Visibility = text == null ? ViewStates.Gone : ViewStates.Visible; }
         public string Message => message.Text;
-        public void SetView(View view) => content.AddView(view, 2);
         public Button GetButton(int whichButton) => byType.TryGetValue((DialogButtonType)whichButton, out var b) ? b : null;
 
         public void SetButton(DialogButtonType type, string text, EventHandler<DialogClickEventArgs> handler)
@@ -98,12 +97,9 @@ namespace Android.App
             public Builder SetTitle(int titleId) => SetTitle(S(titleId));
             public Builder SetMessage(string message) => Step(d => d.SetMessage(message));
             public Builder SetMessage(int messageId) => SetMessage(S(messageId));
-            public Builder SetView(View view) => Step(d => d.SetView(view));
             public Builder SetCancelable(bool c) { cancelable = c; return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Positive, text, handler));
             public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetPositiveButton(S(textId), handler);
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.SetButton(DialogButtonType.Negative, text, handler));
-            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(S(textId), handler);
             public AlertDialog Create()
             {
                 var d = new AlertDialog(context);

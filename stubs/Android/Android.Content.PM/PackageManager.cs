@@ -76,8 +76,10 @@ namespace Android.Content.PM
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
             var app = Find(packageName);
-            var version = app.PackageName == Own ? Android.Content.Res.ResourceTable.ResourceClass?.Assembly.GetName().Version : null;
-            return new PackageInfo { PackageName = app.PackageName, ApplicationInfo = app, VersionName = version?.ToString(3) ?? "1.0", VersionCode = version?.Major ?? 1 };
+            var manifest = app.PackageName == Own ? Android.Content.Res.ResourceTable.Manifest : null;
+            System.Xml.Linq.XNamespace android = "http://schemas.android.com/apk/res/android";
+            return new PackageInfo { PackageName = app.PackageName, ApplicationInfo = app, VersionName = (string)manifest?.Attribute(android + "versionName") ?? "1.0",
+                VersionCode = (int?)manifest?.Attribute(android + "versionCode") ?? 1 };
         }
 
         public Intent GetLaunchIntentForPackage(string packageName)

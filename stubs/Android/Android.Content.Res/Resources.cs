@@ -63,17 +63,13 @@ namespace Android.Content.Res
 
         internal static Type ResourceClass { get { Load(); return resourceClass; } }
 
+        /// <summary>The app's manifest, beside it or in its Properties folder; null when it has none.</summary>
+        internal static XElement Manifest => manifest ??= new[] { Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"), Path.Combine(DeviceHost.ResourcesDir, "..", "Properties", "AndroidManifest.xml") }
+            .Where(System.IO.File.Exists).Select(XElement.Load).FirstOrDefault();
+        static XElement manifest;
+
         /// <summary>The app's package: the manifest's package when present, else the Resource class's namespace (Xamarin's default).</summary>
-        internal static string PackageName
-        {
-            get
-            {
-                if (packageName != null) return packageName;
-                var manifest = new[] { Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"), Path.Combine(DeviceHost.ResourcesDir, "..", "Properties", "AndroidManifest.xml") }.FirstOrDefault(System.IO.File.Exists);
-                packageName = manifest != null ? (string)XElement.Load(manifest).Attribute("package") : null;
-                return packageName ??= ResourceClass?.Namespace ?? "app";
-            }
-        }
+        internal static string PackageName => packageName ??= (string)Manifest?.Attribute("package") ?? ResourceClass?.Namespace ?? "app";
 
         internal static int GetId(string type, string name, bool create = false)
         {

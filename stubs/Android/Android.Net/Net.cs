@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Diagnostics.Tracing;
 using System.Net.NetworkInformation;
+using System.Threading;
 using Android.Runtime;
 
 namespace Android.Net
@@ -104,19 +106,37 @@ namespace Android.Net
         internal bool MobileDataEnabled { get; set; }
     }
 
-    /// <summary>Traffic counters: this device has no mobile data; the app's own counters are the host's network totals.</summary>
+    /// <summary>Traffic counters: this device has no mobile data and the app is all that uses its Wi-Fi, so the totals (and the Wi-Fi
+    /// interface's, Java.IO.File) and the app's own are the bytes this process's sockets have moved since the counters were first read, loopback
+    /// included (the server stand-in is on 127.0.0.1), as .NET's System.Net.Sockets event counters report them each second.</summary>
     public static class TrafficStats
     {
         public const int Unsupported = -1;
-        static IPInterfaceStatistics[] Stats => NetworkInterface.GetAllNetworkInterfaces().Where(n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback).Select(n => n.GetIPStatistics()).ToArray();
+        static readonly SocketCounters Sockets = new SocketCounters();
         public static long MobileRxBytes => 0;
         public static long MobileTxBytes => 0;
         public static long MobileRxPackets => 0;
         public static long MobileTxPackets => 0;
-        public static long TotalRxBytes => Stats.Sum(s => s.BytesReceived);
-        public static long TotalTxBytes => Stats.Sum(s => s.BytesSent);
+        public static long TotalRxBytes => Interlocked.Read(ref Sockets.Received);
+        public static long TotalTxBytes => Interlocked.Read(ref Sockets.Sent);
         public static long GetUidRxBytes(int uid) => uid == Android.OS.Process.MyUid() ? TotalRxBytes : Unsupported;
         public static long GetUidTxBytes(int uid) => uid == Android.OS.Process.MyUid() ? TotalTxBytes : Unsupported;
+
+        sealed class SocketCounters : EventListener
+        {
+            internal long Received, Sent;
+            protected override void OnEventSourceCreated(EventSource source)
+            {
+                if (source.Name == "System.Net.Sockets")
+                    EnableEvents(source, EventLevel.LogAlways, EventKeywords.All, new Dictionary<string, string> { ["EventCounterIntervalSec"] = "1" });
+            }
+            protected override void OnEventWritten(EventWrittenEventArgs e)
+            {
+                if (e.EventName != "EventCounters" || !(e.Payload?[0] is IDictionary<string, object> counter)) return;
+                if ((string)counter["Name"] == "bytes-received") Interlocked.Exchange(ref Received, (long)(double)counter["Mean"]);
+                if ((string)counter["Name"] == "bytes-sent") Interlocked.Exchange(ref Sent, (long)(double)counter["Mean"]);
+            }
+        }
     }
 }
 

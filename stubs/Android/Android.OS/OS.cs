@@ -28,7 +28,6 @@ namespace Android.OS
         public void PutInt(string key, int value) => Put(key, value);
         public void PutLong(string key, long value) => Put(key, value);
         public void PutBoolean(string key, bool value) => Put(key, value);
-        public void PutFloat(string key, float value) => Put(key, value);
         public string GetString(string key) => Read<object>(key, null)?.ToString();
         public string GetString(string key, string defaultValue) => GetString(key) ?? defaultValue;
         public int GetInt(string key) => Read(key, 0);
@@ -39,7 +38,6 @@ namespace Android.OS
         public bool GetBoolean(string key, bool defaultValue) => Read(key, defaultValue);
         public double GetDouble(string key) => Read(key, 0d);
         public double GetDouble(string key, double defaultValue) => Read(key, defaultValue);
-        public float GetFloat(string key) => Read(key, 0f);
         public string[] GetStringArray(string key) => Read<string[]>(key, null);
         public Java.Lang.Object GetParcelable(string key) => Read<Java.Lang.Object>(key, null);
     }

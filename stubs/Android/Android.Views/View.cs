@@ -48,9 +48,7 @@ namespace Android.Views
         public virtual bool Pressed { get; set; }
         public virtual bool Selected { get; set; }
         public bool SoundEffectsEnabled { get; set; } = true;
-        public bool KeepScreenOn { get; set; }
         public float Alpha { get; set; } = 1f;
-        public float Rotation { get; set; }
         public float ScaleX { get; set; } = 1f;
         public float ScaleY { get; set; } = 1f;
         public float TranslationX { get; set; }

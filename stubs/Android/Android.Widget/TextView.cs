@@ -86,8 +86,6 @@ namespace Android.Widget
         public bool AllCaps { get; private set; }
         public void SetAllCaps(bool allCaps) => AllCaps = allCaps;
         public InputTypes InputType { get; set; } = InputTypes.ClassText;
-        public int MaxLines { get; private set; } = int.MaxValue;
-        public void SetMaxLines(int maxLines) { MaxLines = maxLines; RequestLayout(); }
 
         /// <summary>Applies a style resource's textSize, textColor and textStyle (Resources/values styles).</summary>
         public void SetTextAppearance(Context context, int resId)
@@ -130,7 +128,7 @@ namespace Android.Widget
             int want = (int)Math.Ceiling(shown.Split('\n').Select(Paint.MeasureText).DefaultIfEmpty(0).Max()) + padW;
             int w = ResolveSize(Math.Max(want, MinimumWidth), widthMeasureSpec);
             layout = new StaticLayout(shown, Paint, Math.Max(1, w - padW), Android.Text.Layout.Alignment.AlignNormal, 1f, 0f, false);
-            int lines = Math.Max(1, Math.Min(layout.LineCount, MaxLines));
+            int lines = Math.Max(1, layout.LineCount);
             SetMeasuredDimension(w, ResolveSize(Math.Max(lines * LineHeight + padH, MinimumHeight), heightMeasureSpec));
         }
 

@@ -1,4 +1,4 @@
-// Stands in for java.io: File over the host file system (paths as the app gives them) and the streams and readers the app uses.
+// Stands in for java.io: File over the host file system (paths as the app gives them, but for the device's kernel files) and the streams and readers the app uses.
 using System;
 using System.IO;
 using System.Linq;
@@ -27,13 +27,23 @@ namespace Java.IO
         public File(File parent, string child) : this(parent?.Path, child) { }
         static string Normalize(string p) => p.Length > 1 ? p.Replace('\\', '/').TrimEnd('/') : p;
 
+        /// <summary>The device's kernel files the app reads, answered by the device rather than the host: /proc/uid_stat lists the uids
+        /// with traffic (the app's own) and the Wi-Fi interface's statistics are its counters (Android.Net.TrafficStats).</summary>
+        internal static string KernelFile(string path) => path switch
+        {
+            "/sys/class/net/wlan0/statistics/rx_bytes" => Android.Net.TrafficStats.TotalRxBytes + "\n",
+            "/sys/class/net/wlan0/statistics/tx_bytes" => Android.Net.TrafficStats.TotalTxBytes + "\n",
+            _ => null
+        };
+        static string[] KernelDirectory(string path) => path == "/proc/uid_stat" ? new[] { Android.OS.Process.MyUid().ToString() } : null;
+
         public string Path => path;
         public string AbsolutePath => System.IO.Path.GetFullPath(path);
         public string Name => System.IO.Path.GetFileName(path);
         public string Parent => System.IO.Path.GetDirectoryName(path)?.Replace('\\', '/');
         public File ParentFile => Parent == null ? null : new File(Parent);
-        public bool IsDirectory => Directory.Exists(path);
-        public bool IsFile => System.IO.File.Exists(path);
+        public bool IsDirectory => KernelDirectory(path) != null || Directory.Exists(path);
+        public bool IsFile => KernelFile(path) != null || System.IO.File.Exists(path);
         public bool Exists() => IsFile || IsDirectory;
         public long Length() => IsFile ? new FileInfo(path).Length : 0;
         public long LastModified() => Exists() ? new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(path)).ToUnixTimeMilliseconds() : 0;
@@ -63,7 +73,7 @@ namespace Java.IO
             System.IO.File.Create(path).Dispose();
             return true;
         }
-        public string[] List() => IsDirectory ? Directory.EnumerateFileSystemEntries(path).Select(System.IO.Path.GetFileName).ToArray() : null;
+        public string[] List() => KernelDirectory(path) ?? (IsDirectory ? Directory.EnumerateFileSystemEntries(path).Select(System.IO.Path.GetFileName).ToArray() : null);
 
         public static File CreateTempFile(string prefix, string suffix, File directory)
         {
@@ -144,6 +154,7 @@ namespace Java.IO
         public FileReader(File file) : this(file.Path) { }
         public FileReader(string fileName)
         {
+            if (File.KernelFile(fileName) is string kernel) { Text = new StringReader(kernel); return; }
             if (!System.IO.File.Exists(fileName)) throw new FileNotFoundException(fileName + ": open failed: ENOENT (No such file or directory)");
             Text = new StreamReader(fileName);
         }

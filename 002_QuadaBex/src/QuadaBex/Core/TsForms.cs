@@ -150,9 +150,9 @@ namespace TelveTix
 		
 		private void updateValues()
 		{
-			this.mbrChange.Value = "£" + Math.Max(0.0, this.Change).ToString();
-			this.mbrShort.Value = "£" + Math.Max(0.0, this.Short).ToString();
-			this.mbrPaid.Value = "£" + Math.Max(0.0, this.Paid).ToString();
+			this.mbrChange.Value = "£" + Math.Max(0.0, this.Change).ToString("G15");
+			this.mbrShort.Value = "£" + Math.Max(0.0, this.Short).ToString("G15");
+			this.mbrPaid.Value = "£" + Math.Max(0.0, this.Paid).ToString("G15");
 			if (this.Short > 0.0)
 			{
 				this.mbrShort.Color = TsDrawingEnums.enmButtonColor.Red;

@@ -69,6 +69,9 @@ namespace TelveTix
 
                     //Resotore current usage
                     RestoreUsage();
+
+                    //First capture
+                    Capture();
                 }
                 catch (Exception ex)
                 {
@@ -76,6 +79,12 @@ namespace TelveTix
                     Log(ex.Message + " " + ex.StackTrace, false);
                 }
             })).Start();
+
+            //Capture every minute
+            TsSystemTimers.BackgroundTimer.SixtySecondTick.AddEventHandler(new CaptureTick(), null);
+
+            //Follow changes of the active network
+            PlatformNetworkStatus.ACTIVE_NETWORK_CHANGED += OnActiveNetworkChanged;
 
             //Log
             Log("Started", false);
@@ -351,6 +360,35 @@ namespace TelveTix
                 //The network change has finished
                 mbrNetworkChangeInProgress = false;
             })).Start();
+        }
+
+        //Captures usage on the active network
+        private static void Capture()
+        {
+            //A capture is in progress
+            mbrCaptureInProgress = true;
+
+            try
+            {
+                //Submit the traffic stats
+                SubmitUsage(PlatformNetworkStatus.GetAppTrafficStats(), PlatformNetworkStatus.GetActiveNetwork() == PlatformNetworkStatus.enmConnection.Mobile);
+            }
+            catch (Exception ex)
+            {
+                //Log
+                Log(ex.Message + " " + ex.StackTrace, false);
+            }
+
+            //The capture has finished
+            mbrCaptureInProgress = false;
+        }
+
+        private class CaptureTick : TsEvent.EventHandler
+        {
+            public override void EventFired()
+            {
+                Capture();
+            }
         }
 
         //Sumbit app usage to the log

@@ -50,6 +50,10 @@ namespace TelveTix
             });
             Panel.AddObject(lOutgoingButton);
 
+            TsButton lDataUsageButton = new TsButton("dataUsageButton","Data Usage",true,TsDrawingEnums.enmButtonColor.Blue,TsDrawingEnums.enmSymbol.None);
+            lDataUsageButton.Click.AddEventHandler(new DataUsageButton_Click(), this);
+            Panel.AddObject(lDataUsageButton);
+
             if (!lockedDown)
             {
                 Panel.AddObject(new TsEntryButton("Ghost Mode", TsPersistentSettings.GhostMode));
