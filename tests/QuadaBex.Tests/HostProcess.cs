@@ -79,13 +79,14 @@ namespace QuadaBex.Tests
             Tap("mbrOkButton");
         }
 
-        /// <summary>Taps the entry and picks the option from the list it opens.</summary>
+        /// <summary>Taps the entry, picks the option from the list it opens and lets the device run until the list has closed.</summary>
         public void Pick(string entry, string option)
         {
             Until(entry);
             Tap(entry);
             Until("form: SelectForm");
             Tap(option);
+            for (int i = 0; i < 600 && Run("screen").Contains("form: SelectForm"); i++) Run("wait 100");
         }
 
         /// <summary>On the logon screen: the three entries, then Logon.</summary>

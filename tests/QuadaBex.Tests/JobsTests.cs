@@ -76,13 +76,14 @@ namespace QuadaBex.Tests
         /// <summary>Taps the entry and types the text on the keyboard screen.</summary>
         void Type(string entry, string text) => device.Type(entry, text);
 
-        /// <summary>Taps the entry and, once its list shows the option, picks it.</summary>
+        /// <summary>Taps the entry and, once its list shows the option, picks it and lets the device run until the list has closed.</summary>
         void Pick(string entry, string option)
         {
             Until(entry);
             Tap(entry);
             Assert.Contains("form: SelectForm", Until("  - Button \"" + option + "\"\n"));
             Tap(option);
+            for (int i = 0; i < 600 && Run("screen").Contains("form: SelectForm"); i++) Run("wait 100");
         }
 
         [Fact]

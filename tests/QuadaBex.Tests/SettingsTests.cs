@@ -89,7 +89,7 @@ namespace QuadaBex.Tests
             Tap("Connection");
             string screen = Until("  - Button \"Release Settings\"");
             Assert.Contains("  - TextView \"Server\"\n  - Button \"www1.zenvitec.example\"\n  - TextView \"NP Server\"\n  - TextView \"NP Modules\"\n" +
-                "  - TextView \"Company\"\n  - Button \"ACMEHAUL\"\n  - Button \"Outgoing Data\"\n  - Button \"Release Settings\"", screen);
+                "  - TextView \"Company\"\n  - Button \"ACMEHAUL\"\n  - Button \"Outgoing Data\"\n  - Button \"Data Usage\"\n  - Button \"Release Settings\"", screen);
             Tap("Release Settings");
             UnlockCode(WrongCode);
             Until("mbrLabel TextView \"The unlock code you have entered is incorrect.\\nThe current date and time is: ");
@@ -414,7 +414,7 @@ namespace QuadaBex.Tests
             typeof(frmNetworkSetup).GetMethod("addScreenButtons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(form, new object[] { false });
             var objects = form.Panel.GetObjects().Cast<TsObject>().ToList();
-            Assert.Equal("server,NP Server,NP Modules,Company,outgoingDataButton,Ghost Mode,Change Background colour GM,Debug Server,Toggle Legacy Mode",
+            Assert.Equal("server,NP Server,NP Modules,Company,outgoingDataButton,dataUsageButton,Ghost Mode,Change Background colour GM,Debug Server,Toggle Legacy Mode",
                 string.Join(",", objects.Where(o => o.Name != "mbrDebugServerReset" && o.Name != "mbrNPServerReset").Select(o => o.Name)));
             Assert.IsType<TsEntryButton>(objects[0]);
             Assert.IsType<TsEntryButton>(objects[3]);
