@@ -100,7 +100,7 @@ namespace QuadaBex.Tests
         }
 
         /// <summary>J55: the app captures its traffic from the device's counters each minute into the day's log under Logs/Traffic Stats;
-        /// Connection, Data Usage then lists Today, whose screen shows QuadaBex's Wi-Fi usage (the device has no mobile data).</summary>
+        /// Connection, Data Usage then lists Today, whose screen shows QuadaBex's Wi-Fi usage (the device has no mobile data), and Yesterday, its log's alone.</summary>
         [Fact]
         public void J55_DataUsageTodayShowsTheAppsCapturedTraffic()
         {
@@ -118,11 +118,17 @@ namespace QuadaBex.Tests
                 try { app = File.ReadAllLines(log).FirstOrDefault(l => l.StartsWith("10000:QuadaBex:False|")); } catch (IOException) { }
             }
             Assert.Matches(@"^[1-9]\d*:[1-9]\d*:", app.Split('|')[2]); // Wi-Fi bytes received and sent
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(log), DateTime.Now.AddDays(-1).ToString("yyyy.MM.dd") + ".txt"), "|357000000000001|False|1.0A|ACMEHAUL\n" +
+                "0:0:-1:-1|3048000:1024000:-1:-1\n10000:QuadaBex:False|0:0:-1:-1|2048000:1024000:-1:-1\n10123:Maps:False|0:0:-1:-1|1000000:0:-1:-1\n");
             Tap("Data Usage");
-            Until("  - Button \"Today\"");
+            Until("  - Button \"Today\"\n  - Button \"Yesterday\"");
             Tap("Today");
             var shown = System.Text.RegularExpressions.Regex.Match(Until("  - Button \"QuadaBex\""), "wifiDataUsedLabel TextView \"Wi-Fi\\\\n(.+)\"\n  - Button \"QuadaBex\"\n  - Button \"(.+)\"");
             Assert.True(shown.Success && shown.Groups[1].Value == shown.Groups[2].Value && shown.Groups[1].Value != "0 Bytes", shown.Value);
+            Tap("backButton");
+            Until("form: frmDataUsageDateSelection");
+            Tap("Yesterday"); // that day's log alone, not today's beside it
+            Until("wifiDataUsedLabel TextView \"Wi-Fi\\n3.88 MB\"\n  - Button \"QuadaBex\"\n  - Button \"2.93 MB\"\n  - Button \"Maps\"\n  - Button \"976.56 KB\"");
         }
 
         [Fact]

@@ -185,8 +185,8 @@ namespace TelveTix
                 //If an end date is not provided
                 if (endDate == null)
                 {
-                    //Add a day to the start date
-                    endDate = startDate.AddDays(1);
+                    //End on the start date, so only that day's log counts
+                    endDate = startDate;
                 }
 
                 //Load apps
