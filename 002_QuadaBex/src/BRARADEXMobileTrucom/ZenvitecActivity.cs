@@ -223,7 +223,7 @@ namespace com.QuadaBex
             foreach (string item in csvData)
             {
                 string name = item.Split('=')[0];
-                string value = item.Split('=')[1];
+                string value = item.Split('=').ElementAtOrDefault(1) ?? "";
                 if (name.ToLower() == "username")
                     TsPersistentSettings.Username.Value = WebUtility.UrlDecode(value);
                 else if (name.ToLower() == "password")
