@@ -133,7 +133,12 @@ namespace TelveTix
         }
         public void RemoveObject(TsObject theObject)
         {
-            mbrObjectList.Remove(theObject.CollectionIndex);
+            int removedIndex = theObject.CollectionIndex;
+            mbrObjectList.Remove(removedIndex);
+            for (int i = removedIndex; i < mbrObjectList.size(); i++)
+            {
+                ((TsObject)mbrObjectList.Value(i)).CollectionIndex = i;
+            }
             theObject.ParentPanel = null;
             theObject.mbrParentForm = null;
 
