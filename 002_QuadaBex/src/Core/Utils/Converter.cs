@@ -14,7 +14,7 @@ namespace com.QuadaBex.Utils
 
         public static float convertPixelsToDp(float px, Context context)
         {
-            return TypedValue.ApplyDimension(ComplexUnitType.Dip, px, context.Resources.DisplayMetrics);
+            return px / ((float) context.Resources.DisplayMetrics.Density);
         }
     }
 }
