@@ -104,8 +104,10 @@ public class frmSoundSetup : TsPanelForm
             var volume = Param1.ToString();
             Form.soundSettings.setVolume(PlatformSound.Types.Ringer, Form.volumeDescriptionToValue(PlatformSound.Types.Ringer, volume));
             PlatformThread.Sleep(500);
-            Form.mbrMediaVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Media);
-            Form.mbrNotificationVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Notification);
+            if (Form.mbrMediaVolume != null)
+                Form.mbrMediaVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Media);
+            if (Form.mbrNotificationVolume != null)
+                Form.mbrNotificationVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Notification);
         }
     }
 
@@ -121,8 +123,10 @@ public class frmSoundSetup : TsPanelForm
             var volume = Param1.ToString();
             Form.soundSettings.setVolume(PlatformSound.Types.Media, Form.volumeDescriptionToValue(PlatformSound.Types.Media, volume));
             PlatformThread.Sleep(500);
-            Form.mbrRingerVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Ringer);
-            Form.mbrNotificationVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Notification);
+            if (Form.mbrRingerVolume != null)
+                Form.mbrRingerVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Ringer);
+            if (Form.mbrNotificationVolume != null)
+                Form.mbrNotificationVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Notification);
         }
     }
 
@@ -138,8 +142,10 @@ public class frmSoundSetup : TsPanelForm
             var volume = Param1.ToString();
             Form.soundSettings.setVolume(PlatformSound.Types.Notification, Form.volumeDescriptionToValue(PlatformSound.Types.Notification, volume));
             PlatformThread.Sleep(500);
-            Form.mbrRingerVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Ringer);
-            Form.mbrMediaVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Media);
+            if (Form.mbrRingerVolume != null)
+                Form.mbrRingerVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Ringer);
+            if (Form.mbrMediaVolume != null)
+                Form.mbrMediaVolume.Value = Form.volumeValueDescription(PlatformSound.Types.Media);
         }
     }
 
