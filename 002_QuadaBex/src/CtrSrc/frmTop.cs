@@ -217,6 +217,7 @@ public class frmTop : TsForm
                 }
                 else
                 {
+                    TsSystemTimers.PrivilegedFormTimer.ResumeFromPause();
                     return;
                 }
             }
