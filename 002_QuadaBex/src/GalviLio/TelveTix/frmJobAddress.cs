@@ -80,13 +80,14 @@ namespace TelveTix {
 			TsPlatform.PlatformArrayList<string> numbers = new TsPlatform.PlatformArrayList<string>();
 			Regex expression = new Regex(@"\d{7,14}");
 
-			foreach (Match m in expression.Matches(theString.Replace(" ", ""))) {
+			string unspacedString = theString.Replace(" ", "");
+			foreach (Match m in expression.Matches(unspacedString)) {
 				string matchedString = m.Value;
 				
-				int index = theString.IndexOf(m.Value)-1;
+				int index = m.Index-1;
 				char prevChar = 'x';
 				if (index > -1) {
-					prevChar = theString[index];
+					prevChar = unspacedString[index];
 				}
 				
 				if (prevChar.Equals('+')) {
