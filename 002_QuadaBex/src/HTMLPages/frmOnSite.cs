@@ -949,7 +949,7 @@ namespace TelveTix
                 {
                     if (TsCommunications.ScanTicketEntryEnabled)
                     {
-                        scanTicket();
+                        if (!scanTicket()) return;
                     }
                     else
                     {
@@ -960,7 +960,7 @@ namespace TelveTix
                 {
                     if (TsCommunications.ScanTicketEntryEnabled)
                     {
-                        scanTicket();
+                        if (!scanTicket()) return;
                     }
                     else
                     {
@@ -1060,9 +1060,13 @@ namespace TelveTix
             }
         }
 
-        void scanTicket()
+        bool scanTicket()
         {
             TsMessageDialog.DisplayOk(null, "Please scan your ticket");
+            if (!new TsPermissionsCheck().checkPermission(Permission.Camera, this, "This is required for you to be able to scan a document"))
+            {
+                return false;
+            }
             OpenDocumentScanner(null, mbrJobStruct.LegKey, mbrJobStruct.Reference, ScannedDocumentsPath);
 
             // wait to confirm this has started
@@ -1077,6 +1081,7 @@ namespace TelveTix
             {
                 System.Threading.Thread.Sleep(500);
             }
+            return true;
         }
 
         public void finaliseCompletion(string[] ScannedDocuments)
