@@ -392,7 +392,7 @@ namespace TelveTix
                         string Message = messageFile.TextFileContents();
                         messageFile.Close();
 
-                        int Position = Message.LastIndexOf(':') + 1;
+                        int Position = Message.IndexOf(':', Math.Max(0, Message.IndexOf("from ", StringComparison.OrdinalIgnoreCase))) + 1;
                         if (Position != -1)
                         {
                             string messageText = Message.Substring(Position).Replace("\r", " ").Replace("\n", " ").Trim();
@@ -504,7 +504,7 @@ namespace TelveTix
                             {
                                 SenderIndex = 0;
                             }
-                            string[] splitArray = MessageText.Substring(SenderIndex).Split(':');
+                            string[] splitArray = MessageText.Substring(SenderIndex).Replace(": Read receipt sent", "").Split(new[] { ':' }, 2);
                             string ButtonLegend = "";
                             if (splitArray.Length > 1)
                             {

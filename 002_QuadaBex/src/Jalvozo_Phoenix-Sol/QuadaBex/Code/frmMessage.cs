@@ -22,7 +22,12 @@ namespace TelveTix
 
             string index = "";
             int result = 0;
-            string[] messageComponents = content.Split(':', StringSplitOptions.None);
+            string messageText = content.TrimEnd();
+            if (messageText.EndsWith(": Read receipt sent"))
+            {
+                messageText = messageText.Substring(0, messageText.Length - ": Read receipt sent".Length);
+            }
+            string[] messageComponents = messageText.Split(new char[] { ':' }, 3, StringSplitOptions.None);
             if (int.TryParse(messageComponents[0], out result))
             {
                 index = result + "";
@@ -32,7 +37,7 @@ namespace TelveTix
             else
             {
                 mbrTopLabel.setLegend(messageComponents[0].Trim());
-                mbrMainMessage.setLegend(messageComponents[1].Trim());
+                mbrMainMessage.setLegend(messageText.Substring(messageText.IndexOf(':') + 1).Trim());
             }
 
             mbrViewAllButton.Visible = false;
