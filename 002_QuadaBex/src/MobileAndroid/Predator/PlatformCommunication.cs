@@ -83,19 +83,26 @@ namespace TsPlatform
 			{
 				long DownloadedLocalLength = firstPass ? 0 : new FileInfo(TempAppName).Length;
 				DownLoaded = System.Convert.ToInt32(FileLengthD - DownloadedLocalLength);
-				if (DownLoaded < syncBytes) syncBytes = (int)DownLoaded;
+				if (FileLengthD >= 0 && DownLoaded < syncBytes) syncBytes = (int)DownLoaded;
 				byte[] myDataBuffer = new byte[syncBytes + 1];
 				myDataBuffer = objMyBinaryReader.ReadBytes((int)syncBytes);
+				if (myDataBuffer.Length == 0)
+				{
+					if (FileLengthD < 0) break;
+					objMyBinaryWriter.Close();
+					objResponse.Close();
+					throw new EndOfStreamException("Connection closed before the full content was received.");
+				}
 
 				objMyBinaryWriter.Write(myDataBuffer);
 
 
 
 				double DownloadedNow = System.Convert.ToDouble(DownloadedLocalLength + myDataBuffer.Length);
-				if (downloadProgressUpdater != null) downloadProgressUpdater.invoke(Convert.ToInt32(DownloadedNow / FileLengthD * 100));
+				if (downloadProgressUpdater != null && FileLengthD > 0) downloadProgressUpdater.invoke(Convert.ToInt32(DownloadedNow / FileLengthD * 100));
 				firstPass = false;
 			}
-			while (!(new FileInfo(TempAppName).Length >= FileLengthD) && !cancelDownload);
+			while ((FileLengthD < 0 || new FileInfo(TempAppName).Length < FileLengthD) && !cancelDownload);
 			objMyBinaryWriter.Close();
 			FileStream.Close();
 			objResponse.Close();
@@ -383,18 +390,25 @@ namespace TsPlatform
 				double file_length = System.Convert.ToInt32(objResponse.ContentLength);
 				double DownLoaded = 0;
 				int syncBytes = mbrUploadChunkSize;
-				while (!(objMyFileStream.Length >= file_length) && !cancelDownload)
+				while ((file_length < 0 || objMyFileStream.Length < file_length) && !cancelDownload)
 				{
 					DownLoaded = System.Convert.ToInt32(file_length - objMyFileStream.Length);
-					if (DownLoaded < syncBytes) syncBytes = (int)DownLoaded;
+					if (file_length >= 0 && DownLoaded < syncBytes) syncBytes = (int)DownLoaded;
 					byte[] myDataBuffer = new byte[syncBytes + 1];
 
 					myDataBuffer = objMyBinaryReader.ReadBytes((int)syncBytes);
+					if (myDataBuffer.Length == 0)
+					{
+						if (file_length < 0) break;
+						objMyBinaryWriter.Close();
+						objResponse.Close();
+						throw new EndOfStreamException("Connection closed before the full content was received.");
+					}
 
 					objMyBinaryWriter.Write(myDataBuffer);
 
 					double theDownloaded = System.Convert.ToDouble(objMyBinaryWriter.BaseStream.Length);
-					if (downloadProgressUpdater != null) downloadProgressUpdater.invoke(Convert.ToInt32(theDownloaded / file_length * 100));
+					if (downloadProgressUpdater != null && file_length > 0) downloadProgressUpdater.invoke(Convert.ToInt32(theDownloaded / file_length * 100));
 				}
 				objMyBinaryWriter.Close();
 				objMyFileStream.Close();
@@ -403,9 +417,14 @@ namespace TsPlatform
 				objMyFileStream = null;
 				objResponse = null;
 
-				var finalPath = new PlatformFile(DestPath, false).DeleteIfExists();
-				if (pfTemp.Exists())
-					pfTemp.Move(finalPath.GetFullPathName());
+				if (cancelDownload)
+					pfTemp.DeleteIfExists();
+				else
+				{
+					var finalPath = new PlatformFile(DestPath, false).DeleteIfExists();
+					if (pfTemp.Exists())
+						pfTemp.Move(finalPath.GetFullPathName());
+				}
 			}
 			catch (Exception ex)
 			{
