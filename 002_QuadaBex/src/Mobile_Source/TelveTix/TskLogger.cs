@@ -177,8 +177,9 @@ namespace TelveTix
 			string[] Files = null;
 			if (mbrContainerNumberLogDirectory.Exists()) Files = mbrContainerNumberLogDirectory.GetFiles();
 			else return;
+			Array.Sort(Files, StringComparer.Ordinal);
 
-			for (int f = 0; f < Files.Length; f++)
+			for (int f = Math.Max(0, Files.Length - 2); f < Files.Length; f++)
 			{
 				PlatformFile temp = new PlatformFile(Files[f]);
 
@@ -206,7 +207,7 @@ namespace TelveTix
 				}
 
 				// This code loads logs from today and the day before. It loads yesterday first so that if it ever saw an identical LegID for both days, today's entry would overwrite yesterday's (because we remove and then add if an entry already exists).
-				if (f == 1) break;
+				if (f == Files.Length - 1) break;
 			}
 		}
 
@@ -215,8 +216,9 @@ namespace TelveTix
 			string[] Files = null;
 			if (mbrSealNumberLogDirectory.Exists()) Files = mbrSealNumberLogDirectory.GetFiles();
 			else return;
+			Array.Sort(Files, StringComparer.Ordinal);
 
-			for (int f = 0; f < Files.Length; f++)
+			for (int f = Math.Max(0, Files.Length - 2); f < Files.Length; f++)
 			{
 				PlatformFile temp = new PlatformFile(Files[f]);
 
@@ -244,7 +246,7 @@ namespace TelveTix
 				}
 
 				// This code loads logs from today and the day before. It loads yesterday first so that if it ever saw an identical LegID for both days, today's entry would overwrite yesterday's (because we remove and then add if an entry already exists).
-				if (f == 1) break;
+				if (f == Files.Length - 1) break;
 
 			}
 		}
