@@ -212,10 +212,10 @@ namespace TelveTix
                         }
                     }
 
-                    theMessage = TsKeyboardDialog.Display(null, "", "Message",
-                                     TsPlatform.TsPersistentSetting.enmKeyBoardOption.AlphaNumeric, false) +
-                                 theMessage;
-                    if (string.IsNullOrEmpty(theMessage))
+                    var theTypedMessage = TsKeyboardDialog.Display(null, "", "Message",
+                                     TsPlatform.TsPersistentSetting.enmKeyBoardOption.AlphaNumeric, false);
+                    theMessage = theTypedMessage + theMessage;
+                    if (string.IsNullOrEmpty(theTypedMessage))
                     {
                         theForm.Show(false);
                     }
