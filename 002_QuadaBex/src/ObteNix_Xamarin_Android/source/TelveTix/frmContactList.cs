@@ -117,11 +117,15 @@ namespace TelveTix
             foreach (var TheContact in theContacts)
             {
                 var item = TheContact.getName();
-                if (item.ToLower().IndexOf(SearchString.ToLower()) != -1)
+                if (item.ToLower().IndexOf(SearchString.ToLower()) != -1 &&
+                    (TsContacts.ContactsListIsLocked() == false ||
+                     TheContact.getGroup() != TsPlatform.PlatformContactList.USER_ENTERED_CONTACTS_GROUP_NAMESPACE))
                 {
-                    if (!string.IsNullOrEmpty(TheContact.Landline()) ||
+                    if (mbrListOption == enmListOptions.SendSMSOnly ? !string.IsNullOrEmpty(TheContact.Mobile()) :
+                        mbrListOption == enmListOptions.SendEmailOnly ? !string.IsNullOrEmpty(TheContact.Email()) :
+                        (!string.IsNullOrEmpty(TheContact.Landline()) ||
                         !string.IsNullOrEmpty(TheContact.Mobile()) ||
-                        !string.IsNullOrEmpty(TheContact.Email()))
+                        !string.IsNullOrEmpty(TheContact.Email())))
                     {
                         mbrButtonList.Add(TheContact.getName(),
                             TheContact.Landline() + "/" + TheContact.Mobile() + "/" + TheContact.Email() + "/" +
