@@ -170,6 +170,7 @@ namespace TelveTix
 				{
 					// OK
 					frmResult.mbrDialogResult = 3;
+					TsCommunications.QueueVehicleOK(frmResult.mbrCab, frmResult.mbrTrailer, TsDefectCategories.getDefectCategoryList(mbrType)[Int32.Parse(frmResult.mbrParentButton.Tag.ToString())]);
 				}
 				else if (Result == 2)
 				{
