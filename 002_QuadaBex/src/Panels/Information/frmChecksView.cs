@@ -56,6 +56,7 @@ namespace TelveTix
 					if (!string.IsNullOrWhiteSpace(trailerCheckFolderName))
 					{
 						CategoryList = TsDefectCategories.getCategory(trailerCheckFolderName).CategoryList;
+						mbrLastFolder = trailerCheckFolderName;
 					}
 				}
 			}
