@@ -122,6 +122,7 @@ namespace TelveTix
                 { "Svenska", "Swedish" },
                 { "русский", "Russian" },
                 { "Româna", "Romanian" },
+                { "Română", "Romanian" },
                 { "čeština", "Czech" },
                 { "Suomi", "Finnish" },
                 { "Deutsch", "German" },
