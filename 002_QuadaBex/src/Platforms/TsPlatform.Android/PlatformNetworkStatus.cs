@@ -182,12 +182,12 @@ namespace TsPlatform
 
         private static long MobileRxBytes()
         {
-            return TrafficStats.MobileRxBytes + TrafficStats.MobileRxPackets;
+            return TrafficStats.MobileRxBytes;
         }
 
         private static long MobileTxBytes()
         {
-            return TrafficStats.MobileTxBytes + TrafficStats.MobileTxPackets;
+            return TrafficStats.MobileTxBytes;
         }
 
         private static long WifiRxBytes()
