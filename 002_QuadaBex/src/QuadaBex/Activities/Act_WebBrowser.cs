@@ -99,7 +99,7 @@ namespace com.QuadaBex.Activities
         protected override void OnStop()
         {
             base.OnStop();
-            mbrAlive = false;
+            mbrPaused = true;
         }
 
         protected override void OnDestroy()
