@@ -139,12 +139,12 @@ namespace TelveTix
 		{
 			get
 			{
-				return (double)frmPayment.extractAmount(this.mbr50Pound) * 50.0 + (double)frmPayment.extractAmount(this.mbr20Pound) * 20.0 + 
-					(double)frmPayment.extractAmount(this.mbr10Pound) * 10.0 + (double)frmPayment.extractAmount(this.mbr5Pound) * 5.0 + 
-					(double)frmPayment.extractAmount(this.mbr2Pound) * 2.0 + (double)frmPayment.extractAmount(this.mbr1Pound) + 
-					(double)frmPayment.extractAmount(this.mbr50Pence) * 0.5 + (double)frmPayment.extractAmount(this.mbr20Pence) * 0.2 + 
-					(double)frmPayment.extractAmount(this.mbr10Pence) * 0.1 + (double)frmPayment.extractAmount(this.mbr5Pence) * 0.05 + 
-					(double)frmPayment.extractAmount(this.mbr2Pence) * 0.02 + (double)frmPayment.extractAmount(this.mbr1Pence) * 0.01;
+				return ((double)frmPayment.extractAmount(this.mbr50Pound) * 5000.0 + (double)frmPayment.extractAmount(this.mbr20Pound) * 2000.0 + 
+					(double)frmPayment.extractAmount(this.mbr10Pound) * 1000.0 + (double)frmPayment.extractAmount(this.mbr5Pound) * 500.0 + 
+					(double)frmPayment.extractAmount(this.mbr2Pound) * 200.0 + (double)frmPayment.extractAmount(this.mbr1Pound) * 100.0 + 
+					(double)frmPayment.extractAmount(this.mbr50Pence) * 50.0 + (double)frmPayment.extractAmount(this.mbr20Pence) * 20.0 + 
+					(double)frmPayment.extractAmount(this.mbr10Pence) * 10.0 + (double)frmPayment.extractAmount(this.mbr5Pence) * 5.0 + 
+					(double)frmPayment.extractAmount(this.mbr2Pence) * 2.0 + (double)frmPayment.extractAmount(this.mbr1Pence)) / 100.0;
 			}
 		}
 		
