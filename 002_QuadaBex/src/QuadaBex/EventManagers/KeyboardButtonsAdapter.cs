@@ -29,7 +29,7 @@ namespace com.QuadaBex
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
-            int pixels = (int)Converter.convertPixelsToDp(42, m_context);
+            int pixels = (int)Converter.convertDpToPixel(42, m_context);
             Button btn = new Button(m_context);
             brgButton.ApplyButtonTheme(btn, TsDrawingEnums.enmButtonColor.Blue);
             btn.Text = m_keys[position];
