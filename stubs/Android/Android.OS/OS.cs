@@ -115,6 +115,7 @@ namespace Android.OS
             public void Acquire() { lock (pm.Held) pm.Held.Add(this); }
             public void Acquire(long timeout) => Acquire();
             public void Release() { lock (pm.Held) pm.Held.Remove(this); }
+            public bool IsHeld { get { lock (pm.Held) return pm.Held.Contains(this); } }
         }
     }
 

@@ -307,6 +307,9 @@ namespace com.QuadaBex.Activities
 
             OpenCamera();
 
+            if (mbrCamera == null)
+                return;
+
             Camera.Parameters parameters = mbrCamera.GetParameters();
             SetPictureSize(ref parameters);
 
@@ -452,8 +455,10 @@ namespace com.QuadaBex.Activities
                 TsPlatform.PlatformApplication.ZenvitecScannerIsPaused = false;
                 // Power manager on Resume 
                 mbrPowerManager = (PowerManager)GetSystemService(Context.PowerService);
-                mbrWakeLock = mbrPowerManager.NewWakeLock(WakeLockFlags.ScreenBright, "ScanAct Wakelock");
-                mbrWakeLock.Acquire();
+                if (mbrWakeLock == null)
+                    mbrWakeLock = mbrPowerManager.NewWakeLock(WakeLockFlags.ScreenBright, "ScanAct Wakelock");
+                if (!mbrWakeLock.IsHeld)
+                    mbrWakeLock.Acquire();
 
                 sensorMan.RegisterListener(this, accelerometer, SensorDelay.Ui);
                 mGravity = new float[3];
@@ -487,7 +492,7 @@ namespace com.QuadaBex.Activities
             }
 
 
-            sensorMan.UnregisterListener(this);
+            sensorMan?.UnregisterListener(this);
 
             inAppBtnPressed = false;
         }
@@ -1728,7 +1733,7 @@ namespace com.QuadaBex.Activities
             }
             catch (Exception e) { }
 
-            mbrDelayScreenSaverTimer.Stop();
+            mbrDelayScreenSaverTimer?.Stop();
 
             try
             {
