@@ -34,6 +34,8 @@ namespace TelveTix
                 //do nothing
             }
             mbrSetupInProgress = true;
+            try
+            {
 
             //if Lockdown is the home application set the 'sticky settings' directly using
             //the Android API rather than launching the system settings activity...
@@ -100,8 +102,12 @@ namespace TelveTix
                 retVal = SettingType.PlayServicesInstalled;
             }
             
-            mbrSetupInProgress = false;
             return retVal;
+            }
+            finally
+            {
+                mbrSetupInProgress = false;
+            }
         }
         #endregion
 
