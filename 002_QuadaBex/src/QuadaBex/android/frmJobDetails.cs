@@ -264,7 +264,7 @@ namespace TelveTix
 				double.TryParse(jobStruct.Longitude, out double jobLongitude);
 				double.TryParse(jobStruct.Latitude, out double jobLatitude);
 				double distance = GeoCodeCalc.CalcDistance(currentLatitude, currentLongitude, jobLatitude, jobLongitude, GeoCodeCalcMeasurement.Kilometers);
-				if (jobLongitude > 0 && jobLatitude > 0 && TsStateSettings.OnsiteWarningMaxDistance > 0 && distance > TsStateSettings.OnsiteWarningMaxDistance)
+				if (jobLongitude != 0 && jobLatitude > 0 && TsStateSettings.OnsiteWarningMaxDistance > 0 && distance > TsStateSettings.OnsiteWarningMaxDistance)
 				{
 					confirmMessage = "Your measured location does not match the job location. Are you sure you want to proceed?";
 				}
