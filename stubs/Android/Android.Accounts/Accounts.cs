@@ -19,6 +19,7 @@ namespace Android.Accounts
 
     public class AccountManager : Java.Lang.Object
     {
+        public const string KeyAccountName = "authAccount", KeyAccountType = "accountType";
         static readonly AccountManager instance = new AccountManager();
         readonly List<Account> accounts = new List<Account>();
         public static AccountManager Get(Context context) => instance;

@@ -52,7 +52,10 @@ namespace com.QuadaBex.Account
             Android.Accounts.Account account = new Android.Accounts.Account(accountName, accountType);
             accountManager.AddAccountExplicitly(account, null, null);
 
-            return null;
+            Bundle result = new Bundle();
+            result.PutString(Android.Accounts.AccountManager.KeyAccountName, accountName);
+            result.PutString(Android.Accounts.AccountManager.KeyAccountType, accountType);
+            return result;
         }
 
         public override Bundle ConfirmCredentials(Android.Accounts.AccountAuthenticatorResponse response, Android.Accounts.Account account, Bundle options)
@@ -87,7 +90,7 @@ namespace com.QuadaBex.Account
     }
 
     [Service]
-    [Android.App.IntentFilter(new String[] { "android.accounts.SyncAdapter" })]
+    [Android.App.IntentFilter(new String[] { "android.content.SyncAdapter" })]
     [Android.App.MetaData("android.content.SyncAdapter", Resource = "@xml/sync_contacts")]
     class ContactsSyncAdapterService : Android.App.Service
     {
