@@ -27,7 +27,7 @@ namespace com.QuadaBex
             canvas.Save();
             canvas.Translate(0, this.Height);
             canvas.Rotate(-90);
-            canvas.Translate(this.Left, this.Top);
+            canvas.Translate(this.CompoundPaddingLeft, this.ExtendedPaddingTop);
             this.Layout.Draw(canvas);
             canvas.Restore();
         }
