@@ -59,6 +59,7 @@ namespace com.QuadaBex.Activities
                 catch (Exception)
                 { keepTrying = true; 
                     ReportOutOfMemoryException("scaleBitmap (c# exception)", "", maxHeight, quality, inSampleSize);
+                    throw;
                 }
 
                 if (keepTrying)
@@ -221,7 +222,7 @@ namespace com.QuadaBex.Activities
                     DisposeStream(outStream);
                     outOfMemory = false;
                 }
-                catch
+                catch (Exception e) when (e is OutOfMemoryException || e is Java.Lang.OutOfMemoryError)
                 {
                     outOfMemory = true;
                     ReportOutOfMemoryException("scaleBitmapAndSaveToFile", filename, maxHeight, quality);
