@@ -38,6 +38,7 @@ namespace com.QuadaBex.Service
         TimerCallback mbr5secBackgroundTimerDelegate;
         TimerCallback mbr60secBackgroundTimerDelegate;
         static PowerSaveModeReceiver powerSaveModeReceiver;
+        static ReceiveMessage receiveMessageReceiver;
         bool mbrInitalisedExceptionHandler = false;
 
         public static void HandleAndroidException(object sender, RaiseThrowableEventArgs e)
@@ -161,7 +162,8 @@ namespace com.QuadaBex.Service
                 }
 
                 // Register receiver to receive sms from Zenvitec Lockdown app.
-                RegisterReceiver(new Service.ReceiveMessage(), new IntentFilter("com.QuadaBex.Service.ReceiveMessageFromLockdown"));
+                receiveMessageReceiver = new Service.ReceiveMessage();
+                RegisterReceiver(receiveMessageReceiver, new IntentFilter("com.QuadaBex.Service.ReceiveMessageFromLockdown"));
 
                 WriteToConsole("Starting timers");
                 StartForegroundTimers();
@@ -223,6 +225,34 @@ namespace com.QuadaBex.Service
             TsLogger.LogGeneralLog("ZenvitecService OnRebind: " + now.ToShortTimeString() + ":" + Convert.ToString(now.Second()) + ":" + Convert.ToString(now.MilliSecond()));
 
             base.OnRebind(intent);
+        }
+
+        public override void OnDestroy()
+        {
+            WriteToConsole("OnDestroy");
+
+            mbr1secForegroundTimer?.Dispose();
+            mbr5secForegroundTimer?.Dispose();
+            mbr60secForegroundTimer?.Dispose();
+            mbr1secBackgroundTimer?.Dispose();
+            mbr5secBackgroundTimer?.Dispose();
+            mbr60secBackgroundTimer?.Dispose();
+
+            if (powerSaveModeReceiver != null)
+            {
+                UnregisterReceiver(powerSaveModeReceiver);
+                powerSaveModeReceiver = null;
+            }
+
+            if (receiveMessageReceiver != null)
+            {
+                UnregisterReceiver(receiveMessageReceiver);
+                receiveMessageReceiver = null;
+            }
+
+            mbrInitialised = false;
+
+            base.OnDestroy();
         }
 
         public override void OnLowMemory()
