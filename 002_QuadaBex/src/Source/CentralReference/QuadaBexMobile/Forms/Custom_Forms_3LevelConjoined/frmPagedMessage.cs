@@ -29,8 +29,9 @@ namespace TelveTix
                     {
                         string[] nameArray = filePath.Trim().Trim(';').Trim(',').Split('\\');
                         string test = nameArray[nameArray.Length - 1];
-                        string fileExtension = test.Substring(test.IndexOf("."));
-                        result = result + "@" + test.Replace(fileExtension, "") + "; ";
+                        int dotIndex = test.IndexOf(".");
+                        string fileExtension = dotIndex >= 0 ? test.Substring(dotIndex) : "";
+                        result = result + "@" + (dotIndex >= 0 ? test.Replace(fileExtension, "") : test) + "; ";
                     }
                 }
                 MessageContents = MessageContents.Replace(links, result.Trim());                
