@@ -370,6 +370,18 @@ namespace TelveTix
 
             try
             {
+                //If the day has changed since the current log file was set
+                var todaysLogFile = TsLogger.GetTodaysLogFile(mLogDirectory);
+                if (mCurrentLogFile != null && todaysLogFile.GetFullPathName() != mCurrentLogFile.GetFullPathName())
+                {
+                    //Start the new day's log with empty totals, keeping the interface start values
+                    mCurrentLogFile = todaysLogFile;
+                    mApps = new List<AppInfo>();
+                    mMobileInterface = new NetworkInterface { StartRx = mMobileInterface.StartRx, StartTx = mMobileInterface.StartTx };
+                    mWifiInterface = new NetworkInterface { StartRx = mWifiInterface.StartRx, StartTx = mWifiInterface.StartTx };
+                    if (mCurrentLogFile.Exists()) LoadUsageFromFile(mCurrentLogFile.GetFullPathName(), ref mApps, ref mMobileInterface, ref mWifiInterface);
+                }
+
                 //Submit the traffic stats
                 SubmitUsage(PlatformNetworkStatus.GetAppTrafficStats(), PlatformNetworkStatus.GetActiveNetwork() == PlatformNetworkStatus.enmConnection.Mobile);
             }
