@@ -349,7 +349,7 @@ namespace TelveTix
             {
                 TsButton button = (TsButton)Param1;
                 var qrSource = (frmJobBarcodes)ParentObject;
-                var barcode = button.Tag.ToString();
+                var barcode = button.Tag?.ToString() ?? "Not captured";
                 if (!barcode.Contains("Not captured") && !barcode.Contains("["))
                 {
 
