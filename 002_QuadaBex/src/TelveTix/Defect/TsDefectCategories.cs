@@ -634,7 +634,7 @@ namespace TelveTix
                 Category categoryVehicle = getCategory("Check Types\\" + VehicleFolder + "\\");
                 if (categoryVehicle.FileExists() && categoryDriver.FileExists())
                 {
-                    if (categoryDriver.FileHasContent())
+                    if (!categoryDriver.FileHasContent())
                     {
                         return "Check Types\\" + VehicleFolder + "\\";
                     }
@@ -915,7 +915,7 @@ namespace TelveTix
             catch (System.Exception e)
             {
                 TsCommunications.QueueDiagnosticEmail(new PlatformException(e));
-                getDefectTop("").DeleteIfExists();
+                getDefectTop(folder).DeleteIfExists();
             }
         }
         /// <summary>
@@ -1003,7 +1003,7 @@ namespace TelveTix
                                             adjustedNP, dk, TsCommunications.UserKey(), directory);
                 PlatformCommunication p = new PlatformCommunication();
                 serverVersion = p.ReadTextFileFromServer(root + "LastModified\\").Trim();
-                if (fileVersion != serverVersion && !string.IsNullOrEmpty(serverVersion))
+                if (fileVersion != serverVersion && !string.IsNullOrEmpty(serverVersion) && (!serverVersion.Contains("<") && serverVersion.Contains("-")))
                 {
                     p = new PlatformCommunication();
                     dotNum = int.Parse(serverVersion.Split('-')[1].Trim());
@@ -1052,7 +1052,7 @@ namespace TelveTix
             catch (System.Exception e)
             {
                 TsCommunications.QueueDiagnosticEmail(new PlatformException(e));
-                getDefectTop("").DeleteIfExists();
+                getDefectTop(fileName).DeleteIfExists();
             }
         }
         /// <summary>
