@@ -231,7 +231,7 @@ namespace TelveTix{
                 return false;
             }
             PlatformGps mbrGPS = PlatformGps.Instance;
-            if ((mbrGPS.CurrentLatitudeInt() == 0 || mbrGPS.CurrentLongitudeInt() == 0 || mbrGPS.CurrentStatus().StartsWith("KGpsStateReceiving"))){ return false; }
+            if ((mbrGPS.CurrentLatitudeInt() == 0 || mbrGPS.CurrentLongitudeInt() == 0 || !mbrGPS.CurrentStatus().StartsWith("KGpsStateReceiving"))){ return false; }
 
             return getDistanceFromLatLonInKm(mbrLastRestLatLocation,mbrlastRestLonLocation,mbrGPS.CurrentLatitudeInt() / 1000000.0,mbrGPS.CurrentLongitudeInt() / 1000000.0) > mbrMovmentThresholdInKm;
         }
