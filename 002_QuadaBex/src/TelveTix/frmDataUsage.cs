@@ -35,9 +35,11 @@ namespace TelveTix
         public AppInfo(string str)
         {
             string[] split = str.Split('|');
-            mProcessId = int.Parse(split[0].Split(':')[0]);
-            mName = split[0].Split(':')[1];
-            mMobileCaptureMode = bool.Parse(split[0].Split(':')[2]);
+            int firstColon = split[0].IndexOf(':');
+            int lastColon = split[0].LastIndexOf(':');
+            mProcessId = int.Parse(split[0].Substring(0, firstColon));
+            mName = split[0].Substring(firstColon + 1, lastColon - firstColon - 1);
+            mMobileCaptureMode = bool.Parse(split[0].Substring(lastColon + 1));
             mMobileNetworkInterface = new NetworkInterface(split[1]);
             mWiFiNetworkInterface = new NetworkInterface(split[2]);
         }

@@ -450,9 +450,9 @@ namespace TelveTix
 
                     //Process values
                     Int32 pid = Int32.Parse(theData[0]);
-                    String name = theData[1];
-                    Int64 rx = Int64.Parse(theData[2]);
-                    Int64 tx = Int64.Parse(theData[3]);
+                    String name = String.Join(":", theData, 1, theData.Length - 3);
+                    Int64 rx = Int64.Parse(theData[theData.Length - 2]);
+                    Int64 tx = Int64.Parse(theData[theData.Length - 1]);
 
                     //Store app info
                     //Find an app info with the same name in apps
