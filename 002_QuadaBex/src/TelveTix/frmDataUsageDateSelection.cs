@@ -15,7 +15,13 @@ namespace TelveTix
         {
             PlatformDateTime todaysDate = PlatformDateTime.Now().Date();
             PlatformDateTime yesterdaysDate = todaysDate.AddDays(-1);
-            PlatformDateTime startOfAllowanceMonth = new PlatformDateTime(todaysDate.Year(), todaysDate.Month(), TsPersistentSettings.DataAllowanceStartDay.IntValue);
+            int allowanceStartDay = TsPersistentSettings.DataAllowanceStartDay.IntValue;
+            PlatformDateTime startOfAllowanceMonth = new PlatformDateTime(todaysDate.Year(), todaysDate.Month(), System.Math.Min(allowanceStartDay, System.DateTime.DaysInMonth(todaysDate.Year(), todaysDate.Month())));
+            if (startOfAllowanceMonth.Ticks() > todaysDate.Ticks())
+            {
+                PlatformDateTime previousMonth = new PlatformDateTime(todaysDate.Year(), todaysDate.Month(), 1).AddMonths(-1);
+                startOfAllowanceMonth = new PlatformDateTime(previousMonth.Year(), previousMonth.Month(), System.Math.Min(allowanceStartDay, System.DateTime.DaysInMonth(previousMonth.Year(), previousMonth.Month())));
+            }
             PlatformDateTime endOfAllowanceMonth = startOfAllowanceMonth.AddMonths(1).AddDays(-1);
 
             PlatformFile todaysLogFile = StatsLogger.LogFileForDate(todaysDate);
