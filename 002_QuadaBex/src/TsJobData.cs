@@ -279,7 +279,7 @@ namespace TelveTix
       for (int i = 0; i <= (sIndexes.Length - 1); i++)
       {
         int index = PlatformString.ConvertToInt(sIndexes[i]);
-        jobsAndQuantities.Add((string)mbrLegs[index].fldJobNumber, getQuantity(mbrLegs[index].fldContainerState));
+        jobsAndQuantities[(string)mbrLegs[index].fldJobNumber] = getQuantity(mbrLegs[index].fldContainerState);
       }
 
 
@@ -296,11 +296,11 @@ namespace TelveTix
 
         if (theJobStruct.LegStartFinish == enmStartFinish.StartOfLeg)
         {
-          jobsAndBarcodes.Add((string)mbrLegs[index].fldJobNumber, mbrLegs[index].startBarcodes);
+          jobsAndBarcodes[(string)mbrLegs[index].fldJobNumber] = mbrLegs[index].startBarcodes;
         }
         else if (theJobStruct.LegStartFinish == enmStartFinish.FinishOfLeg)
         {
-          jobsAndBarcodes.Add((string)mbrLegs[index].fldJobNumber, mbrLegs[index].finishBarcodes);
+          jobsAndBarcodes[(string)mbrLegs[index].fldJobNumber] = mbrLegs[index].finishBarcodes;
         }
       }
       return jobsAndBarcodes;
@@ -348,7 +348,7 @@ namespace TelveTix
 
         if (!string.IsNullOrWhiteSpace(bar))
         {
-          jobsAndBarcodes.Add((string)mbrLegs[index].fldJobNumber, bar);
+          jobsAndBarcodes[(string)mbrLegs[index].fldJobNumber] = bar;
         }
       }
       return jobsAndBarcodes;
@@ -363,11 +363,11 @@ namespace TelveTix
         int index = PlatformString.ConvertToInt(jobs[i]);
         if (theJobStruct.LegStartFinish == enmStartFinish.StartOfLeg)
         {
-          jobsAndQuantities.Add((string)mbrLegs[index].fldJobNumber, getCompanySuppliedQuantity(extractBarcodesFromString(mbrLegs[index].fldStartNotes)));
+          jobsAndQuantities[(string)mbrLegs[index].fldJobNumber] = getCompanySuppliedQuantity(extractBarcodesFromString(mbrLegs[index].fldStartNotes));
         }
         else if (theJobStruct.LegStartFinish == enmStartFinish.FinishOfLeg)
         {
-          jobsAndQuantities.Add((string)mbrLegs[index].fldJobNumber,getCompanySuppliedQuantity(extractBarcodesFromString(mbrLegs[index].fldFinishNotes)));
+          jobsAndQuantities[(string)mbrLegs[index].fldJobNumber] = getCompanySuppliedQuantity(extractBarcodesFromString(mbrLegs[index].fldFinishNotes));
         }
       }
 
@@ -1711,8 +1711,8 @@ namespace TelveTix
             string actionName = (theLegStruct.fldStartAction + theLegStruct.fldFinishAction).ToLower();
             if (actionName.IndexOf("wait") != -1 || actionName.IndexOf("swap") != -1 || mbrPocText.IndexOf("*") != -1 || mbrPodText.IndexOf("*") != -1)
             {
-                theLegStruct.fldStartName = theLegStruct.fldStartName + "*";
-                theLegStruct.fldFinishName = theLegStruct.fldFinishName + "*";
+                if (!theLegStruct.fldStartName.EndsWith("*")) { theLegStruct.fldStartName = theLegStruct.fldStartName + "*"; }
+                if (!theLegStruct.fldFinishName.EndsWith("*")) { theLegStruct.fldFinishName = theLegStruct.fldFinishName + "*"; }
             }
 
             theJobStructure.ContainerNumber = theLegStruct.fldContainerNumber;
@@ -2170,7 +2170,7 @@ namespace TelveTix
                     LegStructArray[Leg].PreJobChecksCompleted = (TsResponseFormat.GetBoolean(ref responseText) || prevLeg != null && prevLeg.PreJobChecksCompleted);
                 }
 
-                if ((LegStructArray[Leg].fldStartAction.ToLower().Contains("collect") || ((LegStructArray[Leg].fldFinishAction.ToLower().Contains("deliver")) & allJobsAreCollectDeliver)))
+                if (!(LegStructArray[Leg].fldStartAction.ToLower().Contains("collect") && LegStructArray[Leg].fldFinishAction.ToLower().Contains("deliver")))
                 {
                     allJobsAreCollectDeliver = false;
                 }
