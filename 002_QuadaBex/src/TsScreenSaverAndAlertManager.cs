@@ -214,13 +214,13 @@ namespace TelveTix
 			private void CheckIfLoading(string warningText)
 			{
 				int i = 0;
-				while (TsForm.IsLoading || i++ < 20)
+				while (TsForm.IsLoading && i++ < 20)
 				{
 					//if another form is trying to bridge messages wait a little while
 					Thread.Sleep(100);
 				}
 				
-				if (i == 20)
+				if (i > 20)
 				{
 					TsCommunications.QueueDiagnosticEmail(String.Format("TsScreenSaverAndAlertManager waited for 2 seconds for another form to bridge Current Form: {0} ", TsForm.CurrentForm) + 
 					                                      "| Warning Message: " + warningText);
