@@ -11,6 +11,7 @@ namespace TelveTix
         private TsButton mbrViewButton = new TsButton("mbrViewButton", 125, 270, 105, 40, enmButtonColor.Green, "View", TsDrawingEnums.enmSymbol.None, true);
         private string mbrActiveApp;
         private PlatformDateTime mbrLastAlertStamp;
+        private mbrSoundTimer_Tick mbrSoundTimer = new mbrSoundTimer_Tick();
 
         public TsEvent Closed = new TsEvent();
 
@@ -31,7 +32,7 @@ namespace TelveTix
             PlatformDeviceLockdown dl = new PlatformDeviceLockdown();
             mbrActiveApp = dl.ActiveApplication();
 
-            TsSystemTimers.FormTimer.FiveSecondTick.AddEventHandler(new mbrSoundTimer_Tick(), this);
+            TsSystemTimers.FormTimer.FiveSecondTick.AddEventHandler(mbrSoundTimer, this);
             var logo = new TsPictureBox("mbrZenvitecLogo", @"\style\" + TelveTix.TsCommunications.Logo);
 
             AddObject(logo);
@@ -60,7 +61,7 @@ namespace TelveTix
             {
                 var frmAlert = (frmAlert)ParentObject;
 
-                TsSystemTimers.FormTimer.FiveSecondTick.RemoveEventHandler(this);
+                TsSystemTimers.FormTimer.FiveSecondTick.RemoveEventHandler(frmAlert.mbrSoundTimer);
                 frmAlert.Close();
                 frmAlert.Closed.Fire();
 
@@ -114,7 +115,7 @@ namespace TelveTix
             {
                 var frmAlert = (frmAlert)ParentObject;
 
-                TsSystemTimers.FormTimer.FiveSecondTick.RemoveEventHandler(this);
+                TsSystemTimers.FormTimer.FiveSecondTick.RemoveEventHandler(frmAlert.mbrSoundTimer);
                 frmAlert.CloseQuietly();
                 frmAlert.Closed.Fire();
 
