@@ -84,6 +84,7 @@ namespace TsPlatform
             }
             else
             {
+                mbrBackgroundDownloadInProgress = true;
                 try
                 {
                     PlatformCommunication.GetFileFromServer(newVersionPath, stagingFile, null, ref mbrCancelFlag);
@@ -92,6 +93,7 @@ namespace TsPlatform
                 }
                 catch (Exception Ex)
                 {
+                    mbrBackgroundDownloadInProgress = false;
                 }
             }
             return ret;
