@@ -82,7 +82,7 @@ namespace TsPlatform
                 
         public void StartService(string ServiceName)
         {
-            Application.Context.StartService(new Intent(ServiceName));
+            Application.Context.StartService(new Intent(ServiceName).SetPackage(Application.Context.PackageName));
         }
 
         public void LaunchApplication(string packageName)
