@@ -52,7 +52,12 @@ namespace TelveTix
         {
             int startIndex = notes.IndexOf(popupTag, StringComparison.OrdinalIgnoreCase);
             string closingTag = popupTag.Replace("<", "</");
-            int lengthFromStartIndex = notes.LastIndexOf(closingTag, StringComparison.OrdinalIgnoreCase) + popupTag.Length + 1 - startIndex;
+            int closingIndex = notes.LastIndexOf(closingTag, StringComparison.OrdinalIgnoreCase);
+            if (closingIndex < startIndex)
+            {
+                return;
+            }
+            int lengthFromStartIndex = closingIndex + popupTag.Length + 1 - startIndex;
             string message = notes.Substring(startIndex, lengthFromStartIndex).Replace(popupTag, "", StringComparison.OrdinalIgnoreCase).Replace(closingTag, "", StringComparison.OrdinalIgnoreCase);
 
             if (popupTag == startOnSiteTag)
