@@ -66,7 +66,7 @@ namespace TelveTix
         public void mbrDateButton_Click()
         {
             string[] dateParts;
-            if (string.IsNullOrWhiteSpace(frmClaimForm.CurrentData.DriverDateOfBirth))
+            if (!(frmClaimForm.CurrentData.DriverDateOfBirth ?? "").Contains("/"))
             {
                 dateParts = TsPlatform.PlatformDateTime.Now().AddYears(-16).ToShortDateString().Split('/');
             }
