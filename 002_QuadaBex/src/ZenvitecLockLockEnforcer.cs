@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 
 using Android.App;
 using Android.Content;
@@ -100,7 +101,9 @@ namespace NorreLio
                 }
                 else
                 {
-                    double v= double.Parse(LockdownVersion());
+                    string[] vParts = LockdownVersion().Split('.');
+                    double v;
+                    double.TryParse(vParts.Length > 1 ? vParts[0] + "." + vParts[1] : vParts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out v);
                     bool isGoldstar = LockdownSettings.Databasekey.ToLower().StartsWith("goldstar");
                     if (v != 1.6 && v != 1.15 && !isGoldstar)
                         if (!ServiceRunning(LOCKDOWN_SERVICE_PACKAGE)) StartLockdownService();

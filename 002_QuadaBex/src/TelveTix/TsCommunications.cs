@@ -688,7 +688,8 @@ namespace TelveTix
                         if (serverLockdownVersion.Trim() != "" && lockdownFile.Trim() != "" && TsPlatform.PlatformDeviceDetails.DeviceIsAndroid() && NorreLio.LockEnforcer.LockdownIsHomeScreen())
                         {
                             TsPlatform.PlatformApplication.GetApplicationVersion("com.NorreLio");
-                            double clientLockdownVersion = TelveTix.TsUtils.toDouble(TsPlatform.PlatformApplication.GetApplicationVersion("com.NorreLio"));
+                            string[] clientLockdownVersionParts = TsPlatform.PlatformApplication.GetApplicationVersion("com.NorreLio").Split('.');
+                            double clientLockdownVersion = TelveTix.TsUtils.toDouble(clientLockdownVersionParts.Length > 1 ? clientLockdownVersionParts[0] + "." + clientLockdownVersionParts[1] : clientLockdownVersionParts[0]);
                             double serverLockdownVersionToD = TelveTix.TsUtils.toDouble(serverLockdownVersion.ToLower().Replace('l', ' '));
                             if (serverLockdownVersionToD > clientLockdownVersion)
                             {
