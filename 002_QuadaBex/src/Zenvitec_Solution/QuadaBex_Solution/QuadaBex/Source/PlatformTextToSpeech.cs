@@ -99,6 +99,11 @@ public class PlatformTextToSpeech: Java.Lang.Thread, TextToSpeech.IOnInitListene
         }
     }
 
+    public override void Run()
+    {
+        run();
+    }
+
     public void run()
     {
         while(mbrTTS == null)
