@@ -762,6 +762,7 @@ namespace TelveTix
                             {
                                 QueueDiagnosticEmail(new TsPlatform.PlatformException(ex, "ProcessOutgoingLegReportQueue failed to extract leg data from file: " + LegReportFilename + ". Assuming it is corrupt and deleting"));
                                 InFile.Delete();
+                                continue;
                             }
 
                             PxUpdateLegReport(mbrDatabaseKey,
