@@ -387,7 +387,7 @@ namespace TelveTix
 
             if (mbrLookupTable.ContainsKey(blankDynamicTags(toTranslate)))
             {
-                MatchCollection matches = new Regex("{.*}").Matches(toTranslate);
+                MatchCollection matches = new Regex("{.*?}").Matches(toTranslate);
 
                 string translated = blankDynamicTags(mbrLookupTable[blankDynamicTags(toTranslate)]);
 
@@ -412,7 +412,7 @@ namespace TelveTix
         //==============================================================================
         private static string blankDynamicTags(string phrase)
         {
-            return new Regex("{.*}").Replace(phrase, "{}");
+            return new Regex("{.*?}").Replace(phrase, "{}");
         }
 
         private static string removeTags(string phrase)
