@@ -68,7 +68,7 @@ namespace TelveTix
                 }
             }
 
-            TopTsForm = new frmTop(MainTsPanel);
+            TopTsForm = new frmTop(MainPanel);
             TopTsForm.Show(false);
 
             new Thread(new ThreadStart(() =>
