@@ -1016,7 +1016,7 @@ namespace com.QuadaBex.Activities
             catch (System.Exception)
             {
                 var views = new List<View>();
-                var resName = Resources.GetResourceEntryName(v.Id);
+                var resName = v.Id > 0 ? Resources.GetResourceEntryName(v.Id) : "";
                 if(resName.StartsWith("mbr") && !inExcludedList(excludedIds, resName))
                 {
                     views.Add(v);
