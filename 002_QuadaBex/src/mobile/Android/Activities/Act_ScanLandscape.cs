@@ -230,6 +230,13 @@ namespace com.QuadaBex.Activities
 			
 			mbrAppPaused = true;
 			
+			try {
+				if (mbrWakeLock != null && mbrWakeLock.IsHeld) {
+					mbrWakeLock.Release();
+				}
+			}
+			catch (Exception) { }
+			
 			if (mbrCamera != null) {
 				SetCameraParams (TORCH_OFF);
 			}
@@ -262,6 +269,10 @@ namespace com.QuadaBex.Activities
 		public void SurfaceDestroyed (ISurfaceHolder holder)
 		{
 			StopCameraPreview();
+			if (mbrCurrentViewState == ViewState.SCAN)
+			{
+				mbrCurrentViewState = ViewState.NOT_SET;
+			}
 		}
 		#endregion Camera Functions
 
@@ -344,6 +355,7 @@ namespace com.QuadaBex.Activities
 					
 					if (repeat) {
 						maxImageHeight = (int)(maxImageHeight * 0.75);
+						repeat = maxImageHeight > 0;
 					}
 				}
 				
@@ -351,7 +363,13 @@ namespace com.QuadaBex.Activities
 					DisposeBitmap(bmp);
 				}
 
-				SetViewState(ViewState.SCAN_ACCEPTANCE, false);
+				if (maxImageHeight > 0) {
+					SetViewState(ViewState.SCAN_ACCEPTANCE, false);
+				} else {
+					File.Delete(mbrScanFileName);
+					mbrScanSaved = true;
+					SetViewState(ViewState.SCAN, true);
+				}
 				imageData = null;
 			}
 		}
@@ -510,6 +528,7 @@ namespace com.QuadaBex.Activities
 				if (repeat) {
 					// int, not double as didn't work on device.
 					maxHeight = (int)(maxHeight * 0.75);
+					if (maxHeight <= 0) throw new OutOfMemoryException();
 				}
 			}
 		}
@@ -579,6 +598,7 @@ namespace com.QuadaBex.Activities
 					// Reduce size of image by 75% if we can't handle this one.
 					// int, not double as didn't work on device.
 					maxHeight = (int)(maxHeight * 0.75);
+					if (maxHeight <= 0) throw new OutOfMemoryException();
 				}
 			}
 			
@@ -756,7 +776,14 @@ namespace com.QuadaBex.Activities
 			
 			cameraParams.JpegQuality = mbrScanQuality;
 			
-			mbrCamera.SetParameters (cameraParams);
+			try {
+				mbrCamera.SetParameters (cameraParams);
+			}
+			catch (Exception){
+				SetFlashMode(TORCH_OFF, ref cameraParams);
+				mbrTorchButton.SetImageResource (Resource.Drawable.TorchOff);
+				mbrCamera.SetParameters (cameraParams);
+			}
 		}
 		
 		/// <summary>
@@ -849,6 +876,7 @@ namespace com.QuadaBex.Activities
 				// Register current timestamp
 				mbrScanButtonClickTimestamp = DateTime.Now;
 				mbrScanSaved = false;
+				mbrScanFileName = null;
 				TelveTix.TsPlaySound.PlayClick();
 				
 				SetViewState(ViewState.MESSAGE, true);
