@@ -18,6 +18,7 @@ namespace NorreLio
         private static ImageView mbrBlockStatusBarImg;
         private static TextView mbrPleaseActivateTV;
         private static bool IsQuadaBex = true;
+        private volatile bool stopped = false;
         public static bool Running { get; set; } = false;
         public static bool StatusBarBlocked { get; set; } = false;
         public static bool ActivateLockdownShowing { get; set; } = false;
@@ -71,7 +72,7 @@ namespace NorreLio
 
                 new Thread(new ThreadStart(delegate
                 {
-                    while (true)
+                    while (!stopped)
                     {
                         try
                         {
@@ -171,8 +172,15 @@ namespace NorreLio
                     TsPersistentSettings.Company.Value.ToUpper() == "ELNORIX"
                 )
                 {
-                    windowManager.AddView(mbrPleaseActivateTV, Params2);
-                    LockdownOverlayService.ActivateLockdownShowing = true;
+                    try
+                    {
+                        windowManager.AddView(mbrPleaseActivateTV, Params2);
+                        LockdownOverlayService.ActivateLockdownShowing = true;
+                    }
+                    catch (Exception)
+                    {
+
+                    }
 
                     if (IsQuadaBex)
                     {
@@ -213,6 +221,7 @@ namespace NorreLio
 			{
 				bool statusBarWasBlocked = StatusBarBlocked;
 				bool activateWasShowing = LockdownOverlayService.ActivateLockdownShowing;
+				stopped = true;
 				Running = false;
 				StatusBarBlocked = false;
 				LockdownOverlayService.ActivateLockdownShowing = false;
