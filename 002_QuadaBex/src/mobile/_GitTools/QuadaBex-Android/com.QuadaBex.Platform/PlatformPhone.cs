@@ -101,7 +101,7 @@ namespace TsPlatform
             new Thread(new ThreadStart(delegate ()
             {
                 Looper.Prepare(); 
-                telephonyManager.Listen(new TelephoneStateListener(), PhoneStateListenerFlags.CallState | PhoneStateListenerFlags.MessageWaitingIndicator);
+                telephonyManager.Listen(new TelephoneStateListener(), PhoneStateListenerFlags.CallState | PhoneStateListenerFlags.MessageWaitingIndicator | PhoneStateListenerFlags.SignalStrengths);
                 Looper.Loop();
             })).Start();
         }
@@ -498,6 +498,7 @@ namespace TsPlatform
 
                 // Update missed symbol
                 mbrMissedCallsIndicator = true;
+                mbrLastIncomingNumber = null;
             }
             mbrPreviousPhoneState = state;
         }
