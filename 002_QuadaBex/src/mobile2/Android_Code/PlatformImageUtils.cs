@@ -163,12 +163,7 @@ namespace TsPlatform
             }
             if (!scalingRequired && !forceRotateAngle)
             {
-                if (unscaledBitmap != null)
-                {
-                    unscaledBitmap.Recycle();
-                    unscaledBitmap.Dispose();
-                    unscaledBitmap = null;
-                }
+                scaledBitmap = unscaledBitmap;
                 return;
             }
 
@@ -212,6 +207,9 @@ namespace TsPlatform
 
             canvas.DrawBitmap(unscaledBitmap, middleX - unscaledBitmap.Width / 2f, middleY - unscaledBitmap.Height / 2f,
                 new Paint(PaintFlags.FilterBitmap));
+            unscaledBitmap.Recycle();
+            unscaledBitmap.Dispose();
+            unscaledBitmap = null;
             if (debugging) { TsLogger.LogGeneralLog(String.Format("Stage = Bitmap drawn | forceRotate = {0}", forceRotate)); }
 
             if (forceRotate >= -1)
@@ -221,8 +219,10 @@ namespace TsPlatform
                     m.PostRotate(forceRotate);
                 if (debugging) { TsLogger.LogGeneralLog(String.Format("Stage = Create Bitmap | forceRotate = {0} | ScaledBitmap.Width = {1} | ScaledBitmap.Height {2}",
                     forceRotate, scaledBitmap.Width, scaledBitmap.Height)); }
-                    scaledBitmap = Bitmap.CreateBitmap(scaledBitmap, 0, 0, scaledBitmap.Width,
+                    Bitmap rotatedBitmap = Bitmap.CreateBitmap(scaledBitmap, 0, 0, scaledBitmap.Width,
                     scaledBitmap.Height, m, true);
+                    if (rotatedBitmap != scaledBitmap) { scaledBitmap.Recycle(); scaledBitmap.Dispose(); }
+                    scaledBitmap = rotatedBitmap;
 
             }
             else
@@ -255,8 +255,10 @@ namespace TsPlatform
                         TsLogger.LogGeneralLog(String.Format("Stage = 'Else' Create Bitmap | forceRotate = {0} | ScaledBitmap.Width = {1} | ScaledBitmap.Height {2}",
                             forceRotate, scaledBitmap.Width, scaledBitmap.Height));
                     }
-                    scaledBitmap = Bitmap.CreateBitmap(scaledBitmap, 0, 0, scaledBitmap.Width,
+                    Bitmap rotatedBitmap = Bitmap.CreateBitmap(scaledBitmap, 0, 0, scaledBitmap.Width,
                         scaledBitmap.Height, m, true);
+                    if (rotatedBitmap != scaledBitmap) { scaledBitmap.Recycle(); scaledBitmap.Dispose(); }
+                    scaledBitmap = rotatedBitmap;
                 }
                 catch (System.Exception exception)
                 {
