@@ -23,7 +23,8 @@ namespace TsPlatform
         {
             Intent hai = new Intent(Application.Context, typeof(com.QuadaBex.Activities.Act_Top));
             hai.PutExtra(KEY, type);
-            PendingIntent pendingIntent = PendingIntent.GetActivity(Application.Context, 0, hai, PendingIntentFlags.UpdateCurrent);
+            setID(type);
+            PendingIntent pendingIntent = PendingIntent.GetActivity(Application.Context, mbrID, hai, PendingIntentFlags.UpdateCurrent);
             Bitmap myLogo = BitmapFactory.DecodeResource(Application.Context.Resources, getIcon(type));
 
             Resources r = Application.Context.Resources;
@@ -35,7 +36,7 @@ namespace TsPlatform
             NotificationManager notificationManager = (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
 
             NotificationCompat.Builder builder = PlatformNotification.InitialiseNotificationBuilder(
-                "Zenvitec_" + title + "_Notification", title.Replace("_", " "), NotificationImportance.None, NotificationVisibility.Public);
+                "Zenvitec_" + title + "_Notification", title.Replace("_", " "), NotificationImportance.Default, NotificationVisibility.Public);
 
             builder.SetContentIntent(pendingIntent)
                 .SetContentTitle(title.Replace("_", " "))
@@ -48,7 +49,6 @@ namespace TsPlatform
 
             Notification n = builder.Build();
             n.Flags |= NotificationFlags.OngoingEvent | NotificationFlags.NoClear;
-            setID(type);
 
             notificationManager.Notify(mbrID, n);
         }
