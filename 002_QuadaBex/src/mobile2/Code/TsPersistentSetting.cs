@@ -243,7 +243,7 @@ namespace TsPlatform
                         if (retryCount >= 3)
                         {
                             TsCommunications.QueueDiagnosticEmail(new PlatformException(e, " Exception reading existing persistant settings in SET "));
-                            break;
+                            return;
                         }
                         settingsValuesArray.Clear();
                         System.Threading.Thread.Sleep(15);
