@@ -3,8 +3,8 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J22's tickets and J13's PIN mode, from the app's start (ACMEHAUL hbarlow, tickets switched on; hpinnock, PIN 8642 and
-    /// two legs), checking what the server stand-in received.</summary>
+    /// <summary>J22's tickets and J13's PIN mode, from the app's start (ACMEHAUL hbarlow, tickets switched on; hscanlon, tickets scanned
+    /// on deliveries; hpinnock, PIN 8642 and two legs), checking what the server stand-in received.</summary>
     [Collection("Tickets")]
     public sealed class CompletionTicketsTests : IClassFixture<ServerFixture>, IDisposable
     {
@@ -60,6 +60,47 @@ namespace QuadaBex.Tests
             Assert.Contains("&SignatureSubmitStatus=4711~889&", server.Request("UpdateLegReport"));
             CompleteWithTicket("Tip Site", "Tip Ticket", "5120", "Do you need to enter a weight?", "Weight", "18.4");
             Assert.Contains("&SignatureSubmitStatus=5120~18.4&", device.Received("UpdateLegReport", "&SignatureField=fldPodString&"));
+        }
+
+        /// <summary>J22: tickets scanned on deliveries only (hscanlon): the collection completes without one; at the delivery, with the
+        /// camera refused, Complete asks the ticket, then says the permission is missing and stays on site; once it is allowed, Complete
+        /// opens the scanner.</summary>
+        [Fact]
+        public void J22_ScannedTicketNeedsTheCamera()
+        {
+            device.LogOn("hscanlon", "1608", "ACMEHAUL");
+            Tap("Jobs");
+            Until("form: frmJobOptions");
+            Tap("Today's Jobs");
+            Until("Button \"Weighbridge\"");
+            Tap("Ferry Yard");
+            Until("mbrOnSiteButton Button \"On Site\"");
+            Tap("On Site");
+            Until("Please confirm that you are definitely on site at Ferry Yard");
+            Tap("mbrButton2");
+            Until("form: frmOnSite \"Ferry Yard\"");
+            Tap("Complete"); // a collection: no ticket
+            Until("Please confirm that you are definitely complete at Ferry Yard");
+            Tap("mbrButton2");
+            Until("form: frmJobList");
+            Tap("Weighbridge");
+            Until("mbrOnSiteButton Button \"On Site\"");
+            Tap("On Site");
+            Until("Please confirm that you are definitely on site at Weighbridge");
+            Tap("mbrButton2");
+            Until("form: frmOnSite \"Weighbridge\"");
+            device.Run("deny CAMERA");
+            Tap("Complete");
+            Until("mbrLabel TextView \"Please scan your ticket\"");
+            Tap("OK");
+            Until("mbrLabel TextView \"The Camera permission has not been allowed. This is required for you to be able to scan a document.");
+            Tap("OK");
+            Until("activity: Act_OnSite\nform: frmOnSite \"Weighbridge\"");
+            device.Run("grant CAMERA");
+            Tap("Complete");
+            Until("mbrLabel TextView \"Please scan your ticket\"");
+            Tap("OK");
+            Until("form: frmScanner \"Scanner\"");
         }
 
         /// <summary>J13/J22: a PIN logon whose answer names a job opens the simple job list with all the driver's legs; completing the

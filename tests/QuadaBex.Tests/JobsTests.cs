@@ -146,7 +146,7 @@ namespace QuadaBex.Tests
         }
 
         /// <summary>J13 with J01's deep link and J14's pre-job checks button (job NF9002: a chilled delivery with a Pre-Job check folder,
-        /// an export collection).</summary>
+        /// an export collection); logged off, the link again (job NF9001) ending in a separator logs on the same way.</summary>
         [Fact]
         public void J13_DeepLinkLogsOnToSimpleListCtnAndSeal()
         {
@@ -177,6 +177,11 @@ namespace QuadaBex.Tests
             Until("form: frmSimpleJobList");
             Tap("mbrUpButton");
             Until("form: frmLogoff");
+            Pick("Enter Night Out", "No");
+            Tap("Logoff");
+            Until("activity: Act_Top");
+            Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9001&"); // the last item is empty: no "="
+            Assert.Contains("form: frmSimpleJobList \"Jobs\"", Until("  - Button \"Hub\"\n  - Button \"Bakery\"\n  - Button \"Bakery\"\n  - Button \"Hub\"\n"));
         }
 
         [Fact]
@@ -296,6 +301,14 @@ namespace QuadaBex.Tests
             Until("form: frmPayment");
             Tap("mbrAcceptButton");
             Until("form: frmOnSite \"Depot\"");
+            Tap("mbrOptionsButton");
+            Until("  - Button \"Payment\"");
+            Tap("Payment");
+            Until("form: frmPayment \"Payment\"");
+            Type("mbrPrice_Button", "0.30"); // three 10p coins pay 30p exactly: no change (not 5.55E-17 of a pound), nothing short
+            Type("mbr10Pence", "3");
+            Assert.Contains("mbr10Pence Button \"10p x 3\"",
+                Until("  mbrPaid_Button Button \"£0.3\"\n  mbrChange_Label TextView \"Change\"\n  mbrChange_Button Button \"£0\"\n  mbrShort_Label TextView \"Short\"\n  mbrShort_Button Button \"£0\""));
         }
 
         [Fact]

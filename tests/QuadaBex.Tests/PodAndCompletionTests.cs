@@ -130,6 +130,11 @@ namespace QuadaBex.Tests
             OnSite("Mill Yard");
             Tap("POD");
             Assert.Contains("form: frmJobBarcodes \"Labels\"", Until("  - Button \"1 - Not captured\"\n  - Button \"2 - Not captured\"\n  - Button \"3 - Not captured\""));
+            device.CameraSeesQr(Label(1, "880123")[..^1] + "7");
+            Tap("1 - Not captured"); // an item not captured yet scans as Scan does
+            Until("mbrLabel TextView \"Invalid barcode - Please retry\"");
+            Tap("OK");
+            Until("form: frmJobBarcodes");
             foreach (var (label, message) in new[] { (Label(1, "880123")[..^1] + "7", "Invalid barcode - Please retry"), (Label(1, "880999"), "Invalid barcode - Barcode does not belong to this job"),
                 (Label(251, "880123"), "Invalid barcode - failed range check") })
             {
