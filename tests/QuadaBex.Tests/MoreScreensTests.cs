@@ -241,6 +241,15 @@ namespace QuadaBex.Tests
             Assert.Contains("&PictureCount=1&", claim);
             device.Received("SendPicture", "PictureName=" + uid + "0.jpg&");
             Assert.True(File.Exists(Path.Combine(server.Received, "uploads", "Signatures", uid + "0.jpg")));
+            Tap("Back");
+            Tap("Accident Claim"); // a new claim: the date of birth dialog left without a date, then opened again
+            Tap("Driver Details");
+            Tap("Enter Date of Birth");
+            Until("form: DateEntry \"Enter Your Date of Birth\"");
+            Tap("Back");
+            Until("form: frmDriverDetails");
+            Tap("Enter Date of Birth");
+            Until("form: DateEntry \"Enter Your Date of Birth\"");
         }
 
         [Fact]

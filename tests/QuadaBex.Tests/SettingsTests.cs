@@ -387,7 +387,8 @@ namespace QuadaBex.Tests
         }
 
         /// <summary>J62: at the start (the splash, 2 s) the storage permission denied opens the storage permission error screen, a
-        /// removed card the SD card error screen, whose monitor ends the app once the card is back.</summary>
+        /// removed card the SD card error screen, whose monitor ends the app once the card is back; the permission granted on the error
+        /// screen and a link opened, the welcome screen's Logon works.</summary>
         [Fact]
         public void J62_StoragePermissionAndSdCardErrorScreens()
         {
@@ -402,6 +403,13 @@ namespace QuadaBex.Tests
             Assert.True(device.Ended());
             device.Boot(restart: true);
             Until("activity: Act_Top");
+            device.Boot(restart: true);
+            Assert.Equal("", Run("deny WRITE_EXTERNAL_STORAGE"));
+            Until("  - TextView \"Storage permission is required.\"");
+            Assert.Equal("", Run("grant WRITE_EXTERNAL_STORAGE\nlaunch quadabex://job="));
+            Until("mbrLogonButton Button \"Logon\"");
+            Tap("mbrLogonButton");
+            Until(HostProcess.LogonScreen);
         }
     }
 

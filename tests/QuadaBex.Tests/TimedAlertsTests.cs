@@ -61,5 +61,28 @@ namespace QuadaBex.Tests
             Assert.Contains("mbrJobNumber_Button Button \"AH6600\"", Until("activity: Act_OnSite"));
             device.Received("UpdateLegReport", "LegKey=16600&StartOnSiteTimestamp=6");
         }
+
+        /// <summary>fholt (tacho, GPS): a fix 11 km from where the rest started brings the rest alert.</summary>
+        [Fact]
+        public void MovingDuringARest_ItsAlertShows()
+        {
+            device.Boot();
+            Tap("Logon");
+            Until(HostProcess.LogonScreen);
+            device.PasswordLogon("fholt", "6602", "acmehaul");
+            device.Type("OdometerButton_Button", "50100");
+            Until("OkButton Button \"OK\"");
+            Tap("OkButton");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Run("wait 2000\ngps 53.40 -2.99"); // the GPS listens from a second after the logon
+            Tap("More");
+            Until("Start Rest");
+            Tap("Start Rest");
+            Until("Please ensure that Rest is selected on the Tacho Mode Switch");
+            Tap("mbrButton2");
+            Until("form: frmRestPOA \"Rest\"");
+            Run("gps 53.50 -2.99"); // 11 km on
+            Until("The vehicle is moving during a rest");
+        }
     }
 }

@@ -239,7 +239,7 @@ namespace QuadaBex.Tests
         }
 
         /// <summary>J30: View Last Checks shows the last check's categories, a red one its existing defects and their details; Send Report
-        /// e-mails a contact with the check's identifier.</summary>
+        /// e-mails a contact with the check's identifier (Back on the message keyboard sends nothing).</summary>
         [Fact]
         public void J30_ViewLastChecksAndSendReport()
         {
@@ -265,6 +265,10 @@ namespace QuadaBex.Tests
             Step("Send Report", "form: frmContactOptions");
             Assert.DoesNotContain("Kestrel Night Desk", Step("Contact List", "form: frmContactList"));
             Step("Kestrel Yard", "form: frmContact");
+            Step("Send Email", "activity: Act_KeyboardForm");
+            Run("back"); // no message typed: nothing sent, the contact again
+            Assert.DoesNotContain("Message has been sent", Run("wait 1000\nscreen"));
+            Until("form: frmContact");
             Type("Send Email", "Valve report", "Message has been sent");
             Step("mbrButton2", "form: frmContactList");
             Step("mbrUpButton", "form: frmContactOptions");
@@ -274,6 +278,8 @@ namespace QuadaBex.Tests
             SendNow();
             Assert.Matches("&EmailAddress=yard@kestrel.example&messageInfo=Message%20from%20Noel%20Webb&MessageText=Valve%20report:CI:1202-\\d+&",
                 Received("SendOutgoingMessage", "UK=1202&"));
+            Assert.DoesNotContain(System.IO.Directory.GetFiles(server.Received, "*_SendOutgoingMessage.txt"),
+                f => System.IO.File.ReadAllText(f).Contains("&MessageText=:CI:"));
         }
 
         /// <summary>J31: equipment checks where the server enables them (a Forklift check sent as a vehicle check; no logon check to
