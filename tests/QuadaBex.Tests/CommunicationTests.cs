@@ -79,6 +79,14 @@ namespace QuadaBex.Tests
             Assert.Contains("EmailAddress=traffic@acmehaul.example&", device.Received("SendOutgoingMessage", "isReadReceipt=True&MessageID=13001&"));
             Assert.Contains(Directory.GetFiles(server.Received, "*_SendOutgoingMessage.txt").Select(File.ReadAllText),
                 r => r.Contains("EmailAddress=traffic@acmehaul.example&messageInfo=Message%20from%20Rhea%20Caller&MessageText=On%20my%20way%20now&"));
+            // An office message whose text holds a colon: listed, shown and read-receipted whole, not cut at the colon
+            Run("push body=13003:Message from traffic@acmehaul.example: Gate opens at 11:30 today");
+            Await("form: frmAlert \"You have new messages\"", 60);
+            Tap("mbrViewButton");
+            TapShown("New Messages");
+            TapShown("Gate opens at 11:30 today");
+            Until("mbrMainMessage TextView \"Gate opens at 11:30 today\"");
+            Assert.Contains("%20Original%20message:%20%0AGate%20opens%20at%2011:30%20today&", device.Received("SendOutgoingMessage", "isReadReceipt=True&MessageID=13003&"));
         }
 
         [Fact]
@@ -122,6 +130,21 @@ namespace QuadaBex.Tests
             TapShown("Messages");
             TapShown("Voicemails");
             Until("Unable to access voicemail, unknown network.");
+            // A missed call, then a call made: the missed caller is listed under Missed Calls, not under Received Calls
+            Run("call ringing 07700900555\nwait 1000");
+            Run("call idle\nwait 1000");
+            Run("call offhook 01632960001\nwait 1000");
+            Run("call idle\nwait 1000");
+            TapShown("OK");
+            TapShown("Missed Calls");
+            Assert.Contains("Button \"07700900555\"", Until("form: frmMissedCalls"));
+            Tap("mbrUpButton");
+            TapShown("mbrUpButton");
+            TapShown("Contacts");
+            TapShown("Received Calls");
+            var received = Until("form: frmCalls \"Received Calls\"");
+            Assert.DoesNotContain("07700900555", received);
+            Assert.Contains("No calls found", received);
         }
 
         [Fact]
