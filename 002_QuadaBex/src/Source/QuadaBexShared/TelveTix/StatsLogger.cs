@@ -370,6 +370,18 @@ namespace TelveTix
 
             try
             {
+                //If the day has changed since the current log file was set
+                var todaysLogFile = TsLogger.GetTodaysLogFile(mLogDirectory);
+                if (mCurrentLogFile != null && todaysLogFile.GetFullPathName() != mCurrentLogFile.GetFullPathName())
+                {
+                    //Start the new day's log with empty totals, keeping the interface start values
+                    mCurrentLogFile = todaysLogFile;
+                    mApps = new List<AppInfo>();
+                    mMobileInterface = new NetworkInterface { StartRx = mMobileInterface.StartRx, StartTx = mMobileInterface.StartTx };
+                    mWifiInterface = new NetworkInterface { StartRx = mWifiInterface.StartRx, StartTx = mWifiInterface.StartTx };
+                    if (mCurrentLogFile.Exists()) LoadUsageFromFile(mCurrentLogFile.GetFullPathName(), ref mApps, ref mMobileInterface, ref mWifiInterface);
+                }
+
                 //Submit the traffic stats
                 SubmitUsage(PlatformNetworkStatus.GetAppTrafficStats(), PlatformNetworkStatus.GetActiveNetwork() == PlatformNetworkStatus.enmConnection.Mobile);
             }
@@ -438,9 +450,9 @@ namespace TelveTix
 
                     //Process values
                     Int32 pid = Int32.Parse(theData[0]);
-                    String name = theData[1];
-                    Int64 rx = Int64.Parse(theData[2]);
-                    Int64 tx = Int64.Parse(theData[3]);
+                    String name = String.Join(":", theData, 1, theData.Length - 3);
+                    Int64 rx = Int64.Parse(theData[theData.Length - 2]);
+                    Int64 tx = Int64.Parse(theData[theData.Length - 1]);
 
                     //Store app info
                     //Find an app info with the same name in apps
