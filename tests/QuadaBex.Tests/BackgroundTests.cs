@@ -4,7 +4,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>The background parts, J57 alerts, J58 screen saver and J56 auto turn-off, from the app's start on a device of its own
+    /// <summary>The background parts (the alerts, the screen saver, the auto turn-off), from the app's start on a device of its own
     /// process: the status report with what the host gives, the server's commands in a push, the alerts the warnings raise.</summary>
     [Collection("Background")]
     public sealed class BackgroundTests : IClassFixture<ServerFixture>, IDisposable
@@ -51,7 +51,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J58_ScreenSaverAfterTheIdleTime_GoneAtATap()
+        public void ScreenSaverAfterTheIdleTime_GoneAtATap()
         {
             device.LogOn("jsmith", "1234", "acmehaul");
             foreach (string entry in new[] { "More", "Settings", "Screensaver", "Never", "After 60 Seconds" })
@@ -70,7 +70,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J57_GpsOffBlocksUntilOn_ASnoozedAlertStaysAway()
+        public void GpsOffBlocksUntilOn_ASnoozedAlertStaysAway()
         {
             device.LogOn("pdrake", "8282", "acmehaul");
             Run("gps off");
@@ -85,7 +85,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J56_AutoTurnOffFromSettings()
+        public void AutoTurnOffFromSettings()
         {
             device.LogOn("jsmith", "1234", "acmehaul");
             foreach (string entry in new[] { "More", "Settings", "Auto Turn Off" })

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J35-J39: messages, missed calls, SMS and e-mail, contacts and the in-call screen, through the app on a device of its own
+    /// <summary>Messages, missed calls, SMS and e-mail, contacts and the in-call screen, through the app on a device of its own
     /// process (HostProcess): ACMEHAUL rcaller (two office messages), Lockdown installed (it relays calls and SMS to the app).</summary>
     [Collection("Communication")]
     public sealed class CommunicationTests : IClassFixture<ServerFixture>, IDisposable
@@ -53,7 +53,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J35_OfficeMessageAndSmsReadRepliedAndKeptByDay()
+        public void OfficeMessageAndSmsReadRepliedAndKeptByDay()
         {
             LogOn(messages: true);
             Await("form: frmAlert \"You have new messages\"", 150);
@@ -90,7 +90,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J36_MissedCallsFromLockdownCalledBackAndDeletedAndVoicemail()
+        public void MissedCallsFromLockdownCalledBackAndDeletedAndVoicemail()
         {
             LogOn(lockdownHome: true);
             TapShown("Contacts");
@@ -148,7 +148,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J37_SmsThroughLockdownAndEmailToAContact()
+        public void SmsThroughLockdownAndEmailToAContact()
         {
             LogOn(lockdownHome: true);
             TapShown("Messages");
@@ -168,7 +168,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J38_CompanyContactsAndAUserContactNewEditedDialledDeleted()
+        public void CompanyContactsAndAUserContactNewEditedDialledDeleted()
         {
             LogOn();
             TapShown("Contacts");
@@ -204,7 +204,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J39_InCallScreenWhileACallLastsWithLockdownHome()
+        public void InCallScreenWhileACallLastsWithLockdownHome()
         {
             LogOn(lockdownHome: true);
             TapShown("Contacts");
@@ -218,7 +218,7 @@ namespace QuadaBex.Tests
             Until("activity: Act_ButtonList\nform: frmContactOptions");
         }
 
-        /// <summary>The checks J35-J38 rest on: an SMS spoken (Speak Messages enabled), answered through the SMS app and named from the contacts, delete one and all
+        /// <summary>The checks the message, call, SMS and contact tests rest on: an SMS spoken (Speak Messages enabled), answered through the SMS app and named from the contacts, delete one and all
         /// messages with their confirmations, a search that finds nobody, and no e-mail once logged off.</summary>
         [Fact]
         public void Checks_SmsReplyDeletesSearchAndEmailWhenLoggedOff()

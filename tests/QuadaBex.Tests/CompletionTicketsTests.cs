@@ -3,7 +3,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J22's tickets and J13's PIN mode, from the app's start (ACMEHAUL hbarlow, tickets switched on; hscanlon, tickets scanned
+    /// <summary>Tickets at Complete and the PIN mode, from the app's start (ACMEHAUL hbarlow, tickets switched on; hscanlon, tickets scanned
     /// on deliveries; hpinnock, PIN 8642 and two legs), checking what the server stand-in received.</summary>
     [Collection("Tickets")]
     public sealed class CompletionTicketsTests : IClassFixture<ServerFixture>, IDisposable
@@ -44,11 +44,11 @@ namespace QuadaBex.Tests
             Until("form: frmJobList");
         }
 
-        /// <summary>J22: with the server's ticket button on, Complete asks a collection ticket and the customer's ticket at the
+        /// <summary>With the server's ticket button on, Complete asks a collection ticket and the customer's ticket at the
         /// collection, a tip ticket and the weight at the delivery (numeric entry: the letters typed are not taken); each goes as the
         /// status of its completion leg report.</summary>
         [Fact]
-        public void J22_TicketsAtCollectionAndDelivery()
+        public void TicketsAtCollectionAndDelivery()
         {
             device.LogOn("hbarlow", "1606", "ACMEHAUL");
             Tap("Jobs");
@@ -62,11 +62,11 @@ namespace QuadaBex.Tests
             Assert.Contains("&SignatureSubmitStatus=5120~18.4&", device.Received("UpdateLegReport", "&SignatureField=fldPodString&"));
         }
 
-        /// <summary>J22: tickets scanned on deliveries only (hscanlon): the collection completes without one; at the delivery, with the
+        /// <summary>Tickets scanned on deliveries only (hscanlon): the collection completes without one; at the delivery, with the
         /// camera refused, Complete asks the ticket, then says the permission is missing and stays on site; once it is allowed, Complete
         /// opens the scanner.</summary>
         [Fact]
-        public void J22_ScannedTicketNeedsTheCamera()
+        public void ScannedTicketNeedsTheCamera()
         {
             device.LogOn("hscanlon", "1608", "ACMEHAUL");
             Tap("Jobs");
@@ -103,11 +103,11 @@ namespace QuadaBex.Tests
             Until("form: frmScanner \"Scanner\"");
         }
 
-        /// <summary>J13/J22: a PIN logon whose answer names a job opens the simple job list with all the driver's legs; completing the
+        /// <summary>A PIN logon whose answer names a job opens the simple job list with all the driver's legs; completing the
         /// first leg's delivery sends its leg report (with the PIN), and the leg in progress the status reports give moves on to the
         /// next leg.</summary>
         [Fact]
-        public void J22_PinModeGoesOnToTheNextLeg()
+        public void PinModeGoesOnToTheNextLeg()
         {
             device.Boot();
             Tap("Logon");

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J11-J15, J20, J21, J24, J25, J27 and J01's deep link: the driver's jobs from the list to the on-site screen, each test
+    /// <summary>The driver's jobs from the list to the on-site screen, and the deep link, each test
     /// on a device of its own process (HostProcess) against the class's server stand-in, whose legs keep what the app reports.
     /// Sample users: ACMEHAUL dkowalski (status options, load lines, late/delay reasons, payment), NORTHFREIGHT rmorgan (error types,
     /// jobs NF9001 and NF9002 for the deep link).</summary>
@@ -87,7 +87,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J11_JobListsRefreshAndTapByState()
+        public void JobListsRefreshAndTapByState()
         {
             device.LogOn("dkowalski", "3141", "ACMEHAUL");
             Tap("Jobs");
@@ -122,7 +122,7 @@ namespace QuadaBex.Tests
         static string Ordinal(int day) => day % 10 == 1 && day != 11 ? "st" : day % 10 == 2 && day != 12 ? "nd" : day % 10 == 3 && day != 13 ? "rd" : "th";
 
         [Fact]
-        public void J12_AcceptOneJobThenAllThenAllAccepted()
+        public void AcceptOneJobThenAllThenAllAccepted()
         {
             device.LogOn("dkowalski", "3141", "ACMEHAUL");
             Tap("Jobs");
@@ -145,10 +145,10 @@ namespace QuadaBex.Tests
             Until("mbrLabel TextView \"All of the Jobs have already been Accepted\"");
         }
 
-        /// <summary>J13 with J01's deep link and J14's pre-job checks button (job NF9002: a chilled delivery with a Pre-Job check folder,
+        /// <summary>The simple job list through the deep link, and the pre-job checks button (job NF9002: a chilled delivery with a Pre-Job check folder,
         /// an export collection); logged off, the link again (job NF9001) ending in a separator logs on the same way.</summary>
         [Fact]
-        public void J13_DeepLinkLogsOnToSimpleListCtnAndSeal()
+        public void DeepLinkLogsOnToSimpleListCtnAndSeal()
         {
             device.Boot();
             Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9002");
@@ -185,7 +185,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J14_JobDetailsLoadLinesSmsAndSequence()
+        public void JobDetailsLoadLinesSmsAndSequence()
         {
             TodaysJobs();
             Tap("Riverside");
@@ -206,7 +206,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J15_OnSiteStatusAndLoadLimit()
+        public void OnSiteStatusAndLoadLimit()
         {
             TodaysJobs();
             string onSite = OnSite("Riverside Returns");
@@ -221,7 +221,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J15_ErrorDetailsOkOnceAllChosen()
+        public void ErrorDetailsOkOnceAllChosen()
         {
             device.Boot();
             Run("launch quadabex://username=rmorgan&password=8080&company=NORTHFREIGHT&job=NF9001");
@@ -256,7 +256,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J20_DelayAdviceNeedsReasonThenSent()
+        public void DelayAdviceNeedsReasonThenSent()
         {
             TodaysJobs();
             OnSite("Depot");
@@ -280,7 +280,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J21_PaymentPaidChangeShort()
+        public void PaymentPaidChangeShort()
         {
             TodaysJobs();
             OnSite("Depot");
@@ -312,7 +312,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J24_LateAdviceNeedsReasonOneThenSent()
+        public void LateAdviceNeedsReasonOneThenSent()
         {
             TodaysJobs();
             Tap("Riverside");
@@ -333,7 +333,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J25_CompletedJobDetailsWithPostScan()
+        public void CompletedJobDetailsWithPostScan()
         {
             TodaysJobs();
             Tap("Kiln Yard");
@@ -348,7 +348,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J27_AddressContactAndDial()
+        public void AddressContactAndDial()
         {
             TodaysJobs();
             Tap("Riverside");

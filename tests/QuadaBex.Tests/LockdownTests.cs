@@ -3,7 +3,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J59: Lockdown enforcement while a non-privileged user (ACMEHAUL qhollis) is logged on with Lockdown as the home screen, on a
+    /// <summary>Lockdown enforcement while a non-privileged user (ACMEHAUL qhollis) is logged on with Lockdown as the home screen, on a
     /// device of its own process (HostProcess).</summary>
     [Collection("Lockdown")]
     public sealed class LockdownTests : IClassFixture<ServerFixture>, IDisposable
@@ -37,11 +37,11 @@ namespace QuadaBex.Tests
             Until("mbrMoreButtonFullWidth Button \"More\"");
         }
 
-        /// <summary>J59: the call history, opened without Lockdown released, goes to the front and the app brings itself back (OnPause,
+        /// <summary>The call history, opened without Lockdown released, goes to the front and the app brings itself back (OnPause,
         /// MoveTaskToFront); the dialler, opened with Lockdown released for it (TemporarilyUnlockLockdown), stays in front until the user
         /// comes back; the app's next resume ends the release: the call history is brought back again.</summary>
         [Fact]
-        public void J59_AnotherAppIsBroughtBackUnlessLockdownWasReleasedForIt()
+        public void AnotherAppIsBroughtBackUnlessLockdownWasReleasedForIt()
         {
             LogOnWithLockdownHome("\nmodel SM-G390F");
             Tap("Contacts");

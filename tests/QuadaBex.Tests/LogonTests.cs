@@ -3,7 +3,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J04-J07: log on from the welcome screen against the server stand-in, as a user does it, each test on a device of its
+    /// <summary>Log on from the welcome screen against the server stand-in, as a user does it, each test on a device of its
     /// own process (HostProcess).</summary>
     [Collection("Device")]
     public sealed class LogonTests : IClassFixture<ServerFixture>, IDisposable
@@ -40,7 +40,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J04_PasswordLogonToMainMenuAndLogonReport()
+        public void PasswordLogonToMainMenuAndLogonReport()
         {
             Boot();
             PasswordLogon("jsmith", "1234", "acmehaul");
@@ -51,7 +51,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J04_PinLogon()
+        public void PinLogon()
         {
             Boot();
             Enter("mbrCompanyButton", "ACMEHAUL");
@@ -64,7 +64,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J04_QrLogon()
+        public void QrLogon()
         {
             device.CameraSeesQr("TC|jsmith|1234|ACMEHAUL");
             Boot();
@@ -74,7 +74,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J04_EmptyCompanyAndWrongPasswordAreRefused()
+        public void EmptyCompanyAndWrongPasswordAreRefused()
         {
             device.CameraSeesQr("TC|jsmith|1234|");
             Boot();
@@ -92,7 +92,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J05_GdprAndRegulationAccepted()
+        public void GdprAndRegulationAccepted()
         {
             Boot();
             PasswordLogon("lpatel", "1111", "NORTHFREIGHT");
@@ -106,7 +106,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J05_RegulationBackRefusesLogon()
+        public void RegulationBackRefusesLogon()
         {
             Boot();
             PasswordLogon("lpatel", "1111", "NORTHFREIGHT");
@@ -127,10 +127,10 @@ namespace QuadaBex.Tests
             Tap("OK");
         }
 
-        /// <summary>J04's fuel gauge and vehicle details, J43's odometers and fuel gauge (bjones): a logoff gauge equal to the logon one is
+        /// <summary>The fuel gauge and vehicle details at logon, the odometers and fuel gauge at logoff (bjones): a logoff gauge equal to the logon one is
         /// refused, a logoff odometer below the logon one questioned; the reports carry what was entered.</summary>
         [Fact]
-        public void J04_J43_FuelGaugeAndOdometerAtLogonAndLogoff()
+        public void FuelGaugeAndOdometerAtLogonAndLogoff()
         {
             const string LogoffButton = "  - Button \"Logoff\"";
             Boot();
@@ -166,7 +166,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J06_ResumeAfterRestart()
+        public void ResumeAfterRestart()
         {
             Boot();
             PasswordLogon("jsmith", "1234", "ACMEHAUL");

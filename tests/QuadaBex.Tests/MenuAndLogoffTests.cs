@@ -5,7 +5,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J61, J45, J08, J43: the error screen, the outgoing queue, the More menu and log off, as screen shows them. Each test
+    /// <summary>The error screen, the outgoing queue, the More menu and log off, as screen shows them. Each test
     /// starts from the welcome screen whatever an earlier test left; those that log on start a server of their own.</summary>
     [Collection("Device")]
     public class MenuAndLogoffTests
@@ -86,10 +86,10 @@ namespace QuadaBex.Tests
             }
         }
 
-        /// <summary>J61: a form's button handler throws; the service's one-second tick shows the error, Details the exception. OK would
+        /// <summary>A form's button handler throws; the service's one-second tick shows the error, Details the exception. OK would
         /// soft-reset (end the process), so the test stops at Details: that dialog keeps waiting and the tick that showed it stays parked.</summary>
         [Fact]
-        public void J61_FormThrowsShowsErrorScreen()
+        public void FormThrowsShowsErrorScreen()
         {
             new BrokenForm(Top()).Show();
             Until("  - Button \"Break\"");
@@ -102,10 +102,10 @@ namespace QuadaBex.Tests
             Top();
         }
 
-        /// <summary>J45 (and J43's queue screen): with the server down the LogoffReport stays queued and the queue screen lists it; with
+        /// <summary>With the server down the LogoffReport stays queued and the queue screen lists it; with
         /// the server back, Settings, Connection, Outgoing Data sends it.</summary>
         [Fact]
-        public void J45_OutgoingQueueListedThenSent()
+        public void OutgoingQueueListedThenSent()
         {
             using (var server = new ServerFixture()) MainMenu(server); // then the server stops: the app reaches nobody
             Logoff("No");
@@ -127,9 +127,9 @@ namespace QuadaBex.Tests
             Assert.Contains("&UK=101&", back.Request("LogoffReport"));
         }
 
-        /// <summary>J08: the More menu lists what the server's settings allow, each button opening its screen.</summary>
+        /// <summary>The More menu lists what the server's settings allow, each button opening its screen.</summary>
         [Fact]
-        public void J08_MoreMenuButtonsOpenTheirScreens()
+        public void MoreMenuButtonsOpenTheirScreens()
         {
             using var server = new ServerFixture();
             MainMenu(server);
@@ -145,14 +145,14 @@ namespace QuadaBex.Tests
             Run("tap Live Help");
             Until("You must be in contact with the Zenvitec Helpdesk before proceeding.");
             Run("tap Yes");
-            Until("form: frmMainMenuMore"); // the helpdesk's Live Help session opened (J10)
+            Until("form: frmMainMenuMore"); // the helpdesk's Live Help session opened
             Run("tap Back");
             Until("form: frmMainMenu \"Zenvitec\"");
         }
 
-        /// <summary>J43: Night Out Yes needs a message; Logoff sends the LogoffReport and returns to the welcome screen.</summary>
+        /// <summary>Night Out Yes needs a message; Logoff sends the LogoffReport and returns to the welcome screen.</summary>
         [Fact]
-        public void J43_LogoffWithNightOut()
+        public void LogoffWithNightOut()
         {
             using var server = new ServerFixture();
             MainMenu(server);

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J42, J40, J41, J44, J09, J10: the More menu's pictures, holidays, accident claim, expenses, unlocked apps and Live Help,
+    /// <summary>The More menu's pictures, holidays, accident claim, expenses, unlocked apps and Live Help,
     /// from the app's start on a device of its own process, against the server stand-in. The tests are in two classes that run in
     /// parallel, as most wait for the outgoing queue (every 60 s).</summary>
     public abstract class MoreScreensDevice : IDisposable
@@ -49,7 +49,7 @@ namespace QuadaBex.Tests
         public MoreScreensTests(ServerFixture server) : base(server) { }
 
         [Fact]
-        public void J42_TakeViewSendAndDeletePictures()
+        public void TakeViewSendAndDeletePictures()
         {
             More("mfarrow", "3141");
             string pictures = Path.Combine(device.DataDir, "data", "files", "Zenvitec", "Pictures");
@@ -84,7 +84,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J40_ViewRequestAndCancelHolidays()
+        public void ViewRequestAndCancelHolidays()
         {
             More("mfarrow", "3141");
             Tap("Holiday Entry");
@@ -121,7 +121,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J40_RefusedUserHasNoHolidaysAndCannotRequest()
+        public void RefusedUserHasNoHolidaysAndCannotRequest()
         {
             More("tbright", "2718");
             Tap("Holiday Entry");
@@ -133,7 +133,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J10_LiveHelpSessionGetsTheScreensAndRefusesAnUnknownDriver()
+        public void LiveHelpSessionGetsTheScreensAndRefusesAnUnknownDriver()
         {
             More("mfarrow", "3141");
             Tap("Live Help");
@@ -176,7 +176,7 @@ namespace QuadaBex.Tests
         public MoreScreensClaimTests(ServerFixture server) : base(server) { }
 
         [Fact]
-        public void J41_AccidentClaimWithPhotoSent()
+        public void AccidentClaimWithPhotoSent()
         {
             More("mfarrow", "3141");
             Tap("Accident Claim");
@@ -253,7 +253,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J44_ExpensesWithReceiptPhotoInLogoffReport()
+        public void ExpensesWithReceiptPhotoInLogoffReport()
         {
             More("mfarrow", "3141");
             Tap("Back");
@@ -278,7 +278,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J09_UnlockedWebPagesAndApps()
+        public void UnlockedWebPagesAndApps()
         {
             device.Boot();
             Run("install com.NorreLio Lockdown");

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J16-J19, J22, J23, J26: what happens at the customer's site, from the app's start as a driver does it (ACMEHAUL kdrake, each
+    /// <summary>What happens at the customer's site, from the app's start as a driver does it (ACMEHAUL kdrake, each
     /// test on a job of its own), checking what the server stand-in received.</summary>
     [Collection("Pod")]
     public sealed class PodAndCompletionTests : IClassFixture<ServerFixture>, IDisposable
@@ -39,10 +39,10 @@ namespace QuadaBex.Tests
             Tap("mbrButton2");
         }
 
-        /// <summary>J16: POD, the server's disclaimer, the customer's e-mail and name, OK without signing refused, the strokes drawn, the
+        /// <summary>POD, the server's disclaimer, the customer's e-mail and name, OK without signing refused, the strokes drawn, the
         /// feedback question answered; at completion the leg report names the signature and the answer, the signature file is uploaded.</summary>
         [Fact]
-        public void J16_CustomerSignatureGoesWithCompletion()
+        public void CustomerSignatureGoesWithCompletion()
         {
             OnSite("Depot");
             Tap("POD");
@@ -74,9 +74,9 @@ namespace QuadaBex.Tests
             Assert.StartsWith("Pat Quinn|", File.ReadAllText(Path.Combine(server.Received, "uploads", "Signatures", "ACMEHAUL11001fldPocString.sig")));
         }
 
-        /// <summary>J18: the photo POD takes the camera's picture, stamps it, uploads it ("Image Saved") and names it in the leg report.</summary>
+        /// <summary>The photo POD takes the camera's picture, stamps it, uploads it ("Image Saved") and names it in the leg report.</summary>
         [Fact]
-        public void J18_PhotoPodUploadedAndReported()
+        public void PhotoPodUploadedAndReported()
         {
             var picture = Bitmap.CreateBitmap(320, 240, Bitmap.Config.Argb8888);
             for (int y = 0; y < 240; y++) for (int x = 0; x < 320; x++) picture.SetPixel(x, y, Color.Rgb(x * 255 / 320, y * 255 / 240, 128));
@@ -91,10 +91,10 @@ namespace QuadaBex.Tests
         }
     
 
-        /// <summary>J22: a container number with a wrong ISO 6346 check digit is questioned at Complete (No goes back), the right one
+        /// <summary>A container number with a wrong ISO 6346 check digit is questioned at Complete (No goes back), the right one
         /// completes: the completion leg report carries the complete time and the container number.</summary>
         [Fact]
-        public void J22_ContainerCheckDigitThenComplete()
+        public void ContainerCheckDigitThenComplete()
         {
             OnSite("Quay");
             device.Type("mbrContainerNumber_Button", "ACMU1234567");
@@ -120,11 +120,11 @@ namespace QuadaBex.Tests
             return (long.Parse(decoded) * 13).ToString() + decoded[decoded.Length - 2];
         }
 
-        /// <summary>J19: the labels POD scans what the camera sees: a wrong check digit, another job's label and an item past 250 are
+        /// <summary>The labels POD scans what the camera sees: a wrong check digit, another job's label and an item past 250 are
         /// refused, a good label is counted (n/m); Back records them; Complete wants them all (the POD), then they go with the completion
         /// leg report.</summary>
         [Fact]
-        public void J19_LabelsCheckedCountedAndReported()
+        public void LabelsCheckedCountedAndReported()
         {
             device.CameraSeesQr(Label(1, "880123"));
             OnSite("Mill Yard");
@@ -173,10 +173,10 @@ namespace QuadaBex.Tests
         }
     
 
-        /// <summary>J19: a job's own (company-supplied) labels: the camera's scan ticks its item, the same label typed by Manual Entry is
+        /// <summary>A job's own (company-supplied) labels: the camera's scan ticks its item, the same label typed by Manual Entry is
         /// refused as already scanned.</summary>
         [Fact]
-        public void J19_CompanyLabelScannedTwiceRefused()
+        public void CompanyLabelScannedTwiceRefused()
         {
             device.CameraSeesQr("5012345678917");
             OnSite("Cash Carry");
@@ -202,10 +202,10 @@ namespace QuadaBex.Tests
             Until("mbrOnSiteButton Button \"On Site\"");
         }
 
-        /// <summary>J22: a job with completion checks: after the confirm the vehicle details (OK once both are in), the check list, the
+        /// <summary>A job with completion checks: after the confirm the vehicle details (OK once both are in), the check list, the
         /// declaration and the driver's signature; ReportVehicleCheck names the leg, then the completion leg report goes.</summary>
         [Fact]
-        public void J22_CompletionChecksBeforeTheLegReport()
+        public void CompletionChecksBeforeTheLegReport()
         {
             JobDetails("Canal Store");
             Tap("On Site");
@@ -238,10 +238,10 @@ namespace QuadaBex.Tests
             Assert.Contains("LegKey=11009&", device.Received("UpdateLegReport", "&StartCompleteTimestamp=6"));
         }
 
-        /// <summary>J26: Navigate with no maps app says so; with Google Maps installed it sends the google.navigation: intent; on a ZenmeFen
+        /// <summary>Navigate with no maps app says so; with Google Maps installed it sends the google.navigation: intent; on a ZenmeFen
         /// PRO 8275 the NavApp plans the trip and its app is launched.</summary>
         [Fact]
-        public void J26_NavigateToTheJob()
+        public void NavigateToTheJob()
         {
             JobDetails("Lock Works");
             Tap("Navigate");
@@ -255,10 +255,10 @@ namespace QuadaBex.Tests
             Until("intent: Intent { act=android.intent.action.MAIN pkg=com.zenmefen.navpad.navapp }");
         }
 
-        /// <summary>J23: the pre-completion "No" opens the non-completion report: no reason, "Other" without notes and no call to the
+        /// <summary>The pre-completion "No" opens the non-completion report: no reason, "Other" without notes and no call to the
         /// office are refused; the call dialled and made (the call state the host gives) goes with the reason and notes in ReportNoAccess.</summary>
         [Fact]
-        public void J23_CannotCompleteReport()
+        public void CannotCompleteReport()
         {
             JobDetails("Parcel Hub");
             Tap("On Site");
@@ -297,7 +297,7 @@ namespace QuadaBex.Tests
         }
     }
 
-    /// <summary>J17: the document scanner (Act_Scan2, OpenCV) from the on-site POD, in the test process as the x64 runner needs
+    /// <summary>The document scanner (Act_Scan2, OpenCV) from the on-site POD, in the test process as the x64 runner needs
     /// (the "Device" collection): the camera sees a page, Scan, Save, Finish; Complete queues the scan as an image and the
     /// completion leg report goes. Logs off at the end, so the next in-process test finds the welcome screen.</summary>
     [Collection("Device")]
@@ -321,7 +321,7 @@ namespace QuadaBex.Tests
         }
 
         [OpenCvFact]
-        public void J17_ScannedDocumentQueuedAtCompletion()
+        public void ScannedDocumentQueuedAtCompletion()
         {
             var pixels = new int[2592 * 1944]; // the camera's landscape frame: a light page on a dark desk
             for (int y = 0; y < 1944; y++)

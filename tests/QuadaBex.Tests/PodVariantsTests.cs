@@ -4,7 +4,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J16 and J23 as the server's settings and the job's address vary them (SWIFTPARCEL ocastellan, double signature on), from
+    /// <summary>POD and the non-completion report as the server's settings and the job's address vary them (SWIFTPARCEL ocastellan, double signature on), from
     /// the app's start, checking what the server stand-in received.</summary>
     [Collection("PodVariants")]
     public sealed class PodVariantsTests : IClassFixture<ServerFixture>, IDisposable
@@ -34,10 +34,10 @@ namespace QuadaBex.Tests
             Until("form: frmOnSite \"" + job + "\"");
         }
 
-        /// <summary>J16 double signature: POD asks the customer's signature (the signatory asked at Sign), then the driver's (the
+        /// <summary>Double signature: POD asks the customer's signature (the signatory asked at Sign), then the driver's (the
         /// driver's name given); at completion the leg report names the signature field and its file holds both, customer first.</summary>
         [Fact]
-        public void J16_DoubleSignatureCustomerThenDriver()
+        public void DoubleSignatureCustomerThenDriver()
         {
             OnSite("Goods In");
             Tap("POD");
@@ -64,10 +64,10 @@ namespace QuadaBex.Tests
                 File.ReadAllText(Path.Combine(server.Received, "uploads", "Signatures", "SWIFTPARCEL16200fldPocString.sig")).Trim());
         }
 
-        /// <summary>J23 site contact: the job's address holds an 11-digit Tel:, so the report calls the site (not the office); the call
+        /// <summary>Site contact: the job's address holds an 11-digit Tel:, so the report calls the site (not the office); the call
         /// dialled and made goes with the reason in ReportNoAccess.</summary>
         [Fact]
-        public void J23_CannotCompleteCallsTheSiteContact()
+        public void CannotCompleteCallsTheSiteContact()
         {
             OnSite("Wharf Store");
             Tap("Complete");

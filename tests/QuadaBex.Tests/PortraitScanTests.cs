@@ -5,7 +5,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J17's document scan POD through the scanner a device picks when scanner 2 / OpenCV is not used (Act_ScanPortrait),
+    /// <summary>The document scan POD through the scanner a device picks when scanner 2 / OpenCV is not used (Act_ScanPortrait),
     /// from the app's start (ACMEHAUL wvellum, scanner version 1), checking what the server stand-in received.</summary>
     [Collection("PortraitScan")]
     public sealed class PortraitScanTests : IClassFixture<ServerFixture>, IDisposable
@@ -19,10 +19,10 @@ namespace QuadaBex.Tests
         void Tap(string view) => device.Tap(view);
         string Until(string text) => device.Until(text);
 
-        /// <summary>J17: POD on a `P:d` stop opens the default scanner on what the camera sees; Scan, Save, Complete, then the job's
+        /// <summary>POD on a `P:d` stop opens the default scanner on what the camera sees; Scan, Save, Complete, then the job's
         /// Complete: the scan is uploaded to Scans and named in the completion leg report's POD string.</summary>
         [Fact]
-        public void J17_PortraitScanQueuedAtCompletion()
+        public void PortraitScanQueuedAtCompletion()
         {
             var pixels = new int[2592 * 1944]; // a light page on a dark desk
             for (int y = 0; y < 1944; y++)

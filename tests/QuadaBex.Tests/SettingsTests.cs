@@ -6,7 +6,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J46-J54, J59, J60, J62: the Settings hub and its screens, the unlock code, Lockdown and the setup checks, each from the
+    /// <summary>The Settings hub and its screens, the unlock code, Lockdown and the setup checks, each from the
     /// welcome screen on a device of its own process (HostProcess). What lies behind the unlock code starts where its success branch
     /// leaves the device (Lockdown released: CtrUnlockDuration.txt an hour ahead); no test computes or passes the code.</summary>
     [Collection("Settings")]
@@ -71,7 +71,7 @@ namespace QuadaBex.Tests
             string.Join(",", screen.Split('\n').Where(l => l.StartsWith("  - Button \"")).Select(l => l.Substring(12).TrimEnd('"')));
 
         [Fact]
-        public void J46_SettingsHubOffAndOnLockdownHome()
+        public void SettingsHubOffAndOnLockdownHome()
         {
             Settings();
             UntilButtons("Connection,Sound,Screensaver,Language,POD Settings,Version,Restart,Auto Turn Off");
@@ -83,7 +83,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J47_ConnectionSettingsRefuseAWrongUnlockCode()
+        public void ConnectionSettingsRefuseAWrongUnlockCode()
         {
             Settings();
             Tap("Connection");
@@ -99,10 +99,10 @@ namespace QuadaBex.Tests
             Until("form: frmOutgoingQueue \"Outgoing Data\"");
         }
 
-        /// <summary>J55: the app captures its traffic from the device's counters each minute into the day's log under Logs/Traffic Stats;
+        /// <summary>The app captures its traffic from the device's counters each minute into the day's log under Logs/Traffic Stats;
         /// Connection, Data Usage then lists Today, whose screen shows QuadaBex's Wi-Fi usage (the device has no mobile data), and Yesterday, its log's alone.</summary>
         [Fact]
-        public void J55_DataUsageTodayShowsTheAppsCapturedTraffic()
+        public void DataUsageTodayShowsTheAppsCapturedTraffic()
         {
             device.LogOn("jsmith", "1234", "ACMEHAUL");
             Tap("mbrMoreButtonFullWidth");
@@ -132,7 +132,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J53_VersionPushFilesRestartAndResetSession()
+        public void VersionPushFilesRestartAndResetSession()
         {
             device.LogOn("jsmith", "1234", "ACMEHAUL");
             Assert.True(File.Exists(Path.Combine(ZenvitecDir, "CtrTsSession.txt")));
@@ -169,7 +169,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J48_SpeechAndLockdownHomeVolumes()
+        public void SpeechAndLockdownHomeVolumes()
         {
             Settings();
             Tap("Sound");
@@ -192,7 +192,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J49_ScreensaverRaisesTheDisplayTimeout()
+        public void ScreensaverRaisesTheDisplayTimeout()
         {
             Settings();
             Tap("Screensaver");
@@ -211,7 +211,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J50_LanguageFromTheFlagAndFailedTranslationsAtLogoff()
+        public void LanguageFromTheFlagAndFailedTranslationsAtLogoff()
         {
             device.Boot();
             Tap("mbrFlagIcon");
@@ -238,7 +238,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J51_BluetoothConfirmationThenSystemSettings()
+        public void BluetoothConfirmationThenSystemSettings()
         {
             Settings();
             Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
@@ -253,7 +253,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J54_PodSettingsSimpleLogonAndLockdownRequired()
+        public void PodSettingsSimpleLogonAndLockdownRequired()
         {
             Settings("NORTHFREIGHT", released: true);
             Tap("POD Settings");
@@ -293,9 +293,9 @@ namespace QuadaBex.Tests
             Assert.DoesNotContain("Vehicle Checks", Until("mbrMoreButtonFullWidth Button \"More\""));
         }
 
-        /// <summary>J53 Reset Files: confirmed, the Zenvitec folder goes and the app restarts as on a first start (no company: QR Setup).</summary>
+        /// <summary>Reset Files: confirmed, the Zenvitec folder goes and the app restarts as on a first start (no company: QR Setup).</summary>
         [Fact]
-        public void J53_ResetFilesForgetsTheCompany()
+        public void ResetFilesForgetsTheCompany()
         {
             Settings(released: true);
             Until("  - Button \"Reset Files\"");
@@ -309,7 +309,7 @@ namespace QuadaBex.Tests
         }
 
         [Fact]
-        public void J52_ReleaseLockdownRefusesAWrongCodeAndReleasedShowsTheUnlockedEntries()
+        public void ReleaseLockdownRefusesAWrongCodeAndReleasedShowsTheUnlockedEntries()
         {
             Settings();
             Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
@@ -331,10 +331,10 @@ namespace QuadaBex.Tests
                 "Reset Session,Reset Files,Push Files");
         }
 
-        /// <summary>J60 on a Dalvik device: the location permission denied stops the logon with its rationale; granted, GPS switched off
+        /// <summary>On a Dalvik device: the location permission denied stops the logon with its rationale; granted, GPS switched off
         /// brings the setup instruction, whose Settings button opens the location settings and whose watcher goes on once GPS is on.</summary>
         [Fact]
-        public void J60_LocationPermissionThenGpsSetupInstruction()
+        public void LocationPermissionThenGpsSetupInstruction()
         {
             device.Boot();
             Assert.Equal("", Run("runtime dalvik\ngps off\ndeny ACCESS_FINE_LOCATION"));
@@ -353,11 +353,11 @@ namespace QuadaBex.Tests
             Until("mbrMoreButtonFullWidth Button \"More\"");
         }
 
-        /// <summary>J59: a non-privileged user is refused without Lockdown installed, then without it as the home screen; with it home she
+        /// <summary>A non-privileged user is refused without Lockdown installed, then without it as the home screen; with it home she
         /// logs on, the overlay service (started with Lockdown installed) blocks the status bar, and the resilient lock relaunches Lockdown
         /// once another home screen is chosen.</summary>
         [Fact]
-        public void J59_LockdownRequiredForANonPrivilegedUserAndEnforced()
+        public void LockdownRequiredForANonPrivilegedUserAndEnforced()
         {
             device.Boot();
             Tap("Logon");
@@ -386,11 +386,11 @@ namespace QuadaBex.Tests
             Until("intent: Intent { act=android.intent.action.MAIN pkg=com.NorreLio }");
         }
 
-        /// <summary>J62: at the start (the splash, 2 s) the storage permission denied opens the storage permission error screen, a
+        /// <summary>At the start (the splash, 2 s) the storage permission denied opens the storage permission error screen, a
         /// removed card the SD card error screen, whose monitor ends the app once the card is back; the permission granted on the error
         /// screen and a link opened, the welcome screen's Logon works.</summary>
         [Fact]
-        public void J62_StoragePermissionAndSdCardErrorScreens()
+        public void StoragePermissionAndSdCardErrorScreens()
         {
             device.Boot();
             device.Boot(restart: true);
@@ -413,15 +413,15 @@ namespace QuadaBex.Tests
         }
     }
 
-    /// <summary>J47 behind the unlock code, on the core form in the test process: in the "Device" collection, as it sets the in-process app's
+    /// <summary>The connection settings behind the unlock code, on the core form in the test process: in the "Device" collection, as it sets the in-process app's
     /// settings.</summary>
     [Collection("Device")]
     public sealed class ReleasedSettingsTests
     {
-        /// <summary>J47 behind the code: the form as ReleaseLockDownButton_Click's success branch redraws it (Panel cleared,
+        /// <summary>Behind the code: the form as ReleaseLockDownButton_Click's success branch redraws it (Panel cleared,
         /// addScreenButtons(false)); the Debug Server entry's normalisation to http://.</summary>
         [Fact]
-        public void J47_ReleasedConnectionSettingsAndDebugServerNormalisation()
+        public void ReleasedConnectionSettingsAndDebugServerNormalisation()
         {
             var form = new frmNetworkSetup(null);
             form.Panel.Clear();

@@ -34,7 +34,7 @@ namespace QuadaBex.Tests
         }
     }
 
-    /// <summary>J01-J03: the splash, the welcome screen and the pre-logon Options menu, as screen shows them.</summary>
+    /// <summary>The splash, the welcome screen and the pre-logon Options menu, as screen shows them.</summary>
     [Collection("Device")]
     public class StartTests : IClassFixture<DeviceFixture>
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J57 alerts that need time to pass or the driver to leave a job, and the auto logoff after the server's hours, from the app's
+    /// <summary>Alerts that need time to pass or the driver to leave a job, and the auto logoff after the server's hours, from the app's
     /// start on a device of its own process: the app's clock follows the server's (restarted in another time zone) at its next sync.</summary>
     [Collection("TimedAlerts")]
     public sealed class TimedAlertsTests : IClassFixture<ServerFixture>, IDisposable

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace QuadaBex.Tests
 {
-    /// <summary>J28-J34: vehicle checks, defects, last checks, equipment checks, fuel entry and tacho modes, each run from the welcome
+    /// <summary>Vehicle checks, defects, last checks, equipment checks, fuel entry and tacho modes, each run from the welcome
     /// screen on a device of its own process (HostProcess) against the server stand-in's NORTHFREIGHT, KESTREL and ACMEHAUL data.</summary>
     [Collection("VehicleChecks")]
     public sealed class VehicleChecksTests : IClassFixture<ServerFixture>, IDisposable
@@ -104,10 +104,10 @@ namespace QuadaBex.Tests
             device.Tap("mbrOkButton");
         }
 
-        /// <summary>J28: akhan's logon check list (after the GDPR text and the regulation) ends on the main menu with the logon report's
+        /// <summary>akhan's logon check list (after the GDPR text and the regulation) ends on the main menu with the logon report's
         /// results; a missing registration is refused; More, Vehicle Checks, Perform Checks sends a vehicle check report.</summary>
         [Fact]
-        public void J28_LogonChecksEndOnMainMenuThenPerformChecks()
+        public void LogonChecksEndOnMainMenuThenPerformChecks()
         {
             Logon("akhan", "2468", "NORTHFREIGHT");
             Until("Press Accept to continue.");
@@ -152,10 +152,10 @@ namespace QuadaBex.Tests
             Assert.Contains("&Cab=NF19VAN&Trailer=&Category=Bodywork&SubCategory=Mirrors&OpSecCond=Condition&", Received("ReportVehicleDefect", "DK=NORTHFREIGHT"));
         }
 
-        /// <summary>J28: rcollins' Tipper check list with each special check type; a registration off the folder's pattern is refused;
+        /// <summary>rcollins' Tipper check list with each special check type; a registration off the folder's pattern is refused;
         /// unroadworthy at logon goes back to the welcome screen, logged off, and the logon report says so.</summary>
         [Fact]
-        public void J28_SpecialCheckTypesAndUnroadworthyLogon()
+        public void SpecialCheckTypesAndUnroadworthyLogon()
         {
             Logon("rcollins", "3141", "KESTREL");
             VehicleDetails("88000");
@@ -199,10 +199,10 @@ namespace QuadaBex.Tests
             Assert.Contains("&ExistingDefectIDs=12001&", report);
         }
 
-        /// <summary>J29: a defect in a category with existing defects (New/Existing), its entry with the checks on category, type and the
+        /// <summary>A defect in a category with existing defects (New/Existing), its entry with the checks on category, type and the
         /// photo the server demands, and existing defects declared resolved; the defect and vehicle-OK reports the server receives.</summary>
         [Fact]
-        public void J29_NewDefectWithPhotoAndDefectsResolved()
+        public void NewDefectWithPhotoAndDefectsResolved()
         {
             Logon("nwebb", "2718", "KESTREL");
             VehicleDetails("120500");
@@ -238,10 +238,10 @@ namespace QuadaBex.Tests
             Assert.Contains("&Results=D-O-O&", Received("LogonReport", "Cab=KT68TNK&"));
         }
 
-        /// <summary>J30: View Last Checks shows the last check's categories, a red one its existing defects and their details; Send Report
+        /// <summary>View Last Checks shows the last check's categories, a red one its existing defects and their details; Send Report
         /// e-mails a contact with the check's identifier (Back on the message keyboard sends nothing).</summary>
         [Fact]
-        public void J30_ViewLastChecksAndSendReport()
+        public void ViewLastChecksAndSendReport()
         {
             Logon("nwebb", "2718", "KESTREL");
             VehicleDetails("64000");
@@ -282,10 +282,10 @@ namespace QuadaBex.Tests
                 f => System.IO.File.ReadAllText(f).Contains("&MessageText=:CI:"));
         }
 
-        /// <summary>J31: equipment checks where the server enables them (a Forklift check sent as a vehicle check; no logon check to
+        /// <summary>Equipment checks where the server enables them (a Forklift check sent as a vehicle check; no logon check to
         /// report on), and the message where the company has none.</summary>
         [Fact]
-        public void J31_EquipmentChecksAndNoneSetUp()
+        public void EquipmentChecksAndNoneSetUp()
         {
             Logon("jmarsh", "1732", "KESTREL");
             Until("form: frmMainMenu \"Zenvitec\"");
@@ -314,10 +314,10 @@ namespace QuadaBex.Tests
             Step("Equipment Checks", "No equipment checks have been setup for your company");
         }
 
-        /// <summary>J33 (and J28's logoff folder): fuel entry's litre limit and precise-entry rule, Clear, the logoff prompt for unentered
+        /// <summary>Fuel entry's litre limit and precise-entry rule, Clear, the logoff prompt for unentered
         /// fuel, the Logoff check list, and the fuel values the logoff report carries.</summary>
         [Fact]
-        public void J33_FuelEntryRulesAndLogoffReport()
+        public void FuelEntryRulesAndLogoffReport()
         {
             Logon("tfinch", "1618", "KESTREL");
             VehicleDetails("30000", false);
@@ -354,10 +354,10 @@ namespace QuadaBex.Tests
             Assert.Contains("&Results=O-O&Roadworthy=True&LegID=-1&Action=Logoff*&", Received("ReportVehicleCheck", "UK=1203&"));
         }
 
-        /// <summary>J34: Start Rest from More (the tacho switch prompt), the Rest screen with its clocks, its Options menu (View Jobs),
+        /// <summary>Start Rest from More (the tacho switch prompt), the Rest screen with its clocks, its Options menu (View Jobs),
         /// Return to Work; a job's Tacho button (frmTachoMode), Start POA and back to the job.</summary>
         [Fact]
-        public void J34_RestScreenOptionsAndReturnToWork()
+        public void RestScreenOptionsAndReturnToWork()
         {
             Logon("tfinch", "1618", "KESTREL");
             VehicleDetails("31000", false);
