@@ -279,7 +279,7 @@ namespace TelveTix
       for (int i = 0; i <= (sIndexes.Length - 1); i++)
       {
         int index = PlatformString.ConvertToInt(sIndexes[i]);
-        jobsAndQuantities[(string)mbrLegs[index].fldJobNumber] = getQuantity(mbrLegs[index].fldContainerState);
+        jobsAndQuantities[mbrLegs[index].fldJobNumber] = getQuantity(mbrLegs[index].fldContainerState);
       }
 
 
@@ -296,11 +296,11 @@ namespace TelveTix
 
         if (theJobStruct.LegStartFinish == enmStartFinish.StartOfLeg)
         {
-          jobsAndBarcodes[(string)mbrLegs[index].fldJobNumber] = mbrLegs[index].startBarcodes;
+          jobsAndBarcodes[mbrLegs[index].fldJobNumber] = mbrLegs[index].startBarcodes;
         }
         else if (theJobStruct.LegStartFinish == enmStartFinish.FinishOfLeg)
         {
-          jobsAndBarcodes[(string)mbrLegs[index].fldJobNumber] = mbrLegs[index].finishBarcodes;
+          jobsAndBarcodes[mbrLegs[index].fldJobNumber] = mbrLegs[index].finishBarcodes;
         }
       }
       return jobsAndBarcodes;
@@ -348,7 +348,7 @@ namespace TelveTix
 
         if (!string.IsNullOrWhiteSpace(bar))
         {
-          jobsAndBarcodes[(string)mbrLegs[index].fldJobNumber] = bar;
+          jobsAndBarcodes[mbrLegs[index].fldJobNumber] = bar;
         }
       }
       return jobsAndBarcodes;
@@ -363,11 +363,11 @@ namespace TelveTix
         int index = PlatformString.ConvertToInt(jobs[i]);
         if (theJobStruct.LegStartFinish == enmStartFinish.StartOfLeg)
         {
-          jobsAndQuantities[(string)mbrLegs[index].fldJobNumber] = getCompanySuppliedQuantity(extractBarcodesFromString(mbrLegs[index].fldStartNotes));
+          jobsAndQuantities[mbrLegs[index].fldJobNumber] = getCompanySuppliedQuantity(extractBarcodesFromString(mbrLegs[index].fldStartNotes));
         }
         else if (theJobStruct.LegStartFinish == enmStartFinish.FinishOfLeg)
         {
-          jobsAndQuantities[(string)mbrLegs[index].fldJobNumber] = getCompanySuppliedQuantity(extractBarcodesFromString(mbrLegs[index].fldFinishNotes));
+          jobsAndQuantities[mbrLegs[index].fldJobNumber] = getCompanySuppliedQuantity(extractBarcodesFromString(mbrLegs[index].fldFinishNotes));
         }
       }
 

@@ -108,7 +108,7 @@ namespace TelveTix
                     {
                         ParentObj.mbrMonth.Value = Month.ToString();
                         ParentObj.mbrParentButton.setLegend(ParentObj.mbrDay.Value + "/" + ParentObj.mbrMonth.Value + "/" + ParentObj.mbrYear.Value);
-                        ParentObj.mbrDialogResult = (int)TsForm.enmDialogResults.OK;
+                        ParentObj.mbrDialogResult = TsForm.enmDialogResults.OK;
                     }
                     else
                     {
@@ -121,7 +121,7 @@ namespace TelveTix
             {
                 public override void EventFired(ref object Param1, ref object Param2, ref object Param3)
                 {
-                    ((DateEntry)ParentObject).mbrDialogResult = (int)TsForm.enmDialogResults.Back;
+                    ((DateEntry)ParentObject).mbrDialogResult = TsForm.enmDialogResults.Back;
                 }
             }
         }

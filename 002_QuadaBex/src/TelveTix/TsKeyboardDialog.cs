@@ -195,7 +195,7 @@ namespace TelveTix
 
                 // Show the form and, if the result is OK, then return the value, 
                 //  otherwise return the initial value
-                if (base.ShowDialog(false) == (int)TsForm.enmDialogResults.OK)
+                if (base.ShowDialog(false) == TsForm.enmDialogResults.OK)
                 {
                     return this.MbrValueLabel.getLegend();
                 }
@@ -489,7 +489,7 @@ namespace TelveTix
                 {
                     KeyboardForm theForm = (KeyboardForm)this.ParentObject;
 
-                    theForm.mbrDialogResult = (int)TsForm.enmDialogResults.Back;
+                    theForm.mbrDialogResult = TsForm.enmDialogResults.Back;
                 }
             }
 
@@ -516,7 +516,7 @@ namespace TelveTix
 
                     TsLogger.LogButtonPress(new TsButton("keyboardEntry", 0, 0, 0, 0, TsDrawingEnums.enmButtonColor.Gray, "KB: " + theForm.mbrCurrentValue));
 
-                    theForm.mbrDialogResult = (int)TsForm.enmDialogResults.OK;
+                    theForm.mbrDialogResult = TsForm.enmDialogResults.OK;
                 }
             }
 

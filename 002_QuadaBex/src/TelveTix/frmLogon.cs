@@ -94,7 +94,7 @@ namespace TelveTix {
         }
         void mbrCancelButton_Click() {
             if(mbrHelperLogonMode) {
-                mbrDialogResult = (int)enmDialogResults.Back;
+                mbrDialogResult = enmDialogResults.Back;
                 return;
             }
             this.Close();
@@ -269,7 +269,7 @@ namespace TelveTix {
                 frmLogon tsForm = new frmLogon(null,true);
                 TsPleaseWaitForm.Close();
                 int helperModeResult = tsForm.ShowDialog(false);
-                if(helperModeResult == (int)TsForm.enmDialogResults.Back) {
+                if(helperModeResult == TsForm.enmDialogResults.Back) {
                     PlatformFile sessionFile = new PlatformFile("CtrTsSession.txt",false);
                     sessionFile.Delete();
                     theParent.Show(false);
@@ -280,7 +280,7 @@ namespace TelveTix {
 
 
             if(mbrHelperLogin) {
-                dialogeRequest = (int)TsForm.enmDialogResults.OK;
+                dialogeRequest = TsForm.enmDialogResults.OK;
                 return;
             }
 
@@ -523,7 +523,7 @@ namespace TelveTix {
                     var cl = new frmCheckList(this,CheckTypes.Regulation,new TsCommunications.DefectStruct[0],"","",check,null);
                     if(string.IsNullOrWhiteSpace(TsStateSettings.RequiredRegulationChecks[0]))
                         skipNextCheck = true;
-                    if(cl.GetDialogResult() == (int)enmDialogResults.Back) {
+                    if(cl.GetDialogResult() == enmDialogResults.Back) {
                         // If cancel was pressed, we must force log off (the user has to be presented with it
                         cl.Close();
                         return;

@@ -180,7 +180,7 @@ namespace Android.Content.Res
     {
         public Orientation Orientation { get; set; } = Orientation.Portrait;
         public ScreenLayout ScreenLayout { get; set; } = ScreenLayout.SizeNormal | ScreenLayout.LongYes;
-        public int DensityDpi => (int)DisplayMetrics.Screen.DensityDpi;
+        public int DensityDpi => DisplayMetrics.Screen.DensityDpi;
         public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
     }
 

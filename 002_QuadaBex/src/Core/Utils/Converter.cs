@@ -8,13 +8,13 @@ namespace com.QuadaBex.Utils
     {
 	   public static float convertDpToPixel(float dp,Context context){
 		  var metrics = context.Resources.DisplayMetrics;
-		  float px = dp * ((float) metrics.Density);
+		  float px = dp * metrics.Density;
 		  return (int)(px + 0.5f);
 		}
 
         public static float convertPixelsToDp(float px, Context context)
         {
-            return px / ((float) context.Resources.DisplayMetrics.Density);
+            return px / context.Resources.DisplayMetrics.Density;
         }
     }
 }

@@ -91,7 +91,7 @@ namespace TelveTix
             {
                 public override void EventFired(ref object SenderObject, ref object xObject, ref object yObject)
                 {
-                    ((MessageForm)ParentObject).mbrDialogResult = (int)TsDialogResult.Button1Clicked;
+                    ((MessageForm)ParentObject).mbrDialogResult = TsDialogResult.Button1Clicked;
                 }
             }
 
@@ -99,7 +99,7 @@ namespace TelveTix
             {
                 public override void EventFired(ref object SenderObject, ref object xObject, ref object yObject)
                 {
-                    ((MessageForm)ParentObject).mbrDialogResult = (int)TsDialogResult.Button2Clicked;
+                    ((MessageForm)ParentObject).mbrDialogResult = TsDialogResult.Button2Clicked;
                 }
             }
         }
@@ -157,7 +157,7 @@ namespace TelveTix
                                      bool recordFailedTranslate = true)
         {
             MessageForm mbrMessageForm = new MessageForm(ParentForm, Message, Button1Legend, Button1Color, Button2Legend, Button2Color, Button1Symbol, Button2Symbol, BigSymbol, messageFormName, recordFailedTranslate);
-            if (mbrMessageForm.ShowDialog(false) == (int)TsDialogResult.Button1Clicked)
+            if (mbrMessageForm.ShowDialog(false) == TsDialogResult.Button1Clicked)
             {
                 return Button1Legend;
             }

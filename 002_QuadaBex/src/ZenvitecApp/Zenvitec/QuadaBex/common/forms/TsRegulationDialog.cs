@@ -27,7 +27,7 @@ namespace TelveTix
             
             MBForm = new RegulationForm(ParentForm, Text, Button1Legend, Button1Color, Button2Legend, Button2Colour, formName, recordFailedTranslate);
             
-            if (MBForm.ShowDialog(false) == (int)TsDialogResult.Button1Clicked)
+            if (MBForm.ShowDialog(false) == TsDialogResult.Button1Clicked)
             {
                 return Button1Legend;
             }
