@@ -164,7 +164,7 @@ namespace QuadaBex.Tests
             TapShown("Send Email");
             Keyboard("Delivered at Brightmart");
             Until("mbrLabel TextView \"Message has been sent\"");
-            Assert.Contains("MessageText=Delivered%20at%20Brightmart", device.Received("SendOutgoingMessage", "EmailAddress=traffic@acmehaul.example&"));
+            Assert.Contains("EmailAddress=traffic@acmehaul.example&", device.Received("SendOutgoingMessage", "MessageText=Delivered%20at%20Brightmart"));
         }
 
         [Fact]
