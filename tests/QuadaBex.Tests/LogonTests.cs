@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 namespace QuadaBex.Tests
@@ -48,6 +49,22 @@ namespace QuadaBex.Tests
                 Until("form: frmMainMenu \"Zenvitec\""));
             Assert.Contains("DK=ACMEHAUL&V=1.0A&UK=-1&a=1.0A&b=jsmith&c=1234", server.Request("LogonAndGet"));
             Assert.Contains("PATH /CtmLogonReportV2.aspx\nQUERY DK=ACMEHAUL&V=1.0A&UK=101&LogonTimestamp=", Received("LogonReport", "DK=ACMEHAUL&"));
+        }
+
+        /// <summary>A Lockdown update offered at logon (Lockdown home, older than the server's) is downloaded and its installer
+        /// opened; left uninstalled, the logon goes on to the main menu.</summary>
+        [Fact]
+        public void LockdownUpdateLeftUninstalledLogonGoesOn()
+        {
+            device.Boot();
+            Assert.Equal("", Run("install com.NorreLio Lockdown\nhome com.NorreLio"));
+            Tap("Logon");
+            Until(LogonScreen);
+            PasswordLogon("lupdike", "4848", "ACMEHAUL");
+            Until("intent: Intent { act=android.intent.action.INSTALL_PACKAGE dat=content://com.QuadaBex.fileprovider/root/");
+            Until("mbrMoreButtonFullWidth Button \"More\"");
+            Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "data", "downloads", "Lockdown.apk")),
+                File.ReadAllBytes(Path.Combine(device.DataDir, "data", "files", "Update.apk")));
         }
 
         [Fact]

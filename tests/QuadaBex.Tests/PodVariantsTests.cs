@@ -88,6 +88,7 @@ namespace QuadaBex.Tests
             string report = device.Received("ReportNoAccess", "&LegID=16201&");
             Assert.Contains("&Reason=No%20access%20to%20site&", report);
             Assert.Contains("&callNumbers=01632960062&callDurations=00:00:0", report);
+            Assert.Matches(@"&callTimes=\d\d:\d\d%20\S", report);
         }
     }
 }

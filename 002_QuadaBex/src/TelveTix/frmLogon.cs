@@ -368,7 +368,8 @@ namespace TelveTix {
 
                         if(updatePlatform.download(download,new UpdateDownloadProgressUpdater(),ref localFile)) {
                             string previousVersion = PlatformApplication.GetApplicationVersion("com.NorreLio");
-                            while(true) {
+                            int installAttempts = 0;
+                            while(installAttempts++ < 3) {
                                 try {
                                     updatePlatform.install(localFile);
                                     System.Threading.Thread.Sleep(3000);

@@ -25,7 +25,7 @@ namespace TelveTix
         {
 
             var per = new TsPermissionsCheck();
-            per.checkPermission(Permission.Storage, this, "The QR scanner requires it to work");
+            if (!per.checkPermission(Permission.Storage, this, "The QR scanner requires it to work")) return;
 
             var dir = Android.OS.Environment.ExternalStorageDirectory.Path;
             var img = BitmapFactory.DecodeFile(dir + "/CV/1a.jpg");

@@ -39,7 +39,7 @@ namespace TsPlatform
         private LocationSettingsRequest mLocationSettingsRequest;
         private static readonly string TAG = "TruckM pGPS";
         public static readonly int REQUEST_CHECK_GPS_SETTINGS = 6;
-        private static PlatformGps.enmStatus mLocationSettingsStatus = PlatformGps.enmStatus.NONE;
+        private static volatile PlatformGps.enmStatus mLocationSettingsStatus = PlatformGps.enmStatus.NONE;
         private static PlatformGps.enmGpsStatus mGpsStatus = PlatformGps.enmGpsStatus.NONE;
         private static PlatformGps.enmNetworkStatus mNetworkStatus = PlatformGps.enmNetworkStatus.NONE;
         private static LocationSettingsStates mLocationSettingsState;
@@ -355,13 +355,16 @@ namespace TsPlatform
                         }
                         catch
                         {
+                            setLocationSettingsStatus(enmStatus.CANCELED_LOCATION_PROMPT);
                             debugOutcome = "PendingIntent unable to execute request.";
                         }
                         break;
                     case LocationSettingsStatusCodes.SettingsChangeUnavailable:
+                        setLocationSettingsStatus(enmStatus.CANCELED_LOCATION_PROMPT);
                         debugOutcome = "Location settings are inadequate, and cannot be fixed here. Dialog not created.";
                         break;
                     default:
+                        setLocationSettingsStatus(enmStatus.CANCELED_LOCATION_PROMPT);
                         return;
                 }
             }

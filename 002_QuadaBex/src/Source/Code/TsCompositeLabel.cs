@@ -12,6 +12,7 @@ namespace TelveTix
 			if ( !string.IsNullOrEmpty( Legend ) )
 			{
   		        PlatformCollection LegendCollection = new PlatformCollection();
+                foreach (string line in Legend.Split('\n')) LegendCollection.Add(line);
 
                 int nextLabelTop = TopIndent;
     

@@ -877,6 +877,7 @@ namespace TelveTix
 						nacReport.TimeOnSite = TsResponseFormat.GetItem(ref nacString);
 						nacReport.callNumbers = TsResponseFormat.GetItem(ref nacString);
 						nacReport.callDurations = TsResponseFormat.GetItem(ref nacString);
+						nacReport.callTimes = TsResponseFormat.GetItem(ref nacString);
 
 						if(ReportCannotCompleteJob(nacReport))
 						{

@@ -57,11 +57,11 @@ namespace TelveTix
             if (ScrollOption == enmScrollOptions.Scrollable)
             {
                 BackButton = new TsButton("mbrUpButton", 10, 270, 105, 40, TsDrawingEnums.enmButtonColor.Gray, "Back", TsDrawingEnums.enmSymbol.Up, true);
-                ParentForm.AddObject(BackButton);
+                ParentForm?.AddObject(BackButton);
                 BackButton.Visible = BackoutOption == enmBackoutOptions.EnableBackout;
 
                 mbrDownButton = new TsButton("mbrDownButton", 125, 270, 105, 40, TsDrawingEnums.enmButtonColor.Gray, "More", TsDrawingEnums.enmSymbol.Down, true);
-                ParentForm.AddObject(mbrDownButton);
+                ParentForm?.AddObject(mbrDownButton);
                 mbrDownButton.Visible = false;
 
                 mbrDownButton.Click.AddEventHandler(new mbrDownButton_Click(), this);

@@ -327,7 +327,8 @@ namespace TelveTix
                 LegID,
                 timeOnSite,
                 callNumbers,
-                callDurations
+                callDurations,
+                callTimes
             });
 
             // Create outgoing NAC report directory if it doesn't exist.
