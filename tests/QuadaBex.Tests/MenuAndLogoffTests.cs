@@ -48,10 +48,11 @@ namespace QuadaBex.Tests
             Run("tap mbrLogonButton");
             if (UntilAny("form: frmLogon", "form: frmMainMenu \"Zenvitec\"").Contains("form: frmLogon"))
             {
-                foreach (var (entry, text) in new[] { ("mbrUsernameEntryButton", "jsmith"), ("mbrPasswordEntryButton", "1234"), ("mbrCompanyButton", "ACMEHAUL") })
+                foreach (var (entry, name, text) in new[] { ("mbrUsernameEntryButton", "Username", "jsmith"), ("mbrPasswordEntryButton", "Password", "1234"), ("mbrCompanyButton", "Company", "ACMEHAUL") })
                     if (!Run("screen").Contains(entry + "_Button Button \"" + text + "\"")) // not kept from an earlier logon
                     {
                         Run("tap " + entry + "_Button");
+                        if (UntilAny("activity: Act_KeyboardForm", "form: SelectForm").Contains("form: SelectForm")) Run("tap New " + name); // the names of other tests' logons listed
                         Until("activity: Act_KeyboardForm");
                         Run("type MbrValueLabel " + text);
                         Run("tap mbrOkButton");

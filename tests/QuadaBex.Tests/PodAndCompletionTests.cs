@@ -340,9 +340,12 @@ namespace QuadaBex.Tests
             Until("activity: Act_Top");
             Run("tap mbrLogonButton");
             Until("form: frmLogon");
-            foreach (var (entry, text) in new[] { ("mbrUsernameEntryButton", "kdrake"), ("mbrPasswordEntryButton", "2580"), ("mbrCompanyButton", "ACMEHAUL") })
+            foreach (var (entry, name, text) in new[] { ("mbrUsernameEntryButton", "Username", "kdrake"), ("mbrPasswordEntryButton", "Password", "2580"), ("mbrCompanyButton", "Company", "ACMEHAUL") })
             {
                 Run("tap " + entry + "_Button");
+                string screen = "";
+                for (var end = DateTime.Now.AddSeconds(60); (screen = Run("screen")).Contains("form: frmLogon") && DateTime.Now < end;) Run("wait 100");
+                if (screen.Contains("form: SelectForm")) Run("tap New " + name); // the names of other tests' logons listed
                 Until("activity: Act_KeyboardForm");
                 Run("type MbrValueLabel " + text);
                 Run("tap mbrOkButton");
